@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class GuideListPanel : AbstractListPanel
+{
+	private GuidePanel guidePanel;
+
+	public void Initialize ()
+	{
+		addCommonParts(SystemTextExt.GetText(SystemText.TitleGuideList), true, true);
+
+		base.initialize();
+
+		createCellList();
+	}
+	
+	protected override void createCellList()
+	{
+		List<MasterGuideBook> books = Master.GuideBook;
+
+		if (books != null)
+		{
+			// Sorts Master.GuideBook itself in place. The uint difference is cast to int, which
+			// gives the right order only while the ids are close together.
+			books.Sort((x, y) => (int)(x.Id - y.Id));
+
+			foreach (MasterGuideBook gb in books)
+			{
+				GameObject cellObject = createCell();
+				if (cellObject != null)
+				{
+					GuideListCell cell = cellObject.GetComponent<GuideListCell>();
+					if (cell != null)
+					{
+						cell.Initialize(this, gb);
+					}
+				}
+			}
+		}
+	}
+	
+
+	/// <summary>
+	/// Only one guide panel is opened; later clicks do nothing while guidePanel holds a reference.
+	/// </summary>
+	public void SelectCell(GuideListCell cell)
+	{
+		if (guidePanel == null)
+		{
+			GameObject panelObject = Root.AddGuidePanel(cell.GuideBook.GuideId, null);
+			if (panelObject != null)
+			{
+				guidePanel = panelObject.GetComponent<GuidePanel>();
+
+				Color maskColliderColor = guidePanel.GetMaskColliderColor();
+				maskColliderColor.a = 0.8f;
+				guidePanel.SetMaskColliderColor(maskColliderColor);
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MainCameraSetAspect : MonoBehaviour
+{
+	void Awake()
+	{
+		Destroy(this);
+	}
+}
