@@ -1,4 +1,3 @@
-using Ionic.Zlib;
 using System;
 using System.Collections.Generic;
 //-----------------------------------
@@ -382,7 +381,7 @@ public class ValbenixKPI
 
     static private string nowGameDateString()
     {
-        return WorldData.SaveData.Today.ToString;
+        return WorldData.SaveData.Today.ToString();
     }
 
     static private Dictionary<string, string> createDefaultPair12(ActionID act)

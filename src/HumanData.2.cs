@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Ionic.Zlib;
-using Stores;
-using X4.Steam;
 
 #region [PlayerData](人物データセーブ)
 public partial class HumanData : AnimalData
@@ -987,7 +984,7 @@ public partial class HumanData : AnimalData
 	/// <summary>性格オブジェクト</summary>
 	public PersonalityData Personality														{ get{ return(personality); } }
 	public bool SetPersonality(PersonalityData pd)		{ return(personality.Copy(pd)); }
-	public string PersonalityLabel														{ get{ return(personality.ToString); } }
+	public string PersonalityLabel														{ get{ return(personality.ToString()); } }
 	/// <summary>前向き</summary>
 	public bool IsPositive		{ get{ return(personality.IsPositive); } }
 	/// <summary>いっしょけんめい</summary>

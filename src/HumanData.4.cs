@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Multiple;
 
 /// <summary>
 /// NPCや主人公達の「ゲーム内が利用する全ての情報」を保持する。
@@ -1349,7 +1348,7 @@ public partial class HumanData : AnimalData
 		get {
 			if(AreaData.IsFomosArea(NowArea)) {
 			} else if (IsCriticalCondition
-				|| (IsHaveBaby && WorldData.SaveData.Today.ValueHour >= 2)
+				|| (IsHaveBaby && (int)WorldData.SaveData.Today.ValueHour >= 2)
 				)
 			{
 				return true;

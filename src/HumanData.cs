@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Purchasing;
-using Rand = XorshiftRand;
 
 [Serializable]
 public partial class HumanData : AnimalData {
@@ -940,7 +938,7 @@ public partial class HumanData : AnimalData {
 					// The stored end date is shown only when it comes before the computed
 					// rollover; otherwise the rollover time is shown.
 					if (localFixedEndDate < localTentativeLeft) {
-						return this.GetQuestRealEndDateFormat(realEndDate);
+						return GetQuestRealEndDateFormat(realEndDate);
 					}
 				} catch {
 				}
@@ -950,12 +948,12 @@ public partial class HumanData : AnimalData {
 
 			realEndDate = GameSystem.Date2String(localFixedEndDateDaily);
 
-			return this.GetQuestRealEndDateFormat(realEndDate);
+			return GetQuestRealEndDateFormat(realEndDate);
 		} else {
 			// For modes other than daily, day-of-week or weekly, only a stored end date produces
 			// text; indefinite and undated quests both give an empty string.
 			if (string.IsNullOrEmpty(realEndDate) == false) {
-				return this.GetQuestRealEndDateFormat(realEndDate);
+				return GetQuestRealEndDateFormat(realEndDate);
 			} else if (this.IsIndefiniteQuest(qID)) {
 				return string.Empty;
 			} else {

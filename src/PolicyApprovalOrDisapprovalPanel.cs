@@ -33,7 +33,7 @@ public class PolicyApprovalOrDisapprovalPanel : AbstractPanel
 		currentPolicy = WorldData.SaveData.CurrentPolicy;
 		// With no current policy there is nothing to vote on, so the panel closes at once. Close
 		// still resumes Etc, with no matching pause.
-		if (currentPolicy != ParliamentaryData.Policy.None)
+		if (currentPolicy != ParliamentaryData.Policy.Unknown)
 		{
 			WorldData.PauseAllAnimals(WorldData.PauseMode.Etc);
 			createPolicySelectAlert();

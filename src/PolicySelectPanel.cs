@@ -26,7 +26,7 @@ public class PolicySelectPanel : AbstractListPanel
 	{
 		this.closeDelegate = closeDelegate;
 		ParliamentaryData.Policy currentPolicy = WorldData.SaveData.CurrentPolicy;
-		if (currentPolicy != ParliamentaryData.Policy.Non)
+		if (currentPolicy != ParliamentaryData.Policy.Unknown)
 		{
 			// Paused only on the open path; Close always resumes the Etc pause mode.
 			WorldData.PauseAllAnimals(WorldData.PauseMode.Etc);

@@ -1,4 +1,3 @@
-using HandySQLite;
 using UnityEngine;
 
 /// <summary>商品情報表示</summary>

@@ -1,0 +1,5 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public delegate void FadeFinishDelegate();

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum ItemSortFlags
+{
+    All,
+    Costume,
+    Fitment,
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum TypePullDownCostume
+{
+    Costume,
+    Head,
+    Face,
+    Back,
+    Hip,
+}

@@ -1,0 +1,10 @@
+// SCRATCH placeholder of the stand-in (compile-only); replaced by the real stand-in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class UILabel : UIWidget
+{
+    public string text { get; set; }
+    public Color effectColor { get; set; }
+}

@@ -1,0 +1,9 @@
+// SCRATCH placeholder of the stand-in (compile-only); replaced by the real stand-in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class UIPanel : UIRect
+{
+    public float alpha { get; set; }
+}

@@ -1,0 +1,14 @@
+// SCRATCH placeholder of the stand-in (compile-only); replaced by the real stand-in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;using UnityEngine.Events;
+namespace UnityEngine.UI {
+
+public partial class Button : Selectable
+{
+    public Button.ButtonClickedEvent onClick { get; set; }
+    public partial class ButtonClickedEvent : UnityEvent
+    {
+    }
+}
+}

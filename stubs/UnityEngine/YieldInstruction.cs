@@ -1,0 +1,9 @@
+// SCRATCH placeholder of the stand-in (compile-only); replaced by the real stand-in.
+using System;
+using System.Collections.Generic;
+namespace UnityEngine {
+
+public partial class YieldInstruction
+{
+}
+}
