@@ -1,28 +1,220 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// 騎士団：騎士の剣術大会（Chivalric）と入団選抜戦（Choose）
+/// </summary>
+[System.Serializable]
 public partial class CompanyKnight
 {
-    public int CalcPayroll(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsChanged { get; set; }
-    public void Kill(HumanData a0) { throw new System.NotImplementedException(); }
-    public static CompanyKnight Load5792() { throw new System.NotImplementedException(); }
-    public void Save5792() { throw new System.NotImplementedException(); }
-    public HumanData ScanDeputy(List<HumanData> a0) { throw new System.NotImplementedException(); }
-    public List<HumanData> AllMembers { get; set; }
-    public int CountLifeMember() { throw new System.NotImplementedException(); }
-    public List<HumanData> GetPairFighter(CompanyKnight.Category a0, int a1) { throw new System.NotImplementedException(); }
-    public HumanData GetTournamentWinner(CompanyKnight.Category a0) { throw new System.NotImplementedException(); }
-    public bool IsChivalricEntry(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsChoiceEntry(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsLeaderPC { get; set; }
-    public HumanData Leader { get; set; }
-    public HumanData NextChief() { throw new System.NotImplementedException(); }
-    public void UpdateNextSwordMark() { throw new System.NotImplementedException(); }
-    public enum Category
-    {
-        Chivalric,
-        Choose,
-    }
+	[NonSerialized]
+	private bool changed;
+
+	// 団長
+	private uint leaderId;
+
+	private MatchData.Tournament chivalric;
+	private MatchData.Tournament choose;
+
+	public CompanyKnight()
+	{
+		changed		= true;
+		chivalric	= new MatchData.Tournament();
+		choose		= new MatchData.Tournament();
+	}
+
+	protected CompanyKnight(bool load)
+	{
+		leaderId	= SaveManager.ReadUInt();
+		chivalric	= MatchData.Tournament.Load5792();
+		choose		= MatchData.Tournament.Load5792();
+		changed		= false;
+	}
+
+	public bool IsChanged
+	{
+		get { return changed; }
+		set { changed = value; }
+	}
+
+	/// <summary>
+	/// 騎士全員（毎回新しいリスト）
+	/// </summary>
+	public List<HumanData> AllMembers
+	{
+		get { return RankManager.GroupMembers(HumanData.Group.Knight); }
+	}
+
+	/// <summary>
+	/// 団長：任命された人、いなければ団長の肩書きを持つ騎士
+	/// </summary>
+	public HumanData Leader
+	{
+		get
+		{
+			HumanData man = WorldData.FindLifeHuman(leaderId);
+			if (null != man && man.IsKnight)
+			{
+				return man;
+			}
+			return RankManager.FindTitleHolder(AllMembers, JobTitle.Index.KnightCaptain);
+		}
+		set
+		{
+			changed = true;
+			leaderId = null == value ? 0 : value.ManId;
+		}
+	}
+
+	public bool IsLeaderPC
+	{
+		get
+		{
+			HumanData man = Leader;
+			return null != man && man.IsPlayer;
+		}
+	}
+
+	public int CountLifeMember()
+	{
+		return AllMembers.Count;
+	}
+
+	public int CalcPayroll(HumanData man)
+	{
+		return RankManager.CalcPayrollByRank(man);
+	}
+
+	/// <summary>
+	/// 補欠：団長と除外者以外で前回大会の成績が最も良い騎士
+	/// </summary>
+	public HumanData ScanDeputy(List<HumanData> disables)
+	{
+		HumanData top = Leader;
+		List<HumanData> ls = AllMembers.FindAll(h => h.IsAdult && RankManager.IsFit(h) && !RankManager.IsSame(h, top) && !RankManager.IsContained(disables, h));
+		ls.Sort((x, y) => y.TournamentWinPoint.CompareTo(x.TournamentWinPoint));
+		return ls.Count > 0 ? ls[0] : null;
+	}
+
+	/// <summary>
+	/// 次期団長：団長が健在なら団長、でなければ補欠
+	/// </summary>
+	public HumanData NextChief()
+	{
+		HumanData top = Leader;
+		if (RankManager.IsFit(top))
+		{
+			return top;
+		}
+		return ScanDeputy(null);
+	}
+
+	public void Kill(HumanData man)
+	{
+		if (null != man)
+		{
+			changed = true;
+			if (leaderId == man.ManId)
+			{
+				leaderId = 0;
+			}
+			chivalric.Kill(man);
+			choose.Kill(man);
+		}
+	}
+
+	private MatchData.Tournament getTournament(Category cat)
+	{
+		return cat == Category.Chivalric ? chivalric : choose;
+	}
+
+	/// <summary>
+	/// その日に戦う騎士
+	/// </summary>
+	public List<HumanData> GetPairFighter(Category cat, int day)
+	{
+		return getTournament(cat).GetFighters(day);
+	}
+
+	/// <summary>
+	/// 優勝者（未決着なら null）
+	/// </summary>
+	public HumanData GetTournamentWinner(Category cat)
+	{
+		return getTournament(cat).Winner;
+	}
+
+	public bool IsChivalricEntry(HumanData man)
+	{
+		return chivalric.IsEntry(man);
+	}
+
+	public bool IsChoiceEntry(HumanData man)
+	{
+		return choose.IsEntry(man);
+	}
+
+	/// <summary>
+	/// 選抜戦の優勝者に次期騎士の印
+	/// </summary>
+	public void UpdateNextSwordMark()
+	{
+		HumanData man = choose.Winner;
+		if (null != man && man.IsLiving)
+		{
+			man.SetTitles(HumanData.Titles.NextSword);
+			changed = true;
+		}
+	}
+
+	/// <summary>
+	/// 出場者：騎士大会は騎士、選抜戦は騎士でない戦える大人（成績順）
+	/// </summary>
+	private List<HumanData> pickupEntries(Category cat)
+	{
+		List<HumanData> ls;
+		if (cat == Category.Chivalric)
+		{
+			ls = AllMembers.FindAll(h => h.IsAdult && RankManager.IsFit(h));
+			ls.Sort((x, y) => y.TournamentWinPoint.CompareTo(x.TournamentWinPoint));
+		}
+		else
+		{
+			ls = RankManager.GroupMembers(HumanData.Group.People).FindAll(h => h.IsAdult && h.IsFighter && RankManager.IsFit(h));
+			ls.Sort((x, y) => y.TournamentWinPointForChoose.CompareTo(x.TournamentWinPointForChoose));
+		}
+		return ls;
+	}
+
+	/// <summary>
+	/// 一回戦分を進める。その年に始まっていなければ出場者を決めてから
+	/// </summary>
+	public void PlayRound(Category cat, int day, bool winPC)
+	{
+		changed = true;
+		MatchData.Tournament t = getTournament(cat);
+		if (!t.IsStarted)
+		{
+			t.Start(pickupEntries(cat));
+		}
+		t.Play(day, winPC);
+	}
+
+	public void Save5792()
+	{
+		SaveManager.Write(leaderId);
+		chivalric.Save5792();
+		choose.Save5792();
+	}
+
+	public static CompanyKnight Load5792()
+	{
+		return new CompanyKnight(true);
+	}
+
+	public enum Category
+	{
+		Chivalric,
+		Choose,
+	}
 }
