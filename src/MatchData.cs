@@ -260,12 +260,16 @@ public partial class MatchData
 		/// <summary>その日の出場者（まだの日なら次の回戦）</summary>
 		public List<HumanData> GetFighters(int day)
 		{
+			if (!IsStarted)
+			{
+				return null;
+			}
 			int idx = days.LastIndexOf(day);
 			if (idx >= 0)
 			{
 				return RankManager.ToHumans(fighters[idx]);
 			}
-			if (IsStarted && (0 == days.Count || day > days[days.Count - 1]))
+			if (0 == days.Count || day > days[days.Count - 1])
 			{
 				List<uint> part = nextRound;
 				if (null != part)
