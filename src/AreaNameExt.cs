@@ -4,7 +4,19 @@ using UnityEngine;
 
 public static partial class AreaNameExt
 {
-    public static bool IsUnknown(this AreaName a0) { throw new System.NotImplementedException(); }
-    public static bool IsEqual(this AreaName a0, AreaName a1) { throw new System.NotImplementedException(); }
-    public static bool IsEnable(this AreaName a0) { throw new System.NotImplementedException(); }
+    public static bool IsUnknown(this AreaName area)
+    {
+        return area == AreaName.unknown;
+    }
+
+    public static bool IsEqual(this AreaName area, AreaName other)
+    {
+        return area == other;
+    }
+
+    /// <summary> 実在する場所か </summary>
+    public static bool IsEnable(this AreaName area)
+    {
+        return area != AreaName.unknown && Enum.IsDefined(typeof(AreaName), area);
+    }
 }

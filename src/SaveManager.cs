@@ -258,3 +258,21 @@ public static partial class SaveManager
         }
     }
 }
+
+public static partial class SaveManager
+{
+    /// <summary> obj の Save5792() で書く（ReadObject の対） </summary>
+    public static bool WriteObject(object obj)
+    {
+        MethodInfo m = obj.GetType().GetMethod("Save5792", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null);
+        if (m == null) {
+            throw new MissingMethodException(obj.GetType().Name, "Save5792");
+        }
+        try {
+            object r = m.Invoke(obj, null);
+            return !(r is bool) || (bool)r;
+        } catch (TargetInvocationException e) {
+            throw e.InnerException;
+        }
+    }
+}
