@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class WorldSaveTests
+{
+    static string newDataFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "world_save_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        return dir;
+    }
+
+    /// <summary> A small world: two residents in one family, a date, empty other parts. </summary>
+    static void makeWorld()
+    {
+        PlayerLoop.Reset();
+        // Awake makes the FileManager; no frame is run, so the start-up does not begin.
+        new GameObject("GameSystem").AddComponent<GameSystem>();
+
+        WorldData.SaveData = new SaveInfo();
+        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 12, GameDate.Hour.Afternoon, GameDate.Koku.Third);
+        WorldData.ListAnimals = new List<AnimalData>();
+        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
+        WorldData.ListFamilys = new List<FamilyData>();
+        WorldData.ListDelFamilys = new List<FamilyData>();
+        WorldData.areaFreeHouseNormal = new List<AreaName> { AreaName.area_fountain_1_1_1 };
+        WorldData.Companys = new CompanyData();
+        WorldData.FarmDatas = new FarmData();
+        WorldData.DropData = new DropData();
+        WorldData.DungeonPartys = new PartyManager();
+        WorldData.WeddingSchedules = new WeddingData();
+        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
+        WorldData.TutorialInfo = new TutorialData();
+        WorldData.TelopMessages = new TelopData();
+        WorldData.ListBattles = new List<BattleData>();
+        WorldData.Achievement = new AchievementData();
+        WorldData.History = new HistoryData();
+        WorldData.alreadySavedVersion = false;
+
+        GameDate today = WorldData.SaveData.Today;
+        HumanData papa = new HumanData("Alan", "Stone", today, ProfileData.SexCode.Male, 30, AppearanceData.CreateRandom(), PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
+        HumanData mama = new HumanData("Beth", "Stone", today, ProfileData.SexCode.Female, 28, AppearanceData.CreateRandom(), PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
+        WorldData.ListAnimals.Add(papa);
+        WorldData.ListAnimals.Add(mama);
+        WorldData.DicProfiles[papa.ManId] = papa.Profile;
+        WorldData.DicProfiles[mama.ManId] = mama.Profile;
+        WorldData.SaveData.PlayerId = papa.ManId;
+        WorldData.MarriageHumans(papa, mama, AreaName.unknown);
+        WorldData.Companys.CleanupListHuman();
+    }
+
+    [Fact]
+    public void SavedWorldLoadsBackEqual()
+    {
+        string dir = newDataFolder();
+        makeWorld();
+        int today = WorldData.SaveData.Today.Value;
+        var names = WorldData.ListAnimals.ConvertAll(a => a.GetHuman.FullName);
+        uint family = WorldData.ListFamilys[0].FamilyId;
+
+        Assert.True(WorldData.Save());
+        Assert.True(File.Exists(Path.Combine(dir, WorldData.fileNameVersion)));
+        Assert.Empty(Directory.GetFiles(dir, "*.tmp"));
+
+        WorldData.ListAnimals = null;
+        WorldData.SaveData = null;
+        WorldData.ListFamilys = null;
+        Assert.True(WorldData.Load());
+
+        Assert.Equal(today, WorldData.SaveData.Today.Value);
+        Assert.Equal(names, WorldData.ListAnimals.ConvertAll(a => a.GetHuman.FullName));
+        Assert.Equal(family, WorldData.ListFamilys[0].FamilyId);
+        Assert.Equal(new List<AreaName> { AreaName.area_fountain_1_1_1 }, WorldData.areaFreeHouseNormal);
+    }
+
+    [Fact]
+    public void NoSaveMeansNewWorld()
+    {
+        newDataFolder();
+        makeWorld();
+        Assert.False(WorldData.Load());
+    }
+}
