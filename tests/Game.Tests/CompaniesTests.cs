@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class CompaniesTests
+{
+    static GameDate date(int day)
+    {
+        return new GameDate(GameDate.StartYear + 3, day, GameDate.Hour.Afternoon, GameDate.Koku.First);
+    }
+
+    /// <summary> A world with `count` adults of the given group. </summary>
+    static List<HumanData> makeWorld(HumanData.Group group, int count)
+    {
+        PlayerLoop.Reset();
+        string dir = Path.Combine(Path.GetTempPath(), "companies_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Application.SetPersistentDataPath(dir);
+        new GameObject("GameSystem").AddComponent<GameSystem>();
+
+        WorldData.SaveData = new SaveInfo();
+        WorldData.SaveData.Today = date(10);
+        WorldData.ListAnimals = new List<AnimalData>();
+        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
+        WorldData.ListFamilys = new List<FamilyData>();
+        WorldData.ListDelFamilys = new List<FamilyData>();
+        WorldData.Companys = new CompanyData();
+        WorldData.Achievement = new AchievementData();
+        WorldData.History = new HistoryData();
+
+        var list = new List<HumanData>();
+        for (int i = 0; i < count; i++)
+        {
+            var man = new HumanData("M" + i, "F" + i, WorldData.SaveData.Today, ProfileData.SexCode.Male, 25 + i,
+                AppearanceData.CreateRandom(), PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
+            WorldData.ListAnimals.Add(man);
+            WorldData.DicProfiles[man.ManId] = man.Profile;
+            list.Add(man);
+        }
+        WorldData.Companys.CleanupListHuman();
+        foreach (var man in list) { man.Company = group; }
+        return list;
+    }
+
+    [Fact]
+    public void KnightTournamentPairsFightersAndAWinnerComesOut()
+    {
+        var knights = makeWorld(HumanData.Group.Knight, 5);
+        CompanyData com = WorldData.Companys;
+
+        // 5 entrants: 3 seeds skip the first round, so day 10 is one bout of two.
+        com.Matches.UpdateMatch(ScheduleSystem.EventLabel.KnightCup1, false);
+        Assert.Equal(2, com.Knights.GetPairFighter(CompanyKnight.Category.Chivalric, 10).Count);
+        Assert.Equal(4, com.Knights.GetPairFighter(CompanyKnight.Category.Chivalric, 11).Count);
+        Assert.Null(com.Knights.GetTournamentWinner(CompanyKnight.Category.Chivalric));
+
+        for (int day = 11; day <= 13; day++)
+        {
+            WorldData.SaveData.Today = date(day);
+            com.Matches.UpdateMatch(ScheduleSystem.EventLabel.KnightCup1, false);
+        }
+        HumanData winner = com.Knights.GetTournamentWinner(CompanyKnight.Category.Chivalric);
+        Assert.NotNull(winner);
+        Assert.Contains(winner, knights);
+        Assert.True(knights.TrueForAll(k => com.Knights.IsChivalricEntry(k)));
+        Assert.Equal(2, com.Knights.GetPairFighter(CompanyKnight.Category.Chivalric, 12).Count);
+    }
+
+    [Fact]
+    public void GunnerElectionPicksAChiefAmongTheVoteMembers()
+    {
+        makeWorld(HumanData.Group.Gunner, 4);
+        var schedule = new GameObject("Schedule").AddComponent<ScheduleSystem>();
+        List<HumanData> vote = WorldData.Companys.Gunners.VoteMember();
+        Assert.Equal(4, vote.Count);
+
+        typeof(ScheduleSystem).GetMethod("silentEventGunnerElection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(schedule, null);
+
+        HumanData chief = WorldData.Companys.Gunners.NextChief();
+        Assert.Contains(chief, vote);
+        Assert.True(chief.TestTitles(HumanData.Titles.NextGunner));
+    }
+
+    [Fact]
+    public void SchoolAdmitsGivesLessonsAndGraduatesInTheThirdYear()
+    {
+        var kids = makeWorld(HumanData.Group.People, 1);
+        CompanySchool school = WorldData.Companys.School;
+        HumanData kid = kids[0];
+        kid.Profile.IsAdmission = false;
+        kid.Profile.IsGraduation = false;
+
+        school.Admission(new List<HumanData> { kid });
+        Assert.Contains(kid, school.AllStudents);
+        Assert.Equal(HumanData.Group.School, kid.Company);
+        Assert.Empty(school.Student3rd);
+
+        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 5, 20, GameDate.Hour.Afternoon, GameDate.Koku.First);
+        Assert.Contains(kid, school.Student3rd);
+        List<HumanData> graduates = school.Graduation(null);
+        Assert.Contains(kid, graduates);
+        Assert.Empty(school.AllStudents);
+        Assert.True(kid.Profile.IsGraduation);
+    }
+}
