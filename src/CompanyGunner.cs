@@ -42,11 +42,11 @@ public partial class CompanyGunner
 	}
 
 	/// <summary>
-	/// 入団希望者：砲術の講座を修めた、団員でない大人
+	/// 入団希望者：どこにも属さない大人
 	/// </summary>
 	public List<HumanData> GetCandidateList
 	{
-		get { return RankManager.GroupMembers(HumanData.Group.People).FindAll(h => h.IsAdult && h.TestTitles(HumanData.Titles.Gunner)); }
+		get { return RankManager.GroupMembers(HumanData.Group.People).FindAll(h => h.IsAdult); }
 	}
 
 	public bool IsCandidate(HumanData man)

@@ -168,7 +168,7 @@ public partial class CompanyKnight
 	}
 
 	/// <summary>
-	/// 出場者：騎士大会は騎士、選抜戦は騎士でない戦える大人（成績順）
+	/// 出場者：騎士大会は騎士、選抜戦はどこにも属さない大人（成績順）
 	/// </summary>
 	private List<HumanData> pickupEntries(Category cat)
 	{
@@ -180,7 +180,7 @@ public partial class CompanyKnight
 		}
 		else
 		{
-			ls = RankManager.GroupMembers(HumanData.Group.People).FindAll(h => h.IsAdult && h.IsFighter && RankManager.IsFit(h));
+			ls = RankManager.GroupMembers(HumanData.Group.People).FindAll(h => h.IsAdult && RankManager.IsFit(h));
 			ls.Sort((x, y) => y.TournamentWinPointForChoose.CompareTo(x.TournamentWinPointForChoose));
 		}
 		return ls;

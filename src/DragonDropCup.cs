@@ -124,8 +124,7 @@ public partial class DragonDropCup
 			changed = true;
 			dragonYear = year;
 			hero.IncWin();
-			hero.SetTitles(HumanData.Titles.DragonSlayer);
-			WorldData.Companys.DistributionByDragonSlayer(hero);
+			hero.SetDragonSlayer();
 		}
 	}
 
