@@ -1,45 +1,26 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The game's persistent singleton: it owns the managers and runs the start-up (asset preload,
+/// master data, account, the saved world or a new one, then the area).
+/// </summary>
 public partial class GameSystem : MonoBehaviour
 {
-    public AssetBundleManager AssetBundleManager { get; set; }
-    public static string ChangeFormatDateStringJST2EST(string a0, bool isTime = true) { throw new System.NotImplementedException(); }
-    public static string Date2String(DateTime a0) { throw new System.NotImplementedException(); }
-    public static GameSystem Instance { get; set; }
-    public static bool IsCheater { get; set; }
-    public ScheduleSystem ScheduleManager { get; set; }
-    public static void SetDisablePausePanel() { throw new System.NotImplementedException(); }
-    public static void SetEnablePausePanel() { throw new System.NotImplementedException(); }
-    public bool AddGem(int a0, bool a1) { throw new System.NotImplementedException(); }
-    public AudioManager AudioManager { get; set; }
-    public void ExecResourceUnload() { throw new System.NotImplementedException(); }
-    public FileManager FileManager { get; set; }
-    public DateTime GetNowDateTime { get; set; }
-    public HttpManager HttpManager { get; set; }
-    public bool IsAutoBattle { get; set; }
-    public bool IsAutoExplore { get; set; }
-    public bool IsDebugMode { get; set; }
-    public bool IsNowFade { get; set; }
-    public bool IsNowSaving { get; set; }
-    public bool IsPause { get; set; }
-    public GameSystem.LocalSaveData SaveDataInfo { get; set; }
-    public void SetDisableAutoBattle() { throw new System.NotImplementedException(); }
-    public void SetDisableAutoExplore() { throw new System.NotImplementedException(); }
-    public void SetEnableAutoBattle() { throw new System.NotImplementedException(); }
-    public void SetEventWarpPlayer() { throw new System.NotImplementedException(); }
-    public void SetSleepEnabled(bool a0) { throw new System.NotImplementedException(); }
-    public void StartLocalSavePcProc(bool a0) { throw new System.NotImplementedException(); }
-    public void StartSaveProc(Action a0, Action a1, bool a2, bool a3) { throw new System.NotImplementedException(); }
-    public int TimeScale { get; set; }
+    public enum URLType
+    {
+        ItemDetails,
+        Regal,
+    }
+
+    /// <summary>Settings kept on the device.</summary>
     public partial class LocalSaveData
     {
-        public GameSystem.LocalSaveData.AnimationMode BattleAnimationMode { get; set; }
-        public bool IsNeedCacheClear { get; set; }
-        public GameSystem.LocalSaveData.NameType NamePlate { get; set; }
         public enum AnimationMode
         {
+            Normal,
             High,
         }
         public enum NameType
@@ -48,10 +29,302 @@ public partial class GameSystem : MonoBehaviour
             OldFullName,
             JapFullName,
         }
+
+        public AnimationMode BattleAnimationMode;
+        public bool IsNeedCacheClear;
+        public NameType NamePlate;
+        public int Gem;
+
+        public static LocalSaveData Load()
+        {
+            LocalSaveData data = new LocalSaveData();
+            data.BattleAnimationMode = (AnimationMode)PlayerPrefs.GetInt("battle_animation", 0);
+            data.IsNeedCacheClear = PlayerPrefs.GetInt("need_cache_clear", 0) != 0;
+            data.NamePlate = (NameType)PlayerPrefs.GetInt("name_plate", 0);
+            data.Gem = PlayerPrefs.GetInt("gem", 0);
+            return data;
+        }
+
+        public void Save()
+        {
+            PlayerPrefs.SetInt("battle_animation", (int)BattleAnimationMode);
+            PlayerPrefs.SetInt("need_cache_clear", IsNeedCacheClear ? 1 : 0);
+            PlayerPrefs.SetInt("name_plate", (int)NamePlate);
+            PlayerPrefs.SetInt("gem", Gem);
+            PlayerPrefs.Save();
+        }
     }
-    public enum URLType
+
+    /// <summary>Where each URLType's page lies, under the server's base URL.</summary>
+    private static readonly Dictionary<URLType, string> urlPaths = new Dictionary<URLType, string>() {
+        { URLType.ItemDetails, "web/item_details.html" },
+        { URLType.Regal, "web/regal.html" },
+    };
+
+    public static GameSystem Instance { get; private set; }
+    public static bool IsCheater { get; set; }
+
+    private static int disablePausePanelCount = 0;
+
+    public AssetBundleManager AssetBundleManager { get; private set; }
+    public AudioManager AudioManager { get; private set; }
+    public FileManager FileManager { get; private set; }
+    public HttpManager HttpManager { get; private set; }
+    public ScheduleSystem ScheduleManager { get; private set; }
+    public LocalSaveData SaveDataInfo { get; private set; }
+
+    public bool IsAutoBattle { get; private set; }
+    public bool IsAutoExplore { get; private set; }
+    public bool IsDebugMode { get; set; }
+    public bool IsNowFade { get; set; }
+    public bool IsNowSaving { get; private set; }
+    public bool IsPause { get; set; }
+    public bool IsSleepEnabled { get; private set; }
+
+    /// <summary>What the start-up is doing now, for the loading screen.</summary>
+    public string StartupState { get; private set; }
+    /// <summary>True once the area runs.</summary>
+    public bool IsStarted { get; private set; }
+    /// <summary>True when the event the player accepted still waits for the player to reach it.</summary>
+    public bool IsEventWarpPlayer { get; private set; }
+
+    private int timeScale = 1;
+
+    /// <summary>Game speed: 0 stops the world, 1 is normal, 2 doubles it.</summary>
+    public int TimeScale
     {
-        ItemDetails,
-        Regal,
+        get { return timeScale; }
+        set
+        {
+            timeScale = value;
+            Time.timeScale = value;
+        }
+    }
+
+    /// <summary>The device clock: every real-date rule (quests, premium, shop ends) reads it.</summary>
+    public DateTime GetNowDateTime { get { return DateTime.Now; } }
+
+    public static string ServerUrl(URLType type)
+    {
+        return HttpRequest.ServerUrl + urlPaths[type];
+    }
+
+    public static string Date2String(DateTime date)
+    {
+        return date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// A server date string ("yyyy-MM-dd HH:mm:ss") in the order the language reads it: year first
+    /// in Japanese, month first in English. The time is left out unless isTime.
+    /// </summary>
+    public static string ChangeFormatDateStringJST2EST(string date, bool isTime = true)
+    {
+        DateTime d;
+        if (!DateTime.TryParse(date, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out d)) {
+            return date;
+        }
+        string format = LanguageSettings.IsEnglish ? "MM/dd/yyyy" : "yyyy/MM/dd";
+        if (isTime) {
+            format += " HH:mm";
+        }
+        return d.ToString(format, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    public static void SetDisablePausePanel()
+    {
+        disablePausePanelCount++;
+    }
+
+    public static void SetEnablePausePanel()
+    {
+        if (disablePausePanelCount > 0) {
+            disablePausePanelCount--;
+        }
+    }
+
+    void Awake()
+    {
+        if (Instance != null && Instance != this) {
+            Destroy(gameObject);
+            return;
+        }
+        Instance = this;
+        DontDestroyOnLoad(gameObject);
+
+        IsDebugMode = Environment.GetEnvironmentVariable("GAME_DEBUG") == "1";
+        SaveDataInfo = LocalSaveData.Load();
+        FileManager = new FileManager();
+        AssetBundleManager = gameObject.AddComponent<AssetBundleManager>();
+        HttpManager = gameObject.AddComponent<HttpManager>();
+        AudioManager = gameObject.AddComponent<AudioManager>();
+        TimeScale = 1;
+    }
+
+    void OnDestroy()
+    {
+        if (Instance == this) {
+            Instance = null;
+        }
+    }
+
+    /// <summary>
+    /// The device sends the game to the background: the world pauses, unless a store screen has
+    /// turned the pause panel off.
+    /// </summary>
+    void OnApplicationPause(bool pause)
+    {
+        if (disablePausePanelCount == 0) {
+            IsPause = pause;
+        }
+    }
+
+    IEnumerator Start()
+    {
+        StartupState = "assets";
+        AssetBundleManager.StartPreLoad();
+        while (!AssetBundleManager.IsPreloadFinished) {
+            yield return null;
+        }
+
+        StartupState = "master";
+        if (SaveDataInfo.IsNeedCacheClear) {
+            Master.ClearCash();
+            SaveDataInfo.IsNeedCacheClear = false;
+            SaveDataInfo.Save();
+        }
+        List<MasterRequest> masters = new List<MasterRequest>();
+        foreach (Master.Type type in Enum.GetValues(typeof(Master.Type))) {
+            masters.Add(new MasterRequest(type));
+        }
+        while (masters.Exists(r => !r.IsFinished)) {
+            yield return null;
+        }
+
+        StartupState = "account";
+        if (string.IsNullOrEmpty(PlayerPrefs.GetString("login_key"))) {
+            bool done = false;
+            string name = "player" + UnityEngine.Random.Range(100000, 1000000);
+            string pass = Guid.NewGuid().ToString("N");
+            new CreateRequest(name, pass, r => done = true, r => done = true);
+            while (!done) {
+                yield return null;
+            }
+        }
+
+        StartupState = "world";
+        WorldData.IsMakingInitialData = true;
+        if (!WorldData.Load()) {
+            WorldData.CreateNewWorld();
+        }
+        WorldData.IsMakingInitialData = false;
+
+        ScheduleManager = gameObject.AddComponent<ScheduleSystem>();
+        yield return null;
+
+        StartupState = "area";
+        WorldData.LoadCurrentAreaScene();
+        IsStarted = true;
+        StartupState = "play";
+    }
+
+    /// <summary>
+    /// Adds to the gems the device holds. A spend that is more than it holds is refused. The
+    /// count is written at once when save.
+    /// </summary>
+    public bool AddGem(int value, bool save)
+    {
+        if (SaveDataInfo.Gem + value < 0) {
+            return false;
+        }
+        SaveDataInfo.Gem += value;
+        if (save) {
+            SaveDataInfo.Save();
+        }
+        return true;
+    }
+
+    public void SetEnableAutoBattle()
+    {
+        IsAutoBattle = true;
+    }
+
+    public void SetDisableAutoBattle()
+    {
+        IsAutoBattle = false;
+    }
+
+    public void SetEnableAutoExplore()
+    {
+        IsAutoExplore = true;
+    }
+
+    public void SetDisableAutoExplore()
+    {
+        IsAutoExplore = false;
+    }
+
+    /// <summary>Whether the device may dim its screen (it may not while the battle runs by itself).</summary>
+    public void SetSleepEnabled(bool enabled)
+    {
+        IsSleepEnabled = enabled;
+        Screen.sleepTimeout = enabled ? SleepTimeout.SystemSetting : SleepTimeout.NeverSleep;
+    }
+
+    /// <summary>The player accepted an event elsewhere: the area walks the player there.</summary>
+    public void SetEventWarpPlayer()
+    {
+        IsEventWarpPlayer = true;
+    }
+
+    /// <summary>Called by the area each frame while the player heads for an accepted event.</summary>
+    public void UpdateEventWarpPlayer()
+    {
+        if (IsEventWarpPlayer && ScheduleManager != null) {
+            ScheduleManager.DelayEventPC();
+            if (!ScheduleManager.IsSkipTimeEvent) {
+                IsEventWarpPlayer = false;
+            }
+        }
+    }
+
+    public void ExecResourceUnload()
+    {
+        Resources.UnloadUnusedAssets();
+        GC.Collect();
+    }
+
+    /// <summary>
+    /// Starts a full save of the world. It is written on the next frame; ok or ng is called with
+    /// the result. With toServer the user store is sent to the server too.
+    /// </summary>
+    public void StartSaveProc(Action ok, Action ng, bool toServer, bool show)
+    {
+        StartCoroutine(saveProc(ok, ng, toServer, WorldData.Save));
+    }
+
+    /// <summary>Starts the player's quick save.</summary>
+    public void StartLocalSavePcProc(bool show)
+    {
+        StartCoroutine(saveProc(null, null, false, () => WorldData.SavePC(true, show)));
+    }
+
+    private IEnumerator saveProc(Action ok, Action ng, bool toServer, Func<bool> save)
+    {
+        while (IsNowSaving) {
+            yield return null;
+        }
+        IsNowSaving = true;
+        yield return null;
+        IsNowSaving = false;
+        bool result = save();
+        if (result && toServer) {
+            UserItemWriteRequest.SaveChages(true);
+        }
+        if (result) {
+            if (ok != null) { ok(); }
+        } else {
+            if (ng != null) { ng(); }
+        }
     }
 }

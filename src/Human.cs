@@ -1,16 +1,117 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The view of a human: besides the model it shows the hand item, hair colour and accessories,
+/// and plays the actions the bag starts (eating lunch, putting an item down, zone actions).
+/// </summary>
 public partial class Human : AnimalView
 {
-    public void ReloadAccessoryModel() { throw new System.NotImplementedException(); }
-    public void UpdateHairColor() { throw new System.NotImplementedException(); }
-    public void UpdateHandItem() { throw new System.NotImplementedException(); }
-    public bool IsCanPutItemAction { get; set; }
-    public bool IsStayZoneTag(WorldData.Tag a0) { throw new System.NotImplementedException(); }
-    public void RemoveHandItem() { throw new System.NotImplementedException(); }
-    public void StartEatLunchAction() { throw new System.NotImplementedException(); }
-    public void StartPutItemAction() { throw new System.NotImplementedException(); }
-    public void ZoneAction(WorldData.Tag a0) { throw new System.NotImplementedException(); }
+    /// <summary>Seconds an action lasts.</summary>
+    const float actionTime = 2f;
+
+    private GameObject handItem;
+    private float actionLeft;
+
+    public HumanData Owner { get { return (HumanData)Data; } }
+    /// <summary>The item shown in the hand (0: none).</summary>
+    public uint HandItemId { get; private set; }
+    public int HairColor { get; private set; }
+    /// <summary>The action that plays now, or null.</summary>
+    public string CurrentAction { get; private set; }
+    /// <summary>The zone the human stands in (mine, herb field, feed place), if any.</summary>
+    public WorldData.Tag? StayZone { get; set; }
+
+    /// <summary>An item can be put down while no other action plays.</summary>
+    public bool IsCanPutItemAction { get { return CurrentAction == null && HandItemId != 0; } }
+
+    protected override void onModelLoaded()
+    {
+        UpdateHairColor();
+        ReloadAccessoryModel();
+        UpdateHandItem();
+    }
+
+    void Update()
+    {
+        if (CurrentAction != null) {
+            actionLeft -= Time.deltaTime;
+            if (actionLeft <= 0f) {
+                CurrentAction = null;
+            }
+        }
+    }
+
+    public void ReloadAccessoryModel()
+    {
+        foreach (AccessoryType type in AccessoryTypeExt.Types) {
+            Transform old = transform.Find(type.ToString());
+            if (old != null) {
+                Destroy(old.gameObject);
+            }
+            if (Owner.IsShowAccessory(type)) {
+                string name = Owner.Accessory.ModelName(type);
+                GameObject part = new GameObject(type.ToString());
+                part.transform.SetParent(transform, false);
+                GameSystem.Instance.AssetBundleManager.LoadAccessoryPrefab(name, asset => { });
+            }
+        }
+    }
+
+    public void UpdateHairColor()
+    {
+        HairColor = Owner.Appearance.CustomHairColor;
+    }
+
+    public void UpdateHandItem()
+    {
+        uint id = Owner.HandItemId;
+        if (id == HandItemId) {
+            return;
+        }
+        RemoveHandItem();
+        HandItemId = id;
+        if (id != 0) {
+            handItem = new GameObject("HandItem_" + id);
+            handItem.transform.SetParent(transform, false);
+        }
+    }
+
+    public void RemoveHandItem()
+    {
+        if (handItem != null) {
+            Destroy(handItem);
+            handItem = null;
+        }
+        HandItemId = 0;
+    }
+
+    public bool IsStayZoneTag(WorldData.Tag tag)
+    {
+        return StayZone.HasValue && StayZone.Value == tag;
+    }
+
+    public void StartEatLunchAction()
+    {
+        startAction("EatLunch");
+    }
+
+    public void StartPutItemAction()
+    {
+        startAction("PutItem");
+    }
+
+    public void ZoneAction(WorldData.Tag tag)
+    {
+        startAction(tag.ToString());
+    }
+
+    private void startAction(string action)
+    {
+        CurrentAction = action;
+        actionLeft = actionTime;
+        Animator animator = GetComponentInChildren<Animator>();
+        if (animator != null) {
+            animator.SetTrigger(action);
+        }
+    }
 }

@@ -9,3 +9,4 @@ public partial class UIButton : UIButtonColor
     public bool isEnabled { get; set; }
     public string normalSprite { get; set; }
 }
+public static class UICamera { public static void Click(UnityEngine.GameObject go) { } }
