@@ -53,7 +53,7 @@ public partial class AreaRoot : AbstractRoot
     public void NextKoku()
     {
         GameDate today = WorldData.SaveData.Today;
-        GameDate next = today.NextKoku();
+        GameDate next = new GameDate(today.Value + 1);
         WorldData.SaveData.Today = next;
 
         WorldData.Companys.OnChangeKoku();

@@ -215,7 +215,7 @@ public partial class GameSystem : MonoBehaviour
         StartupState = "world";
         WorldData.IsMakingInitialData = true;
         if (!WorldData.Load()) {
-            WorldData.CreateNewWorld();
+            createNewWorld();
         }
         WorldData.IsMakingInitialData = false;
 
@@ -226,6 +226,71 @@ public partial class GameSystem : MonoBehaviour
         WorldData.LoadCurrentAreaScene();
         IsStarted = true;
         StartupState = "play";
+    }
+
+    /// <summary>Residents a new world starts with, the player among them.</summary>
+    public int NewWorldResidents = 24;
+
+    /// <summary>
+    /// A new world: the start date, empty records, the weather of every zone, and the player and
+    /// the residents, each a settler in a house of the kingdom with the goods settlers start with.
+    /// </summary>
+    private void createNewWorld()
+    {
+        WorldData.SaveData = new SaveInfo();
+        WorldData.SaveData.Today = GameDate.StartDate;
+        WorldData.SaveData.PlayerId = 0;
+        WorldData.Achievement = new AchievementData();
+        WorldData.History = new HistoryData();
+        WorldData.ListAnimals = new List<AnimalData>();
+        WorldData.ListFamilys = new List<FamilyData>();
+        WorldData.ListDelFamilys = new List<FamilyData>();
+        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
+        WorldData.DropData = new DropData();
+        WorldData.DungeonPartys = new PartyManager();
+        WorldData.FarmDatas = new FarmData();
+        WorldData.TelopMessages = new TelopData();
+        WorldData.TutorialInfo = new TutorialData();
+        WorldData.WeddingSchedules = new WeddingData();
+        WorldData.ListBattles = new List<BattleData>();
+        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
+        foreach (AreaData.WeatherZone zone in Enum.GetValues(typeof(AreaData.WeatherZone))) {
+            if (zone != AreaData.WeatherZone.Unknown) {
+                WorldData.Weathers[zone] = new WeatherData(zone);
+            }
+        }
+        WorldData.areaFreeHouseNormal = new List<AreaName>();
+        foreach (AreaName area in Enum.GetValues(typeof(AreaName))) {
+            if (!area.IsUnknown() && AreaData.IsHomeArea(area)) {
+                WorldData.areaFreeHouseNormal.Add(area);
+            }
+        }
+        WorldData.Companys = new CompanyData();
+
+        GameDate today = WorldData.SaveData.Today;
+        for (int i = 0; i < NewWorldResidents; i++) {
+            ProfileData.SexCode sex = i % 2 == 0 ? ProfileData.SexCode.Male : ProfileData.SexCode.Female;
+            AreaName home = WorldData.FreeHouse;
+            if (home.IsUnknown()) {
+                home = WorldData.PlayerData != null ? WorldData.PlayerData.HomeArea : AreaName.area_fountain_1_1_1;
+            }
+            HumanData man = new HumanData(residentName(i, sex), familyNames[i % familyNames.Length], today, sex,
+                UnityEngine.Random.Range(ProfileData.AgeAdult, ProfileData.AgeOld), AppearanceData.CreateRandom(), null, home, null);
+            man.ChangeCurrentArea(home, false);
+            WorldData.ListAnimals.Add(man);
+            man.AddInitialItem();
+        }
+        WorldData.Companys.CleanupListHuman();
+    }
+
+    private static readonly string[] familyNames = { "Abbot", "Baker", "Carter", "Dyer", "Fisher", "Glover", "Hunter", "Mason", "Porter", "Slater", "Turner", "Weaver" };
+    private static readonly string[] maleNames = { "Alan", "Bert", "Cedric", "Dane", "Edwin", "Felix", "Gareth", "Hugo", "Ivo", "Jory", "Kit", "Leon" };
+    private static readonly string[] femaleNames = { "Ada", "Beth", "Cora", "Dora", "Edith", "Fern", "Greta", "Hilda", "Iris", "Joan", "Kate", "Lena" };
+
+    private static string residentName(int i, ProfileData.SexCode sex)
+    {
+        string[] names = sex == ProfileData.SexCode.Male ? maleNames : femaleNames;
+        return names[(i / 2) % names.Length];
     }
 
     /// <summary>
