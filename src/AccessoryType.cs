@@ -4,9 +4,9 @@ using UnityEngine;
 
 public enum AccessoryType
 {
-    Glass,
-    Shoulder,
-    Head,
-    Hip,
-    NoType,
+	Glass,
+	Shoulder,
+	Head,
+	Hip,
+	NoType,
 }

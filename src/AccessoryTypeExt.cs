@@ -4,5 +4,8 @@ using UnityEngine;
 
 public static partial class AccessoryTypeExt
 {
-    public static AccessoryType[] Types { get; set; }
+	private static readonly AccessoryType[] types = { AccessoryType.Glass, AccessoryType.Shoulder, AccessoryType.Head, AccessoryType.Hip };
+
+	/// <summary>装着できる部位（NoType を除く）</summary>
+	public static AccessoryType[] Types { get { return types; } }
 }

@@ -2,10 +2,38 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>ポイント（今の期間と存在通算）</summary>
+[Serializable]
 public partial class EarnedPoints
 {
-    public bool AddPoint(int a0) { throw new System.NotImplementedException(); }
-    public static EarnedPoints Load5792() { throw new System.NotImplementedException(); }
-    public int Local { get; set; }
-    public int Total { get; set; }
+	private int local = 0;
+	private int total = 0;
+
+	public int Local { get { return local; } }
+	public int Total { get { return total; } }
+
+	/// <summary>加算する。0 なら何もしない</summary>
+	public bool AddPoint(int add)
+	{
+		if (add == 0) {
+			return false;
+		}
+		local += add;
+		total += add;
+		return true;
+	}
+
+	public void Save5792()
+	{
+		SaveManager.Write(local);
+		SaveManager.Write(total);
+	}
+
+	public static EarnedPoints Load5792()
+	{
+		EarnedPoints p = new EarnedPoints();
+		p.local = SaveManager.ReadInt();
+		p.total = SaveManager.ReadInt();
+		return p;
+	}
 }

@@ -2,7 +2,42 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>装備しているアイテムの効果</summary>
+[Serializable]
 public partial class EnchantData
 {
-    public int GetEffectValue(ItemType a0) { throw new System.NotImplementedException(); }
+	private uint[] items;
+
+	public EnchantData(uint[] items)
+	{
+		this.items = (items == null) ? new uint[0] : (uint[])items.Clone();
+	}
+
+	public bool IsExist
+	{
+		get {
+			foreach (uint id in items) {
+				if (id != 0 && Master.GetItemRecord(id) != null) {
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+
+	/// <summary>その種類の効果値の合計</summary>
+	public int GetEffectValue(ItemType type)
+	{
+		int value = 0;
+		foreach (uint id in items) {
+			if (id == 0) {
+				continue;
+			}
+			MasterItem item = Master.GetItemRecord(id);
+			if (item != null && item.Type == type) {
+				value += item.EffectValue;
+			}
+		}
+		return value;
+	}
 }

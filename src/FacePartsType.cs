@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>顔のパーツの年齢</summary>
 public enum FacePartsType
 {
-    None,
+	None,
+	Adult,
+	Child,
+	Baby,
 }

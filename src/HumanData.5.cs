@@ -2,136 +2,708 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// 人物データ：称号・所属・フラグの定義、友達、武器とスキル、体調、セーブ
+/// </summary>
 public partial class HumanData : AnimalData
 {
-    public ActionData actionData { get; set; }
-    public void AddEffectToTop(string a0) { throw new System.NotImplementedException(); }
-    public void AddFatigue(int a0) { throw new System.NotImplementedException(); }
-    public void AddHappy(HappyData.Type a0) { throw new System.NotImplementedException(); }
-    public void AddParamExp(AnimalData.ParamCode a0, int a1) { throw new System.NotImplementedException(); }
-    public bool AddSkill(uint a0, SkillSlot a1, int a2) { throw new System.NotImplementedException(); }
-    public void AddSkills(List<uint> a0) { throw new System.NotImplementedException(); }
-    public bool AddWeapon(WeaponData a0) { throw new System.NotImplementedException(); }
-    public void AddWeapons(List<uint> a0) { throw new System.NotImplementedException(); }
-    public int AgilityNow { get; set; }
-    public int changeBagChecker { get; set; }
-    public void ChangeNewHouse(AreaName a0, bool a1, bool a2) { throw new System.NotImplementedException(); }
-    public void ChangeToBaby() { throw new System.NotImplementedException(); }
-    public void CleanAutoHello() { throw new System.NotImplementedException(); }
-    public void CompleteAchievement(AchievementData.Kind a0) { throw new System.NotImplementedException(); }
-    public void DecLifeYear(int a0) { throw new System.NotImplementedException(); }
-    public bool EatItem(MasterItem a0) { throw new System.NotImplementedException(); }
-    public EnchantData Enchant { get; set; }
-    public object equipSkills { get; set; }
-    public WeaponData equipWeapon { get; set; }
-    public void EventWarp(AreaName a0) { throw new System.NotImplementedException(); }
-    public int FindFriendIndex(uint a0) { throw new System.NotImplementedException(); }
-    public uint GetCurrentAccessory(AccessoryType a0) { throw new System.NotImplementedException(); }
-    public int getDyeColor(MasterItem a0) { throw new System.NotImplementedException(); }
-    public float GetEnchantEffectValue(ItemType a0) { throw new System.NotImplementedException(); }
-    public HumanData GetFiance { get; set; }
-    public AnimalData.Param GetParam(AnimalData.ParamCode a0) { throw new System.NotImplementedException(); }
-    public int Happy { get; set; }
-    public void IncPerfume() { throw new System.NotImplementedException(); }
-    public bool IsBestFriend(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsCanDungeon { get; set; }
-    public bool IsDeadPC { get; set; }
-    public bool IsEquipEnchant { get; set; }
-    public bool IsFiance(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsFighter { get; set; }
-    public bool IsFriend(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsGaveCostume { get; set; }
-    public bool IsGaveGlass { get; set; }
-    public bool IsGaveHead { get; set; }
-    public bool IsGaveHip { get; set; }
-    public bool IsGaveShoulder { get; set; }
-    public bool IsGoodFriend(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool isGrandsonRoyal5590(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsGunnerOld { get; set; }
-    public bool IsHaveSkill(uint a0) { throw new System.NotImplementedException(); }
-    public bool IsHaveWeapon(uint a0) { throw new System.NotImplementedException(); }
-    public bool IsHusband(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsKnightOld { get; set; }
-    public bool IsManual { get; set; }
-    public bool IsParent(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool IsStanding { get; set; }
-    public bool IsStinking { get; set; }
-    public bool IsStrikerOld { get; set; }
-    public FriendInfo[] ListFriends { get; set; }
-    public FriendRank LoveRank { get; set; }
-    public AnimalData.Param[] param { get; set; }
-    public void RemoveWeaponAll() { throw new System.NotImplementedException(); }
-    public void ResetAction() { throw new System.NotImplementedException(); }
-    public void ResetSmell() { throw new System.NotImplementedException(); }
-    public void setActionData(ActionData.ActionCode a0, HumanData a1, AreaName a2) { throw new System.NotImplementedException(); }
-    public void SetBadSmell() { throw new System.NotImplementedException(); }
-    public void setDisableSimleSavePC() { throw new System.NotImplementedException(); }
-    public int SpiritNow { get; set; }
-    public int StrengthNow { get; set; }
-    public bool TestFamily(HumanData a0) { throw new System.NotImplementedException(); }
-    public bool TestOverFriend(HumanData a0, FriendRank a1) { throw new System.NotImplementedException(); }
-    public void updatePermanencyEffect() { throw new System.NotImplementedException(); }
-    public WeaponData Weapon { get; set; }
-    public WeaponAttribute WeaponAttribute { get; set; }
-    public uint WeaponId { get; set; }
-    public bool AutoEquipSkills(WeaponAttribute a0) { throw new System.NotImplementedException(); }
-    public List<HumanData> GetTodayBabys(bool a0) { throw new System.NotImplementedException(); }
-    public bool IsEquipGlass { get; set; }
-    public bool IsFatigue80Per { get; set; }
-    public bool IsFirstGeneration { get; set; }
-    public bool StartAutoMove(AnimalData a0) { throw new System.NotImplementedException(); }
-    public bool AddWeapon(uint a0) { throw new System.NotImplementedException(); }
-    public bool IsCostumeLicence(HumanData.Group[] a0) { throw new System.NotImplementedException(); }
-    public enum Group
-    {
-        Farmer,
-        Knight,
-        Gunner,
-        Royal,
-        Striker,
-        Temple,
-        People,
-        Traveler,
-        School,
-        Unknown,
-    }
-    public enum Titles
-    {
-        NoType,
-        Warrior,
-        Bishop,
-        DragonSlayer,
-        Hero,
-        MasterSword,
-        MasterAxe,
-        MasterGun,
-        SwordMan,
-        Gunner,
-        NextSword,
-        NextGunner,
-        MasterBishop,
-        MasterFarmer,
-        BestWorker,
-        MVP,
-        Worker,
-        EnaChild,
-        Leaders,
-        TopStudent,
-        FishMaster,
-    }
-    public enum humanFlags
-    {
-        Pregnant,
-        HaveBaby,
-        Dangerously,
-        Migrant,
-        HugBaby,
-        Ending,
-        WantMarry,
-        NewPeople,
-        EndVoteM,
-        EndVoteF,
-        DateLeader,
-        DateChaser,
-    }
+	/// <summary>所属</summary>
+	public enum Group
+	{
+		Unknown,
+		People,
+		Farmer,
+		Knight,
+		Striker,
+		Gunner,
+		Temple,
+		Royal,
+		Traveler,
+		School,
+	}
+
+	/// <summary>称号（ビットフラグ、0x4000 は使わない）</summary>
+	[Flags]
+	public enum Titles
+	{
+		NoType			= 0,
+		DragonSlayer	= 1 << 0,
+		Hero			= 1 << 1,
+		EnaChild		= 1 << 2,
+		MasterSword		= 1 << 3,
+		MasterAxe		= 1 << 4,
+		MasterGun		= 1 << 5,
+		Leaders			= 1 << 6,
+		SwordMan		= 1 << 7,
+		Warrior			= 1 << 8,
+		Gunner			= 1 << 9,
+		NextSword		= 1 << 10,
+		NextGunner		= 1 << 11,
+		MasterFarmer	= 1 << 12,
+		BestWorker		= 1 << 13,
+		MVP				= 1 << 15,
+		Worker			= 1 << 16,
+		MasterBishop	= 1 << 17,
+		Bishop			= 1 << 18,
+		TopStudent		= 1 << 19,
+		FishMaster		= 1 << 20,
+	}
+
+	/// <summary>状態フラグ（ビットフラグ）</summary>
+	[Flags]
+	public enum humanFlags
+	{
+		Pregnant	= 1 << 0,
+		HaveBaby	= 1 << 1,
+		Dangerously	= 1 << 2,
+		Migrant		= 1 << 3,
+		HugBaby		= 1 << 4,
+		Ending		= 1 << 5,
+		WantMarry	= 1 << 6,
+		NewPeople	= 1 << 7,
+		EndVoteM	= 1 << 8,
+		EndVoteF	= 1 << 9,
+		DateLeader	= 1 << 10,
+		DateChaser	= 1 << 11,
+	}
+
+	public const int LimitFatigue = 100;
+	public const int LimitHappy = 100;
+
+	private int fatigue = 0;
+	private int happy = 0;
+	private byte perfume = 0;
+	private List<WeaponData> weapons = new List<WeaponData>();
+	private WeaponData equipWeapon = WeaponData.None;
+	private Dictionary<uint, int> skills = new Dictionary<uint, int>();
+	private uint[] equipSkills = null;
+
+	[NonSerialized]
+	private bool isManual = false;
+	[NonSerialized]
+	public int changeBagChecker = 0;
+
+	//========================================================================================
+	// セーブ / ロード
+	//========================================================================================
+
+	public static new HumanData Load5792()
+	{
+		return new HumanData();
+	}
+
+	protected override void save5792Extra()
+	{
+		SaveManager.Write(fatigue);
+		SaveManager.Write(happy);
+		SaveManager.Write(perfume);
+		SaveManager.Write(weapons.Count);
+		foreach (WeaponData w in weapons) {
+			SaveManager.Write(w.WeaponId);
+			SaveManager.Write(w.Exp);
+			SaveManager.Write(w.EquipFlag);
+		}
+		SaveManager.Write(equipWeapon.WeaponId);
+		SaveManager.Write(skills.Count);
+		foreach (KeyValuePair<uint, int> s in skills) {
+			SaveManager.Write(s.Key);
+			SaveManager.Write(s.Value);
+		}
+		writeArray(equipSkills);
+	}
+
+	protected override void load5792Extra()
+	{
+		fatigue = SaveManager.ReadInt();
+		happy = SaveManager.ReadInt();
+		perfume = SaveManager.ReadByte();
+		weapons = new List<WeaponData>();
+		int count = SaveManager.ReadInt();
+		for (int i = 0; i < count; i++) {
+			uint id = SaveManager.ReadUInt();
+			int exp = SaveManager.ReadInt();
+			weapons.Add(new WeaponData(id, exp, SaveManager.ReadByte()));
+		}
+		uint equip = SaveManager.ReadUInt();
+		equipWeapon = weapons.Find(w => w.WeaponId == equip);
+		skills = new Dictionary<uint, int>();
+		count = SaveManager.ReadInt();
+		for (int i = 0; i < count; i++) {
+			uint id = SaveManager.ReadUInt();
+			skills[id] = SaveManager.ReadInt();
+		}
+		equipSkills = SaveManager.ReadArrayUInt();
+	}
+
+	private static void writeArray(uint[] list)
+	{
+		int count = (list == null) ? -1 : list.Length;
+		SaveManager.Write(count);
+		for (int i = 0; i < count; i++) {
+			SaveManager.Write(list[i]);
+		}
+	}
+
+	private static void writeSub(bool exist)
+	{
+		SaveManager.Write(exist);
+	}
+
+	/// <summary>ロード用コンストラクタ HumanData() と同じ順で書く</summary>
+	protected override bool save5792Body()
+	{
+		SaveManager.Write(sum);
+		SaveManager.Write(phFlags);
+		SaveManager.Write((ushort)life);
+		SaveManager.Write(peopleDays);
+		SaveManager.Write(afterDateMan);
+		SaveManager.Write((ushort)countLover);
+		SaveManager.Write(brokenHeart);
+		SaveManager.Write(money);
+		SaveManager.Write(hcg);
+		SaveManager.Write(companyRank);
+		SaveManager.Write(flgT);
+		SaveManager.Write(dateMode);
+		SaveManager.Write(mySmell);
+		SaveManager.Write(wantDungeon);
+		SaveManager.Write(leftMotyuDays);
+		SaveManager.Write(wrapSlotNo);
+
+		int count = (bagItems == null) ? -1 : bagItems.Count;
+		SaveManager.Write(count);
+		if (bagItems != null) {
+			foreach (KeyValuePair<uint, int> pair in bagItems) {
+				SaveManager.Write(pair.Key);
+				SaveManager.Write(pair.Value);
+			}
+		}
+		writeArray(equipItem);
+		count = (dungeonMember == null) ? -1 : dungeonMember.Count;
+		SaveManager.Write(count);
+		for (int i = 0; i < count; i++) {
+			SaveManager.Write(dungeonMember[i]);
+		}
+
+		writeSub(tomorrowDate != null);
+		if (tomorrowDate != null) { tomorrowDate.Save5792(); }
+		writeSub(todayDate != null);
+		if (todayDate != null) { todayDate.Save5792(); }
+
+		writeSub(questData != null);
+		if (questData != null) { questData.Save5792(); }
+
+		SaveManager.Write(deadPlayer);
+
+		EarnedPoints[] points = { jobPoint, explorePoint, schoolPoint };
+		foreach (EarnedPoints p in points) {
+			writeSub(p != null);
+			if (p != null) { p.Save5792(); }
+		}
+		WinLossRecord[] records = { matchPointLocal, matchPointTotal };
+		foreach (WinLossRecord r in records) {
+			writeSub(r != null);
+			if (r != null) { r.Save5792(); }
+		}
+
+		writeSub(talentsData != null);
+		if (talentsData != null) { talentsData.Save5792(); }
+		writeSub(personality != null);
+		if (personality != null) { personality.Save5792(); }
+		writeSub(jobTitle != null);
+		if (jobTitle != null) { jobTitle.Save5792(); }
+		writeSub(accessoryData != null);
+		if (accessoryData != null) { accessoryData.Save5792(); }
+		writeSub(costumeData != null);
+		if (costumeData != null) { costumeData.Save5792(); }
+		AnimalData.WriteDate(endLicenceCostume);
+
+		return SaveManager.Write(dungeonLeader);
+	}
+
+	/// <summary>簡易セーブを無効にする</summary>
+	public void setDisableSimleSavePC()
+	{
+		WorldData.SetDisableSimleSavePC();
+	}
+
+	//========================================================================================
+	// 行動
+	//========================================================================================
+
+	public bool IsManual
+	{
+		get { return isManual; }
+		set { isManual = value; }
+	}
+
+	public void ResetAction()
+	{
+		actionData = new ActionData();
+		actionData.TargetArea = NowArea;
+	}
+
+	public void setActionData(ActionData.ActionCode code, HumanData you, AreaName target)
+	{
+		actionData.Action = code;
+		actionData.TalkTarget = you;
+		actionData.TargetArea = target;
+	}
+
+	/// <summary>相手のところまで自動で歩く</summary>
+	public bool StartAutoMove(AnimalData you)
+	{
+		if (you == null || !you.IsLiving || you.NowArea.IsUnknown()) {
+			return false;
+		}
+		actionData.Action = ActionData.ActionCode.FreeRandom;
+		actionData.TalkTarget = you;
+		actionData.TargetArea = you.NowArea;
+		isManual = false;
+		return true;
+	}
+
+	public void CleanAutoHello()
+	{
+		actionData.TalkTarget = null;
+	}
+
+	/// <summary>イベントの場所へ移す</summary>
+	public void EventWarp(AreaName area)
+	{
+		IsEvent = true;
+		ChangeCurrentArea(area, true);
+		actionData.TargetArea = area;
+	}
+
+	/// <summary>家族ごと新しい家に移る</summary>
+	public void ChangeNewHouse(AreaName area, bool isPlayerHouse, bool isMove)
+	{
+		FamilyData family = Familys;
+		if (family == null) {
+			return;
+		}
+		AreaName old = family.HomeArea;
+		family.HomeArea = area;
+		WorldData.changeFreeHouse = true;
+		changeFlag = true;
+		setDisableSimleSavePC();
+		if (isMove && NowArea.IsEqual(old)) {
+			ChangeCurrentArea(area, true);
+		}
+	}
+
+	public void AddEffectToTop(string name)
+	{
+		if (IsView) {
+			Effect effect = Effect.Create(name, 10);
+			if (effect != null) {
+				Transform top = (ViewObject.CenterTarget != null) ? ViewObject.CenterTarget : ViewObject.transform;
+				effect.transform.parent = top;
+				effect.transform.position = top.position;
+			}
+		}
+	}
+
+	//========================================================================================
+	// 誕生と寿命
+	//========================================================================================
+
+	public void DecLifeYear(int year)
+	{
+		Life = Life - GameDate.YearToDay(year);
+	}
+
+	/// <summary>初代（親のいない入植者）か</summary>
+	public bool IsFirstGeneration
+	{
+		get {
+			List<uint> parents = Profile.Parents;
+			return parents == null || parents.FindIndex(p => p != 0) < 0;
+		}
+	}
+
+	/// <summary>今日生まれる子供（お腹の子）</summary>
+	public List<HumanData> GetTodayBabys(bool today)
+	{
+		List<uint> children = Profile.Children;
+		List<HumanData> list = new List<HumanData>();
+		if (children == null) {
+			return list;
+		}
+		int now = WorldData.SaveData.Today.Value;
+		foreach (uint id in children) {
+			HumanData child = WorldData.FindHuman(id);
+			if (child != null && child.IsHide && child.IsLiving) {
+				if (!today || child.BirthDay.Value <= now) {
+					list.Add(child);
+				}
+			}
+		}
+		return list;
+	}
+
+	/// <summary>お腹の子が生まれる</summary>
+	public void ChangeToBaby()
+	{
+		changeFlag = true;
+		IsHide = false;
+		Company = Group.People;
+		ChangeCurrentArea(HomeArea, true);
+		ResetAction();
+		List<uint> parents = Profile.Parents;
+		if (parents != null) {
+			foreach (uint id in parents) {
+				HumanData parent = WorldData.FindHuman(id);
+				if (parent != null && parent.IsFemale) {
+					parent.clrHumanFlags(humanFlags.Pregnant);
+					parent.ClrHaveBaby();
+				}
+			}
+		}
+		setDisableSimleSavePC();
+	}
+
+	public bool IsDeadPC
+	{
+		get {
+			HumanData pc = WorldData.PlayerData;
+			return pc != null && pc.deadPlayer != null && pc.deadPlayer.Who == ManId;
+		}
+	}
+
+	/// <summary>永続効果（状態の表示）を更新する</summary>
+	public void updatePermanencyEffect()
+	{
+		if (IsView) {
+			ViewObject.ReloadModel();
+		}
+	}
+
+	//========================================================================================
+	// 体調・幸福・におい
+	//========================================================================================
+
+	public int Fatigue { get { return fatigue; } }
+
+	public void AddFatigue(int value)
+	{
+		int old = fatigue;
+		fatigue = UnityUtility.Range(0, LimitFatigue, fatigue + value);
+		if (old != fatigue) {
+			changeFlag = true;
+		}
+	}
+
+	public bool IsFatigue80Per { get { return fatigue * 100 >= LimitFatigue * 80; } }
+
+	/// <summary>立てないほど疲れている</summary>
+	public bool IsStanding { get { return fatigue >= LimitFatigue; } }
+
+	public int Happy
+	{
+		get { return happy; }
+		set {
+			happy = UnityUtility.Range(-LimitHappy, LimitHappy, value);
+			changeFlag = true;
+		}
+	}
+
+	public void AddHappy(HappyData.Type type)
+	{
+		Happy = happy + HappyData.Value(type);
+	}
+
+	public void IncPerfume()
+	{
+		if (perfume < 0xff) {
+			perfume++;
+		}
+		mySmell = 0;
+		changeFlag = true;
+	}
+
+	public void ResetSmell()
+	{
+		mySmell = 0;
+		changeFlag = true;
+	}
+
+	public void SetBadSmell()
+	{
+		mySmell = 1;
+		changeFlag = true;
+	}
+
+	public bool IsStinking { get { return mySmell != 0; } }
+
+	//========================================================================================
+	// 食べる・染める
+	//========================================================================================
+
+	public bool EatItem(MasterItem what)
+	{
+		if (what == null) {
+			return false;
+		}
+		AddFatigue(-what.EffectValue);
+		if (IsView) {
+			HumanObject.StartEatLunchAction();
+		}
+		return true;
+	}
+
+	public int getDyeColor(MasterItem what)
+	{
+		return what.EffectValue;
+	}
+
+	//========================================================================================
+	// 所属
+	//========================================================================================
+
+	public bool IsFighter { get { return IsKnight || IsStriker; } }
+	public bool IsKnightOld { get { return IsKnight && (IsHandTitle(global::JobTitle.Index.KnightCaptain) || IsHandTitle(global::JobTitle.Index.KnightHeavy)); } }
+	public bool IsStrikerOld { get { return IsStriker && (IsHandTitle(global::JobTitle.Index.StrikerCaptain) || IsHandTitle(global::JobTitle.Index.StrikerLeader)); } }
+	public bool IsGunnerOld { get { return IsGunner && (IsHandTitle(global::JobTitle.Index.GunnerMaster) || IsHandTitle(global::JobTitle.Index.GunnerLeader)); } }
+	public bool IsCanDungeon { get { return IsAdult && IsLiving; } }
+
+	public bool IsCostumeLicence(Group[] teams)
+	{
+		Group licence = getCostumeLicence;
+		return Array.IndexOf(teams, licence) >= 0;
+	}
+
+	public void CompleteAchievement(AchievementData.Kind kind)
+	{
+		if (IsPlayer && !WorldData.IsMakingInitialData) {
+			WorldData.Achievement.SetComplete(kind);
+		}
+	}
+
+	//========================================================================================
+	// アクセサリ
+	//========================================================================================
+
+	[NonSerialized]
+	private bool isGaveGlass, isGaveShoulder, isGaveHead, isGaveHip, isGaveCostume;
+
+	public bool IsGaveGlass { get { return isGaveGlass; } set { isGaveGlass = value; } }
+	public bool IsGaveShoulder { get { return isGaveShoulder; } set { isGaveShoulder = value; } }
+	public bool IsGaveHead { get { return isGaveHead; } set { isGaveHead = value; } }
+	public bool IsGaveHip { get { return isGaveHip; } set { isGaveHip = value; } }
+	public bool IsGaveCostume { get { return isGaveCostume; } set { isGaveCostume = value; } }
+
+	public uint GetCurrentAccessory(AccessoryType type)
+	{
+		return (accessoryData == null) ? 0 : accessoryData.GetCurrentEquip(type);
+	}
+
+	public bool IsEquipGlass { get { return GetCurrentAccessory(AccessoryType.Glass) != 0; } }
+
+	//========================================================================================
+	// エンチャント
+	//========================================================================================
+
+	public EnchantData Enchant { get { return new EnchantData(equipItem); } }
+
+	public bool IsEquipEnchant { get { return Enchant.IsExist; } }
+
+	public float GetEnchantEffectValue(ItemType type)
+	{
+		return Enchant.GetEffectValue(type);
+	}
+
+	//========================================================================================
+	// 武器とスキル
+	//========================================================================================
+
+	public WeaponData Weapon { get { return equipWeapon; } }
+	public uint WeaponId { get { return equipWeapon.WeaponId; } }
+	public WeaponAttribute WeaponAttribute { get { return equipWeapon.Attribute; } }
+
+	public bool IsHaveWeapon(uint weaponId)
+	{
+		return weapons.FindIndex(w => w.WeaponId == weaponId) >= 0;
+	}
+
+	public bool AddWeapon(WeaponData weapon)
+	{
+		if (!weapon.IsExist || IsHaveWeapon(weapon.WeaponId)) {
+			return false;
+		}
+		weapons.Add(weapon);
+		if (!equipWeapon.IsExist) {
+			equipWeapon = weapon;
+		}
+		changeFlag = true;
+		return true;
+	}
+
+	public bool AddWeapon(uint weaponId)
+	{
+		return AddWeapon(new WeaponData(weaponId));
+	}
+
+	public void AddWeapons(List<uint> list)
+	{
+		foreach (uint id in list) {
+			AddWeapon(id);
+		}
+	}
+
+	public void RemoveWeaponAll()
+	{
+		weapons.Clear();
+		equipWeapon = WeaponData.None;
+		changeFlag = true;
+	}
+
+	public bool IsHaveSkill(uint skillId)
+	{
+		return skills.ContainsKey(skillId);
+	}
+
+	public bool AddSkill(uint skillId, SkillSlot slot, int exp)
+	{
+		if (skillId == 0 || IsHaveSkill(skillId)) {
+			return false;
+		}
+		skills[skillId] = exp;
+		if (slot != SkillSlot.None) {
+			int max = Enum.GetValues(typeof(SkillSlot)).Length;
+			if (equipSkills == null || equipSkills.Length < max) {
+				uint[] list = new uint[max];
+				if (equipSkills != null) {
+					equipSkills.CopyTo(list, 0);
+				}
+				equipSkills = list;
+			}
+			equipSkills[(int)slot] = skillId;
+		}
+		changeFlag = true;
+		return true;
+	}
+
+	public void AddSkills(List<uint> list)
+	{
+		foreach (uint id in list) {
+			AddSkill(id, SkillSlot.None, 0);
+		}
+	}
+
+	/// <summary>持っているスキルを空いている枠に装備する</summary>
+	public bool AutoEquipSkills(WeaponAttribute attribute)
+	{
+		int max = Enum.GetValues(typeof(SkillSlot)).Length;
+		uint[] list = new uint[max];
+		if (equipSkills != null) {
+			Array.Copy(equipSkills, list, Math.Min(max, equipSkills.Length));
+		}
+		bool changed = false;
+		foreach (uint id in skills.Keys) {
+			if (Array.IndexOf(list, id) >= 0) {
+				continue;
+			}
+			int free = Array.IndexOf(list, 0u, 1);
+			if (free < 0) {
+				break;
+			}
+			list[free] = id;
+			changed = true;
+		}
+		if (changed) {
+			equipSkills = list;
+			changeFlag = true;
+		}
+		return changed;
+	}
+
+	//========================================================================================
+	// 友達・家族
+	//========================================================================================
+
+	private FriendInfo findFriend(HumanData you)
+	{
+		if (you == null || friends == null) {
+			return null;
+		}
+		return friends.Find(f => f.Who == you.ManId);
+	}
+
+	/// <summary>相手の友達ランクが rank 以上</summary>
+	public bool TestOverFriend(HumanData you, FriendRank rank)
+	{
+		FriendInfo info = findFriend(you);
+		return info != null && info.Rank >= rank;
+	}
+
+	public bool IsFriend(HumanData you) { FriendInfo info = findFriend(you); return info != null && info.Rank == FriendRank.Friend; }
+	public bool IsGoodFriend(HumanData you) { FriendInfo info = findFriend(you); return info != null && info.Rank == FriendRank.GoodFriend; }
+	public bool IsBestFriend(HumanData you) { FriendInfo info = findFriend(you); return info != null && info.Rank == FriendRank.BestFriend; }
+	public bool IsFiance(HumanData you) { FriendInfo info = findFriend(you); return info != null && info.IsFiance; }
+
+	public bool IsHusband(HumanData you)
+	{
+		return you != null && Profile.HusbandID == you.ManId;
+	}
+
+	public HumanData GetFiance
+	{
+		get {
+			if (friends != null) {
+				FriendInfo info = friends.Find(f => f.IsFiance);
+				if (info != null && info.Data != null) {
+					return info.Data.GetHuman;
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>一番仲の良い相手へのランク</summary>
+	public FriendRank LoveRank
+	{
+		get {
+			FriendRank rank = FriendRank.DontLike;
+			if (friends != null) {
+				foreach (FriendInfo info in friends) {
+					if (info.Rank > rank) { rank = info.Rank; }
+				}
+			}
+			return rank;
+		}
+	}
+
+	public bool IsParent(HumanData you)
+	{
+		List<uint> parents = Profile.Parents;
+		return you != null && parents != null && parents.Contains(you.ManId);
+	}
+
+	public bool TestFamily(HumanData you)
+	{
+		if (you == null) {
+			return false;
+		}
+		if (FamilyId != 0 && FamilyId == you.FamilyId) {
+			return true;
+		}
+		return IsParent(you) || you.IsParent(this) || IsHusband(you) || you.IsHusband(this);
+	}
+
+	/// <summary>prince の孫か</summary>
+	public bool isGrandsonRoyal5590(HumanData prince)
+	{
+		List<uint> parents = Profile.Parents;
+		if (prince == null || parents == null) {
+			return false;
+		}
+		foreach (uint id in parents) {
+			ProfileData parent = WorldData.FindProfile(id);
+			if (parent != null && parent.Parents != null && parent.Parents.Contains(prince.ManId)) {
+				return true;
+			}
+		}
+		return false;
+	}
 }

@@ -2,11 +2,16 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>仕事の種類ごとの仕事ポイント（値がポイント）</summary>
 public partial class JobPointData
 {
-    public static int Value(JobPointData.Type a0) { throw new System.NotImplementedException(); }
-    public enum Type
-    {
-        None,
-    }
+	public enum Type
+	{
+		None = 0,
+	}
+
+	public static int Value(Type type)
+	{
+		return (int)type;
+	}
 }

@@ -2,9 +2,23 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>人間をIDで持つ</summary>
+[Serializable]
 public partial class ManID
 {
-    public HumanData Data { get; set; }
-    public uint Who { get; set; }
-    public ManID(HumanData a0) { throw new System.NotImplementedException(); }
+	private uint who;
+
+	public ManID(HumanData man)
+	{
+		who = (man == null) ? 0u : man.ManId;
+	}
+
+	public ManID(uint who)
+	{
+		this.who = who;
+	}
+
+	public uint Who { get { return who; } }
+
+	public HumanData Data { get { return WorldData.FindHuman(who); } }
 }

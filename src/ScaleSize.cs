@@ -4,5 +4,7 @@ using UnityEngine;
 
 public enum ScaleSize
 {
-    S,
+	S,
+	M,
+	L,
 }

@@ -2,7 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>文字列の拡張</summary>
 public static partial class StringExt
 {
-    public static T0 Parse<T0>(this string a0) { throw new System.NotImplementedException(); }
+	/// <summary>列挙型の名前として解釈する</summary>
+	public static T Parse<T>(this string text)
+	{
+		return (T)Enum.Parse(typeof(T), text);
+	}
 }

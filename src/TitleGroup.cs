@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>称号のグループ</summary>
 public enum TitleGroup
 {
-    Fight,
-    Temple,
-    Job,
-    Other,
-    Unknown,
+	Fight,
+	Temple,
+	Job,
+	Other,
+	Unknown,
 }
