@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 /// <summary>
@@ -107,6 +106,8 @@ public partial class AnimalData
 	protected ActionData actionData = new ActionData();
 	[NonSerialized]
 	private AnimalView viewObject = null;
+	[NonSerialized]
+	private bool isActive = false;
 	[NonSerialized]
 	private bool isEvent = false;
 	[NonSerialized]
@@ -236,32 +237,6 @@ public partial class AnimalData
 	}
 
 	// 文字列と日付の保存（SaveManager の基本型だけで書く）
-	internal static void WriteString(string text)
-	{
-		if (text == null) {
-			SaveManager.Write(-1);
-			return;
-		}
-		byte[] bytes = Encoding.UTF8.GetBytes(text);
-		SaveManager.Write(bytes.Length);
-		foreach (byte b in bytes) {
-			SaveManager.Write(b);
-		}
-	}
-
-	internal static string ReadString()
-	{
-		int len = SaveManager.ReadInt();
-		if (len < 0) {
-			return null;
-		}
-		byte[] bytes = new byte[len];
-		for (int i = 0; i < len; i++) {
-			bytes[i] = SaveManager.ReadByte();
-		}
-		return Encoding.UTF8.GetString(bytes);
-	}
-
 	internal static void WriteDate(GameDate date)
 	{
 		SaveManager.Write(date != null);
@@ -373,8 +348,12 @@ public partial class AnimalData
 
 	public bool IsView { get { return viewObject != null; } }
 
-	/// <summary>今のエリアで動いているか</summary>
-	public bool IsActive { get { return WorldData.CurrentAreaAnimals.Contains(this); } }
+	/// <summary>今のエリアで動いているか（WorldData のアクティブリスト）</summary>
+	public bool IsActive
+	{
+		get { return isActive; }
+		set { isActive = value; }
+	}
 
 	//========================================================================================
 	// 場所と行動

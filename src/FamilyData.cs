@@ -11,35 +11,23 @@ public partial class FamilyData
 	private uint familyId;
 	private string familyName;
 	private AreaName homeArea;
-	private uint leader;
-	private List<uint> parents = new List<uint>();
+	private uint leader = 0;
+	private List<uint> members = new List<uint>();
 	private List<uint> children = new List<uint>();
 	private GameDate marriageDay = null;
 
-	/// <summary>新しい世帯（leader が世帯主）</summary>
-	public FamilyData(uint leader, string familyName, AreaName home)
+	/// <summary>新しい世帯。入植者の世帯は ID がその人の ID で、その人が世帯主</summary>
+	public FamilyData(uint familyId, string familyName, AreaName home)
 	{
-		this.familyId = newFamilyId();
+		this.familyId = familyId;
+		this.leader = familyId;
+		this.members.Add(familyId);
 		this.familyName = familyName;
 		this.homeArea = home;
-		this.leader = leader;
-		parents.Add(leader);
 		changeFlag = true;
 	}
 
 	private FamilyData() { }
-
-	private static uint newFamilyId()
-	{
-		uint id = 0;
-		foreach (List<FamilyData> list in new List<FamilyData>[] { WorldData.ListFamilys, WorldData.ListDelFamilys }) {
-			if (list == null) { continue; }
-			foreach (FamilyData f in list) {
-				if (f != null && f.familyId > id) { id = f.familyId; }
-			}
-		}
-		return id + 1;
-	}
 
 	public static bool IsChanged
 	{
@@ -54,7 +42,19 @@ public partial class FamilyData
 
 	public uint FamilyId { get { return familyId; } }
 	public string FamilyName { get { return familyName; } }
-	public uint Leader { get { return leader; } }
+	/// <summary>世帯主</summary>
+	public uint Leader
+	{
+		get { return leader; }
+		set {
+			// 世帯主を決め直す時は、ID で仮に置いた世帯主を外す
+			if (leader == familyId && value != familyId) {
+				members.Remove(familyId);
+			}
+			leader = value;
+			changeFlag = true;
+		}
+	}
 
 	public AreaName HomeArea
 	{
@@ -70,45 +70,34 @@ public partial class FamilyData
 
 	public int CountChildren { get { return children.Count; } }
 
-	/// <summary>親と子の全員</summary>
-	public List<uint> ListFamilys
-	{
-		get {
-			List<uint> list = new List<uint>(parents);
-			list.AddRange(children);
-			return list;
-		}
-	}
+	/// <summary>世帯の全員（親と子）</summary>
+	public List<uint> ListFamilys { get { return members; } }
 
-	public List<uint> Parents { get { return parents; } }
+	/// <summary>子以外の世帯員</summary>
+	public List<uint> Parents { get { return members.FindAll(id => !children.Contains(id)); } }
 	public List<uint> Children { get { return children; } }
 
 	public void AddChild(uint id)
 	{
 		if (!children.Contains(id)) {
 			children.Add(id);
-			changeFlag = true;
 		}
+		if (!members.Contains(id)) {
+			members.Add(id);
+		}
+		changeFlag = true;
 	}
 
-	public void AddParent(uint id)
-	{
-		if (!parents.Contains(id)) {
-			parents.Add(id);
-			changeFlag = true;
-		}
-	}
-
-	public bool IsParentZone(uint id) { return parents.Contains(id); }
+	public bool IsParentZone(uint id) { return members.Contains(id) && !children.Contains(id); }
 	public bool IsChildZone(uint id) { return children.Contains(id); }
 
 	public void Save5792()
 	{
 		SaveManager.Write(familyId);
-		AnimalData.WriteString(familyName);
+		SaveManager.Write(familyName);
 		SaveManager.Write((ushort)homeArea);
 		SaveManager.Write(leader);
-		AnimalData.WriteIds(parents);
+		AnimalData.WriteIds(members);
 		AnimalData.WriteIds(children);
 		AnimalData.WriteDate(marriageDay);
 	}
@@ -117,10 +106,10 @@ public partial class FamilyData
 	{
 		FamilyData f = new FamilyData();
 		f.familyId = SaveManager.ReadUInt();
-		f.familyName = AnimalData.ReadString();
+		f.familyName = SaveManager.ReadString();
 		f.homeArea = (AreaName)SaveManager.ReadUShort();
 		f.leader = SaveManager.ReadUInt();
-		f.parents = AnimalData.ReadIds() ?? new List<uint>();
+		f.members = AnimalData.ReadIds() ?? new List<uint>();
 		f.children = AnimalData.ReadIds() ?? new List<uint>();
 		f.marriageDay = AnimalData.ReadDate();
 		return f;

@@ -109,7 +109,7 @@ public partial class HumanData : AnimalData
 			SaveManager.Write(s.Key);
 			SaveManager.Write(s.Value);
 		}
-		writeArray(equipSkills);
+		SaveManager.Write(equipSkills);
 	}
 
 	protected override void load5792Extra()
@@ -135,15 +135,6 @@ public partial class HumanData : AnimalData
 		equipSkills = SaveManager.ReadArrayUInt();
 	}
 
-	private static void writeArray(uint[] list)
-	{
-		int count = (list == null) ? -1 : list.Length;
-		SaveManager.Write(count);
-		for (int i = 0; i < count; i++) {
-			SaveManager.Write(list[i]);
-		}
-	}
-
 	private static void writeSub(bool exist)
 	{
 		SaveManager.Write(exist);
@@ -154,10 +145,10 @@ public partial class HumanData : AnimalData
 	{
 		SaveManager.Write(sum);
 		SaveManager.Write(phFlags);
-		SaveManager.Write((ushort)life);
+		SaveManager.Write(life);
 		SaveManager.Write(peopleDays);
 		SaveManager.Write(afterDateMan);
-		SaveManager.Write((ushort)countLover);
+		SaveManager.Write(countLover);
 		SaveManager.Write(brokenHeart);
 		SaveManager.Write(money);
 		SaveManager.Write(hcg);
@@ -168,21 +159,9 @@ public partial class HumanData : AnimalData
 		SaveManager.Write(wantDungeon);
 		SaveManager.Write(leftMotyuDays);
 		SaveManager.Write(wrapSlotNo);
-
-		int count = (bagItems == null) ? -1 : bagItems.Count;
-		SaveManager.Write(count);
-		if (bagItems != null) {
-			foreach (KeyValuePair<uint, int> pair in bagItems) {
-				SaveManager.Write(pair.Key);
-				SaveManager.Write(pair.Value);
-			}
-		}
-		writeArray(equipItem);
-		count = (dungeonMember == null) ? -1 : dungeonMember.Count;
-		SaveManager.Write(count);
-		for (int i = 0; i < count; i++) {
-			SaveManager.Write(dungeonMember[i]);
-		}
+		SaveManager.Write(bagItems);
+		SaveManager.Write(equipItem);
+		SaveManager.Write(dungeonMember);
 
 		writeSub(tomorrowDate != null);
 		if (tomorrowDate != null) { tomorrowDate.Save5792(); }
@@ -205,17 +184,12 @@ public partial class HumanData : AnimalData
 			if (r != null) { r.Save5792(); }
 		}
 
-		writeSub(talentsData != null);
-		if (talentsData != null) { talentsData.Save5792(); }
-		writeSub(personality != null);
-		if (personality != null) { personality.Save5792(); }
-		writeSub(jobTitle != null);
-		if (jobTitle != null) { jobTitle.Save5792(); }
-		writeSub(accessoryData != null);
-		if (accessoryData != null) { accessoryData.Save5792(); }
-		writeSub(costumeData != null);
-		if (costumeData != null) { costumeData.Save5792(); }
-		AnimalData.WriteDate(endLicenceCostume);
+		talentsData.Save5792();
+		personality.Save5792();
+		jobTitle.Save5792();
+		accessoryData.Save5792();
+		costumeData.Save5792();
+		SaveManager.Write(endLicenceCostume);
 
 		return SaveManager.Write(dungeonLeader);
 	}

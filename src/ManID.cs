@@ -6,19 +6,12 @@ using UnityEngine;
 [Serializable]
 public partial class ManID
 {
-	private uint who;
-
 	public ManID(HumanData man)
 	{
-		who = (man == null) ? 0u : man.ManId;
+		Who = (man == null) ? 0u : man.ManId;
 	}
 
-	public ManID(uint who)
-	{
-		this.who = who;
-	}
+	public uint Who { get; private set; }
 
-	public uint Who { get { return who; } }
-
-	public HumanData Data { get { return WorldData.FindHuman(who); } }
+	public HumanData Data { get { return WorldData.FindHuman(Who); } }
 }

@@ -306,7 +306,7 @@ public partial class ProfileData
 	public void Save5792()
 	{
 		SaveManager.Write(manId);
-		AnimalData.WriteString(name);
+		SaveManager.Write(name);
 		AnimalData.WriteDate(birthDay);
 		AnimalData.WriteDate(deathDay);
 		SaveManager.Write((byte)sex);
@@ -326,7 +326,7 @@ public partial class ProfileData
 	{
 		ProfileData p = new ProfileData();
 		p.manId = SaveManager.ReadUInt();
-		p.name = AnimalData.ReadString();
+		p.name = SaveManager.ReadString();
 		p.birthDay = AnimalData.ReadDate();
 		p.deathDay = AnimalData.ReadDate();
 		p.sex = (SexCode)SaveManager.ReadByte();
