@@ -371,22 +371,15 @@ public partial class AnimalData
 		}
 	}
 
-	private static int kokuIndex(GameDate date)
-	{
-		int hours = Enum.GetValues(typeof(GameDate.Hour)).Length;
-		int koku = Enum.GetValues(typeof(GameDate.Koku)).Length;
-		return (date.Value * hours + (int)date.ValueHour) * koku + (int)date.ValueKoku;
-	}
-
 	/// <summary>最後に行動してから経った刻数</summary>
 	public int StoppedTime(GameDate date)
 	{
-		return kokuIndex(date) - timer;
+		return date.Value - timer;
 	}
 
 	public void UpdateTimer(GameDate date)
 	{
-		timer = kokuIndex(date);
+		timer = date.Value;
 	}
 
 	/// <summary>
