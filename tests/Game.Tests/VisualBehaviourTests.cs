@@ -1,0 +1,217 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The visual behaviours (jobs K1-K15) run by the player loop as Unity would run them.</summary>
+public class VisualBehaviourTests
+{
+    const float Frame = 1f / 30f;
+
+    [Fact]
+    public void K1_FishSwimsToPointsWithinThreeUnitsOfItsStart()
+    {
+        TestScene.Fresh();
+        var go = new GameObject("Fish", typeof(Animator));
+        go.transform.position = new Vector3(1, 0.5f, 2);
+        go.AddComponent<Fish>().Swiming = true;
+        float farthest = 0, fastest = 0;
+        for (int i = 0; i < 30 * 20; i++)
+        {
+            PlayerLoop.Frame(Frame);
+            var p = go.transform.position;
+            farthest = Mathf.Max(farthest, new Vector2(p.x - 1, p.z - 2).magnitude);
+            fastest = Mathf.Max(fastest, go.GetComponent<Animator>().speed);
+            Assert.Equal(0.5f, p.y, 4);
+        }
+        Assert.InRange(farthest, 0.2f, 3.001f);
+        Assert.True(fastest > 0);
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
+    [Fact]
+    public void K2_AquariumCreatureMovesInsideItsBox()
+    {
+        TestScene.Fresh();
+        var go = new GameObject("SmallFish_01");
+        go.transform.localPosition = new Vector3(0, 2.5f, -8);
+        go.AddComponent<FishMove>();
+        bool moved = false;
+        for (int i = 0; i < 30 * 10; i++)
+        {
+            PlayerLoop.Frame(Frame);
+            var p = go.transform.localPosition;
+            Assert.InRange(p.x, -5.9f, 5.9f); Assert.InRange(p.y, 1.8f, 3.5f); Assert.InRange(p.z, -9.2f, -6.5f);
+            moved |= (p - new Vector3(0, 2.5f, -8)).magnitude > 0.3f;
+        }
+        Assert.True(moved);
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
+    [Fact]
+    public void K3_RiverWaveOffsetMovesWithTime()
+    {
+        TestScene.Fresh();
+        var go = new GameObject("River", typeof(MeshRenderer));
+        TestScene.Set(go.AddComponent<RiverWater>(), "_waveSpeed", new Vector4(10, 20, 0, 0));
+        PlayerLoop.Run(2f);
+        var offset = go.GetComponent<Renderer>().sharedMaterial.GetVector("_WaveOffset");
+        float t = Time.timeSinceLevelLoad / 20f;
+        Assert.Equal(10 * 0.03f * t, offset.x, 4);
+        Assert.Equal(20 * 0.03f * t, offset.y, 4);
+        Assert.True(offset.x > 0.02f);
+    }
+
+    [Fact]
+    public void K4_TextureOffsetsGrowEachPhysicsStep()
+    {
+        TestScene.Fresh();
+        var plain = new GameObject("Water", typeof(MeshRenderer), typeof(texSlider));
+        var bumped = new GameObject("Lava", typeof(MeshRenderer), typeof(texSlider_Plus));
+        PlayerLoop.Run(1f);
+        var m1 = plain.GetComponent<Renderer>().material;
+        var m2 = bumped.GetComponent<Renderer>().material;
+        Assert.Equal(0.5f, m1.GetTextureOffset("_MainTex").x, 3);
+        Assert.Equal(0.5f, m1.GetTextureOffset("_MainTex").y, 3);
+        Assert.Equal(0.5f, m2.GetTextureOffset("_BumpMap").x, 3);
+        Assert.Equal(m2.GetTextureOffset("_MainTex"), m2.GetTextureOffset("_BumpMap"));
+    }
+
+    [Fact]
+    public void K5_ObjectsSpinAroundY()
+    {
+        TestScene.Fresh();
+        var rotator = new GameObject("Windmill");
+        TestScene.Set(rotator.AddComponent<objectRotator>(), "_rotateSpeed", 1f);
+        var table = new GameObject("Turntable", typeof(Turntable));
+        for (int i = 0; i < 30; i++) PlayerLoop.Frame(Frame);
+        Assert.Equal(50f, rotator.transform.eulerAngles.y, 1);
+        Assert.Equal(3f, table.transform.eulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void K6_MachinesStartTheirAnimationsOutOfStep()
+    {
+        TestScene.Fresh();
+        var root = new GameObject("Factory");
+        var clip = new AnimationClip { name = "Work", length = 2f };
+        for (int i = 0; i < 3; i++)
+        {
+            var m = new GameObject("Machine" + i);
+            m.transform.parent = root.transform;
+            m.AddComponent<Animation>().clip = clip;
+        }
+        root.AddComponent<MachineAnimCtrl>();
+        PlayerLoop.Frame(Frame);
+        var anims = root.GetComponentsInChildren<Animation>();
+        Assert.All(anims, a => Assert.True(a.isPlaying));
+        var times = anims.Select(a => a["Work"].time).ToArray();
+        Assert.All(times, t => Assert.InRange(t, 0f, 2.1f));
+        Assert.True(times.Distinct().Count() > 1);
+    }
+
+    [Fact]
+    public void K7_WeatherShowsItsRootAndSetsAmbientLight()
+    {
+        TestScene.Fresh();
+        var sw = new GameObject("Weather").AddComponent<SwitchWeatherTest>();
+        var colors = new[] { Color.white, Color.gray, new Color(0.1f, 0.1f, 0.3f) };
+        var roots = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            roots[i] = new GameObject("W" + i);
+            TestScene.Set(roots[i].AddComponent<AmbientLightDefine>(), "_lightColor", colors[i]);
+        }
+        TestScene.Set(sw, "_fineObj", roots[0]); TestScene.Set(sw, "_cloudyObj", roots[1]); TestScene.Set(sw, "_nightObj", roots[2]);
+        TestScene.Set(sw, "_weather", 2);
+        PlayerLoop.Frame(Frame);
+        Assert.Equal(new[] { false, false, true }, roots.Select(r => r.activeSelf).ToArray());
+        Assert.Equal(colors[2], RenderSettings.ambientLight);
+        TestScene.Set(sw, "_weather", 1);
+        PlayerLoop.Frame(Frame);
+        Assert.True(roots[1].activeSelf && !roots[2].activeSelf);
+        Assert.Equal(colors[1], RenderSettings.ambientLight);
+    }
+
+    [Fact]
+    public void K8_BillboardTurnsToTheMainCameraKeepingItsHeight()
+    {
+        TestScene.Fresh();
+        var cam = TestScene.MainCamera(new Vector3(10, 5, 0));
+        var board = new GameObject("Sign", typeof(LookAtCamera));
+        PlayerLoop.Frame(Frame);
+        Assert.True((board.transform.forward - Vector3.right).magnitude < 1e-3f);
+        cam.transform.position = new Vector3(0, -3, -4);
+        PlayerLoop.Frame(Frame);
+        Assert.True((board.transform.forward - Vector3.back).magnitude < 1e-3f);
+    }
+
+    [Fact]
+    public void K10_TalkCameraTakesHalfTheMainViewAndFacesTheActor()
+    {
+        TestScene.Fresh();
+        TestScene.MainCamera(Vector3.zero).GetComponent<Camera>().rect = new Rect(0.1f, 0, 0.8f, 1);
+        var actor = new GameObject("Actor");
+        actor.transform.position = new Vector3(2, 0, 3);
+        var talk = new GameObject("TalkRight", typeof(Camera)).AddComponent<EventTalkCamera>();
+        talk.Init(actor, EventTalkCamera.Type.Right);
+        PlayerLoop.Frame(Frame);
+        var r = talk.GetComponent<Camera>().rect;
+        Assert.Equal(0.5f, r.x, 4); Assert.Equal(0.225f, r.y, 4); Assert.Equal(0.4f, r.width, 4); Assert.Equal(0.8f, r.height, 4);
+        Assert.True((talk.transform.position - new Vector3(2 - 0.45f, 0, 4.5f)).magnitude < 1e-4f);
+        Assert.True((talk.transform.forward - (actor.transform.position - talk.transform.position).normalized).magnitude < 1e-4f);
+    }
+
+    [Fact]
+    public void K12_SnapshotCameraRendersToATextureThenGoes()
+    {
+        TestScene.Fresh();
+        var creator = new GameObject("Snap").AddComponent<RenderTextureCreator>();
+        var tex = creator.Texture;
+        Assert.Equal(256, tex.width); Assert.Equal(256, tex.height);
+        Assert.Same(tex, creator.GetComponent<Camera>().targetTexture);
+        var go = creator.gameObject;
+        PlayerLoop.Frame(Frame);
+        Assert.True(go == null);
+    }
+
+    [Fact]
+    public void K13_VisibilityFlagFollowsTheCamera()
+    {
+        TestScene.Fresh();
+        TestScene.MainCamera(Vector3.zero);
+        var thing = new GameObject("Thing", typeof(MeshRenderer));
+        thing.transform.position = new Vector3(0, 0, 5);
+        var listener = thing.AddComponent<VisibleInCameraListener>();
+        PlayerLoop.Frame(Frame);
+        Assert.True(listener.IsVisible);
+        thing.transform.position = new Vector3(0, 0, -5);
+        PlayerLoop.Frame(Frame);
+        Assert.False(listener.IsVisible);
+    }
+
+    [Fact]
+    public void K15_SampleInventoryEquipsItems()
+    {
+        TestScene.Fresh();
+        var db = new GameObject("Database").AddComponent<InvDatabase>();
+        db.items.Add(new InvBaseItem { id16 = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 5, maxItemLevel = 9 });
+        db.items.Add(new InvBaseItem { id16 = 2, name = "Mail", slot = InvBaseItem.Slot.Body, minItemLevel = 1, maxItemLevel = 3 });
+        var hero = new GameObject("Hero");
+        hero.AddComponent<EquipItems>().itemIDs = new[] { 1, 2 };
+        hero.AddComponent<MainCameraSetAspect>();
+        PlayerLoop.Frame(Frame);
+        var eq = hero.GetComponent<InvEquipment>();
+        var sword = eq.GetItem(InvBaseItem.Slot.Weapon);
+        Assert.Equal("Sword", sword.baseItem.name);
+        Assert.InRange(sword.itemLevel, 5, 9);
+        Assert.Equal("Mail", eq.GetItem(InvBaseItem.Slot.Body).baseItem.name);
+        Assert.True(hero.GetComponent<EquipItems>() == null && hero.GetComponent<MainCameraSetAspect>() == null);
+
+        var button = new GameObject("RandomButton").AddComponent<EquipRandomItem>();
+        var other = new GameObject("Other").AddComponent<InvEquipment>();
+        button.equipment = other;
+        UICamera.Click(button.gameObject);
+        Assert.NotNull(other.equippedItems.FirstOrDefault(i => i != null));
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+}
