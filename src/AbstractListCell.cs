@@ -4,5 +4,15 @@ using UnityEngine;
 
 public partial class AbstractListCell : AbstractWidget
 {
-    public virtual void OnClick() { throw new System.NotImplementedException(); }
+    /// <summary>セルの XxxButtonClick をボタンにする</summary>
+    public void AddButtons()
+    {
+        addClickButtons(name => true);
+    }
+
+    /// <summary>セルを触った</summary>
+    public virtual void OnClick()
+    {
+        playSE("se_ok");
+    }
 }

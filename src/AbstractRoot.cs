@@ -4,51 +4,6 @@ using UnityEngine;
 
 public partial class AbstractRoot : MonoBehaviour
 {
-    public GameObject AddMissionReportPanel(QuestData.Current a0, Action a1) { throw new System.NotImplementedException(); }
-    public void AddSlideInEffectPanel(AbstractRoot.SlideInEffectType a0, Action a1, Action a2) { throw new System.NotImplementedException(); }
-    public void CloseEffectPanel() { throw new System.NotImplementedException(); }
-    public static Color DefaultTextColor { get; set; }
-    public static AbstractRoot Find() { throw new System.NotImplementedException(); }
-    public static Color SelectedCellColor { get; set; }
-    public static Color WarningTextColor { get; set; }
-    public void AddAlertPanel(AbstractRoot.AlertType a0, string a1, AlertPanel.ButtonParam[] a2, string a3 = null, bool a4 = false) { throw new System.NotImplementedException(); }
-    public void AddAlertPanel(AbstractRoot.AlertType a0, string a1, AlertPanel.ButtonParam a2, string a3 = null, bool a4 = false) { throw new System.NotImplementedException(); }
-    public void AddBattleConfigPanel(AbstractPanel.CloseDelegate a0) { throw new System.NotImplementedException(); }
-    public void AddCharacterSlotCostumeChangePanel(CharacterSlotCostumeChangePanel.Modes a0, SaveInfo.SlotPC a1, ItemData a2, Action<ItemData> a3, AbstractPanel.CloseDelegate a4) { throw new System.NotImplementedException(); }
-    public void AddCharacterSlotCostumeChangePanel(CharacterSlotCostumeChangePanel.Modes a0, SaveInfo.SlotPC a1, ItemData a2, Action<ItemData> a3) { throw new System.NotImplementedException(); }
-    public void AddCharacterSlotWeaponChangeListPanel(SaveInfo.SlotPC a0, WeaponData a1, Action<uint> a2, AbstractPanel.CloseDelegate a3) { throw new System.NotImplementedException(); }
-    public GameObject AddDamageCell(Transform a0, int a1, Transform a2, AtlasImage a3, AtlasImage a4, int a5, AtlasImage a6) { throw new System.NotImplementedException(); }
-    public void AddEnchantChangeListPanel(object a0, int a1, Action a2) { throw new System.NotImplementedException(); }
-    public GameObject AddFaceChangePanel(HumanData a0, HumanData a1, int a2, object a3) { throw new System.NotImplementedException(); }
-    public void AddGemBuyListPanel() { throw new System.NotImplementedException(); }
-    public void AddGemBuyListPanel(Action a0) { throw new System.NotImplementedException(); }
-    public void AddGoMeetConfirmPanel(AnimalData a0, ItemData a1, Action<ItemData> a2) { throw new System.NotImplementedException(); }
-    public GameObject AddGuidePanel(uint a0, object a1) { throw new System.NotImplementedException(); }
-    public GameObject AddHairChangePanel(HumanData a0, HumanData a1, int a2, Action a3) { throw new System.NotImplementedException(); }
-    public GameObject AddItemDeliveryConfirmPanel(ItemData a0, float a1, int a2, int a3, int a4, Action<ItemData> a5) { throw new System.NotImplementedException(); }
-    public void AddItemFusionConfirmPanel(MasterItemFusion a0, ItemFusionConfirmPanel.FusionDelegate a1, FusionPlace a2, bool a3) { throw new System.NotImplementedException(); }
-    public void AddItemUseConfirmPanel(ItemData a0, Action<ItemData> a1, string a2, string a3, string a4) { throw new System.NotImplementedException(); }
-    public void AddMissionDetailsPanel(QuestData.Current a0, Action a1, Action a2) { throw new System.NotImplementedException(); }
-    public void AddNowLoadingPanel() { throw new System.NotImplementedException(); }
-    public void AddNumInputPanel(NumInputPanel.Mode a0, int a1, int a2, int a3, float a4, int a5, Action<int> a6) { throw new System.NotImplementedException(); }
-    public GameObject AddOfflineActionConfirmPanel(OfflineData.OfflineInfo a0, OfflineActionConfirmPanel.DecisionDelegate a1) { throw new System.NotImplementedException(); }
-    public GameObject AddPersonalityChangePanel(MasterItem a0, HumanData a1, int a2, Action a3) { throw new System.NotImplementedException(); }
-    public void AddPremiumPanel(PremiumPanel.Mode a0, AbstractPanel.CloseDelegate a1) { throw new System.NotImplementedException(); }
-    public void AddProfilePanel(HumanData a0, object a1) { throw new System.NotImplementedException(); }
-    public void AddRegisterListPanel(List<HumanData> a0, string a1) { throw new System.NotImplementedException(); }
-    public GameObject AddShopBuyConfirmPanel(MasterShop a0, AbstractPanel.CloseDelegate a1) { throw new System.NotImplementedException(); }
-    public void AddShopGuidePanel(MasterLocalNotice.CategoryType a0) { throw new System.NotImplementedException(); }
-    public void AddShopPanel(uint a0, AbstractPanel.CloseDelegate a1) { throw new System.NotImplementedException(); }
-    public GameObject AddSkillChangeListPanel(SkillChangePanel a0) { throw new System.NotImplementedException(); }
-    public GameObject AddSkillChangePanel(WeaponAttribute a0) { throw new System.NotImplementedException(); }
-    public void AddSmallAlertPanel(string a0, AlertPanel.ButtonParam a1) { throw new System.NotImplementedException(); }
-    public void AddSpecialItemListPanel() { throw new System.NotImplementedException(); }
-    public void AddWebPanel(GameSystem.URLType a0) { throw new System.NotImplementedException(); }
-    public bool AutoNowLoading { get; set; }
-    public Camera MainCamera { get; set; }
-    public void OpenOfflineActionList(bool a0) { throw new System.NotImplementedException(); }
-    public int ScreenHeight { get; set; }
-    public Vector3 WorldToRootPosition(Vector3 a0, Camera a1) { throw new System.NotImplementedException(); }
     public enum SlideInEffectType
     {
         EnemyEscape,
@@ -61,5 +16,315 @@ public partial class AbstractRoot : MonoBehaviour
         Normal,
         Small,
         Bigest,
+    }
+
+    public static Color DefaultTextColor = new Color(0.2f, 0.2f, 0.2f, 1f);
+    public static Color WarningTextColor = new Color(0.9f, 0.1f, 0.1f, 1f);
+    public static Color SelectedCellColor = new Color(1f, 0.9f, 0.5f, 1f);
+
+    /// <summary>UIの基準の高さ</summary>
+    public int ScreenHeight = 1136;
+    /// <summary>UIの基準の幅</summary>
+    public int ScreenWidth = 640;
+
+    /// <summary>true の間はロード中パネルを次のフレームで自動で閉じる</summary>
+    public bool AutoNowLoading = true;
+
+    private static AbstractRoot current;
+    private Camera mainCamera;
+    private NowLoadingPanel nowLoadingPanel;
+    private SlideInEffectPanel effectPanel;
+
+    public static AbstractRoot Find()
+    {
+        if (current == null)
+        {
+            current = (AbstractRoot)UnityEngine.Object.FindObjectOfType(typeof(AbstractRoot));
+        }
+        return current;
+    }
+
+    public Camera MainCamera
+    {
+        get
+        {
+            if (mainCamera == null)
+            {
+                GameObject obj = GameObject.FindGameObjectWithTag("MainCamera");
+                mainCamera = obj == null ? null : obj.GetComponent<Camera>();
+            }
+            return mainCamera;
+        }
+        set { mainCamera = value; }
+    }
+
+    /// <summary>ワールド座標をルート（UI）の座標に</summary>
+    public Vector3 WorldToRootPosition(Vector3 position, Camera camera)
+    {
+        Vector3 v = camera.WorldToViewportPoint(position);
+        return new Vector3((v.x - 0.5f) * ScreenWidth, (v.y - 0.5f) * ScreenHeight, 0f);
+    }
+
+    private void LateUpdate()
+    {
+        if (AutoNowLoading && nowLoadingPanel != null)
+        {
+            nowLoadingPanel.Close();
+            nowLoadingPanel = null;
+        }
+    }
+
+    /// <summary>パネルを空の雛形（Panel/型名）から作ってルートの下に置く</summary>
+    public T AddPanel<T>() where T : AbstractPanel
+    {
+        GameObject prefab = Resources.Load<GameObject>("Panel/" + typeof(T).Name);
+        GameObject obj = Instantiate(prefab, transform);
+        obj.name = typeof(T).Name;
+        return obj.GetComponent<T>();
+    }
+
+    public void AddAlertPanel(AlertType type, string message, AlertPanel.ButtonParam[] buttons, string title = null, bool isPlaySE = false)
+    {
+        AddPanel<AlertPanel>().Initialize(type, message, buttons, title, isPlaySE);
+    }
+
+    public void AddAlertPanel(AlertType type, string message, AlertPanel.ButtonParam button, string title = null, bool isPlaySE = false)
+    {
+        AddAlertPanel(type, message, new AlertPanel.ButtonParam[] { button }, title, isPlaySE);
+    }
+
+    public void AddSmallAlertPanel(string message, AlertPanel.ButtonParam button)
+    {
+        AddAlertPanel(AlertType.Small, message, button, null, true);
+    }
+
+    public void AddSlideInEffectPanel(SlideInEffectType type, Action finished, Action closed)
+    {
+        effectPanel = AddPanel<SlideInEffectPanel>();
+        effectPanel.Initialize(type, finished, closed);
+    }
+
+    public void CloseEffectPanel()
+    {
+        if (effectPanel != null)
+        {
+            effectPanel.Close();
+            effectPanel = null;
+        }
+    }
+
+    public GameObject AddMissionReportPanel(QuestData.Current quest, Action closed)
+    {
+        MissionReportPanel panel = AddPanel<MissionReportPanel>();
+        panel.Initialize(quest, toClose(closed));
+        return panel.gameObject;
+    }
+
+    public void AddMissionDetailsPanel(QuestData.Current quest, Action reportFinished, Action startAutoMove)
+    {
+        AddPanel<MissionDetailsPanel>().Initialize(quest, reportFinished, startAutoMove);
+    }
+
+    public void AddBattleConfigPanel(AbstractPanel.CloseDelegate closeDelegate)
+    {
+        AddPanel<BattleConfigPanel>().Initialize(closeDelegate);
+    }
+
+    public void AddCharacterSlotCostumeChangePanel(CharacterSlotCostumeChangePanel.Modes mode, SaveInfo.SlotPC slotPC, ItemData item, Action<ItemData> selected, AbstractPanel.CloseDelegate closeDelegate)
+    {
+        AddPanel<CharacterSlotCostumeChangePanel>().Initialize(mode, slotPC, item, selected, closeDelegate);
+    }
+
+    public void AddCharacterSlotCostumeChangePanel(CharacterSlotCostumeChangePanel.Modes mode, SaveInfo.SlotPC slotPC, ItemData item, Action<ItemData> selected)
+    {
+        AddCharacterSlotCostumeChangePanel(mode, slotPC, item, selected, null);
+    }
+
+    public void AddCharacterSlotWeaponChangeListPanel(SaveInfo.SlotPC slotPC, WeaponData weapon, Action<uint> selected, AbstractPanel.CloseDelegate closeDelegate)
+    {
+        AddPanel<CharacterSlotWeaponChangeListPanel>().Initialize(slotPC, weapon, w => selected(w.WeaponId), closeDelegate);
+    }
+
+    public GameObject AddDamageCell(Transform target, int value, Transform parent, AtlasImage criticalMark, AtlasImage missMark, int delayFrame, AtlasImage damageMark)
+    {
+        GameObject obj = Instantiate(Resources.Load<GameObject>("Cell/DamageCell"), parent);
+        obj.name = "DamageCell";
+        obj.GetComponent<DamageCell>().Initialize(this, target, value, criticalMark, missMark, delayFrame, damageMark);
+        return obj;
+    }
+
+    public void AddEnchantChangeListPanel(HumanData target, int slotNo, Action finished)
+    {
+        AddPanel<EnchantChangeListPanel>().Initialize(target, slotNo, finished);
+    }
+
+    public GameObject AddFaceChangePanel(HumanData target, HumanData human, int slotNo, Action finished)
+    {
+        FaceChangePanel panel = AddPanel<FaceChangePanel>();
+        panel.Initialize(target, human, slotNo, finished);
+        return panel.gameObject;
+    }
+
+    public GameObject AddHairChangePanel(HumanData target, HumanData human, int slotNo, Action finished)
+    {
+        HairChangePanel panel = AddPanel<HairChangePanel>();
+        panel.Initialize(target, human, slotNo, finished);
+        return panel.gameObject;
+    }
+
+    public GameObject AddPersonalityChangePanel(MasterItem item, HumanData target, int slotNo, Action finished)
+    {
+        PersonalityChangePanel panel = AddPanel<PersonalityChangePanel>();
+        panel.Initialize(item, target, slotNo, finished);
+        return panel.gameObject;
+    }
+
+    public void AddGemBuyListPanel()
+    {
+        AddGemBuyListPanel(null);
+    }
+
+    public void AddGemBuyListPanel(Action closed)
+    {
+        AddPanel<GemBuyListPanel>().Initialize(toClose(closed));
+    }
+
+    public void AddGoMeetConfirmPanel(AnimalData target, ItemData item, Action<ItemData> use)
+    {
+        AddPanel<GoMeetConfirmPanel>().Initialize(target, item, use);
+    }
+
+    public GameObject AddGuidePanel(uint guideId, AbstractPanel.CloseDelegate closeDelegate)
+    {
+        GuidePanel panel = AddPanel<GuidePanel>();
+        panel.Initialize(guideId, closeDelegate);
+        return panel.gameObject;
+    }
+
+    public GameObject AddItemDeliveryConfirmPanel(ItemData item, float magnitude, int selectMax, int now, int totalMax, Action<ItemData> delivery)
+    {
+        ItemDeliveryConfirmPanel panel = AddPanel<ItemDeliveryConfirmPanel>();
+        panel.Initialize(item, magnitude, selectMax, now, totalMax, it => delivery(it));
+        return panel.gameObject;
+    }
+
+    public void AddItemFusionConfirmPanel(MasterItemFusion itemFusion, ItemFusionConfirmPanel.FusionDelegate fusionDelegate, FusionPlace place, bool isReadOnly)
+    {
+        AddPanel<ItemFusionConfirmPanel>().Initialize(itemFusion, fusionDelegate, place, isReadOnly);
+    }
+
+    public void AddItemUseConfirmPanel(ItemData item, Action<ItemData> use, string message, string yesText, string noText)
+    {
+        AddPanel<ItemUseConfirmPanel>().Initialize(item, use, message, yesText, noText);
+    }
+
+    /// <summary>ロード中パネル（一つだけ）</summary>
+    public void AddNowLoadingPanel()
+    {
+        if (nowLoadingPanel == null)
+        {
+            nowLoadingPanel = AddPanel<NowLoadingPanel>();
+            nowLoadingPanel.Initialize();
+        }
+    }
+
+    public void AddNumInputPanel(NumInputPanel.Mode mode, int have, int now, int max, float price, int totalMax, Action<int> inputFinished)
+    {
+        AddPanel<NumInputPanel>().Initialize(mode, have, now, max, price, totalMax, inputFinished);
+    }
+
+    public GameObject AddOfflineActionConfirmPanel(OfflineData.OfflineInfo info, OfflineActionConfirmPanel.DecisionDelegate decisionDelegate)
+    {
+        OfflineActionConfirmPanel panel = AddPanel<OfflineActionConfirmPanel>();
+        panel.Initialize(info, decisionDelegate);
+        return panel.gameObject;
+    }
+
+    public void OpenOfflineActionList(bool isPlaySE)
+    {
+        AddPanel<OfflineActionListPanel>().Initialize();
+        if (isPlaySE)
+        {
+            GameSystem.Instance.AudioManager.PlaySE("se_winopen");
+        }
+    }
+
+    public void AddPremiumPanel(PremiumPanel.Mode mode, AbstractPanel.CloseDelegate closeDelegate)
+    {
+        AddPanel<PremiumPanel>().Initialize(mode, closeDelegate);
+    }
+
+    public void AddProfilePanel(HumanData human, AbstractPanel.CloseDelegate closeDelegate)
+    {
+        AddPanel<ProfilePanel>().Initialize(human, closeDelegate);
+    }
+
+    public void AddRegisterListPanel(List<HumanData> list, string title)
+    {
+        AddPanel<RegisterListPanel>().Initialize(list, title);
+    }
+
+    /// <summary>購入確認: 服とアクセサリは試着つき</summary>
+    public GameObject AddShopBuyConfirmPanel(MasterShop shop, AbstractPanel.CloseDelegate closeDelegate)
+    {
+        ShopBuyConfirmPanel panel;
+        if (shop.ArticleType == ArticleType.Item && shop.Item != null && (shop.Item.IsCostume || shop.Item.IsAccessory))
+        {
+            panel = AddPanel<ShopBuyPreviewConfirmPanel>();
+        }
+        else
+        {
+            panel = AddPanel<ShopBuyConfirmPanel>();
+        }
+        panel.Initialize(shop, closeDelegate);
+        return panel.gameObject;
+    }
+
+    public void AddShopGuidePanel(MasterLocalNotice.CategoryType category)
+    {
+        AddPanel<ShopGuidePanel>().Initialize(category);
+    }
+
+    /// <summary>ショップ: ジェムのショップは一覧パネル、他は ShopPanel</summary>
+    public void AddShopPanel(uint shopId, AbstractPanel.CloseDelegate closeDelegate)
+    {
+        ShopData shopData = new ShopData(shopId, WorldData.PlayerData);
+        if (ShopData.IsChargesShop(shopId))
+        {
+            AddPanel<ChargesShopListPanel>().Initialize(shopData, closeDelegate);
+        }
+        else
+        {
+            AddPanel<ShopPanel>().Initialize(shopData, closeDelegate);
+        }
+    }
+
+    public GameObject AddSkillChangeListPanel(SkillChangePanel parentPanel)
+    {
+        SkillChangeListPanel panel = AddPanel<SkillChangeListPanel>();
+        panel.Initialize(parentPanel);
+        return panel.gameObject;
+    }
+
+    public GameObject AddSkillChangePanel(WeaponAttribute attribute)
+    {
+        SkillChangePanel panel = AddPanel<SkillChangePanel>();
+        panel.Initialize(attribute);
+        return panel.gameObject;
+    }
+
+    public void AddSpecialItemListPanel()
+    {
+        AddPanel<SpecialItemListPanel>().Initialize();
+    }
+
+    public void AddWebPanel(GameSystem.URLType type)
+    {
+        AddPanel<WebPanel>().Initialize(type);
+    }
+
+    private static AbstractPanel.CloseDelegate toClose(Action action)
+    {
+        return action == null ? null : new AbstractPanel.CloseDelegate(action);
     }
 }

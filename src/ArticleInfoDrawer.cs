@@ -2,11 +2,90 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>品物（アイテム・武器・スキル・お金）の名前、数、アイコンの表示</summary>
 public partial class ArticleInfoDrawer : AbstractWidget
 {
-    public UILabel CountLabel { get; set; }
-    public uint Id { get; set; }
-    public void Initialize(ArticleType a0, uint a1, int a2) { throw new System.NotImplementedException(); }
-    public string Name { get; set; }
-    public ArticleType Type { get; set; }
+    public UITexture Icon;
+    public UILabel NameLabel;
+    public UILabel CountLabel;
+
+    private ArticleType type;
+    private uint id;
+    private string articleName;
+
+    public ArticleType Type
+    {
+        get { return type; }
+    }
+
+    public uint Id
+    {
+        get { return id; }
+    }
+
+    public string Name
+    {
+        get { return articleName; }
+    }
+
+    public void Initialize(ArticleType type, uint id, int count)
+    {
+        this.type = type;
+        this.id = id;
+        string iconName = null;
+        switch (type)
+        {
+            case ArticleType.Item:
+                {
+                    ItemData item = new ItemData(id, count);
+                    articleName = item.Name;
+                    iconName = item.PictureName;
+                }
+                break;
+            case ArticleType.Weapon:
+                {
+                    WeaponData weapon = new WeaponData(id);
+                    articleName = weapon.Name;
+                    iconName = weapon.IconName;
+                }
+                break;
+            case ArticleType.Skill:
+                {
+                    SkillData skill = User.Skill == null ? null : User.Skill.Find(s => s.SkillId == id);
+                    articleName = skill == null ? null : skill.Name;
+                    iconName = skill == null ? null : skill.IconName;
+                }
+                break;
+            case ArticleType.Money:
+                articleName = SystemText.Money.GetText();
+                break;
+        }
+        if (NameLabel != null)
+        {
+            NameLabel.text = articleName;
+        }
+        if (CountLabel != null)
+        {
+            CountLabel.text = count.ToString();
+        }
+        if (Icon != null)
+        {
+            Icon.mainTexture = null;
+            if (!string.IsNullOrEmpty(iconName))
+            {
+                AssetBundleManager manager = GameSystem.Instance.AssetBundleManager;
+                switch (type)
+                {
+                    case ArticleType.Item: manager.LoadItemTexture(iconName, iconLoaded); break;
+                    case ArticleType.Weapon: manager.LoadWeaponTexture(iconName, iconLoaded); break;
+                    case ArticleType.Skill: manager.LoadSkillTexture(iconName, iconLoaded); break;
+                }
+            }
+        }
+    }
+
+    private void iconLoaded(UnityEngine.Object asset)
+    {
+        Icon.mainTexture = asset as Texture;
+    }
 }

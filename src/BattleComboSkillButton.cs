@@ -2,12 +2,55 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>コンボ枠のボタン: 入ったスキルを表示し、押すとコンボから外す</summary>
 public partial class BattleComboSkillButton : MonoBehaviour
 {
-    public int Index { get; set; }
-    public void Initialize(BattlePanel a0) { throw new System.NotImplementedException(); }
-    public bool IsEnabled { get; set; }
-    public void Reset() { throw new System.NotImplementedException(); }
-    public void SetSkill(SkillData a0, int a1) { throw new System.NotImplementedException(); }
-    public SkillData Skill { get; set; }
+    private BattlePanel battlePanel;
+    private SkillData skill = SkillData.None;
+    private int index;
+    private UIButton button;
+
+    public SkillData Skill
+    {
+        get { return skill; }
+    }
+
+    public int Index
+    {
+        get { return index; }
+    }
+
+    public bool IsEnabled
+    {
+        get { return button.isEnabled; }
+        set { button.isEnabled = value; }
+    }
+
+    public void Initialize(BattlePanel battlePanel)
+    {
+        this.battlePanel = battlePanel;
+        button = AbstractWidget.AddButton(transform.parent, gameObject.name, "", this, "OnClick");
+        Reset();
+    }
+
+    public void SetSkill(SkillData skill, int index)
+    {
+        this.skill = skill;
+        this.index = index;
+        button.GetComponent<UILabel>().text = skill.Name;
+    }
+
+    public void Reset()
+    {
+        skill = SkillData.None;
+        button.GetComponent<UILabel>().text = "-";
+    }
+
+    public void OnClick()
+    {
+        if (IsEnabled && skill.IsExist)
+        {
+            battlePanel.RemoveComboSkillMenu(index);
+        }
+    }
 }

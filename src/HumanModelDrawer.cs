@@ -2,12 +2,51 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>人の 3D モデル表示: 見た目と服から AnimalModelDrawer でモデルを作る</summary>
+[RequireComponent(typeof(AnimalModelDrawer))]
 public partial class HumanModelDrawer : MonoBehaviour
 {
-    public void Initialize(AppearanceData a0, uint a1, AccessoryData a2, FaceBaseType a3, FacePartsType a4, Action<AnimalModelDrawer> a5) { throw new System.NotImplementedException(); }
-    public bool IsLoadedModel { get; set; }
-    public void LoadAccessoryModel(MasterCostume a0, AccessoryData a1) { throw new System.NotImplementedException(); }
-    public void RemoveModel() { throw new System.NotImplementedException(); }
-    public void RotationButtonSetActive(bool a0) { throw new System.NotImplementedException(); }
-    public void SetEnabled(bool a0) { throw new System.NotImplementedException(); }
+    private AnimalModelDrawer modelDrawer;
+    private AppearanceData appearance;
+
+    public bool IsLoadedModel
+    {
+        get { return modelDrawer != null && modelDrawer.IsLoaded; }
+    }
+
+    public void Initialize(AppearanceData appearance, uint costumeId, AccessoryData accessory, FaceBaseType faceBase, FacePartsType faceParts, Action<AnimalModelDrawer> loaded)
+    {
+        this.appearance = appearance;
+        modelDrawer = GetComponent<AnimalModelDrawer>();
+        modelDrawer.Initialize(costumeId, accessory, gameObject.layer, loaded);
+        AbstractWidget.AddLabel(transform, "FaceLabel", string.Format("{0} {1}", faceBase, faceParts));
+    }
+
+    /// <summary>アクセサリのモデルを付け直す</summary>
+    public void LoadAccessoryModel(MasterCostume costume, AccessoryData accessory)
+    {
+        foreach (AccessoryType type in AccessoryTypeExt.Types)
+        {
+            AbstractWidget.AddLabel(transform, type + "ModelLabel", accessory.ModelName(type));
+        }
+    }
+
+    public void RemoveModel()
+    {
+        if (modelDrawer != null)
+        {
+            modelDrawer.RemoveModel();
+        }
+    }
+
+    public void RotationButtonSetActive(bool active)
+    {
+        GetComponent<AnimalModelDrawer>().RotationButtonSetActive(active);
+    }
+
+    public void SetEnabled(bool enabled)
+    {
+        this.enabled = enabled;
+        RotationButtonSetActive(enabled);
+    }
 }

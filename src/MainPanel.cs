@@ -2,7 +2,33 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>エリアのメインパネル: ボタンは後から AddMainButton で加わり、RefleshButton で出し入れする</summary>
 public partial class MainPanel : AbstractPanel
 {
-    public void RefleshButton() { throw new System.NotImplementedException(); }
+    private readonly List<KeyValuePair<UIButton, Func<bool>>> mainButtons = new List<KeyValuePair<UIButton, Func<bool>>>();
+
+    /// <summary>メインパネルは閉じない</summary>
+    protected override bool isCloseButton
+    {
+        get { return false; }
+    }
+
+    /// <summary>ボタンを加える（isShow が true の間だけ見せる）</summary>
+    public UIButton AddMainButton(string objectName, string text, Action click, Func<bool> isShow)
+    {
+        UIButton button = AddButton(transform, objectName, text, null, null);
+        EventDelegate.Add(button.onClick, () => click());
+        mainButtons.Add(new KeyValuePair<UIButton, Func<bool>>(button, isShow));
+        button.gameObject.SetActive(isShow == null || isShow());
+        return button;
+    }
+
+    /// <summary>各ボタンを出すかどうかを今の状態で決め直す</summary>
+    public void RefleshButton()
+    {
+        foreach (KeyValuePair<UIButton, Func<bool>> pair in mainButtons)
+        {
+            pair.Key.gameObject.SetActive(pair.Value == null || pair.Value());
+        }
+    }
 }

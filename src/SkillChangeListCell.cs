@@ -2,9 +2,39 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>持っているスキルの一覧のセル</summary>
 public partial class SkillChangeListCell : AbstractListCell
 {
-    public void Initialize(SkillChangeListPanel a0, SkillData a1) { throw new System.NotImplementedException(); }
-    public void Reflesh() { throw new System.NotImplementedException(); }
-    public SkillData Skill { get; set; }
+    public UILabel NameLabel;
+    public GameObject SelectedMark;
+
+    private SkillChangeListPanel parentPanel;
+    private SkillData skill = SkillData.None;
+
+    public SkillData Skill
+    {
+        get { return skill; }
+    }
+
+    public void Initialize(SkillChangeListPanel parentPanel, SkillData skill)
+    {
+        this.parentPanel = parentPanel;
+        this.skill = skill;
+        Reflesh();
+    }
+
+    public void Reflesh()
+    {
+        NameLabel = AddLabel(transform, "NameLabel", skill.IsExist ? skill.Name : "-");
+        if (SelectedMark != null)
+        {
+            SelectedMark.SetActive(parentPanel.SelectedListCell == this);
+        }
+    }
+
+    public override void OnClick()
+    {
+        base.OnClick();
+        parentPanel.SelectCell(this);
+    }
 }
