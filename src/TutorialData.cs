@@ -26,7 +26,7 @@ public partial class TutorialData
     /// Shows the guide of id to the player; with once, only the first time. close is passed on
     /// to the guide panel.
     /// </summary>
-    public void Panel(HumanData man, TutorialData.ID id, object close, bool once)
+    public void Panel(HumanData man, TutorialData.ID id, AbstractPanel.CloseDelegate close, bool once)
     {
         if (man == null || !man.IsPlayer) { return; }
         if (once && shown.Contains(id)) { return; }
