@@ -1,8 +1,0 @@
-// SCRATCH placeholder of the stand-in (compile-only); replaced by the real stand-in.
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public partial class UIButtonColor : UIWidgetContainer
-{
-}
