@@ -75,6 +75,66 @@ public partial class AreaRoot : AbstractRoot
         }
     }
 
+    /// <summary>
+    /// The main panel, with a button for each screen the area opens: the bag, shops, missions,
+    /// skills, costume, character slot, crafting, item book, delivery, parliament, rankings,
+    /// register, guide, caravan trips, premium, gems, arena and battle.
+    /// </summary>
+    public MainPanel AddMainPanel()
+    {
+        MainPanel panel = AddPanel<MainPanel>();
+        panel.AddMainButton("BagButton", "Bag", () => AddPanel<ItemBagPanel>().Initialize(), null);
+        panel.AddMainButton("ShopButton", "Shop", () => AddShopPanel(1, null), null);
+        panel.AddMainButton("GemShopButton", "Gem shop", () => AddShopPanel(ShopData.DefaultChargesShopId, null), null);
+        panel.AddMainButton("GemBuyButton", "Buy gems", () => AddGemBuyListPanel(), null);
+        panel.AddMainButton("MissionButton", IsMissionProgressBlink ? "Missions (!)" : "Missions", () => {
+            StopMisisonProgressAnimation();
+            AddPanel<MissionListPanel>().Initialize(null);
+        }, null);
+        panel.AddMainButton("SkillButton", "Skills", () => AddPanel<SkillSetPanel>().Initialize(), null);
+        panel.AddMainButton("CostumeButton", "Costume", () => AddPanel<CostumeChangePanel>().Initialize(WorldData.PlayerData), null);
+        panel.AddMainButton("CharacterSlotButton", "Character slot", () => {
+            SaveInfo.SlotPC slot = WorldData.SaveData.GetSlot(0);
+            AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, slot, 0);
+        }, null);
+        foreach (FusionPlace place in Enum.GetValues(typeof(FusionPlace))) {
+            FusionPlace p = place;
+            panel.AddMainButton(p + "Button", p.ToString(), () => AddPanel<ItemFusionListPanel>().Initialize(p, false), null);
+        }
+        panel.AddMainButton("RecipeBookButton", "Recipe book", () => AddPanel<ItemFusionListPanel>().Initialize(FusionPlace.Kitchen, true), null);
+        panel.AddMainButton("ItemBookButton", "Item book", () => AddPanel<ItemDictionaryPanel>().Initialize(), null);
+        panel.AddMainButton("DeliveryButton", "Delivery", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Delivery, item => panel.RefleshButton()), null);
+        panel.AddMainButton("AmberButton", "Sell for amber", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Amber, item => panel.RefleshButton()), null);
+        panel.AddMainButton("ParliamentButton", "Parliament", () => AddPanel<ParliamentaryPanel>().Initialize(), null);
+        panel.AddMainButton("PolicyButton", "Propose a policy", () => AddPanel<PolicySelectPanel>().Initialize(null), null);
+        panel.AddMainButton("VoteButton", "Vote", () => AddPanel<PolicyApprovalOrDisapprovalPanel>().Initialize(() => panel.RefleshButton(), null), null);
+        panel.AddMainButton("RankingButton", "Kingdom ranking", () => AddPanel<KingdomRankingPanel>().Initialize(KingdomRankingPanel.Tab.Money), null);
+        panel.AddMainButton("GunnerRankingButton", "Gunner ranking", () => AddPanel<GunnerRankingPanel>().Initialize(GunnerRankingPanel.Mode.Explore), null);
+        panel.AddMainButton("RegisterButton", "Register", () => AddPanel<RegisterPanel>().Initialize(), null);
+        panel.AddMainButton("GuideButton", "Guide", () => AddPanel<GuideListPanel>().Initialize(), null);
+        panel.AddMainButton("CaravanButton", "Caravan", () => OpenOfflineActionList(true), null);
+        panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
+        panel.AddMainButton("ArenaButton", "Arena", () => openArena(), null);
+        panel.AddMainButton("BattleButton", "Battle", () => AddPanel<BattlePanel>().Initialize(BattleData.CreateAreaBattle(WorldData.PlayerData)), null);
+        panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
+        return panel;
+    }
+
+    /// <summary>The arena: its entry screen, then the match and its result.</summary>
+    private void openArena()
+    {
+        UserArenaData arena = new UserArenaData();
+        AddPanel<PvpPreparePanel>().Initialize(arena, (ticket, complimentary, preferential, experience) => {
+            arena.UseTickets(ticket, complimentary, preferential, experience);
+            AddPanel<BattlePanel>().Initialize(BattleData.CreateArenaBattle(WorldData.PlayerData, arena));
+        }, null);
+    }
+
+    public void AddAngelPanel(string message, AbstractPanel.CloseDelegate closeDelegate, bool isPlaySE)
+    {
+        AddPanel<AngelPanel>().Initialize(message, closeDelegate, isPlaySE);
+    }
+
     public void StartMisisonProgressAnimation()
     {
         IsMissionProgressBlink = true;
