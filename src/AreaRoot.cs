@@ -114,20 +114,8 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("GuideButton", "Guide", () => AddPanel<GuideListPanel>().Initialize(), null);
         panel.AddMainButton("CaravanButton", "Caravan", () => OpenOfflineActionList(true), null);
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
-        panel.AddMainButton("ArenaButton", "Arena", () => openArena(), null);
-        panel.AddMainButton("BattleButton", "Battle", () => AddPanel<BattlePanel>().Initialize(BattleData.CreateAreaBattle(WorldData.PlayerData)), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
         return panel;
-    }
-
-    /// <summary>The arena: its entry screen, then the match and its result.</summary>
-    private void openArena()
-    {
-        UserArenaData arena = new UserArenaData();
-        AddPanel<PvpPreparePanel>().Initialize(arena, (ticket, complimentary, preferential, experience) => {
-            arena.UseTickets(ticket, complimentary, preferential, experience);
-            AddPanel<BattlePanel>().Initialize(BattleData.CreateArenaBattle(WorldData.PlayerData, arena));
-        }, null);
     }
 
     public void AddAngelPanel(string message, AbstractPanel.CloseDelegate closeDelegate, bool isPlaySE)

@@ -106,7 +106,7 @@ public partial class GameSystem : MonoBehaviour
 
     public static string ServerUrl(URLType type)
     {
-        return HttpRequest.ServerUrl + urlPaths[type];
+        return HttpRequest.AssetBundleUrl + urlPaths[type];
     }
 
     public static string Date2String(DateTime date)
@@ -188,16 +188,11 @@ public partial class GameSystem : MonoBehaviour
         }
 
         StartupState = "master";
-        if (SaveDataInfo.IsNeedCacheClear) {
-            Master.ClearCash();
-            SaveDataInfo.IsNeedCacheClear = false;
-            SaveDataInfo.Save();
-        }
         List<MasterRequest> masters = new List<MasterRequest>();
         foreach (Master.Type type in Enum.GetValues(typeof(Master.Type))) {
             masters.Add(new MasterRequest(type));
         }
-        while (masters.Exists(r => !r.IsFinished)) {
+        while (masters.Exists(r => r.Condition == HttpRequest.ReqCondition.Wait)) {
             yield return null;
         }
 
