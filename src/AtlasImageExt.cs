@@ -1,8 +1,10 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public static partial class AtlasImageExt
+public static class AtlasImageExt
 {
-    public static string GetName(this AtlasImage a0) { throw new System.NotImplementedException(); }
+	/// <summary>
+	/// The sprite name; None has no sprite.
+	/// </summary>
+	public static string GetName(this AtlasImage self)
+	{
+		return self == AtlasImage.None ? null : self.ToString();
+	}
 }

@@ -2,9 +2,16 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>人間をIDで持つ</summary>
+[Serializable]
 public partial class ManID
 {
-    public HumanData Data { get; set; }
-    public uint Who { get; set; }
-    public ManID(HumanData a0) { throw new System.NotImplementedException(); }
+	public ManID(HumanData man)
+	{
+		Who = (man == null) ? 0u : man.ManId;
+	}
+
+	public uint Who { get; private set; }
+
+	public HumanData Data { get { return WorldData.FindHuman(Who); } }
 }
