@@ -97,6 +97,8 @@ public class CompaniesTests
         Assert.Contains(kid, school.AllStudents);
         Assert.Equal(HumanData.Group.School, kid.Company);
         Assert.Empty(school.Student3rd);
+        school.GetExpSchool(kid);
+        Assert.Equal(CompanySchool.LessonPoint, kid.SchoolPointLocal);
 
         WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 5, 20, GameDate.Hour.Afternoon, GameDate.Koku.First);
         Assert.Contains(kid, school.Student3rd);
