@@ -107,4 +107,45 @@ public class CompaniesTests
         Assert.Empty(school.AllStudents);
         Assert.True(kid.Profile.IsGraduation);
     }
+
+    [Fact]
+    public void NewPriestMasterTakesTheOldMastersPlace()
+    {
+        var temple = makeWorld(HumanData.Group.Temple, 2);
+        HumanData old = temple[0], next = temple[1];
+        old.CurrentJob = JobTitle.Index.PriestMaster;
+        next.CurrentJob = JobTitle.Index.Priest;
+        CompanyTemple temples = WorldData.Companys.Temples;
+        Assert.Equal(old.ManId, temples.WhoPriestMaster);
+        Assert.Equal(next.ManId, temples.WhoPriestSlave);
+
+        var schedule = new GameObject("Schedule").AddComponent<ScheduleSystem>();
+        schedule.AddTalkEventArg("NewPriestMaster", old, next);
+        typeof(ScheduleSystem).GetMethod("silentEventNewPriestMaster", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(schedule, null);
+
+        Assert.Equal(next.ManId, temples.WhoPriestMaster);
+        Assert.True(next.IsHandTitle(JobTitle.Index.PriestMaster));
+        Assert.True(temples.IsPriest(next.ManId));
+    }
+
+    [Fact]
+    public void StrikersLeaguePlaysOneBoutADayAndRanksTheLeague()
+    {
+        var strikers = makeWorld(HumanData.Group.Striker, 3);
+        CompanyData com = WorldData.Companys;
+        for (int day = 10; day <= 12; day++)
+        {
+            WorldData.SaveData.Today = date(day);
+            com.Matches.UpdateMatch(ScheduleSystem.EventLabel.StrikersLeague1, false);
+            Assert.Equal(2, com.Strikers.GetPairFighter(day).Count);
+            Assert.Contains(com.Strikers.TodayWinner, com.Strikers.GetPairFighter(day));
+        }
+        HumanData first = com.Strikers.LeagueWinner;
+        HumanData second = com.Strikers.LeagueSecond;
+        Assert.NotNull(first);
+        Assert.NotNull(second);
+        Assert.True(first.LeagueWinPoint >= second.LeagueWinPoint);
+        // three entrants meet once each: three bouts, then the league is over
+        Assert.Null(com.Strikers.GetPairFighter(13));
+    }
 }
