@@ -1,9 +1,19 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public partial class ArticleData
+/// <summary>
+/// 受け取る品物一つ（アイテム・武器・スキル）
+/// </summary>
+public class ArticleData
 {
-    public ArticleData(ArticleType a0, uint a1, int a2) { throw new System.NotImplementedException(); }
-    public ArticleData(ArticleType a0, uint a1) { throw new System.NotImplementedException(); }
+    public ArticleData(ArticleType type, uint id, int count)
+    {
+        Type = type;
+        Id = id;
+        Count = count;
+    }
+    public ArticleData(ArticleType type, uint id) : this(type, id, 1)
+    {
+    }
+
+    public ArticleType Type { get; private set; }
+    public uint Id { get; private set; }
+    public int Count { get; private set; }
 }

@@ -1,7 +1,6 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 商品の種類
+/// </summary>
 public enum ArticleType
 {
     Item,

@@ -1,11 +1,10 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 支払い通貨
+/// </summary>
 public enum CurrencyUnit
 {
-    Gem,
-    Gold,
-    Item,
     Nothing,
+    Gold,
+    Gem,
+    Item,
 }

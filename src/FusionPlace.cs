@@ -1,7 +1,6 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 調合する場所
+/// </summary>
 public enum FusionPlace
 {
     Kitchen,

@@ -1,7 +1,6 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 階級グループ（A が最上位）
+/// </summary>
 public enum FusionRank
 {
     None,

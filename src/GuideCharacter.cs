@@ -1,8 +1,8 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// ガイド役のキャラクター
+/// </summary>
 public enum GuideCharacter
 {
+    None,
     Wiala,
 }

@@ -1,9 +1,9 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 納品ポイントの種類（Amber: 琥珀で買い取り、Delivery: ジョブポイント）
+/// </summary>
 public enum ItemPointType
 {
+    None,
     Amber,
     Delivery,
 }

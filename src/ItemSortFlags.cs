@@ -1,10 +1,11 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// もちもの一覧の種類絞り込み
+/// </summary>
 public enum ItemSortFlags
 {
     All,
+    Food,
     Costume,
     Fitment,
+    Other,
 }

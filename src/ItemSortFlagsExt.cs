@@ -1,8 +1,14 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public static partial class ItemSortFlagsExt
+public static class ItemSortFlagsExt
 {
-    public static string GetLabelText(this ItemSortFlags a0) { throw new System.NotImplementedException(); }
+    public static string GetLabelText(this ItemSortFlags self)
+    {
+        switch (self)
+        {
+            case ItemSortFlags.All: return SystemText.All.GetText();
+            case ItemSortFlags.Food: return "Food";
+            case ItemSortFlags.Costume: return "Costume";
+            case ItemSortFlags.Fitment: return "Accessory";
+        }
+        return "Other";
+    }
 }

@@ -1,9 +1,9 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// アイテムの種類（効果）
+/// </summary>
 public enum ItemType
 {
+    None,
     BusinessAcumen,
     BoostJobPoint,
     Barber,

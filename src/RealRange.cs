@@ -1,9 +1,27 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
+using System.Globalization;
 
-public partial class RealRange
+/// <summary>
+/// 現実の日時の期間（from～to、空ならその側は無制限）
+/// </summary>
+public class RealRange
 {
-    public bool IsEnable { get; set; }
-    public RealRange(string a0, string a1) { throw new System.NotImplementedException(); }
+    private DateTime from;
+    private DateTime to;
+
+    public RealRange(string from, string to)
+    {
+        this.from = string.IsNullOrEmpty(from) ? DateTime.MinValue : DateTime.Parse(from, CultureInfo.InvariantCulture);
+        this.to = string.IsNullOrEmpty(to) ? DateTime.MaxValue : DateTime.Parse(to, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>今が期間内か</summary>
+    public bool IsEnable
+    {
+        get
+        {
+            DateTime now = GameSystem.Instance.GetNowDateTime;
+            return from <= now && now <= to;
+        }
+    }
 }

@@ -1,7 +1,6 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 購入できる人の条件
+/// </summary>
 public enum ShopLicense
 {
     None,

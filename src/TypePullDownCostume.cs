@@ -1,7 +1,6 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 衣装・アクセサリの種類
+/// </summary>
 public enum TypePullDownCostume
 {
     Costume,

@@ -1,8 +1,14 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public static partial class TypePullDownCostumeExt
+public static class TypePullDownCostumeExt
 {
-    public static string GetLabelText(this TypePullDownCostume a0) { throw new System.NotImplementedException(); }
+    public static string GetLabelText(this TypePullDownCostume self)
+    {
+        switch (self)
+        {
+            case TypePullDownCostume.Costume: return "Costume";
+            case TypePullDownCostume.Head: return "Head";
+            case TypePullDownCostume.Face: return "Face";
+            case TypePullDownCostume.Back: return "Back";
+        }
+        return "Hip";
+    }
 }

@@ -1,8 +1,15 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public partial class UserDict
+/// <summary>
+/// アイテム図鑑の一項目
+/// </summary>
+public class UserDict
 {
-    public MasterItem MasterItem { get; set; }
+    private uint itemId;
+
+    public UserDict(uint itemId)
+    {
+        this.itemId = itemId;
+    }
+
+    public uint ItemId { get { return itemId; } }
+    public MasterItem MasterItem { get { return Master.GetItemRecord(itemId); } }
 }

@@ -1,7 +1,6 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 武器属性
+/// </summary>
 public enum WeaponAttribute
 {
     None,

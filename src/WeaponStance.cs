@@ -1,7 +1,6 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// 武器の持ち方
+/// </summary>
 public enum WeaponStance
 {
     None,
