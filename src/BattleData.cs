@@ -1,50 +1,177 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
-public partial class BattleData
+/// <summary>
+/// ターン制の戦闘一つ分（BattlePanel が進める）。味方と敵の参加者、ターン、制限ターン、結果。
+/// WorldData.ListBattles に入り、ターンごとに保存される。
+/// </summary>
+public class BattleData
 {
-    public List<BattleMember> AllyMembers { get; set; }
-    public float AllyTotalHPPersent { get; set; }
-    public string BGMName { get; set; }
-    public BattleData.Result CurrentResult { get; set; }
-    public float EnemyTotalHPPersent { get; set; }
-    public void EscapeAnimation() { throw new System.NotImplementedException(); }
-    public BattleMember FindMember(BattleData.Location a0) { throw new System.NotImplementedException(); }
-    public bool IsAliveAlly { get; set; }
-    public bool IsAliveEnemy { get; set; }
-    public bool IsBoss { get; set; }
-    public static bool IsChanged { get; set; }
-    public bool IsDungeon { get; set; }
-    public bool IsEscapeAllEnemy { get; set; }
-    public bool IsEvent { get; set; }
-    public bool IsLose { get; set; }
-    public bool IsMatch { get; set; }
-    public bool IsMofu { get; set; }
-    public bool IsMonster { get; set; }
-    public bool IsPlayerBattle { get; set; }
-    public bool IsPvp { get; set; }
-    public bool IsWin { get; set; }
-    public int LimitTurn { get; set; }
-    public MatchData.Group MatchGroup { get; set; }
-    public List<BattleMember> Members { get; set; }
-    public bool NextTurn() { throw new System.NotImplementedException(); }
-    public BattleMember Player { get; set; }
-    public int Turn { get; set; }
-    public bool UpdateEnemyLocation() { throw new System.NotImplementedException(); }
     public enum Location
     {
         AllyCenter,
+        AllyLeft,
+        AllyRight,
+        EnemyFrontCenter,
+        EnemyFrontLeft,
+        EnemyFrontRight,
+        EnemyMiddleCenter,
+        EnemyMiddleLeft,
+        EnemyMiddleRight,
+        EnemyBackCenter,
+        EnemyBackLeft,
+        EnemyBackRight,
     }
+
     public enum Result
     {
+        Draw,
         Win,
         Lose,
-        Draw,
     }
-}
 
-public partial class BattleData
-{
-    public void Save5792() { throw new System.NotImplementedException(); }
+    /// <summary>保存が必要な変更があった</summary>
+    public static bool IsChanged { get; set; }
+
+    private List<BattleMember> members = new List<BattleMember>();
+
+    public BattleData(MatchData.Group group, List<BattleMember> allies, List<BattleMember> enemies, int limitTurn,
+                      bool isDungeon = false, bool isBoss = false, bool isEvent = false, bool isPvp = false, string bgmName = null)
+    {
+        MatchGroup = group;
+        LimitTurn = limitTurn;
+        IsDungeon = isDungeon;
+        IsBoss = isBoss;
+        IsEvent = isEvent;
+        IsPvp = isPvp;
+        BGMName = bgmName ?? (isBoss ? "bgm_boss" : "bgm_battle");
+        CurrentResult = Result.Draw;
+        if (allies != null) members.AddRange(allies);
+        if (enemies != null) members.AddRange(enemies);
+        foreach (BattleMember m in members)
+        {
+            m.SetBattle(this);
+        }
+        IsChanged = true;
+    }
+
+    public MatchData.Group MatchGroup { get; private set; }
+    public string BGMName { get; private set; }
+    public int Turn { get; private set; }
+    /// <summary>制限ターン（0 なら無制限）</summary>
+    public int LimitTurn { get; private set; }
+    public Result CurrentResult { get; set; }
+
+    public bool IsDungeon { get; private set; }
+    public bool IsBoss { get; private set; }
+    public bool IsEvent { get; private set; }
+    public bool IsPvp { get; private set; }
+    public bool IsMofu { get { return MatchGroup == MatchData.Group.Mofu; } }
+    public bool IsMonster { get { return MatchGroup == MatchData.Group.Monster; } }
+    /// <summary>大会・リーグ戦</summary>
+    public bool IsMatch { get { return !IsPvp && !IsMofu && !IsMonster; } }
+
+    public List<BattleMember> Members { get { return members; } }
+    public List<BattleMember> AllyMembers { get { return members.FindAll(m => m.IsAlly); } }
+    public List<BattleMember> EnemyMembers { get { return members.FindAll(m => m.IsEnemy); } }
+    public BattleMember Player { get { return members.Find(m => m.IsAlly && m.IsPlayer); } }
+    public bool IsPlayerBattle { get { return Player != null; } }
+
+    public bool IsAliveAlly { get { return members.Exists(m => m.IsAlly && m.IsAlive); } }
+    public bool IsAliveEnemy { get { return members.Exists(m => m.IsEnemy && m.IsAlive); } }
+    public bool IsWin { get { return IsAliveAlly && !IsAliveEnemy; } }
+    public bool IsLose { get { return !IsAliveAlly; } }
+    /// <summary>敵が一人も倒れずに全員逃げた</summary>
+    public bool IsEscapeAllEnemy
+    {
+        get { return EnemyMembers.Count > 0 && EnemyMembers.TrueForAll(m => m.IsEscaped && m.NowHP > 0); }
+    }
+
+    public float AllyTotalHPPersent { get { return totalHPPersent(true); } }
+    public float EnemyTotalHPPersent { get { return totalHPPersent(false); } }
+    private float totalHPPersent(bool ally)
+    {
+        int now = 0;
+        int max = 0;
+        foreach (BattleMember m in members)
+        {
+            if (m.IsAlly == ally)
+            {
+                now += m.IsAlive ? m.NowHP : 0;
+                max += m.MaxHP;
+            }
+        }
+        return max == 0 ? 0f : now * 100f / max;
+    }
+
+    public BattleMember FindMember(Location location)
+    {
+        return members.Find(m => m.GetLocation == location && m.IsAlive);
+    }
+
+    /// <summary>次のターンへ。制限ターンを越えたら false</summary>
+    public bool NextTurn()
+    {
+        if (LimitTurn > 0 && Turn >= LimitTurn)
+        {
+            return false;
+        }
+        Turn++;
+        IsChanged = true;
+        return true;
+    }
+
+    /// <summary>前列の敵がいなくなったら後ろの列を前に詰める。詰めたら true</summary>
+    public bool UpdateEnemyLocation()
+    {
+        bool moved = false;
+        while (IsAliveEnemy && !members.Exists(m => m.IsEnemy && m.IsAlive && m.GetLocation <= Location.EnemyFrontRight))
+        {
+            foreach (BattleMember m in members)
+            {
+                if (m.IsEnemy && m.IsAlive)
+                {
+                    m.GetLocation = (Location)((int)m.GetLocation - 3);
+                }
+            }
+            moved = true;
+        }
+        if (moved)
+        {
+            IsChanged = true;
+        }
+        return moved;
+    }
+
+    /// <summary>逃げた参加者の姿を消す</summary>
+    public void EscapeAnimation()
+    {
+        foreach (BattleMember m in members)
+        {
+            m.EscapeAnimation();
+        }
+    }
+
+    /// <summary>セーブデータを記入.</summary>
+    public void Save5792()
+    {
+        SaveManager.Write((int)MatchGroup);
+        SaveManager.Write(Turn);
+        SaveManager.Write(LimitTurn);
+        SaveManager.Write((int)CurrentResult);
+        SaveManager.Write(IsDungeon);
+        SaveManager.Write(IsBoss);
+        SaveManager.Write(IsEvent);
+        SaveManager.Write(IsPvp);
+        SaveManager.Write((ushort)members.Count);
+        foreach (BattleMember m in members)
+        {
+            SaveManager.Write(m.Data == null ? 0u : m.Data.AnimalId);
+            SaveManager.Write(m.IsAlly);
+            SaveManager.Write((int)m.GetLocation);
+            SaveManager.Write(m.NowHP);
+            SaveManager.Write(m.NowCP);
+            SaveManager.Write(m.NowSP);
+        }
+    }
 }
