@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public partial class MasterSkill
 {
-    public string Name { get; private set; }
+    public string SkillName { get; private set; }
     public string IconName { get; private set; }
     public string EventIconName { get; private set; }
     public int Rarity { get; private set; }
@@ -19,7 +19,7 @@ public partial class MasterSkill
     /// </summary>
     internal void ReadSkillColumns(Dictionary<string, object> json)
     {
-        Name = text(json, "name");
+        SkillName = text(json, "name");
         IconName = text(json, "icon_name");
         EventIconName = text(json, "event_icon_name");
         Rarity = number(json, "rarity");

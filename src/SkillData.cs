@@ -27,8 +27,8 @@ public struct SkillData
     public SkillData(Dictionary<string, object> json)
     {
         this.skillId = uint.Parse((string)json["skill_id"]);
-        this.exp = int.Parse((string)json["exp"]);
-        this.slot = (SkillSlot)int.Parse((string)json["slot"]);
+        this.exp = json.ContainsKey("exp") ? int.Parse((string)json["exp"]) : 0;
+        this.slot = (SkillSlot)System.Enum.Parse(typeof(SkillSlot), (string)json["slot"]);
     }
 
     /// <summary>セーブ用データ.</summary>
@@ -58,7 +58,7 @@ public struct SkillData
         set { this.slot = value; }
     }
 
-    public string Name { get { var m = master; return m == null ? null : m.Name; } }
+    public string Name { get { var m = master; return m == null ? null : m.SkillName; } }
     public string IconName { get { var m = master; return m == null ? null : m.IconName; } }
     public string EventIconName { get { var m = master; return m == null ? null : m.EventIconName; } }
     public int Rarity { get { var m = master; return m == null ? 0 : m.Rarity; } }

@@ -53,8 +53,9 @@ public static class User
             if (DictItem.Find(f => f.ItemId == itemId) == null)
             {
                 DictItem.Add(new UserDict(itemId));
-                Save();
             }
+            // Called after every new stack the player gets, so the user items are kept as well.
+            Save();
         }
     }
 
