@@ -156,6 +156,7 @@ public class BattleData
     public void Save5792()
     {
         SaveManager.Write((int)MatchGroup);
+        SaveManager.Write(BGMName);
         SaveManager.Write(Turn);
         SaveManager.Write(LimitTurn);
         SaveManager.Write((int)CurrentResult);
@@ -166,12 +167,31 @@ public class BattleData
         SaveManager.Write((ushort)members.Count);
         foreach (BattleMember m in members)
         {
-            SaveManager.Write(m.Data == null ? 0u : m.Data.AnimalId);
-            SaveManager.Write(m.IsAlly);
-            SaveManager.Write((int)m.GetLocation);
-            SaveManager.Write(m.NowHP);
-            SaveManager.Write(m.NowCP);
-            SaveManager.Write(m.NowSP);
+            m.Save5792();
         }
+    }
+
+    /// <summary>セーブデータを読み込む（参加者は WorldData の住人・モンスターに結び直す）.</summary>
+    public static BattleData Load5792()
+    {
+        MatchData.Group group = (MatchData.Group)SaveManager.ReadInt();
+        string bgmName = SaveManager.ReadString();
+        int turn = SaveManager.ReadInt();
+        int limitTurn = SaveManager.ReadInt();
+        Result result = (Result)SaveManager.ReadInt();
+        bool isDungeon = SaveManager.ReadBool();
+        bool isBoss = SaveManager.ReadBool();
+        bool isEvent = SaveManager.ReadBool();
+        bool isPvp = SaveManager.ReadBool();
+        List<BattleMember> list = new List<BattleMember>();
+        for (int i = SaveManager.ReadUShort(); i > 0; --i)
+        {
+            list.Add(BattleMember.Load5792());
+        }
+        BattleData ret = new BattleData(group, list, null, limitTurn, isDungeon, isBoss, isEvent, isPvp, bgmName);
+        ret.Turn = turn;
+        ret.CurrentResult = result;
+        IsChanged = false;
+        return ret;
     }
 }

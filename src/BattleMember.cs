@@ -435,4 +435,67 @@ public class BattleMember
             }
         }
     }
+
+    //---------------------------------------------------------------
+    // セーブ
+
+    public void Save5792()
+    {
+        SaveManager.Write(Data == null ? 0u : Data.AnimalId);
+        SaveManager.Write(IsAlly);
+        SaveManager.Write((int)GetLocation);
+        SaveManager.Write(MaxHP);
+        SaveManager.Write(NowHP);
+        SaveManager.Write(Agility);
+        SaveManager.Write(Power);
+        SaveManager.Write(Defense);
+        SaveManager.Write((int)Attribute);
+        SaveManager.Write(Amulet.Id);
+        SaveManager.Write(MaxCP);
+        SaveManager.Write(NowCP);
+        SaveManager.Write(MaxSP);
+        SaveManager.Write(NowSP);
+        SaveManager.Write(isEscape);
+        SaveManager.Write(skills.Count);
+        foreach (SkillData skill in skills)
+        {
+            SaveManager.Write(skill.SkillId);
+            SaveManager.Write(skill.Exp);
+            SaveManager.Write((byte)skill.Slot);
+        }
+    }
+
+    public static BattleMember Load5792()
+    {
+        AnimalData data = WorldData.FindAnimal(SaveManager.ReadUInt());
+        bool isAlly = SaveManager.ReadBool();
+        BattleData.Location location = (BattleData.Location)SaveManager.ReadInt();
+        int maxHP = SaveManager.ReadInt();
+        int nowHP = SaveManager.ReadInt();
+        int agility = SaveManager.ReadInt();
+        int power = SaveManager.ReadInt();
+        int defense = SaveManager.ReadInt();
+        SkillAttribute attribute = (SkillAttribute)SaveManager.ReadInt();
+        uint amuletId = SaveManager.ReadUInt();
+        int maxCP = SaveManager.ReadInt();
+        int nowCP = SaveManager.ReadInt();
+        float maxSP = SaveManager.ReadFloat();
+        int nowSP = SaveManager.ReadInt();
+        bool escape = SaveManager.ReadBool();
+        List<SkillData> skills = new List<SkillData>();
+        for (int i = SaveManager.ReadInt(); i > 0; --i)
+        {
+            uint id = SaveManager.ReadUInt();
+            int exp = SaveManager.ReadInt();
+            skills.Add(new SkillData(id, (SkillSlot)SaveManager.ReadByte(), exp));
+        }
+        BattleMember ret = new BattleMember(data, isAlly, location, maxHP, agility, power, defense, attribute, skills,
+                                            amuletId == ItemData.NoneId ? ItemData.None : new ItemData(amuletId, 1), maxCP, maxSP);
+        ret.NowHP = nowHP;
+        ret.NowCP = nowCP;
+        ret.NowSP = nowSP;
+        ret.isEscape = escape;
+        ret.isEscapeShown = escape;
+        return ret;
+    }
 }
