@@ -44,14 +44,11 @@ public class BattleMember
         MaxSP = maxSP;
     }
 
-    /// <summary>住人から参加者を作る。プレイヤーは装備中のスキル、それ以外は渡されたスキル</summary>
-    public static BattleMember FromHuman(HumanData man, bool isAlly, BattleData.Location location, List<SkillData> skills, bool isEvent)
+    /// <summary>住人から参加者を作る。プレイヤーはユーザーの装備スキル、それ以外は本人の装備スキル</summary>
+    public static BattleMember FromHuman(HumanData man, bool isAlly, BattleData.Location location, bool isEvent)
     {
         WeaponData weapon = man.Weapon;
-        if (man.IsPlayer)
-        {
-            skills = User.EquippedSkill(weapon.Attribute);
-        }
+        List<SkillData> skills = man.IsPlayer ? User.EquippedSkill(weapon.Attribute) : man.GetEquippedSkills();
         int maxHP = 100 + man.StrengthNow * 2 + man.SpiritNow;
         int power = WeaponData.GetPower(weapon, man.Enchant, isEvent) + man.StrengthNow / 4;
         int defense = WeaponData.GetDefense(weapon, man.Enchant, isEvent) + man.SpiritNow / 8;
