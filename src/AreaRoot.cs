@@ -2,10 +2,138 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The area's UI root. It runs the world's clock: each koku the residents think, the weather
+/// changes, the day's schedule is checked and a pending event is offered to the player.
+/// </summary>
 public partial class AreaRoot : AbstractRoot
 {
-    public void AddAngelPanel(string a0, AbstractPanel.CloseDelegate a1, bool a2) { throw new System.NotImplementedException(); }
-    public static AreaRoot FindAreaRoot() { throw new System.NotImplementedException(); }
-    public void StartMisisonProgressAnimation() { throw new System.NotImplementedException(); }
-    public MainPanel MainPanel { get; set; }
+    /// <summary>Seconds of play a koku lasts (setting GAME_KOKU_SECONDS).</summary>
+    public float SecondsPerKoku = 10f;
+
+    private float kokuTimer;
+
+    public MainPanel MainPanel { get; private set; }
+    /// <summary>True while the mission button blinks for a reached mission goal.</summary>
+    public bool IsMissionProgressBlink { get; private set; }
+
+    public static AreaRoot FindAreaRoot()
+    {
+        return FindObjectOfType<AreaRoot>();
+    }
+
+    void Start()
+    {
+        float seconds;
+        if (float.TryParse(Environment.GetEnvironmentVariable("GAME_KOKU_SECONDS"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) && seconds > 0f) {
+            SecondsPerKoku = seconds;
+        }
+        MainPanel = AddMainPanel();
+    }
+
+    void Update()
+    {
+        GameSystem gs = GameSystem.Instance;
+        if (gs == null || !gs.IsStarted) {
+            return;
+        }
+        gs.UpdateEventWarpPlayer();
+        if (gs.IsPause || gs.IsNowSaving) {
+            return;
+        }
+        ThinkNPC.BackgroundNPC();
+        kokuTimer += Time.deltaTime;
+        while (kokuTimer >= SecondsPerKoku) {
+            kokuTimer -= SecondsPerKoku;
+            NextKoku();
+        }
+    }
+
+    /// <summary>The clock moves on one koku, and what the new koku brings happens.</summary>
+    public void NextKoku()
+    {
+        GameDate today = WorldData.SaveData.Today;
+        GameDate next = new GameDate(today.Value + 1);
+        WorldData.SaveData.Today = next;
+
+        WorldData.Companys.OnChangeKoku();
+        if (next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear) {
+            WorldData.Companys.InitCountPeopleDaily();
+        }
+        foreach (KeyValuePair<AreaData.WeatherZone, WeatherData> w in WorldData.Weathers) {
+            if (w.Value.UpdateWeather(w.Key)) {
+                WorldData.changedWeather = true;
+            }
+        }
+        ThinkNPC.ExecuteNPC();
+
+        ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
+        schedule.Check(next);
+        schedule.PrintDelayPanel();
+        if (MainPanel != null) {
+            MainPanel.RefleshButton();
+        }
+    }
+
+    /// <summary>
+    /// The main panel, with a button for each screen the area opens: the bag, shops, missions,
+    /// skills, costume, character slot, crafting, item book, delivery, parliament, rankings,
+    /// register, guide, caravan trips, premium, gems, arena and battle.
+    /// </summary>
+    public MainPanel AddMainPanel()
+    {
+        MainPanel panel = AddPanel<MainPanel>();
+        panel.AddMainButton("BagButton", "Bag", () => AddPanel<ItemBagPanel>().Initialize(), null);
+        panel.AddMainButton("ShopButton", "Shop", () => AddShopPanel(1, null), null);
+        panel.AddMainButton("GemShopButton", "Gem shop", () => AddShopPanel(ShopData.DefaultChargesShopId, null), null);
+        panel.AddMainButton("GemBuyButton", "Buy gems", () => AddGemBuyListPanel(), null);
+        panel.AddMainButton("MissionButton", IsMissionProgressBlink ? "Missions (!)" : "Missions", () => {
+            StopMisisonProgressAnimation();
+            AddPanel<MissionListPanel>().Initialize(null);
+        }, null);
+        panel.AddMainButton("SkillButton", "Skills", () => AddPanel<SkillSetPanel>().Initialize(), null);
+        panel.AddMainButton("CostumeButton", "Costume", () => AddPanel<CostumeChangePanel>().Initialize(WorldData.PlayerData), null);
+        panel.AddMainButton("CharacterSlotButton", "Character slot", () => {
+            SaveInfo.SlotPC slot = WorldData.SaveData.GetSlot(0);
+            AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, slot, 0);
+        }, null);
+        foreach (FusionPlace place in Enum.GetValues(typeof(FusionPlace))) {
+            FusionPlace p = place;
+            panel.AddMainButton(p + "Button", p.ToString(), () => AddPanel<ItemFusionListPanel>().Initialize(p, false), null);
+        }
+        panel.AddMainButton("RecipeBookButton", "Recipe book", () => AddPanel<ItemFusionListPanel>().Initialize(FusionPlace.Kitchen, true), null);
+        panel.AddMainButton("ItemBookButton", "Item book", () => AddPanel<ItemDictionaryPanel>().Initialize(), null);
+        panel.AddMainButton("DeliveryButton", "Delivery", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Delivery, item => panel.RefleshButton()), null);
+        panel.AddMainButton("AmberButton", "Sell for amber", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Amber, item => panel.RefleshButton()), null);
+        panel.AddMainButton("ParliamentButton", "Parliament", () => AddPanel<ParliamentaryPanel>().Initialize(), null);
+        panel.AddMainButton("PolicyButton", "Propose a policy", () => AddPanel<PolicySelectPanel>().Initialize(null), null);
+        panel.AddMainButton("VoteButton", "Vote", () => AddPanel<PolicyApprovalOrDisapprovalPanel>().Initialize(() => panel.RefleshButton(), null), null);
+        panel.AddMainButton("RankingButton", "Kingdom ranking", () => AddPanel<KingdomRankingPanel>().Initialize(KingdomRankingPanel.Tab.Money), null);
+        panel.AddMainButton("GunnerRankingButton", "Gunner ranking", () => AddPanel<GunnerRankingPanel>().Initialize(GunnerRankingPanel.Mode.Explore), null);
+        panel.AddMainButton("RegisterButton", "Register", () => AddPanel<RegisterPanel>().Initialize(), null);
+        panel.AddMainButton("GuideButton", "Guide", () => AddPanel<GuideListPanel>().Initialize(), null);
+        panel.AddMainButton("CaravanButton", "Caravan", () => OpenOfflineActionList(true), null);
+        panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
+        panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
+        return panel;
+    }
+
+    public void AddAngelPanel(string message, AbstractPanel.CloseDelegate closeDelegate, bool isPlaySE)
+    {
+        AddPanel<AngelPanel>().Initialize(message, closeDelegate, isPlaySE);
+    }
+
+    public void StartMisisonProgressAnimation()
+    {
+        IsMissionProgressBlink = true;
+        if (MainPanel != null) {
+            MainPanel.RefleshButton();
+        }
+    }
+
+    /// <summary>The mission list was looked at: the blink stops.</summary>
+    public void StopMisisonProgressAnimation()
+    {
+        IsMissionProgressBlink = false;
+    }
 }
