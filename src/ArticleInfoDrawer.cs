@@ -51,9 +51,9 @@ public partial class ArticleInfoDrawer : AbstractWidget
                 break;
             case ArticleType.Skill:
                 {
-                    SkillData skill = User.Skill == null ? null : User.Skill.Find(s => s.SkillId == id);
-                    articleName = skill == null ? null : skill.Name;
-                    iconName = skill == null ? null : skill.IconName;
+                    SkillData skill = new SkillData(id);
+                    articleName = skill.Name;
+                    iconName = skill.IconName;
                 }
                 break;
             case ArticleType.Money:

@@ -59,7 +59,7 @@ public static class User
         }
     }
 
-    private static string filePath { get { return Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? ".", fileName); } }
+    private static string filePath { get { return Path.Combine(Application.persistentDataPath, fileName); } }
 
     private static void ensureLoaded()
     {

@@ -29,6 +29,7 @@ public class ItemsTests
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         UnityEngine.PlayerLoop.Reset();
+        UnityEngine.Application.SetPersistentDataPath(dir);
         new UnityEngine.GameObject("GameSystem").AddComponent<GameSystem>();
         User.Load();
 
