@@ -347,7 +347,10 @@ public class BattleMember
     {
         if (target.isDodge && UnityEngine.Random.Range(0, 100) < 50)
         {
-            panel.AddDamageCell(target, 0);
+            if (panel != null)
+            {
+                panel.AddDamageCell(target, 0);
+            }
             return;
         }
         int damage;
