@@ -234,7 +234,10 @@ public static class ThinkNPC
 			}
 			// Ends the loop on the first null from GetActiveAnimal; otherwise the loop ends only
 			// through the budget return.
-			break;
+			else
+			{
+				break;
+			}
 		}
 		return false;
 	}
