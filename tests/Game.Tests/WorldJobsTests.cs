@@ -334,4 +334,44 @@ public class WorldJobsTests
         Assert.DoesNotContain("$(", text);
         Assert.StartsWith("Hi. ", text);
     }
+
+    [Fact]
+    public void B10_CoronationIsCompletedWhenThePlayerSkipsIt()
+    {
+        List<HumanData> all = makeWorld(3, date(1, GameDate.Hour.Morning, GameDate.Koku.Second));
+        WorldData.SaveData.KingData.KingId = all[1].ManId;
+        ScheduleSystem s = schedule();
+        EventCheck ec = EventCheck.CheckEnvironment(ScheduleSystem.EventLabel.Coronation, WorldData.SaveData.Today.ValueYear, 1);
+        Assert.True(ec.IsEnable);
+        Assert.Equal(AreaName.area_thrones, ec.Area);
+        s.Check(WorldData.SaveData.Today);
+        Assert.True(s.IsSkipTimeEvent);
+        Assert.False(WorldData.SaveData.KingData.IsCoronation);
+        s.SendMessage("closeCancelEventClick");
+        Assert.True(WorldData.SaveData.KingData.IsCoronation);
+    }
+
+    [Fact]
+    public void B22_PayDayPaysEveryAdult()
+    {
+        List<HumanData> all = makeWorld(3, date(29, GameDate.Hour.Evening, GameDate.Koku.Fourth));
+        all[0].AddJobPoint(1000);
+        all[2].AddJobPoint(500);
+        int pay = WorldData.Companys.CalcPayroll();
+        Assert.Equal(1200, pay);
+        Assert.Equal(1200, all[0].Money);
+        Assert.Equal(600, all[2].Money);
+    }
+
+    [Fact]
+    public void B24_DinnerLinesComeFromTheDinnerFile()
+    {
+        List<HumanData> all = makeWorld(2, date(2, GameDate.Hour.Evening, GameDate.Koku.Fourth));
+        DinnerMessage dinner = new DinnerMessage(new EventData(AreaName.area_fountain_1_1_1, null));
+        string line = dinner.Convert(all[1], "$(Talk)$");
+        Assert.Contains(line, new[] { "I made your favourite tonight.", "The market was busy today." });
+        WorldData.SaveData.Today = date(7, GameDate.Hour.Evening, GameDate.Koku.Fourth);
+        line = new DinnerMessage(new EventData(AreaName.area_fountain_1_1_1, null)).Convert(all[0], "$(Talk)$");
+        Assert.Equal("The harvest is in. We eat well tonight.", line);
+    }
 }
