@@ -288,7 +288,7 @@ public static partial class WorldData {
 			// If writing the count fails, CloseSave is not called and only Dispose runs.
 			if(SaveManager.Write( (ushort)list.Count ))
 			{
-
+				isSave = true;
 				for(int i = 0; i < list.Count; i++)
 				{
 					isSave = list[i].Save5792();

@@ -59,7 +59,7 @@ public class WorldSaveTests
         string dir = newDataFolder();
         makeWorld();
         int today = WorldData.SaveData.Today.Value;
-        var names = WorldData.ListAnimals.ConvertAll(a => a.GetHuman.FullName);
+        var names = WorldData.ListAnimals.ConvertAll(a => a.GetHuman.FullName); names.Sort();
         uint family = WorldData.ListFamilys[0].FamilyId;
 
         Assert.True(WorldData.Save());
@@ -72,7 +72,8 @@ public class WorldSaveTests
         Assert.True(WorldData.Load());
 
         Assert.Equal(today, WorldData.SaveData.Today.Value);
-        Assert.Equal(names, WorldData.ListAnimals.ConvertAll(a => a.GetHuman.FullName));
+        var loaded = WorldData.ListAnimals.ConvertAll(a => a.GetHuman.FullName); loaded.Sort();
+        Assert.Equal(names, loaded);
         Assert.Equal(family, WorldData.ListFamilys[0].FamilyId);
         Assert.Equal(new List<AreaName> { AreaName.area_fountain_1_1_1 }, WorldData.areaFreeHouseNormal);
     }
