@@ -148,4 +148,32 @@ public class CompaniesTests
         // three entrants meet once each: three bouts, then the league is over
         Assert.Null(com.Strikers.GetPairFighter(13));
     }
+
+    [Fact]
+    public void CompaniesSavedLoadBackWithTheirTournamentAndTemple()
+    {
+        var knights = makeWorld(HumanData.Group.Knight, 2);
+        CompanyData com = WorldData.Companys;
+        com.Matches.UpdateMatch(ScheduleSystem.EventLabel.KnightCup1, false);
+        HumanData winner = com.Knights.GetTournamentWinner(CompanyKnight.Category.Chivalric);
+        Assert.NotNull(winner);
+        knights[1].Company = HumanData.Group.Temple;
+        knights[1].CurrentJob = JobTitle.Index.Priest;
+        com.Temples.ChangeNextGeneration(knights[1], knights[1]);
+
+        Assert.True(SaveManager.CreateOpen(WorldData.fileNameCompany));
+        com.Save5792();
+        SaveManager.CloseSave();
+        GameSystem.Instance.FileManager.FinalyzeSaveTemp(false);
+        Assert.True(SaveManager.OpenRead(WorldData.fileNameCompany));
+        CompanyData loaded = CompanyData.Load5792();
+        SaveManager.Dispose();
+        Assert.False(loaded.IsChanged);
+        loaded.CleanupListHuman();
+        WorldData.Companys = loaded;
+
+        Assert.Same(winner, loaded.Knights.GetTournamentWinner(CompanyKnight.Category.Chivalric));
+        Assert.Equal(2, loaded.Knights.GetPairFighter(CompanyKnight.Category.Chivalric, 10).Count);
+        Assert.Equal(knights[1].ManId, loaded.Temples.WhoPriestSlave);
+    }
 }
