@@ -10,7 +10,7 @@ public partial class MatchData
 	[NonSerialized]
 	private static bool changed;
 
-	// ラベル → 最後に試合を進めた日付（GameDate.Value）
+	// ラベル → 最後に試合を進めた日（通算日）
 	private Dictionary<int, int> lastPlayed;
 
 	public MatchData()
@@ -44,12 +44,13 @@ public partial class MatchData
 	{
 		GameDate today = WorldData.SaveData.Today;
 		int key = (int)label;
+		int totalDay = today.ValueYear * GameDate.LimitDay + today.ValueDay;
 		int last;
-		if (lastPlayed.TryGetValue(key, out last) && last == today.Value)
+		if (lastPlayed.TryGetValue(key, out last) && last == totalDay)
 		{
 			return;
 		}
-		lastPlayed[key] = today.Value;
+		lastPlayed[key] = totalDay;
 		changed = true;
 
 		int day = today.ValueDay;
