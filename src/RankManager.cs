@@ -154,8 +154,9 @@ public partial class RankManager
 	}
 
 	/// <summary>
-	/// 年間成績で順位を入れ替える。上位 abCount 人の下位 dropAB 人と下位組の上位 dropAB 人を入れ替え、
-	/// 下位組（cCount 人）の下位 dropC 人は待ちに回り、待ちの人が空きを埋める。最上位の人を返す。
+	/// 年間成績で順位を入れ替える（団長は先頭のまま）。上位 abCount 人の下位 dropAB 人と下位組の上位
+	/// dropAB 人を入れ替え、下位組（cCount 人）の下位 dropC 人は待ちに回り、待ちの人が空きを埋める。
+	/// 団長を除いた成績最上位の人を返す。
 	/// </summary>
 	public HumanData SwapRanker(WorldData.SortType order, int abCount, int dropAB, int cCount, int dropC, List<HumanData> disables, List<ManID> nextKnights)
 	{
@@ -173,6 +174,12 @@ public partial class RankManager
 		}
 
 		List<HumanData> all = AllMembers;
+		HumanData leader = all.Count > 0 ? all[0] : null;
+		if (null != leader)
+		{
+			all.RemoveAt(0);
+			abCount--;
+		}
 		List<HumanData> ab = WorldData.SortHuman(order, all.GetRange(0, Math.Min(abCount, all.Count)));
 		List<HumanData> c = WorldData.SortHuman(order, all.GetRange(ab.Count, all.Count - ab.Count));
 
@@ -201,11 +208,12 @@ public partial class RankManager
 		}
 
 		members = new List<uint>();
+		if (null != leader)			{ members.Add(leader.ManId); }
 		foreach (HumanData man in ab)	{ members.Add(man.ManId); }
 		foreach (HumanData man in c)	{ members.Add(man.ManId); }
 
 		// 待ちの人で空きを埋める
-		int total = abCount + cCount;
+		int total = abCount + cCount + (null == leader ? 0 : 1);
 		List<uint> wait = new List<uint>(nextMembers);
 		foreach (uint who in wait)
 		{
@@ -222,9 +230,10 @@ public partial class RankManager
 		nextMembers.AddRange(dropped);
 		reRank();
 
-		List<HumanData> ranked = AllMembers;
-		HumanData top = ranked.Find(h => !IsContained(disables, h));
-		return top;
+		List<HumanData> ranked = new List<HumanData>(ab);
+		ranked.AddRange(c);
+		ranked = WorldData.SortHuman(order, ranked);
+		return ranked.Find(h => !IsContained(disables, h));
 	}
 
 	public void Save5792()
