@@ -176,4 +176,22 @@ public class CompaniesTests
         Assert.Equal(2, loaded.Knights.GetPairFighter(CompanyKnight.Category.Chivalric, 10).Count);
         Assert.Equal(knights[1].ManId, loaded.Temples.WhoPriestSlave);
     }
+
+    [Fact]
+    public void NewYearFarmRankingNamesTheBestWorkerShopManAndKeepsTheLeader()
+    {
+        var farmers = makeWorld(HumanData.Group.Farmer, 4);
+        CompanyFarmer farm = WorldData.Companys.Farmers;
+        foreach (var man in farmers) { farm.Add(man); }
+        farmers[0].JobPoint.AddPoint(500);
+        farmers[1].JobPoint.AddPoint(200);
+        farmers[3].JobPoint.AddPoint(300);
+
+        farm.SortFarm(null);
+
+        Assert.Same(farmers[0], farm.Leader);
+        Assert.Same(farmers[3], farm.ShopMan);
+        Assert.True(farmers[3].TestTitles(HumanData.Titles.MVP));
+        Assert.Equal(new List<HumanData> { farmers[0], farmers[3], farmers[1], farmers[2] }, farm.AllMembers);
+    }
 }
