@@ -148,4 +148,50 @@ public class CompaniesTests
         // three entrants meet once each: three bouts, then the league is over
         Assert.Null(com.Strikers.GetPairFighter(13));
     }
+
+    [Fact]
+    public void CompaniesSavedLoadBackWithTheirTournamentAndTemple()
+    {
+        var knights = makeWorld(HumanData.Group.Knight, 2);
+        CompanyData com = WorldData.Companys;
+        com.Matches.UpdateMatch(ScheduleSystem.EventLabel.KnightCup1, false);
+        HumanData winner = com.Knights.GetTournamentWinner(CompanyKnight.Category.Chivalric);
+        Assert.NotNull(winner);
+        knights[1].Company = HumanData.Group.Temple;
+        knights[1].CurrentJob = JobTitle.Index.Priest;
+        com.Temples.ChangeNextGeneration(knights[1], knights[1]);
+
+        Assert.True(SaveManager.CreateOpen(WorldData.fileNameCompany));
+        com.Save5792();
+        SaveManager.CloseSave();
+        GameSystem.Instance.FileManager.FinalyzeSaveTemp(false);
+        Assert.True(SaveManager.OpenRead(WorldData.fileNameCompany));
+        CompanyData loaded = CompanyData.Load5792();
+        SaveManager.Dispose();
+        Assert.False(loaded.IsChanged);
+        loaded.CleanupListHuman();
+        WorldData.Companys = loaded;
+
+        Assert.Same(winner, loaded.Knights.GetTournamentWinner(CompanyKnight.Category.Chivalric));
+        Assert.Equal(2, loaded.Knights.GetPairFighter(CompanyKnight.Category.Chivalric, 10).Count);
+        Assert.Equal(knights[1].ManId, loaded.Temples.WhoPriestSlave);
+    }
+
+    [Fact]
+    public void NewYearFarmRankingNamesTheBestWorkerShopManAndKeepsTheLeader()
+    {
+        var farmers = makeWorld(HumanData.Group.Farmer, 4);
+        CompanyFarmer farm = WorldData.Companys.Farmers;
+        foreach (var man in farmers) { farm.Add(man); }
+        farmers[0].JobPoint.AddPoint(500);
+        farmers[1].JobPoint.AddPoint(200);
+        farmers[3].JobPoint.AddPoint(300);
+
+        farm.SortFarm(null);
+
+        Assert.Same(farmers[0], farm.Leader);
+        Assert.Same(farmers[3], farm.ShopMan);
+        Assert.True(farmers[3].TestTitles(HumanData.Titles.MVP));
+        Assert.Equal(new List<HumanData> { farmers[0], farmers[3], farmers[1], farmers[2] }, farm.AllMembers);
+    }
 }
