@@ -1,8 +1,9 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// プッシュ通知から起動した時の引数 (JSON)
+/// </summary>
 public partial class CallbackParams
 {
-    public string id { get; set; }
+	public string id;
 }

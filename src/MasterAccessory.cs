@@ -1,9 +1,21 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// マスター アクセサリー行
+/// </summary>
+[Serializable]
 public partial class MasterAccessory
 {
-    public AccessoryType Type { get; set; }
-    public MasterAccessory(Dictionary<string, object> a0) { throw new System.NotImplementedException(); }
+	private uint id;
+	private AccessoryType type;
+
+	public uint Id { get { return id; } }
+	public AccessoryType Type { get { return type; } }
+
+	public MasterAccessory(Dictionary<string, object> json)
+	{
+		id = MasterRow.UInt(json, "accessory_id");
+		type = MasterRow.Enum(json, "type", AccessoryType.NoType);
+	}
 }

@@ -1,8 +1,18 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// マスター DungeonLottery 行
+/// </summary>
+[Serializable]
 public partial class MasterDungeonLottery
 {
-    public MasterDungeonLottery(Dictionary<string, object> a0) { throw new System.NotImplementedException(); }
+	private uint id;
+
+	public uint Id { get { return id; } }
+
+	public MasterDungeonLottery(Dictionary<string, object> json)
+	{
+		id = MasterRow.UInt(json, "id");
+	}
 }

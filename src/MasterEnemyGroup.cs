@@ -1,8 +1,18 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// マスター EnemyGroup 行
+/// </summary>
+[Serializable]
 public partial class MasterEnemyGroup
 {
-    public MasterEnemyGroup(Dictionary<string, object> a0) { throw new System.NotImplementedException(); }
+	private uint id;
+
+	public uint Id { get { return id; } }
+
+	public MasterEnemyGroup(Dictionary<string, object> json)
+	{
+		id = MasterRow.UInt(json, "id");
+	}
 }

@@ -1,12 +1,30 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// マスター ガイド行 (ヘルプの1ページ)
+/// </summary>
+[Serializable]
 public partial class MasterGuide
 {
-    public GuideCharacter Character { get; set; }
-    public string Image { get; set; }
-    public string Message { get; set; }
-    public uint NextId { get; set; }
-    public MasterGuide(Dictionary<string, object> a0) { throw new System.NotImplementedException(); }
+	private uint id;
+	private GuideCharacter character;
+	private string image;
+	private string message;
+	private uint nextId;
+
+	public uint Id { get { return id; } }
+	public GuideCharacter Character { get { return character; } }
+	public string Image { get { return image; } }
+	public string Message { get { return message; } }
+	public uint NextId { get { return nextId; } }
+
+	public MasterGuide(Dictionary<string, object> json)
+	{
+		id = MasterRow.UInt(json, "guide_id");
+		character = MasterRow.Enum(json, "character", GuideCharacter.Wiala);
+		image = MasterRow.Str(json, "image");
+		message = MasterRow.Str(json, "message");
+		nextId = MasterRow.UInt(json, "next_id");
+	}
 }

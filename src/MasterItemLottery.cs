@@ -1,8 +1,18 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// マスター ItemLottery 行
+/// </summary>
+[Serializable]
 public partial class MasterItemLottery
 {
-    public MasterItemLottery(Dictionary<string, object> a0) { throw new System.NotImplementedException(); }
+	private uint id;
+
+	public uint Id { get { return id; } }
+
+	public MasterItemLottery(Dictionary<string, object> json)
+	{
+		id = MasterRow.UInt(json, "id");
+	}
 }

@@ -1,8 +1,18 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// マスター RewardLottery 行
+/// </summary>
+[Serializable]
 public partial class MasterRewardLottery
 {
-    public MasterRewardLottery(Dictionary<string, object> a0) { throw new System.NotImplementedException(); }
+	private uint id;
+
+	public uint Id { get { return id; } }
+
+	public MasterRewardLottery(Dictionary<string, object> json)
+	{
+		id = MasterRow.UInt(json, "id");
+	}
 }

@@ -1,8 +1,44 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// ユーザースキル書き込み (User.Skill をサーバーへ)
+/// </summary>
 public partial class UserSkillWriteRequest : HttpRequest
 {
-    public static void SaveSkill() { throw new System.NotImplementedException(); }
+	private static UserSkillWriteRequest waiting;
+
+	private UserSkillWriteRequest()
+		: base(WorldData.MakeSkipParam(), null, null)
+	{
+	}
+
+	public override string File { get { return "user_skill_write.php"; } }
+
+	public static void SaveSkill()
+	{
+		if (waiting == null) {
+			waiting = new UserSkillWriteRequest();
+		}
+	}
+
+	public override Dictionary<string, string> MakeForm()
+	{
+		if (waiting == this) {
+			waiting = null;
+		}
+		Dictionary<string, string> form = base.MakeForm();
+		List<Dictionary<string, string>> skills = new List<Dictionary<string, string>>();
+		if (User.Skill != null) {
+			foreach (SkillData skill in User.Skill) {
+				Dictionary<string, string> row = new Dictionary<string, string>();
+				row["skill_id"] = skill.SkillId.ToString();
+				row["slot"] = skill.Slot.ToString();
+				row["level"] = skill.Level.ToString();
+				skills.Add(row);
+			}
+		}
+		form["skills"] = ToJson(skills);
+		return form;
+	}
 }

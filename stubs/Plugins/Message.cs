@@ -1,13 +1,9 @@
-// SCRATCH placeholder of the stand-in (compile-only); replaced by the real stand-in.
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for the FelloPush SDK's message record (a push notice kept by the service).
 public partial class Message
 {
-    public double delivered_at { get; set; }
-    public string message_id { get; set; }
-    public int read { get; set; }
-    public string title { get; set; }
-    public string url { get; set; }
+    public string message_id;
+    public string title;
+    public string url;
+    public double delivered_at;
+    public int read;
 }

@@ -1,12 +1,27 @@
-// SCRATCH placeholder of the stand-in (compile-only); replaced by the real stand-in.
+// Stand-in for the unity-webview plugin: it shows nothing; it records the URL it was asked to load,
+// its margins and visibility. Pages send no messages to the Init callback.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public partial class WebViewObject : MonoBehaviour
 {
-    public void Init(Action<string> a0) { throw null; }
-    public void LoadURL(string a0) { throw null; }
-    public void SetMargins(int a0, int a1, int a2, int a3) { throw null; }
-    public void SetVisibility(bool a0) { throw null; }
+    Action<string> callback;
+
+    public string Url { get; private set; }
+    public readonly List<string> LoadedUrls = new List<string>();
+    public bool Visible { get; private set; }
+    public int[] Margins { get; private set; } = new int[4];
+
+    public void Init(Action<string> cb) { callback = cb; }
+
+    public void LoadURL(string url)
+    {
+        Url = url;
+        LoadedUrls.Add(url);
+    }
+
+    public void SetMargins(int left, int top, int right, int bottom) { Margins = new[] { left, top, right, bottom }; }
+
+    public void SetVisibility(bool v) { Visible = v; }
 }

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>Master data, the network layer and the game server stand-in (jobs J1, A7, I1, D1 gacha, I5).</summary>
+public class MasterNetworkTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "mastertest_" + Guid.NewGuid().ToString("N"));
+    readonly string dataDir;
+    readonly GameServer.Server server;
+
+    public MasterNetworkTests()
+    {
+        PlayerLoop.Reset();
+        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
+        dataDir = Path.Combine(dir, "data");
+        Directory.CreateDirectory(dataDir);
+        foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+            File.Copy(f, Path.Combine(dataDir, Path.GetFileName(f)));
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
+        server = new GameServer.Server(port, dataDir, Path.Combine(dir, "store"));
+        server.Start();
+    }
+
+    public void Dispose()
+    {
+        server.Dispose();
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+    }
+
+    static void RunUntil(Func<bool> done)
+    {
+        var end = DateTime.Now.AddSeconds(10);
+        while (!done() && DateTime.Now < end)
+        {
+            PlayerLoop.Frame(0.02f);
+            Thread.Sleep(5);
+        }
+        Assert.True(done(), "timed out");
+    }
+
+    static HttpRequest Send(HttpRequest req) { RunUntil(() => req.IsFinished); return req; }
+
+    [Fact]
+    public void MasterRequestFillsStoreAndCacheThenGetsOnlyNewerRows()
+    {
+        var first = Send(new MasterRequest(Master.Type.Item));
+        Assert.Equal(HttpRequest.ReqCondition.Done, first.Condition);
+        int rows = first.Response.Count;
+        Assert.Equal(rows, Master.Item.Count);
+        Assert.Equal("Premium Pass", Master.GetItemRecord(4420).Name);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "master", "item.json")));
+        string cached = Master.GetCashDate(Master.Type.Item);
+        Assert.Equal("2017-03-17 00:00:00", cached);
+
+        // the server gets a newer row; the next request asks with the cached date
+        var table = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "item.json"))).AsArray();
+        table.Add(new JsonObject { ["item_id"] = "9001", ["name"] = "New Gadget", ["update_date"] = "2017-04-01 00:00:00" });
+        File.WriteAllText(Path.Combine(dataDir, "item.json"), table.ToJsonString());
+        var second = Send(new MasterRequest(Master.Type.Item));
+        Assert.Single(second.Response);
+        Assert.Equal(rows + 1, Master.Item.Count);
+        Assert.Equal("New Gadget", Master.GetItemRecord(9001).Name);
+        Assert.Equal("2017-04-01 00:00:00", Master.GetCashDate(Master.Type.Item));
+    }
+
+    [Fact]
+    public void CreateAccountGivesLoginKeyThatLaterRequestsCarry()
+    {
+        PlayerPrefs.SetString("login_key", "");
+        var create = Send(new CreateRequest("alice", "secret", null, null));
+        Assert.Equal(HttpRequest.ReqCondition.Done, create.Condition);
+        string key = PlayerPrefs.GetString("login_key");
+        Assert.False(string.IsNullOrEmpty(key));
+        Assert.Equal(key, server.GetUser("alice")["login_key"].GetValue<string>());
+        var rename = Send(new AccRenameRequest("alice2", "secret2", null, null));
+        Assert.Equal(HttpRequest.ReqCondition.Done, rename.Condition);
+        Assert.NotNull(server.GetUser("alice2"));
+    }
+
+    [Fact]
+    public void GemPurchaseFailsUnpaidAndAddsNothing()
+    {
+        Send(new MasterRequest(Master.Type.Gem));
+        Send(new CreateRequest("bob", "pw", null, null));
+        string before = server.GetUser("bob")["gem"].GetValue<string>();
+        var pack = Unity5Purchase.ListGems.First();
+        Assert.Equal("60 Gems", pack.Name);
+        pack.OnBuy();
+        for (int i = 0; i < 20; i++) { PlayerLoop.Frame(0.02f); Thread.Sleep(5); }
+        Assert.Equal(before, server.GetUser("bob")["gem"].GetValue<string>());
+        Assert.Empty(UuidPlugin.ReportedGemBuys);
+    }
+
+    [Fact]
+    public void GachaDrawReturnsGachaRowsAndTakesTicket()
+    {
+        Send(new MasterRequest(Master.Type.Gacha));
+        Send(new CreateRequest("carol", "pw", null, null));
+        server.GetUser("carol")["items"] = new JsonArray(new JsonObject { ["item_id"] = "4800", ["count"] = "2" });
+        var req = Send(new GachaRequest(4800, 1, null, null, null));
+        Assert.Equal(HttpRequest.ReqCondition.Done, req.Condition);
+        var drawn = ((Dictionary<string, object>)req.Response["gacha"]).Values.Cast<Dictionary<string, object>>().ToList();
+        Assert.Single(drawn);
+        foreach (var row in drawn)
+        {
+            var kind = (string)row["kind"];
+            string id = (string)row[kind == "Item" ? "item" : kind == "Weapon" ? "weapon" : "skill"];
+            Assert.Contains(Master.Gacha, g => g.Kind.ToString() == kind && g.ArticleId.ToString() == id);
+        }
+        var ticket = server.GetUser("carol")["items"].AsArray().First(n => n["item_id"].GetValue<string>() == "4800");
+        Assert.Equal("1", ticket["count"].GetValue<string>());
+    }
+}
