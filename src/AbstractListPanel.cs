@@ -41,7 +41,7 @@ public partial class AbstractListPanel : AbstractPanel
             foreach (string candidate in new string[] { stem + "Cell", stem + "ListCell" })
             {
                 Type cellType = typeof(AbstractListCell).Assembly.GetType(candidate);
-                if (cellType != null && typeof(AbstractListCell).IsAssignableFrom(cellType))
+                if (cellType != null && typeof(MonoBehaviour).IsAssignableFrom(cellType))
                 {
                     return candidate;
                 }

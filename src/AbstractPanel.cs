@@ -78,7 +78,22 @@ public partial class AbstractPanel : AbstractWidget
             addMaskCollider();
         }
         addClickButtons(name => name != "CloseButtonClick" || (isTopPanel && isCloseButton));
+        addPullDownChanges();
         setPanelEnabled(true);
+    }
+
+    /// <summary>UIPopupList の欄 Xxx に、雛形のように public な OnValueChangeXxx() を結ぶ</summary>
+    private void addPullDownChanges()
+    {
+        foreach (System.Reflection.FieldInfo field in GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+        {
+            UIPopupList pullDown = field.FieldType == typeof(UIPopupList) ? (UIPopupList)field.GetValue(this) : null;
+            System.Reflection.MethodInfo method = GetType().GetMethod("OnValueChange" + field.Name, Type.EmptyTypes);
+            if (pullDown != null && method != null && pullDown.onChange.Count == 0)
+            {
+                EventDelegate.Add(pullDown.onChange, new EventDelegate(this, method.Name));
+            }
+        }
     }
 
     /// <summary>タイトルと閉じるボタン、枠（isFrame）と背景（isBackGround）</summary>

@@ -14,6 +14,24 @@ public partial class ToggleController : MonoBehaviour
         get { return activeToggleIndex; }
     }
 
+    /// <summary>雛形で結ばれていなければ、子の Tab1Button, Tab2Button... をトグルにする</summary>
+    private void Start()
+    {
+        if (Toggles.Length == 0)
+        {
+            List<UIButton> tabs = new List<UIButton>();
+            Transform tab;
+            while ((tab = transform.Find("Tab" + (tabs.Count + 1) + "Button")) != null && tab.GetComponent<UIButton>() != null)
+            {
+                int index = tabs.Count;
+                tabs.Add(tab.GetComponent<UIButton>());
+                EventDelegate.Add(tabs[index].onClick, () => SetActiveToggle(index));
+            }
+            Toggles = tabs.ToArray();
+            SetActiveToggle(activeToggleIndex);
+        }
+    }
+
     public void SetActiveToggle(int index)
     {
         activeToggleIndex = index;
