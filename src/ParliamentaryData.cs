@@ -446,6 +446,7 @@ public class ParliamentaryData
 	/// </summary>
 	public Policy	SelectPolicy( HumanData man )
 	{
+		if( targetDiscussion == null || targetDiscussion.Day != WorldData.SaveData.Today.ValueDay + 1 ) { InitDiscussion(); }
 		IsChanged = true;
 		if( man != null )
 		{

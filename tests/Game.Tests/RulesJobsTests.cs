@@ -214,6 +214,87 @@ public class RulesJobsTests
         Assert.Equal(3, panel.cellList.Count);
     }
 
+
+    [Fact]
+    public void G1_ParliamentBoard()
+    {
+        makeWorld(12);
+        player();
+        HumanData knight = settler("Kay", "Knight", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
+        HumanData gunner = settler("Gus", "Gunner", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
+        knight.Company = HumanData.Group.Knight;
+        gunner.Company = HumanData.Group.Gunner;
+        WorldData.Companys.Knights.Leader = knight;
+        WorldData.Companys.Gunners.Leader = gunner;
+        WorldData.Companys.Leaders.Leader = knight;
+
+        tapMain("ParliamentButton");
+        ParliamentaryPanel panel = top<ParliamentaryPanel>();
+        Assert.Equal(knight.AutoNameLong, panel.LeaderNameLabel.text);
+        // The board's slots, as the screen's prefab has them: three member rows, five message rows.
+        Assert.Equal(2, WorldData.Companys.Leaders.Members.Count);
+        List<ParliamentaryData.BoardMessage> board = WorldData.SaveData.GetBulletinBoardMessage;
+        Assert.Equal(4, board.Count);
+        Assert.Contains("National Emphasis", board[0].Title);
+        Assert.Contains((today.ValueYear - 1).ToString(), board[3].DateStr);   // day 27 has not sat yet this year
+        Assert.Contains(today.ValueYear.ToString(), board[1].DateStr);          // day 11 has
+        tap(panel, "LeaderDetailsButton");
+        Assert.NotNull(top<ProfilePanel>());
+    }
+
+    [Fact]
+    public void G5_GuildPresidentElection()
+    {
+        makeWorld(30);
+        HumanData pc = player();
+        HumanData knight = settler("Kay", "Knight", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
+        HumanData gunner = settler("Gus", "Gunner", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
+        HumanData king = settler("Karl", "Royal", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
+        knight.Company = HumanData.Group.Knight;
+        gunner.Company = HumanData.Group.Gunner;
+        WorldData.Companys.Knights.Leader = knight;
+        WorldData.Companys.Gunners.Leader = gunner;
+        WorldData.SaveData.KingData.KingId = king.ManId;
+        Assert.Null(WorldData.Companys.Leaders.Leader);
+
+        schedule.SendMessage("silentEventPresident");
+        HumanData president = WorldData.Companys.Leaders.Leader;
+        Assert.NotNull(president);
+        Assert.Contains(president, new[] { knight, gunner });
+    }
+
+    [Fact]
+    public void G8_GunnerRankings()
+    {
+        makeWorld();
+        player();
+        HumanData a = settler("Ann", "Gun", ProfileData.SexCode.Female, AreaName.area_fountain_1_1_1);
+        HumanData b = settler("Bea", "Gun", ProfileData.SexCode.Female, AreaName.area_fountain_1_1_1);
+        HumanData c = settler("Cal", "Gun", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
+        foreach (HumanData h in new[] { a, b, c }) { h.Company = HumanData.Group.Gunner; }
+        a.AddExplorePoint(50, false);
+        b.AddExplorePoint(50, false);
+        c.AddExplorePoint(30, false);
+
+        tapMain("GunnerRankingButton");
+        GunnerRankingPanel panel = top<GunnerRankingPanel>();
+        Assert.Equal(3, panel.cellList.Count);
+        string[] ranks = panel.cellList.Select(g => g.GetComponent<GunnerRankingCell>().RankLabel.text).ToArray();
+        Assert.Equal(new[] { 1, 1, 3 }.Select(r => string.Format(SystemTextExt.GetText(SystemText.RankFormat), r)), ranks);
+        Assert.False(panel.HelpButton.gameObject.activeSelf);
+        tap(panel.cellList[2]);
+        Assert.NotNull(top<ProfilePanel>());
+        top<ProfilePanel>().Close();
+        panel.Close();
+
+        // The applicants: adults in no company, with help.
+        root.AddPanel<GunnerRankingPanel>().Initialize(GunnerRankingPanel.Mode.Applicant);
+        panel = top<GunnerRankingPanel>();
+        Assert.Single(panel.cellList);
+        tap(panel, "HelpButton");
+        Assert.NotNull(alert());
+    }
+
     // ---------------------------------------------------------------- A. register, debug report, names
 
     [Fact]
