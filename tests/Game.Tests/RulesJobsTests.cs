@@ -382,6 +382,43 @@ public class RulesJobsTests
         Assert.Equal(GameSystem.LocalSaveData.NameType.JapFullName, GameSystem.LocalSaveData.Load().NamePlate);
     }
 
+
+    // ---------------------------------------------------------------- C. quests and missions
+
+    static MasterQuest questRow(uint id, string title, string owner = "Unknown", string preFinished = null)
+    {
+        var row = new Dictionary<string, object> {
+            { "quest_id", id.ToString() }, { "owner", owner }, { "title", title }, { "message", "Do " + title },
+            { "mode", "Event" }, { "limit_days", "5" },
+        };
+        if (preFinished != null) { row["pre_finished"] = preFinished; }
+        MasterQuest mq = new MasterQuest(row);
+        Master.AddQuestRecord(mq);
+        return mq;
+    }
+
+    [Fact]
+    public void C2_C3_StartAllNewSystemQuestsFromTheMissionList()
+    {
+        makeWorld();
+        HumanData pc = player();
+        questRow(501, "Fetch water");
+        questRow(502, "Sweep the yard");
+        questRow(503, "Help the tavern", "Tavern");        // needs a steward: not a system quest
+        questRow(504, "After the water", "Unknown", "501"); // needs quest 501 done first
+
+        tapMain("MissionButton");
+        MissionListPanel panel = top<MissionListPanel>();
+        tap(panel, "UpdateButton");
+        Assert.Contains("2", alert().MessageLabel.text);
+        tap(alert(), "alertOKButton");
+        Assert.Equal(new uint[] { 501, 502 }, pc.QuestData.ListCurrent.Select(c => c.QuestID).OrderBy(i => i));
+        Assert.Equal(2, panel.cellList.Count);
+        // Nothing new the second time.
+        tap(panel, "UpdateButton");
+        Assert.Contains("0", alert().MessageLabel.text);
+    }
+
     // ---------------------------------------------------------------- C. money and points
 
     [Fact]
