@@ -231,7 +231,6 @@ public class RulesJobsTests
         tapMain("ParliamentButton");
         ParliamentaryPanel panel = top<ParliamentaryPanel>();
         Assert.Equal(knight.AutoNameLong, panel.LeaderNameLabel.text);
-        // The board's slots, as the screen's prefab has them: three member rows, five message rows.
         Assert.Equal(2, WorldData.Companys.Leaders.Members.Count);
         List<ParliamentaryData.BoardMessage> board = WorldData.SaveData.GetBulletinBoardMessage;
         Assert.Equal(4, board.Count);
