@@ -13,6 +13,15 @@ public static class Program
     public static int Main(string[] args)
     {
         Console.WriteLine("Starting... (commands: print, tap <object>, type <object> <text>, wait <seconds>, quit)");
+        string data = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? System.IO.Path.Combine(Environment.CurrentDirectory, "SaveData");
+        Application.SetPersistentDataPath(data);
+        GameServer.Server server = null;
+        if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null) {
+            // The game server stand-in, on this machine.
+            server = new GameServer.Server(GameServer.Server.PortSetting, System.IO.Path.Combine(AppContext.BaseDirectory, "data"),
+                Environment.GetEnvironmentVariable("GAME_SERVER_STORE") ?? System.IO.Path.Combine(data, "server"));
+            server.Start();
+        }
         new GameObject("GameSystem").AddComponent<GameSystem>();
         float waited = 0f;
         while (!GameSystem.Instance.IsStarted && waited < 120f) {
@@ -32,6 +41,9 @@ public static class Program
                 break;
             }
             Console.Write(output);
+        }
+        if (server != null) {
+            server.Dispose();
         }
         return 0;
     }

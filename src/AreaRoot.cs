@@ -13,6 +13,9 @@ public partial class AreaRoot : AbstractRoot
 
     private float kokuTimer;
 
+    /// <summary>The last telop message shown.</summary>
+    private string telop = "";
+
     public MainPanel MainPanel { get; private set; }
     /// <summary>True while the mission button blinks for a reached mission goal.</summary>
     public bool IsMissionProgressBlink { get; private set; }
@@ -70,6 +73,9 @@ public partial class AreaRoot : AbstractRoot
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         schedule.Check(next);
         schedule.PrintDelayPanel();
+        while (WorldData.TelopMessages.Count > 0) {
+            telop = WorldData.TelopMessages.Pop();
+        }
         if (MainPanel != null) {
             MainPanel.RefleshButton();
         }
@@ -83,6 +89,12 @@ public partial class AreaRoot : AbstractRoot
     public MainPanel AddMainPanel()
     {
         MainPanel panel = AddPanel<MainPanel>();
+        panel.AddMainLabel("PlayerLabel", () => {
+            HumanData player = WorldData.PlayerData;
+            return player == null ? "" : player.AutoNameLong + "  Money " + player.Money + "  " + AreaData.GetAreaName(player.NowArea);
+        });
+        panel.AddMainLabel("WeatherLabel", () => "Weather " + WorldData.CurrentWeather);
+        panel.AddMainLabel("TelopLabel", () => telop);
         panel.AddMainButton("BagButton", "Bag", () => AddPanel<ItemBagPanel>().Initialize(), null);
         panel.AddMainButton("ShopButton", "Shop", () => AddShopPanel(1, null), null);
         panel.AddMainButton("GemShopButton", "Gem shop", () => AddShopPanel(ShopData.DefaultChargesShopId, null), null);

@@ -106,7 +106,7 @@ public partial class GameSystem : MonoBehaviour
 
     public static string ServerUrl(URLType type)
     {
-        return HttpRequest.AssetBundleUrl + urlPaths[type];
+        return HttpRequest.ServerUrl + urlPaths[type];
     }
 
     public static string Date2String(DateTime date)
@@ -188,11 +188,16 @@ public partial class GameSystem : MonoBehaviour
         }
 
         StartupState = "master";
+        if (SaveDataInfo.IsNeedCacheClear) {
+            Master.ClearCash();
+            SaveDataInfo.IsNeedCacheClear = false;
+            SaveDataInfo.Save();
+        }
         List<MasterRequest> masters = new List<MasterRequest>();
         foreach (Master.Type type in Enum.GetValues(typeof(Master.Type))) {
             masters.Add(new MasterRequest(type));
         }
-        while (masters.Exists(r => r.Condition == HttpRequest.ReqCondition.Wait)) {
+        while (masters.Exists(r => !r.IsFinished)) {
             yield return null;
         }
 
@@ -219,6 +224,13 @@ public partial class GameSystem : MonoBehaviour
 
         StartupState = "area";
         WorldData.LoadCurrentAreaScene();
+        // What the area scene holds: its controller (views, camera) and its UI root.
+        if (AreaController.Instance == null) {
+            new GameObject("Area").AddComponent<AreaController>();
+        }
+        if (AreaRoot.FindAreaRoot() == null) {
+            new GameObject("AreaRoot").AddComponent<AreaRoot>();
+        }
         IsStarted = true;
         StartupState = "play";
     }

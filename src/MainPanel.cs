@@ -23,9 +23,26 @@ public partial class MainPanel : AbstractPanel
         return button;
     }
 
+    private readonly List<KeyValuePair<UILabel, Func<string>>> mainLabels = new List<KeyValuePair<UILabel, Func<string>>>();
+
+    /// <summary>状態を見せるラベルを加える（RefleshButton のたびに text を取り直す）</summary>
+    public UILabel AddMainLabel(string objectName, Func<string> text)
+    {
+        GameObject obj = new GameObject(objectName);
+        obj.transform.SetParent(transform, false);
+        UILabel label = obj.AddComponent<UILabel>();
+        label.text = text();
+        mainLabels.Add(new KeyValuePair<UILabel, Func<string>>(label, text));
+        return label;
+    }
+
     /// <summary>各ボタンを出すかどうかを今の状態で決め直す</summary>
     public void RefleshButton()
     {
+        foreach (KeyValuePair<UILabel, Func<string>> pair in mainLabels)
+        {
+            pair.Key.text = pair.Value();
+        }
         foreach (KeyValuePair<UIButton, Func<bool>> pair in mainButtons)
         {
             pair.Key.gameObject.SetActive(pair.Value == null || pair.Value());

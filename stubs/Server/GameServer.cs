@@ -82,6 +82,19 @@ namespace GameServer
 
         void Handle(HttpListenerContext ctx)
         {
+            string path = ctx.Request.Url.AbsolutePath;
+            if (path.StartsWith("/assetbundle/") || path.StartsWith("/web/"))
+            {
+                // Asset bundles and web pages: the bundle is its name (the engine stand-in makes
+                // its assets blank placeholders); a page names what it shows.
+                string name = path.Split('/').Last();
+                byte[] body = Encoding.UTF8.GetBytes(path.StartsWith("/web/") ? "<html><body><h1>" + WebUtility.HtmlEncode(name) + "</h1></body></html>" : name);
+                ctx.Response.StatusCode = 200;
+                ctx.Response.ContentLength64 = body.Length;
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+                return;
+            }
             var p = ReadParams(ctx.Request);
             string script = ctx.Request.Url.AbsolutePath.Split('/').Last();
             JsonObject answer;
