@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The program's start: GameSystem's start-up against the server stand-in, a new world, then the saved one.</summary>
+public class StartupTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "startup_" + Guid.NewGuid().ToString("N"));
+    readonly GameServer.Server server;
+
+    public StartupTests()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
+        server = new GameServer.Server(port, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(dir, "store"));
+        server.Start();
+    }
+
+    public void Dispose()
+    {
+        server.Dispose();
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+        PlayerLoop.Reset();
+    }
+
+    static GameSystem start(string data)
+    {
+        PlayerLoop.Reset();
+        Application.SetPersistentDataPath(data);
+        GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+        DateTime end = DateTime.Now.AddSeconds(30);
+        while (!gs.IsStarted && DateTime.Now < end) {
+            PlayerLoop.Frame(1f / 30f);
+            Thread.Sleep(1);
+        }
+        Assert.True(gs.IsStarted, "the start-up stopped at " + gs.StartupState);
+        PlayerLoop.Run(0.5f);
+        return gs;
+    }
+
+    [Fact]
+    public void StartMakesANewWorldAndTheNextStartLoadsIt()
+    {
+        string data = Path.Combine(dir, "client");
+        start(data);
+        Assert.NotEmpty(Master.Item);
+        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("login_key")));
+        HumanData player = WorldData.PlayerData;
+        Assert.NotNull(player);
+        Assert.True(WorldData.ListAnimals.Count > 1);
+        Assert.NotNull(AreaRoot.FindAreaRoot().MainPanel);
+        string name = player.FullName;
+        int residents = WorldData.ListAnimals.Count;
+        int today = WorldData.SaveData.Today.Value + 37;
+        WorldData.SaveData.Today = new GameDate(today);
+
+        Assert.True(WorldData.Save());
+        start(data);
+        Assert.Equal(name, WorldData.PlayerData.FullName);
+        Assert.Equal(residents, WorldData.ListAnimals.Count);
+        Assert.Equal(today, WorldData.SaveData.Today.Value);
+    }
+}
