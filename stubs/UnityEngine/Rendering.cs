@@ -247,7 +247,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public AnimationBlendMode blendMode { get; set; }
     }
-    /// <summary>Legacy animation: keeps its clip states; a playing state's time runs with the frames.</summary>
+    /// <summary>Legacy animation: keeps its clip states; a playing state's time runs with the frames, and the clip's events are sent by name as that time passes them.</summary>
     public class Animation : Behaviour, IEnumerable
     {
         List<AnimationState> states = new List<AnimationState>();
@@ -299,7 +299,9 @@ namespace UnityEngine
             if (!isActiveAndEnabled || !go.inScene) return;
             foreach (var s in states.Where(s => s.enabled).ToList())
             {
-                s.time += dt * s.speed;
+                float before = s.time; s.time += dt * s.speed;
+                if (s.clip != null) foreach (var e in s.clip.events)
+                    if (e.time >= before && (e.time < s.time || s.time >= s.length && e.time <= s.length)) go.SendMessage(e.functionName, e.stringParameter);
                 var wm = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
                 if ((wm == WrapMode.Once || wm == WrapMode.Default) && s.length > 0 && s.time >= s.length) { s.enabled = false; s.time = 0; }
             }

@@ -146,6 +146,30 @@ public class VisualBehaviourTests
     }
 
     [Fact]
+    public void K9_FaceCameraFollowsTheFaceOnItsOwnLayer()
+    {
+        TestScene.Fresh();
+        var actor = new GameObject("Actor");
+        var head = new GameObject("Head");
+        head.transform.parent = actor.transform;
+        head.transform.position = new Vector3(1, 2, 3);
+        var cam = new GameObject("FaceCamera").AddComponent<FaceCamera>();
+        cam.Initialize(actor, head.transform, Vector3.forward, 2f);
+        int layer = WorldData.GetLayer(WorldData.Layer.FaceCamera);
+        Assert.Equal(1 << layer, cam.GetComponent<Camera>().cullingMask);
+        Assert.True(actor.layer == layer && head.layer == layer);
+        Assert.True((cam.transform.position - new Vector3(1, 2, 5)).magnitude < 1e-4f);
+        actor.transform.position = new Vector3(0, 0, -4);
+        PlayerLoop.Frame(Frame);
+        Assert.True((cam.transform.position - new Vector3(1, 2, 1)).magnitude < 1e-4f);
+        Assert.True((cam.transform.forward - Vector3.back).magnitude < 1e-4f);
+        Object.Destroy(cam);
+        PlayerLoop.Frame(Frame);
+        Assert.True(actor.layer == 0 && head.layer == 0);
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
+    [Fact]
     public void K10_TalkCameraTakesHalfTheMainViewAndFacesTheActor()
     {
         TestScene.Fresh();
@@ -159,6 +183,33 @@ public class VisualBehaviourTests
         Assert.Equal(0.5f, r.x, 4); Assert.Equal(0.225f, r.y, 4); Assert.Equal(0.4f, r.width, 4); Assert.Equal(0.8f, r.height, 4);
         Assert.True((talk.transform.position - new Vector3(2 - 0.45f, 0, 4.5f)).magnitude < 1e-4f);
         Assert.True((talk.transform.forward - (actor.transform.position - talk.transform.position).normalized).magnitude < 1e-4f);
+    }
+
+    [Fact]
+    public void K11_BattleCameraOrbitsTheTargetAndFollowsTheMainCameraWhenOff()
+    {
+        TestScene.Fresh();
+        var main = TestScene.MainCamera(new Vector3(0, 10, -10));
+        var battle = new GameObject("BattleCamera", typeof(Camera)).AddComponent<BattleCamera>();
+        battle.Initialize(main.GetComponent<Camera>());
+        battle.SetTargetPosition(new Vector3(5, 0, 0));
+        PlayerLoop.Frame(Frame);
+        Assert.True((battle.transform.position - new Vector3(5, 3, -4)).magnitude < 1e-4f);
+        battle.StartRotation();
+        var heights = new System.Collections.Generic.HashSet<float>();
+        for (int i = 0; i < 30 * 40; i++)
+        {
+            PlayerLoop.Frame(Frame);
+            var p = battle.transform.position;
+            float r = new Vector2(p.x - 5, p.z - (p.y > 5 ? 2.2f : 0.7f)).magnitude;
+            Assert.Equal(p.y > 5 ? 6f : 4f, r, 3);
+            heights.Add(Mathf.Round(p.y));
+        }
+        Assert.Equal(new[] { 2f, 7f }, heights.OrderBy(h => h).ToArray());
+        battle.CameraEnabled = false;
+        PlayerLoop.Frame(Frame);
+        Assert.True((battle.transform.position - new Vector3(0, 9, -10)).magnitude < 1e-4f);
+        Assert.Empty(PlayerLoop.Exceptions);
     }
 
     [Fact]
@@ -187,6 +238,57 @@ public class VisualBehaviourTests
         thing.transform.position = new Vector3(0, 0, -5);
         PlayerLoop.Frame(Frame);
         Assert.False(listener.IsVisible);
+    }
+
+    [Fact]
+    public void K13_PageDotsFollowTheCentredPage()
+    {
+        TestScene.Fresh();
+        var pages = new GameObject("Pages").AddComponent<UICenterOnChild>();
+        for (int i = 1; i <= 3; i++)
+        {
+            var page = new GameObject(i.ToString(), typeof(UIDragScrollView));
+            page.transform.parent = pages.transform;
+            page.transform.localPosition = new Vector3(i * 100, 0, 0);
+        }
+        var dots = new GameObject("Dots");
+        dots.SetActive(false);
+        dots.AddComponent<UIGrid>();
+        new GameObject("Template", typeof(UISprite)).transform.parent = dots.transform;
+        dots.AddComponent<PageIconContoroller>().CenterOnChild = pages;
+        dots.SetActive(true);
+        string[] Dots() => dots.GetComponentsInChildren<UISprite>().Select(s => s.spriteName).ToArray();
+        PlayerLoop.Frame(Frame);
+        Assert.Equal(new[] { "page_on", "page_off", "page_off" }, Dots());
+        pages.CenterOn(pages.transform.Find("3"));
+        PlayerLoop.Frame(Frame);
+        Assert.Equal(new[] { "page_off", "page_off", "page_on" }, Dots());
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
+    [Fact]
+    public void K14_AnimationEventsReachTheEventActor()
+    {
+        TestScene.Fresh();
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "k14_" + System.Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(dir);
+        Application.SetPersistentDataPath(dir);
+        new GameObject("GameSystem").AddComponent<GameSystem>();
+        var actor = new GameObject("Actor").AddComponent<EventActor>();
+        var body = new GameObject("Body", typeof(EventAnimatorListener));
+        body.transform.parent = actor.transform;
+        var clip = new AnimationClip { name = "Bow", length = 1f };
+        clip.AddEvent(new AnimationEvent { functionName = "playSEEvent", stringParameter = "se_bow", time = 0.3f });
+        clip.AddEvent(new AnimationEvent { functionName = "endActionEvent", stringParameter = "Bow", time = 1f });
+        var anim = body.AddComponent<Animation>();
+        anim.AddClip(clip, clip.name);
+        anim.Play("Bow");
+        PlayerLoop.Run(0.5f);
+        Assert.Equal("se_bow", GameSystem.Instance.AudioManager.LastSE);
+        Assert.Null(actor.EndedAction);
+        PlayerLoop.Run(0.6f);
+        Assert.Equal("Bow", actor.EndedAction);
+        Assert.Empty(PlayerLoop.Exceptions);
     }
 
     [Fact]
