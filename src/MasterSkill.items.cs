@@ -24,10 +24,10 @@ public partial class MasterSkill
         EventIconName = text(json, "event_icon_name");
         Rarity = number(json, "rarity");
         Range = enumValue(json, "range", SkillRange.ShortSingle);
-        Type = enumValue(json, "type", SkillType.None);
+        Type = enumValue(json, "type", number(json, "attack") != 0 ? SkillType.Attack : SkillType.None);
         Attribute = enumValue(json, "attribute", WeaponAttribute.None);
         IsSpSkill = number(json, "sp") != 0;
-        LevelMax = number(json, "level_max");
+        LevelMax = System.Math.Max(1, number(json, "level_max"));
         ExpId = (uint)number(json, "exp_id");
     }
 
