@@ -611,7 +611,7 @@ public static class AreaData
 				{
 					result = SystemText.DungeonCancelNight.GetText();
 				}
-				else if (!AreaData.TestDungeonLicense(man, man.NowArea, false))
+				else if (!AreaData.TestDungeonLicense(man, area, false))
 				{
 					// For premium areas without premium status, the message names item 4420
 					// instead of the licence text. If that item is missing, an empty string is
@@ -623,7 +623,7 @@ public static class AreaData
 					}
 					else
 					{
-						result = string.Format(SystemText.DungeonCannotEnter.GetText(), AreaData.GetDungeonLicenseText(WorldData.PlayerData.NowArea));
+						result = string.Format(SystemText.DungeonCannotEnter.GetText(), AreaData.GetDungeonLicenseText(area));
 					}
 				}
 				else if (GameSystem.Instance.ScheduleManager.TestReserve(WorldData.PlayerData))

@@ -55,4 +55,9 @@ public enum AreaName
     area_workshop_s,
     area_hall,
     area_farmstreet,
+    area_fountain_1_1_2,
+    area_fountain_1_1_3,
+    area_fountain_1_1_4,
+    area_fountain_1_1_5,
+    area_fountain_1_1_6,
 }

@@ -123,6 +123,7 @@ public partial class CompanySchool
 			students.Add(man.ManId);
 			admissionYears.Add(year);
 			man.Profile.IsAdmission = true;
+			man.ResetSchoolPoint();
 			man.Company = HumanData.Group.School;
 			WorldData.Companys.Distribution(man, MasterDistribution.CategoryIDs.Student);
 		}

@@ -285,10 +285,33 @@ public partial class GameSystem : MonoBehaviour
                 UnityEngine.Random.Range(ProfileData.AgeAdult, ProfileData.AgeOld), AppearanceData.CreateRandom(), null, home, null);
             man.ChangeCurrentArea(home, false);
             WorldData.ListAnimals.Add(man);
+            if (i > 0 && i <= offices.Length) {
+                man.Company = officeGroups[i - 1];
+                man.CurrentJob = offices[i - 1];
+                if (man.CurrentJob == JobTitle.Index.King) {
+                    WorldData.SaveData.KingData.KingId = man.ManId;
+                }
+            }
             man.AddInitialItem();
         }
         WorldData.Companys.CleanupListHuman();
     }
+
+    /// <summary>The kingdom's offices held by the residents after the player (even = man, odd = woman: the queen and the miko).</summary>
+    private static readonly JobTitle.Index[] offices = {
+        JobTitle.Index.King, JobTitle.Index.PriestMaster, JobTitle.Index.MikoMaster, JobTitle.Index.Priest, JobTitle.Index.Miko,
+        JobTitle.Index.KnightCaptain, JobTitle.Index.KnightHeavy, JobTitle.Index.KnightLight, JobTitle.Index.StrikerCaptain,
+        JobTitle.Index.StrikerLeader, JobTitle.Index.GunnerMaster, JobTitle.Index.GunnerLeader, JobTitle.Index.Gunner,
+        JobTitle.Index.FarmerLeader, JobTitle.Index.FarmerSubLeader, JobTitle.Index.FarmerCaretakers, JobTitle.Index.KnightLight,
+        JobTitle.Index.People, JobTitle.Index.Gunner, JobTitle.Index.FarmerCaretakers,
+    };
+    private static readonly HumanData.Group[] officeGroups = {
+        HumanData.Group.Royal, HumanData.Group.Temple, HumanData.Group.Temple, HumanData.Group.Temple, HumanData.Group.Temple,
+        HumanData.Group.Knight, HumanData.Group.Knight, HumanData.Group.Knight, HumanData.Group.Striker,
+        HumanData.Group.Striker, HumanData.Group.Gunner, HumanData.Group.Gunner, HumanData.Group.Gunner,
+        HumanData.Group.Farmer, HumanData.Group.Farmer, HumanData.Group.Farmer, HumanData.Group.Knight,
+        HumanData.Group.Striker, HumanData.Group.Gunner, HumanData.Group.Farmer,
+    };
 
     private static readonly string[] familyNames = { "Abbot", "Baker", "Carter", "Dyer", "Fisher", "Glover", "Hunter", "Mason", "Porter", "Slater", "Turner", "Weaver" };
     private static readonly string[] maleNames = { "Alan", "Bert", "Cedric", "Dane", "Edwin", "Felix", "Gareth", "Hugo", "Ivo", "Jory", "Kit", "Leon" };

@@ -316,6 +316,13 @@ public partial class HumanData : AnimalData
 		return list;
 	}
 
+	/// <summary>入学：今の学校のポイントを付け始める (生まれた子は持っていない)</summary>
+	public void ResetSchoolPoint()
+	{
+		changeFlag = true;
+		schoolPoint = new EarnedPoints();
+	}
+
 	/// <summary>お腹の子が生まれる</summary>
 	public void ChangeToBaby()
 	{

@@ -11,6 +11,8 @@ public static partial class LinkAreaData
             AreaName.area_workshop_s, AreaName.area_catacombe, AreaName.area_altar, AreaName.area_pvp_arena },
         new AreaName[] { AreaName.area_farmstreet, AreaName.area_farm1, AreaName.area_farm2, AreaName.area_farm3, AreaName.area_farm4,
             AreaName.area_farm5, AreaName.area_farm6, AreaName.area_farm7, AreaName.area_farm8, AreaName.area_ranch, AreaName.area_ranch2 },
+        new AreaName[] { AreaName.area_trail, AreaName.area_fountain_1_1_2, AreaName.area_fountain_1_1_3, AreaName.area_fountain_1_1_4,
+            AreaName.area_fountain_1_1_5, AreaName.area_fountain_1_1_6 },
         new AreaName[] { AreaName.area_school, AreaName.area_classroom },
         new AreaName[] { AreaName.area_castlegarden, AreaName.area_thrones, AreaName.area_parliament, AreaName.area_arena1 },
         new AreaName[] { AreaName.area_arena1, AreaName.area_arena2, AreaName.area_arena3 },

@@ -21,6 +21,7 @@ public class MasterNetworkTests : IDisposable
     {
         PlayerLoop.Reset();
         Application.SetPersistentDataPath(Path.Combine(dir, "client"));
+        Master.ClearCash();
         dataDir = Path.Combine(dir, "data");
         Directory.CreateDirectory(dataDir);
         foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))

@@ -22,7 +22,8 @@ public class WorldJobsTests
         string dir = Path.Combine(Path.GetTempPath(), "worldjobs_" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Application.SetPersistentDataPath(dir);
-        new GameObject("GameSystem").AddComponent<GameSystem>();
+        GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+        typeof(GameSystem).GetProperty("ScheduleManager").SetValue(gs, gs.gameObject.AddComponent<ScheduleSystem>());
 
         WorldData.SaveData = new SaveInfo();
         WorldData.SaveData.Today = today;
@@ -241,14 +242,44 @@ public class WorldJobsTests
         Assert.Equal(mama.HomeArea, baby.NowArea);
     }
 
+    static Dictionary<string, object> row(params string[] kv)
+    {
+        var r = new Dictionary<string, object>();
+        for (int i = 0; i < kv.Length; i += 2) r[kv[i]] = kv[i + 1];
+        return r;
+    }
+
+    /// <summary>Runs the schedule koku by koku over whole days, answering "no" to what is offered.</summary>
+    static void runDays(ScheduleSystem s, int firstDay, int lastDay)
+    {
+        GameDate start = date(firstDay, GameDate.Hour.Morning, GameDate.Koku.First);
+        for (int k = 0; k < (lastDay - firstDay + 1) * 16; k++) {
+            WorldData.SaveData.Today = new GameDate(start.Value + k);
+            s.Check(WorldData.SaveData.Today);
+            if (s.IsSkipTimeEvent) { s.SendMessage("closeCancelEventClick"); }
+        }
+    }
+
     [Fact]
     public void B15_SettlerArrivesWithGoods()
     {
         List<HumanData> all = makeWorld(2, date(5, GameDate.Hour.Morning, GameDate.Koku.First));
         HumanData man = settler(ProfileData.SexCode.Male);
-        int money = man.Money;
-        man.AddInitialItem();
-        Assert.True(man.Money > money || man.FindBagItemList(i => true).Count > 0);
+        Assert.NotEqual(all[1].FamilyId, man.FamilyId);
+        Assert.Equal(AreaName.area_fountain_1_1_1, man.HomeArea);
+        Assert.True(man.IsAdult);
+        WorldData.SaveData.PlayerId = man.ManId;
+        var gift = new MasterDistribution(row("category", "InitializePC_1", "article_type", "Money", "num", "500"));
+        var none = new MasterDistribution(row("category", "InitializePC_1", "article_type", "Money", "num", "0"));
+        Master.AddDistributionRecord(gift);
+        Master.AddDistributionRecord(none);
+        try {
+            man.AddInitialItem();
+            Assert.Equal(500, man.Money);
+        } finally {
+            Master.Distribution.Remove(gift);
+            Master.Distribution.Remove(none);
+        }
     }
 
     [Fact]
@@ -297,7 +328,12 @@ public class WorldJobsTests
     public void B19_PremiumDungeonClosedWithoutPremium()
     {
         List<HumanData> all = makeWorld(1, date(3, GameDate.Hour.Morning, GameDate.Koku.Second));
-        Assert.NotNull(AreaData.CheckDungeonLicense(AreaName.dungeon_challenge1, all[0]));
+        if (Master.GetDungeonRecord(AreaName.dungeon_challenge1) == null)
+            Master.AddDungeonRecord(new MasterDungeon(row("area", "dungeon_challenge1", "category", "None", "license", "PlayerOnly")));
+        Assert.False(PremiumData.IsPremium);
+        string why = AreaData.CheckDungeonLicense(AreaName.dungeon_challenge1, all[0]);
+        Assert.NotNull(why);
+        Assert.NotEqual(SystemText.DungeonOutOfPeriod.GetText(), why);
         Assert.False(AreaData.TestDungeonLicense(all[0], AreaName.dungeon_challenge1, false));
         Assert.Null(AreaData.CheckDungeonLicense(AreaName.area_trail, all[0]));
     }
@@ -330,9 +366,141 @@ public class WorldJobsTests
     public void B24_DialoguePlaceholdersAreFilled()
     {
         List<HumanData> all = makeWorld(2, date(3, GameDate.Hour.Morning, GameDate.Koku.Second));
-        string text = ConvertMessage.Convert("Hi. $(greeting)$", all[0], all[1]);
-        Assert.DoesNotContain("$(", text);
-        Assert.StartsWith("Hi. ", text);
+        var rows = new[] {
+            new MasterMessage(row("key", "greeting", "message", "Good night", "hour", "Night")),
+            new MasterMessage(row("key", "greeting", "message", "Hello, dear", "speaker", "Female")),
+            new MasterMessage(row("key", "greeting", "message", "Good day")),
+            new MasterMessage(row("key", "name", "message", "friend")),
+        };
+        foreach (var r in rows) Master.AddMessageRecord(r);
+        try {
+            Assert.Equal("Hi. Good day, friend", ConvertMessage.Convert("Hi. $(greeting)$, $(name)$", all[0], all[1]));
+            Assert.Equal("Hello, dear", ConvertMessage.Convert("$(greeting)$", all[1], all[0]));
+            // a key no row has stays as written, and so does what follows it
+            Assert.Equal("$(nokey)$ $(name)$", ConvertMessage.Convert("$(nokey)$ $(name)$", all[0], all[1]));
+        } finally {
+            foreach (var r in rows) Master.Message.Remove(r);
+        }
+    }
+
+    [Fact]
+    public void B9_SchoolYearAdmitsTeachesAndGraduates()
+    {
+        List<HumanData> all = makeWorld(4, date(0, GameDate.Hour.Morning, GameDate.Koku.First));
+        all[3].Company = HumanData.Group.Temple;
+        all[3].CurrentJob = JobTitle.Index.PriestMaster;
+        WorldData.MarriageHumans(all[2], all[1], AreaName.unknown);
+        HumanData kid = new HumanData(all[1], "Kid", WorldData.SaveData.Today, ProfileData.SexCode.Boy, false);
+        WorldData.ListAnimals.Add(kid);
+        WorldData.Companys.CleanupListHuman();
+        all[1].SetHaveBaby();
+        WorldData.SaveData.Today = new GameDate(kid.BirthDay.Value);
+        ScheduleSystem s = schedule();
+        s.SendMessage("silentEventBorn");
+
+        int year = GameDate.StartYear + 9;
+        WorldData.SaveData.Today = new GameDate(year, 1, GameDate.Hour.Afternoon, GameDate.Koku.First);
+        EventCheck ec = EventCheck.CheckEnvironment(ScheduleSystem.EventLabel.Admission, year, 1);
+        Assert.True(ec.IsEnable);
+        Assert.Contains(kid, ec.ListHumans);
+        s.ResetSchedule();
+        s.Check(WorldData.SaveData.Today);
+        s.Check(WorldData.SaveData.Today);
+        Assert.Equal(new List<HumanData> { kid }, WorldData.Companys.School.AllStudents);
+        Assert.Equal(HumanData.Group.School, kid.Company);
+
+        WorldData.SaveData.Today = new GameDate(year, 2, GameDate.Hour.Morning, GameDate.Koku.Fourth);
+        s.ResetSchedule();
+        s.Check(WorldData.SaveData.Today);
+        Assert.Equal(CompanySchool.LessonPoint, kid.SchoolPointLocal);
+
+        WorldData.SaveData.Today = new GameDate(year + 2, 28, GameDate.Hour.Morning, GameDate.Koku.Second);
+        s.ResetSchedule();
+        s.Check(WorldData.SaveData.Today);
+        Assert.True(kid.Profile.IsGraduation);
+        Assert.Empty(WorldData.Companys.School.AllStudents);
+        Assert.Equal(HumanData.Group.People, kid.Company);
+    }
+
+    [Fact]
+    public void B11_TournamentAndLeagueRunWithoutThePlayer()
+    {
+        List<HumanData> all = makeWorld(10, date(14, GameDate.Hour.Morning, GameDate.Koku.First));
+        WorldData.SaveData.KingData.KingId = all[1].ManId;
+        all[1].Company = HumanData.Group.Royal;
+        all[2].Company = HumanData.Group.Temple;
+        all[2].CurrentJob = JobTitle.Index.PriestMaster;
+        for (int i = 3; i < 10; i++) all[i].Company = i < 7 ? HumanData.Group.Knight : HumanData.Group.Striker;
+        var prize = new MasterDistribution(row("category", "StrikersLeagueChamp", "article_type", "Money", "num", "700"));
+        Master.AddDistributionRecord(prize);
+        try {
+            runDays(schedule(), 14, 22);
+        } finally {
+            Master.Distribution.Remove(prize);
+        }
+        HumanData sword = WorldData.Companys.Knights.GetTournamentWinner(CompanyKnight.Category.Chivalric);
+        Assert.Contains(sword, all.GetRange(3, 4));
+        Assert.True(sword.TestTitles(HumanData.Titles.MasterSword));
+        HumanData axe = WorldData.Companys.Strikers.LeagueWinner;
+        Assert.Contains(axe, all.GetRange(7, 3));
+        Assert.True(axe.TestTitles(HumanData.Titles.MasterAxe));
+        Assert.True(axe.Money >= 700);
+        Assert.False(all[0].TestTitles(HumanData.Titles.MasterSword));
+    }
+
+    [Fact]
+    public void B12_StrikerAndMikoLeadershipPassOn()
+    {
+        List<HumanData> all = makeWorld(5, date(3, GameDate.Hour.Morning, GameDate.Koku.First));
+        all[1].Company = HumanData.Group.Temple;
+        all[1].CurrentJob = JobTitle.Index.MikoMaster;
+        all[3].Company = HumanData.Group.Temple;
+        all[3].CurrentJob = JobTitle.Index.Miko;
+        all[2].Company = HumanData.Group.Striker;
+        all[2].CurrentJob = JobTitle.Index.StrikerCaptain;
+        all[4].Company = HumanData.Group.Striker;
+        ScheduleSystem s = schedule();
+
+        // an argument queued under another event's name is not taken
+        s.AddTalkEventArg("NewMikoSlave", all[1], all[3]);
+        s.SendMessage("silentEventNewMikoMaster");
+        Assert.Equal(all[1].ManId, WorldData.Companys.Temples.WhoMikoMaster);
+
+        s.AddTalkEventArg("NewMikoMaster", all[1], all[3]);
+        s.SendMessage("silentEventNewMikoMaster");
+        Assert.Equal(all[3].ManId, WorldData.Companys.Temples.WhoMikoMaster);
+        Assert.True(all[3].IsHandTitle(JobTitle.Index.MikoMaster));
+
+        s.AddTalkEventArg("NextStriker", all[2], all[4]);
+        s.SendMessage("silentEventNextStriker");
+        Assert.Same(all[4], WorldData.Companys.Strikers.Leader);
+        Assert.Equal(JobTitle.Index.StrikerCaptain, all[4].CurrentJob);
+        Assert.Equal(JobTitle.Index.StrikerLeader, all[2].CurrentJob);
+    }
+
+    [Fact]
+    public void B23_ResidentsBuyAndSellOnTheirOwn()
+    {
+        List<HumanData> all = makeWorld(2, date(3, GameDate.Hour.Morning, GameDate.Koku.First));
+        foreach (var it in new[] { ("90031", "Apple", "10"), ("90032", "Pear", "20") }) {
+            if (Master.GetItemRecord(uint.Parse(it.Item1)) == null)
+                Master.AddItemRecord(new MasterItem(row("item_id", it.Item1, "name", it.Item2, "type", "Food", "price", it.Item3, "attribute", "Bag")));
+        }
+        // the row stays in the store (no other row of shop 4 costs 50 or less)
+        if (Master.GetShopRecords(4).Find(r => r.ArticleId == 90031) == null)
+            Master.AddShopRecord(new MasterShop(row("shop_id", "4", "article_type", "Item", "article_id", "90031", "num", "1", "currency", "Gold", "price", "30")));
+        HumanData npc = all[1];
+        Assert.Null(ShopData.ChoiceRandomAndBuy(npc, 4, 1));
+        npc.AddMoney(50);
+        Assert.Equal(90031u, ShopData.ChoiceRandomAndBuy(npc, 4, 1).ArticleId);
+        Assert.Equal(20, npc.Money);
+        Assert.Equal(1, npc.CountItem(90031));
+        // one food is kept, a second kind of food is sold
+        Assert.False(ShopData.ChoiceItemAndSale(npc));
+        npc.AddItem(90032, 2);
+        Assert.True(ShopData.ChoiceItemAndSale(npc));
+        Assert.True(npc.Money > 20);
+        Assert.Equal(1, npc.CountItem(90031) + npc.CountItem(90032));
     }
 
     [Fact]
