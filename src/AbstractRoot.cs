@@ -116,13 +116,30 @@ public partial class AbstractRoot : MonoBehaviour
     public GameObject AddMissionReportPanel(QuestData.Current quest, Action closed)
     {
         MissionReportPanel panel = AddPanel<MissionReportPanel>();
+        addRewardLabels(panel);
         panel.Initialize(quest, toClose(closed));
         return panel.gameObject;
     }
 
     public void AddMissionDetailsPanel(QuestData.Current quest, Action reportFinished, Action startAutoMove)
     {
-        AddPanel<MissionDetailsPanel>().Initialize(quest, reportFinished, startAutoMove);
+        MissionDetailsPanel panel = AddPanel<MissionDetailsPanel>();
+        addRewardLabels(panel);
+        panel.Initialize(quest, reportFinished, startAutoMove);
+    }
+
+    /// <summary>報酬の欄が雛形に無ければ作る（報酬は3つまで）</summary>
+    private static void addRewardLabels(Component panel)
+    {
+        QuestInfoDrawer drawer = panel.GetComponent<QuestInfoDrawer>();
+        if (drawer.RewardLabels.Length == 0)
+        {
+            drawer.RewardLabels = new UILabel[3];
+            for (int i = 0; i < drawer.RewardLabels.Length; i++)
+            {
+                drawer.RewardLabels[i] = AbstractWidget.AddLabel(panel.transform, "RewardLabel" + (i + 1), null);
+            }
+        }
     }
 
     public void AddBattleConfigPanel(AbstractPanel.CloseDelegate closeDelegate)

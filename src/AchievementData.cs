@@ -13,13 +13,13 @@ public partial class AchievementData
 
     public bool IsCompleted(AchievementData.Kind kind)
     {
-        return completed.Contains(kind);
+        return kind == Kind.None || completed.Contains(kind);
     }
 
     /// <summary> 全部取っているか </summary>
     public bool IsCompleted(List<AchievementData.Kind> kinds)
     {
-        return kinds != null && kinds.TrueForAll(k => completed.Contains(k));
+        return kinds != null && kinds.TrueForAll(IsCompleted);
     }
 
     /// <summary> マスターの実績ID（Kind の値） </summary>

@@ -60,9 +60,18 @@ public partial class AreaRoot : AbstractRoot
         WorldData.SaveData.Today = next;
 
         WorldData.Companys.OnChangeKoku();
+        HumanData player = WorldData.PlayerData;
         if (next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear) {
             WorldData.Companys.InitCountPeopleDaily();
+            if (player != null) {
+                player.UpdateLeftDayQuest();
+            }
         }
+        // Quests past their real-date window are dropped, one a call.
+        int running;
+        do {
+            running = player == null || player.ListCurrentQuest == null ? 0 : player.ListCurrentQuest.Count;
+        } while (running > 0 && player.TestRealOverQuest() < running);
         foreach (KeyValuePair<AreaData.WeatherZone, WeatherData> w in WorldData.Weathers) {
             if (w.Value.UpdateWeather(w.Key)) {
                 WorldData.changedWeather = true;
@@ -103,6 +112,9 @@ public partial class AreaRoot : AbstractRoot
             StopMisisonProgressAnimation();
             AddPanel<MissionListPanel>().Initialize(null);
         }, null);
+        panel.AddMainLabel("MissionProgressLabel", () => IsMissionProgressBlink ? "Mission progress!" : "");
+        panel.AddMainButton("TavernButton", "Tavern", () => AddPanel<QuestTalkPanel>().Initialize(new StewardData(StewardData.Group.Tavern)), null);
+        panel.AddMainButton("LibraryButton", "Library", () => AddPanel<QuestTalkPanel>().Initialize(new StewardData(StewardData.Group.Library)), null);
         panel.AddMainButton("SkillButton", "Skills", () => AddPanel<SkillSetPanel>().Initialize(), null);
         panel.AddMainButton("CostumeButton", "Costume", () => AddPanel<CostumeChangePanel>().Initialize(WorldData.PlayerData), null);
         panel.AddMainButton("CharacterSlotButton", "Character slot", () => {
@@ -147,5 +159,8 @@ public partial class AreaRoot : AbstractRoot
     public void StopMisisonProgressAnimation()
     {
         IsMissionProgressBlink = false;
+        if (MainPanel != null) {
+            MainPanel.RefleshButton();
+        }
     }
 }

@@ -236,6 +236,18 @@ public partial class HumanData : AnimalData
 		return true;
 	}
 
+	/// <summary>その場所へ自動で移動する</summary>
+	public bool StartAutoMove(AreaName area)
+	{
+		if (area.IsUnknown() || area.IsEqual(NowArea)) {
+			return false;
+		}
+		actionData.Action = ActionData.ActionCode.FreeRandom;
+		actionData.TargetArea = area;
+		isManual = false;
+		return true;
+	}
+
 	public void CleanAutoHello()
 	{
 		actionData.TalkTarget = null;

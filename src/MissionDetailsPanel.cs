@@ -36,7 +36,7 @@ public class MissionDetailsPanel : AbstractPanel
     /// <summary>依頼主のところへ自動で移動する</summary>
     public void GoButtonClick()
     {
-        if (quest.Owner != null && playerData.StartAutoMove(quest.Owner))
+        if (drawer.GoButton.gameObject.activeSelf && (quest.Owner != null ? playerData.StartAutoMove(quest.Owner) : playerData.StartAutoMove(drawer.Area)))
         {
             playSE("se_ok");
             Close();

@@ -23,6 +23,15 @@ public class ParliamentaryPanel : AbstractPanel
 
 		WorldData.PauseAllAnimals(WorldData.PauseMode.Etc);
 
+		if (MemberObjects.Length == 0)
+		{
+			MemberObjects = makeRows("Member", WorldData.Companys.Leaders.Members, "JobLabel", "NameLabel", "MemberDetailsButton");
+		}
+		if (MessageObjects.Length == 0)
+		{
+			MessageObjects = makeRows("Message", WorldData.SaveData.GetBulletinBoardMessage, "TitleLabel", "BodyLabel", "DateLabel", "PolicyLabel");
+		}
+
 		// 議員情報
 		{
 			HumanData leader = WorldData.Companys.Leaders.Leader;
@@ -132,6 +141,24 @@ public class ParliamentaryPanel : AbstractPanel
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// 行の雛形が無いとき、項目の数だけ行を作る
+	/// </summary>
+	private GameObject[] makeRows(string name, System.Collections.ICollection items, params string[] parts)
+	{
+		GameObject[] rows = new GameObject[items == null ? 0 : items.Count];
+		for (int i = 0; i < rows.Length; ++i)
+		{
+			rows[i] = AddChild(transform, name + i);
+			foreach (string part in parts)
+			{
+				if (part.EndsWith("Button")) { AddButton(rows[i].transform, part, part, this, part + "Click"); }
+				else { AddLabel(rows[i].transform, part, ""); }
+			}
+		}
+		return rows;
 	}
 
 	/// <summary>

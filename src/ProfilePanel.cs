@@ -10,7 +10,18 @@ public class ProfilePanel : AbstractPanel
         AddLabel(transform, "AgeLabel", human.Age.ToString());
         AddLabel(transform, "JobLabel", human.JobTitleLabel);
         AddLabel(transform, "MoneyLabel", string.Format(SystemText.HaveMoneyFormat.GetText(), human.Money));
+        AddButton(transform, "TalkButton", "Talk", this, "TalkButtonClick").gameObject.SetActive(!human.IsPlayer && human.IsLiving);
+        this.human = human;
         initialize();
         playSE("se_winopen");
+    }
+
+    private HumanData human;
+
+    /// <summary>話しかける: 依頼を受けたり報告したりする</summary>
+    public void TalkButtonClick()
+    {
+        playSE("se_ok");
+        Root.AddPanel<QuestTalkPanel>().Initialize(human);
     }
 }

@@ -15,6 +15,7 @@ public class RulesJobsTests
     /// <summary>A small world (no start-up), the area root with its main panel, the given day (1-based).</summary>
     static void makeWorld(int day = 12, GameDate.Hour hour = GameDate.Hour.Afternoon)
     {
+        Master.Quest.Clear();
         PlayerLoop.Reset();
         UnityEngine.Random.InitState(7);
         string dir = Path.Combine(Path.GetTempPath(), "rulesjobs_" + Guid.NewGuid().ToString("N"));
@@ -24,6 +25,7 @@ public class RulesJobsTests
         gs.enabled = false;   // no start-up: the test builds the world
         schedule = gs.gameObject.AddComponent<ScheduleSystem>();
         schedule.enabled = false;
+        typeof(GameSystem).GetProperty("ScheduleManager").SetValue(gs, schedule);
 
         WorldData.SaveData = new SaveInfo();
         WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, day - 1, hour, GameDate.Koku.First);
@@ -37,6 +39,8 @@ public class RulesJobsTests
         WorldData.WeddingSchedules = new WeddingData();
         WorldData.Achievement = new AchievementData();
         WorldData.History = new HistoryData();
+        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
+        WorldData.TelopMessages = new TelopData();
         today = WorldData.SaveData.Today;
         root = new GameObject("AreaRoot").AddComponent<AreaRoot>();
         PlayerLoop.Frame(0.02f);
@@ -237,6 +241,12 @@ public class RulesJobsTests
         Assert.Contains("National Emphasis", board[0].Title);
         Assert.Contains((today.ValueYear - 1).ToString(), board[3].DateStr);   // day 27 has not sat yet this year
         Assert.Contains(today.ValueYear.ToString(), board[1].DateStr);          // day 11 has
+        // The member and message rows.
+        Assert.Equal(gunner.AutoNameLong, panel.MemberObjects[1].transform.Find("NameLabel").GetComponent<UILabel>().text);
+        Assert.Equal(board[0].TitleStr, panel.MessageObjects[0].transform.Find("TitleLabel").GetComponent<UILabel>().text);
+        tap(panel.MemberObjects[1].transform.Find("MemberDetailsButton").gameObject);
+        Assert.Equal(gunner.AutoNameLong, top<ProfilePanel>().transform.Find("TitleLabel").GetComponent<UILabel>().text);
+        top<ProfilePanel>().Close();
         tap(panel, "LeaderDetailsButton");
         Assert.NotNull(top<ProfilePanel>());
     }
@@ -414,8 +424,234 @@ public class RulesJobsTests
         Assert.Equal(new uint[] { 501, 502 }, pc.QuestData.ListCurrent.Select(c => c.QuestID).OrderBy(i => i));
         Assert.Equal(2, panel.cellList.Count);
         // Nothing new the second time.
+        // C3: newest first, then oldest first from the pull-down.
+        Assert.Equal(502u, panel.cellList[0].GetComponent<MissionListCell>().Quest.QuestID);
+        panel.PullDown.value = SystemTextExt.GetText(SystemText.MissionSortOrderOld);
+        panel.RefleshCellList();
+        Assert.Equal(501u, panel.cellList[0].GetComponent<MissionListCell>().Quest.QuestID);
+        // Nothing new the second time.
         tap(panel, "UpdateButton");
-        Assert.Contains("0", alert().MessageLabel.text);
+        Assert.Equal(SystemTextExt.GetText(SystemText.MissionNoUpdate), alert().MessageLabel.text);
+    }
+
+    /// <summary>A quest row as the server sends it (the fields given as name, value pairs).</summary>
+    static MasterQuest row(uint id, string owner, string mode, params string[] fields)
+    {
+        var r = new Dictionary<string, object> { { "quest_id", id.ToString() }, { "owner", owner }, { "title", "Quest " + id }, { "message", "Do " + id }, { "mode", mode } };
+        for (int i = 0; i + 1 < fields.Length; i += 2) { r[fields[i]] = fields[i + 1]; }
+        MasterQuest mq = new MasterQuest(r);
+        Master.AddQuestRecord(mq);
+        return mq;
+    }
+
+    static QuestInfoDrawer openMission(uint id)
+    {
+        MissionListPanel list = top<MissionListPanel>();
+        tap(list.cellList.First(c => c.GetComponent<MissionListCell>().Quest.QuestID == id));
+        return top<MissionDetailsPanel>().GetComponent<QuestInfoDrawer>();
+    }
+
+    [Fact]
+    public void C1_GetAQuestFromAResidentOrASteward()
+    {
+        makeWorld();
+        HumanData pc = player();
+        HumanData ann = settler("Ann", "Oak", ProfileData.SexCode.Female, AreaName.area_fountain_1_1_1);
+        row(601, "Human", "Event", "req", "Bring me gold", "need_type1", "Gold", "need_count1", "50", "reward_type1", "Gold", "reward_count1", "90", "limit_days", "3");
+        row(602, "Tavern", "Event", "need_type1", "Gold", "need_count1", "10", "ready_type1", "Gold", "ready_count1", "5");
+        row(603, "Human", "Event", "pre_finished", "601", "need_type1", "Gold", "need_count1", "1");
+        string otherSeason = (WorldData.SaveData.Today.ValueSeason4 == GameDate.Season.Winter ? GameDate.Season.Summer : GameDate.Season.Winter).ToString();
+        row(604, "Human", "Event", "pre_season", otherSeason, "need_type1", "Gold", "need_count1", "1");
+        row(605, "Human", "Event", "pre_beg", "2000-01-01 00:00:00", "pre_end", "2000-12-31 00:00:00", "need_type1", "Gold", "need_count1", "1");
+        Assert.Equal(new uint[] { 601 }, pc.ScanNewQuest(ann));
+
+        // From a resident: register, the resident's profile, talk, accept.
+        tapMain("RegisterButton");
+        top<RegisterPanel>().InputField.value = "Ann";
+        tap(top<RegisterPanel>(), "SearchButton");
+        tap(top<RegisterListPanel>().cellList[0]);
+        tap(top<ProfilePanel>(), "TalkButton");
+        QuestTalkPanel talk = top<QuestTalkPanel>();
+        Assert.Equal("Bring me gold", talk.transform.Find("TalkLabel").GetComponent<UILabel>().text);
+        tap(talk, "AcceptButton");
+        Assert.Same(ann, pc.QuestData.ListCurrent.Single(c => c.QuestID == 601).Owner);
+        // Nothing more to give: no accept button (603 waits for 601, 604 for its season, 605's dates are past).
+        tap(top<ProfilePanel>(), "TalkButton");
+        Assert.False(top<QuestTalkPanel>().transform.Find("AcceptButton").gameObject.activeSelf);
+        Assert.Equal(SystemText.None.GetText(), top<QuestTalkPanel>().transform.Find("TalkLabel").GetComponent<UILabel>().text);
+        top<QuestTalkPanel>().Close();
+
+        // From the tavern's steward: the start-up gold is given.
+        tapMain("TavernButton");
+        tap(top<QuestTalkPanel>(), "AcceptButton");
+        Assert.True(pc.QuestData.ListCurrent.Single(c => c.QuestID == 602).IsTavern);
+        Assert.Equal(5, pc.Money);
+        // The library's steward has nothing for a tavern quest.
+        tapMain("LibraryButton");
+        Assert.False(top<QuestTalkPanel>().transform.Find("AcceptButton").gameObject.activeSelf);
+
+        // At most 20 running quests.
+        for (uint i = 0; i < 20; i++) { row(610 + i, "Unknown", "Event", "need_type1", "Gold", "need_count1", "1"); }
+        Assert.Equal(18, QuestData.StartNewSystemQuest(pc));
+        Assert.Null(pc.ScanNewQuest(ann));
+    }
+
+    [Fact]
+    public void C4_C5_MissionDetailGoAndReport()
+    {
+        makeWorld();
+        HumanData pc = player();
+        HumanData ann = settler("Ann", "Oak", ProfileData.SexCode.Female, AreaName.area_fountain_1_1_1);
+        row(701, "Unknown", "Event", "area", "area_tavern1", "limit_days", "5", "need_type1", "Gold", "need_count1", "100",
+            "reward_type1", "Gold", "reward_count1", "150", "reward_type2", "Explore", "reward_count2", "7");
+        row(702, "Human", "Event", "talk", "Thanks!", "need_type1", "Gold", "need_count1", "50", "reward_type1", "Gold", "reward_count1", "120");
+        tapMain("MissionButton");
+        tap(top<MissionListPanel>(), "UpdateButton");
+        tap(alert(), "alertOKButton");
+        Assert.True(pc.BeginQuest(702, ann));
+
+        // C4: the detail, the progress and the Go button (to the quest's area).
+        QuestInfoDrawer drawer = openMission(701);
+        Assert.Equal("Quest 701", drawer.TitleLabel.text);
+        Assert.Equal(string.Format(SystemText.MissionProgressFormat.GetText(), SystemText.Money.GetText(), 0, 100), drawer.ProgressLabel.text);
+        Assert.Equal(string.Format(SystemText.MissionRewardFormat.GetText(), SystemText.ExploreP.GetText(), 7), drawer.RewardLabels[1].text);
+        Assert.False(top<MissionDetailsPanel>().transform.Find("ReportButton").GetComponent<UIButton>().isEnabled);
+        Assert.True(drawer.GoButton.gameObject.activeSelf);
+        tap(drawer.GoButton.gameObject);
+        Assert.Null(top<MissionListPanel>());
+        Assert.Null(top<MissionDetailsPanel>());
+
+        // C5: 100 gold saved: report it, the rewards come, the report panel shows.
+        pc.AddMoney(100);
+        tapMain("MissionButton");
+        drawer = openMission(701);
+        Assert.Equal(string.Format(SystemText.MissionProgressFormat.GetText(), SystemText.Money.GetText(), 100, 100), drawer.ProgressLabel.text);
+        Assert.True(drawer.IsEnableButtonReport, "report " + drawer.IsWaitReport + " " + pc.TestAchievementQuest(701, false) + " " + pc.LeftDayQuest(701));
+        tap(top<MissionDetailsPanel>(), "ReportButton");
+        Assert.Equal(150, pc.Money);
+        Assert.Equal(7, pc.ExplorePointLocal);
+        Assert.True(pc.IsCompletedQuest(701));
+        Assert.NotNull(top<MissionReportPanel>());
+        top<MissionReportPanel>().Close();
+        PlayerLoop.Run(0.1f);
+        PlayerLoop.Exceptions.Clear();   // the report's save: this small world has no farm, drops or tutorial to write
+        top<MissionListPanel>().Close();
+
+        // An owner's quest is reported to the owner: the effect, then the rewards and the report.
+        tapMain("RegisterButton");
+        top<RegisterPanel>().InputField.value = "Ann";
+        tap(top<RegisterPanel>(), "SearchButton");
+        tap(top<RegisterListPanel>().cellList[0]);
+        tap(top<ProfilePanel>(), "TalkButton");
+        Assert.Equal("Thanks!", top<QuestTalkPanel>().transform.Find("TalkLabel").GetComponent<UILabel>().text);
+        tap(top<QuestTalkPanel>(), "ReportButton");
+        PlayerLoop.Run(2f);
+        Assert.Equal(150 - 50 + 120, pc.Money);
+        Assert.True(pc.IsCompletedQuest(702));
+        Assert.NotNull(top<MissionReportPanel>());
+    }
+
+    [Fact]
+    public void C6_C7_DailyAndWeeklyExpiryAndDeadlineTexts()
+    {
+        makeWorld();
+        HumanData pc = player();
+        row(801, "Unknown", "Daily", "ready_type1", "Gold", "ready_count1", "20", "need_type1", "Gold", "need_count1", "1");
+        row(802, "Unknown", "Weekly", "need_type1", "Gold", "need_count1", "1");
+        row(803, "Unknown", "Event", "limit_days", "1", "need_type1", "Gold", "need_count1", "1");
+        row(804, "Unknown", "Event", "need_type1", "Gold", "need_count1", "1");
+        MasterQuest dated = row(805, "Unknown", "Event", "pre_beg", "2000-01-01 00:00:00", "pre_end", "2099-12-31 00:00:00", "need_type1", "Gold", "need_count1", "1");
+        Assert.Equal(5, QuestData.StartNewSystemQuest(pc));
+        Assert.Equal(20, pc.Money);
+
+        // C7: the deadline texts.
+        Assert.Equal(SystemText.Today.GetText() + SystemText.Limited.GetText(), pc.LeftDayTextQuest(801));
+        Assert.Equal(SystemText.UntilSunday.GetText(), pc.LeftDayTextQuest(802));
+        Assert.Equal(string.Format(SystemText.QuestLeftDayFormat.GetText(), WorldData.SaveData.Today.YearDayString), pc.LeftDayTextQuest(803));
+        Assert.Equal(SystemText.IndefinitePeriod.GetText(), pc.LeftDayTextQuest(804));
+        Assert.Equal(HumanData.GetQuestRealEndDateFormat("2099-12-31 00:00:00"), pc.LeftDayTextQuest(805));
+        DateTime now = DateTime.Now, reset = new DateTime(now.Year, now.Month, now.Day, 9, 59, 0).AddDays(now.Hour >= 10 ? 1 : 0);
+        Assert.Equal(HumanData.GetQuestRealEndDateFormat(GameSystem.Date2String(reset)), pc.RealLeftDayTextQuest(801));
+
+        // C6: the game day turns: the one-day quest is overdue.
+        schedule.ResetSchedule();
+        for (int i = 0; i < 16; i++) { root.NextKoku(); }
+        Assert.Equal(SystemText.Overdue.GetText(), pc.LeftDayTextQuest(803));
+        // The device clock: the daily quest was taken yesterday, the weekly one 8 days ago.
+        var begDate = typeof(QuestData.Current).GetField("begDate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        begDate.SetValue(pc.QuestData.ListCurrent.Single(c => c.QuestID == 801), now.AddDays(-1));
+        begDate.SetValue(pc.QuestData.ListCurrent.Single(c => c.QuestID == 802), now.AddDays(-8));
+        Assert.Equal(0, pc.LeftDayQuest(801));
+        // Closing the mission list drops them, and the start-up gold goes back.
+        tapMain("MissionButton");
+        top<MissionListPanel>().Close();
+        Assert.Equal(new uint[] { 804, 805 }, pc.QuestData.ListCurrent.Select(c => c.QuestID).OrderBy(i => i));
+        Assert.Equal(0, pc.Money);
+        // A quest whose real-date window has closed is dropped with the next koku.
+        typeof(MasterQuest).GetField("preEnd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dated, "2001-01-01 00:00:00");
+        root.NextKoku();
+        Assert.Equal(new uint[] { 804 }, pc.QuestData.ListCurrent.Select(c => c.QuestID));
+        Assert.Contains(805u, pc.QuestData.GetRealOverList());
+    }
+
+    [Fact]
+    public void C8_ProgressBlink()
+    {
+        makeWorld();
+        HumanData pc = player();
+        row(901, "Unknown", "Event", "need_type1", "Explore", "need_count1", "10");
+        QuestData.StartNewSystemQuest(pc);
+        // Gold is not what the quest needs: no blink.
+        pc.AddMoney(10);
+        Assert.False(root.IsMissionProgressBlink);
+        pc.AddExplorePoint(5, false);
+        Assert.True(root.IsMissionProgressBlink);
+        Assert.Equal("Mission progress!", root.MainPanel.transform.Find("MissionProgressLabel").GetComponent<UILabel>().text);
+        // Looking at the list stops it.
+        tapMain("MissionButton");
+        Assert.False(root.IsMissionProgressBlink);
+        Assert.Equal("", root.MainPanel.transform.Find("MissionProgressLabel").GetComponent<UILabel>().text);
+    }
+
+    // ---------------------------------------------------------------- A10 help guide
+
+    [Fact]
+    public void A10_HelpGuidePagesLockedUntilTheirQuest()
+    {
+        makeWorld();
+        HumanData pc = player();
+        Master.Quest.Clear();
+        Master.GuideBook.Clear();
+        MasterQuest q = row(951, "Unknown", "Event", "need_type1", "Gold", "need_count1", "0", "reward_type1", "Gold", "reward_count1", "1");
+        Master.AddGuideRecord(new MasterGuide(new Dictionary<string, object> { { "guide_id", "9501" }, { "message", "Page one" }, { "next_id", "9502" } }));
+        Master.AddGuideRecord(new MasterGuide(new Dictionary<string, object> { { "guide_id", "9502" }, { "message", "Page two" } }));
+        Master.AddGuideBookRecord(new MasterGuideBook(new Dictionary<string, object> { { "id", "2" }, { "title", "After" }, { "guide_id", "9502" }, { "finished_quest_id", "951" } }));
+        Master.AddGuideBookRecord(new MasterGuideBook(new Dictionary<string, object> { { "id", "1" }, { "title", "Start" }, { "guide_id", "9501" } }));
+
+        tapMain("GuideButton");
+        GuideListPanel list = top<GuideListPanel>();
+        List<GuideListCell> cells = list.cellList.Select(c => c.GetComponent<GuideListCell>()).ToList();
+        Assert.Equal(new[] { "Start", SystemText.AchievementNotComplete.GetText() }, cells.Select(c => c.TitleLabel.text));
+        // A locked page does not open.
+        tap(cells[1].gameObject);
+        Assert.Null(top<GuidePanel>());
+        // The open page, turned to the next, then closed.
+        tap(cells[0].gameObject);
+        PlayerLoop.Run(0.6f);
+        GuidePanel guide = top<GuidePanel>();
+        Assert.Equal("Page one", guide.GetComponentInChildren<GuideView>().MessageLabel.text);
+        guide.ScreenButtonClick();
+        Assert.Equal("Page two", guide.GetComponentInChildren<GuideView>().MessageLabel.text);
+        guide.ScreenButtonClick();
+        PlayerLoop.Frame(0.02f);
+        Assert.Null(top<GuidePanel>());
+        list.Close();
+
+        // Its quest done: the page opens.
+        QuestData.StartNewSystemQuest(pc);
+        pc.ExecCompleteQuest(951);
+        tapMain("GuideButton");
+        Assert.Equal("After", top<GuideListPanel>().cellList[1].GetComponent<GuideListCell>().TitleLabel.text);
     }
 
     // ---------------------------------------------------------------- C. money and points
