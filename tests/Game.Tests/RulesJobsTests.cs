@@ -406,7 +406,7 @@ public class RulesJobsTests
         return mq;
     }
 
-    [Fact(Skip = "needs its master rows in the server stand-in")]
+    [Fact]
     public void C2_C3_StartAllNewSystemQuestsFromTheMissionList()
     {
         makeWorld();
