@@ -242,7 +242,7 @@ public partial class AbstractRoot : MonoBehaviour
 
     public void OpenOfflineActionList(bool isPlaySE)
     {
-        AddPanel<OfflineActionListPanel>().Initialize();
+        OfflineData.Check(() => AddPanel<OfflineActionListPanel>().Initialize());
         if (isPlaySE)
         {
             GameSystem.Instance.AudioManager.PlaySE("se_winopen");

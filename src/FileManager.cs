@@ -25,7 +25,7 @@ public partial class FileManager
 
     public string DataPath
     {
-        get { return Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "game_data"); }
+        get { return Application.persistentDataPath; }
     }
 
     public string GetPath(string name)

@@ -202,14 +202,16 @@ public partial class GameSystem : MonoBehaviour
         }
 
         StartupState = "account";
+        HttpRequest account;
         if (string.IsNullOrEmpty(PlayerPrefs.GetString("login_key"))) {
-            bool done = false;
             string name = "player" + UnityEngine.Random.Range(100000, 1000000);
             string pass = Guid.NewGuid().ToString("N");
-            new CreateRequest(name, pass, r => done = true, r => done = true);
-            while (!done) {
-                yield return null;
-            }
+            account = new CreateRequest(name, pass, null, null);
+        } else {
+            account = new LoginRequest(null, null);
+        }
+        while (!account.IsFinished) {
+            yield return null;
         }
 
         StartupState = "world";
@@ -301,15 +303,16 @@ public partial class GameSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds to the gems the device holds. A spend that is more than it holds is refused. The
-    /// count is written at once when save.
+    /// Adds to the gems the device holds (the wallet's count). A spend that is more than it holds
+    /// is refused. The count is written at once when save.
     /// </summary>
     public bool AddGem(int value, bool save)
     {
-        if (SaveDataInfo.Gem + value < 0) {
+        int have = ValbenixGem.GetGemCount();
+        if (have + value < 0) {
             return false;
         }
-        SaveDataInfo.Gem += value;
+        SaveDataInfo.Gem = have + value;
         if (save) {
             SaveDataInfo.Save();
         }
@@ -368,7 +371,8 @@ public partial class GameSystem : MonoBehaviour
 
     /// <summary>
     /// Starts a full save of the world. It is written on the next frame; ok or ng is called with
-    /// the result. With toServer the user store is sent to the server too.
+    /// the result. With toServer the saved files and the user store are sent to the server too,
+    /// and the result is the server's.
     /// </summary>
     public void StartSaveProc(Action ok, Action ng, bool toServer, bool show)
     {
@@ -392,6 +396,12 @@ public partial class GameSystem : MonoBehaviour
         bool result = save();
         if (result && toServer) {
             UserItemWriteRequest.SaveChages(true);
+            UserSkillWriteRequest.SaveSkill();
+            HttpRequest upload = new ServerSaveRequest(null, null);
+            while (!upload.IsFinished) {
+                yield return null;
+            }
+            result = upload.Condition == HttpRequest.ReqCondition.Done;
         }
         if (result) {
             if (ok != null) { ok(); }

@@ -1016,6 +1016,7 @@ public class ParliamentaryData
 		if( SaveManager.ReadBool() )
 		{
 			pd.targetDiscussion = Discussion.Load5792();
+			if( pd.discussionData.ContainsKey(pd.targetDiscussion.Day) ) { pd.targetDiscussion = pd.discussionData[pd.targetDiscussion.Day]; }
 		}
 
 		pd.targetCount = new Dictionary<uint, uint>();

@@ -270,6 +270,7 @@ public partial class SaveInfo
         SaveManager.Write(enaVoteMale);
         SaveManager.Write(enaVoteFemale);
         SaveManager.Write((ushort)currentArea);
+        dragonData.Save5792();
     }
 
     public static SaveInfo Load5792()
@@ -297,6 +298,7 @@ public partial class SaveInfo
         si.enaVoteMale = SaveManager.ReadUInt();
         si.enaVoteFemale = SaveManager.ReadUInt();
         si.currentArea = (AreaName)SaveManager.ReadUShort();
+        si.dragonData = DragonData.Load5792();
         si.IsChanged = false;
         return si;
     }

@@ -40,6 +40,7 @@ public enum SystemText
 	BuyGem,
 	GemBuySureMessage5,
 	GemBuySureTitle,
+	GemBuyFailed,
 	RankFormat,
 	PointFormat,
 	GunnerExploreRanking,

@@ -90,6 +90,10 @@ public partial class Unity5Purchase : MonoBehaviour, IStoreListener
 	{
 		Debug.Log("Unity5Purchase failed " + (product != null ? product.definition.id : null) + ": " + reason);
 		isAnswered = true;
+		AbstractRoot root = AbstractRoot.Find();
+		if (root != null) {
+			root.AddAlertPanel(AbstractRoot.AlertType.Normal, SystemText.GemBuyFailed.GetText(), new AlertPanel.ButtonParam(SystemText.OK.GetText(), null, null, true, AtlasImage.button_foot_green), SystemText.BuyGem.GetText(), true);
+		}
 	}
 
 	/// <summary>

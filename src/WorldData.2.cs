@@ -653,6 +653,7 @@ public static partial class WorldData
     {
         cacheHuman = null;
         cachePlayer = null;
+        OfflineData.Clean();
     }
 
     /// <summary> 始まりに、前のセッションの一時的な状態を捨てる </summary>

@@ -353,15 +353,13 @@ public static partial class WorldData {
 				}
 				// クラシック式保管場セーブ対応
 				list.RemoveAll(a=>a.IsStockSave);
-                // Only animals that also appear in the loaded list stay in ListAnimals.
-                ListAnimals.RemoveAll(a => !list.Contains(a));
 				SaveData.StockMonsters = workList;
 			}
 			else
 			{
 				SaveData.StockMonsters = null;
 			}
-            ListAnimals.RemoveAll(a => a.IsStockSave);
+            ListAnimals.RemoveAll(a => a.IsStockSave || list.Exists(b => b.AnimalId == a.AnimalId));
             ListAnimals.AddRange(list);
 			// 処理したので、開放
 			list = null;

@@ -11,6 +11,7 @@ public class WorldSaveTests
         string dir = Path.Combine(Path.GetTempPath(), "world_save_" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        Application.SetPersistentDataPath(dir);
         return dir;
     }
 
