@@ -275,6 +275,7 @@ public partial class GameSystem : MonoBehaviour
             }
         }
         WorldData.Companys = new CompanyData();
+        WorldData.alreadySavedVersion = false;
 
         GameDate today = WorldData.SaveData.Today;
         for (int i = 0; i < NewWorldResidents; i++) {

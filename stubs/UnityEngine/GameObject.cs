@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, typeof(Transform)) { }
-        public GameObject(string name, params Type[] components) : this(name)
+        public GameObject(string name, params Type[] components) : this(name, false, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? typeof(RectTransform) : typeof(Transform))
         {
             foreach (var t in components) AddComponent(t);
         }

@@ -67,7 +67,7 @@ public class SystemJobsTests : IDisposable
         Frames(10);
     }
 
-    JsonObject User => server.GetUser(PlayerPrefs.GetString("user_name"));
+    JsonObject ServerUser => server.GetUser(PlayerPrefs.GetString("user_name"));
 
     List<string> Kpis() => JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "store", "server_store.json")))["kpi"].AsArray().Select(k => (string)k["action"]).ToList();
 
@@ -89,7 +89,7 @@ public class SystemJobsTests : IDisposable
 
         pc.AddMoney(800 - pc.Money);
         pc.AddItem(1, 7);
-        pc.AddItem(3200, 2);
+        pc.AddItem(4304, 1);
         list.SelectCell(list.GetComponentsInChildren<OfflineActionListCell>()[0]);
         Frames();
         var confirm = Panel<OfflineActionConfirmPanel>();
@@ -98,12 +98,12 @@ public class SystemJobsTests : IDisposable
         RunUntil(() => OfflineData.IsCheckEnable && OfflineData.IsOfflineActive && Panel<OfflineActionListPanel>() != list);
         Assert.Equal(300, pc.Money);
         Assert.Equal(2, pc.CountItem(1));
-        Assert.Equal("1", (string)User["offline"]["offline_id"]);
+        Assert.Equal("1", (string)ServerUser["offline"]["offline_id"]);
         Assert.Contains(NotificateData.Notices, n => n.Kind == "FinishCaravan" && Math.Abs((n.FireDate - DateTime.Now).TotalMinutes - 60) < 1);
         RunUntil(() => Kpis().Contains("OrderCaravan"));
         // J6: the server save sent the save files and the user store
-        Assert.True(User["save"]["save_d"] != null && User["save"]["save_version"] != null);
-        Assert.Contains(User["items"].AsArray(), i => (string)i["item_id"] == "3200" && (string)i["count"] == "2");
+        Assert.True(ServerUser["save"]["save_d"] != null && ServerUser["save"]["save_version"] != null);
+        Assert.Contains(ServerUser["items"].AsArray(), i => (string)i["item_id"] == "4304" && (string)i["count"] == "1");
         // a second trip cannot be ordered while one runs
         Assert.All(OfflineData.ListALL, i => Assert.False(i.IsBuy));
 
@@ -115,5 +115,320 @@ public class SystemJobsTests : IDisposable
         Assert.True(drawer.TimeGauge.gameObject.activeSelf);
         Assert.InRange(OfflineData.LeftFinishSec, 3500, 3600);
         Assert.Equal(3600, OfflineData.GetFinishMaxSex);
+    }
+
+    static string DataFile(string name) => Path.Combine(Application.persistentDataPath, name);
+
+    [Fact]
+    public void A1_A5_A6_FullSaveKeepsDragonAndDiscussionOldVersionsAndTamperRefused()
+    {
+        Start();
+        HumanData pc = WorldData.PlayerData;
+        WorldData.SaveData.Today = new GameDate(GameDate.StartYear, 2, GameDate.Hour.Morning, GameDate.Koku.First);
+        WorldData.SaveData.Parliament.InitDiscussion();
+        WorldData.SaveData.DragonData.InitialyzeDragon(pc);
+        pc.AddMoney(7654321 - pc.Money);
+        Assert.True(WorldData.Save());
+        Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "*.tmp"));
+
+        Assert.True(WorldData.Load());
+        Assert.Equal(pc.ManId, (uint)Get(WorldData.SaveData.DragonData, "ownerId"));
+        var parliament = WorldData.SaveData.Parliament;
+        var days = (System.Collections.IDictionary)Get(parliament, "discussionData");
+        Assert.Same(days[3], Get(parliament, "targetDiscussion"));
+
+        // A5: a known older version is not read as the split format; an unknown one is refused too
+        Assert.True(new SaveVersion("save201610070").IsCurrentVersion && !new SaveVersion("save201610070").IsNewSave5792);
+        Assert.True(new SaveVersion("save201607200").IsVersionBefore201610070);
+        File.WriteAllText(DataFile(WorldData.fileNameVersion), "save201610070");
+        Assert.False(WorldData.Load());
+        File.WriteAllText(DataFile(WorldData.fileNameVersion), "save209901010");
+        Assert.False(WorldData.Load());
+        File.WriteAllText(DataFile(WorldData.fileNameVersion), new SaveVersion().Version);
+        Assert.True(WorldData.Load());
+
+        // A6: the player's money changed in the file breaks the checksum; the broken save is reported
+        byte[] money = BitConverter.GetBytes(7654321);
+        string file = Directory.GetFiles(Application.persistentDataPath, "animal*_d").First(f => IndexOf(File.ReadAllBytes(f), money) >= 0);
+        byte[] bytes = File.ReadAllBytes(file);
+        bytes[IndexOf(bytes, money)] ^= 1;
+        File.WriteAllBytes(file, bytes);
+        Assert.False(WorldData.Load());
+        RunUntil(() => Kpis().Contains("BrokenSave"));
+    }
+
+    static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+
+    static int IndexOf(byte[] data, byte[] part)
+    {
+        for (int i = 0; i + part.Length <= data.Length; i++)
+            if (data.Skip(i).Take(part.Length).SequenceEqual(part)) return i;
+        return -1;
+    }
+
+    [Fact]
+    public void A2_A4_QuickSaveOverlaysThePlayerOnLoadWithoutDoubles()
+    {
+        Start();
+        Assert.True(WorldData.Save());
+        int count = WorldData.ListAnimals.Count;
+        WorldData.PlayerData.AddMoney(4321 - WorldData.PlayerData.Money);
+        Assert.True(WorldData.SavePC(true, false));
+        Assert.True(File.Exists(DataFile(WorldData.localPcSaveFileName)));
+
+        Assert.True(WorldData.Load());
+        Assert.Equal(count, WorldData.ListAnimals.Count);
+        Assert.Single(WorldData.ListAnimals, a => a.IsPlayer);
+        Assert.Equal(4321, WorldData.PlayerData.Money);
+
+        // a family change turns quick saving off: the full save runs and drops the quick save
+        WorldData.SetDisableSimleSavePC();
+        Assert.True(WorldData.SavePC(true, false));
+        Assert.False(File.Exists(DataFile(WorldData.localPcSaveFileName)));
+        Assert.False(WorldData.IsDisableSimpleSavePC);
+    }
+
+    [Fact]
+    public void A3_BattleAndDungeonSavesWriteOnlyTheirParts()
+    {
+        Start();
+        Assert.True(WorldData.Save());
+        foreach (var f in Directory.GetFiles(Application.persistentDataPath, "*_d")) File.Delete(f);
+        WorldData.PlayerData.AddMoney(10);
+        Assert.True(WorldData.SaveBattle());
+        Assert.NotEmpty(Directory.GetFiles(Application.persistentDataPath, "animal*_d"));
+        Assert.False(File.Exists(DataFile(WorldData.fileNameFamily)) || File.Exists(DataFile(WorldData.fileNameDrop)));
+        WorldData.PlayerData.AddMoney(10);
+        Assert.True(WorldData.SaveDungeon());
+        Assert.False(File.Exists(DataFile(WorldData.fileNameFamily)));
+        // after a failed quick save the next battle save is a full one
+        WorldData.SetDisableSimleSavePC();
+        WorldData.alreadySavedVersion = false;
+        Assert.True(WorldData.SaveBattle());
+        Assert.True(File.Exists(DataFile(WorldData.fileNameFamily)) && File.Exists(DataFile(WorldData.fileNameDrop)));
+    }
+
+    [Fact]
+    public void A7_A8_AccountMadeOnFirstStartLoggedInOnSecondAndRenamed()
+    {
+        Start();
+        string name = PlayerPrefs.GetString("user_name");
+        Assert.Equal(PlayerPrefs.GetString("login_key"), (string)ServerUser["login_key"]);
+        Assert.Equal(50, ValbenixGem.GetGemCount());
+        Assert.True(WorldData.Save());
+        int today = WorldData.SaveData.Today.Value;
+        ServerUser["gem"] = "70";
+
+        // second start: the saved world, the same account, the server's gems
+        GameSystem.Instance.SaveDataInfo.Gem = 0;
+        Start();
+        Assert.Equal(today, WorldData.SaveData.Today.Value);
+        Assert.Equal(name, PlayerPrefs.GetString("user_name"));
+        Assert.Equal(70, ValbenixGem.GetGemCount());
+
+        // A8: an empty name is refused by the server; a proper one renames the account
+        var bad = new AccRenameRequest("", "pw2", null, null);
+        RunUntil(() => bad.IsFinished);
+        Assert.Equal(HttpRequest.ReqCondition.Error, bad.Condition);
+        var ok = new AccRenameRequest(name + "x", "pw2", null, null);
+        RunUntil(() => ok.IsFinished);
+        Assert.Equal("pw2", (string)server.GetUser(name + "x")["user_pass"]);
+    }
+
+    [Fact]
+    public void J2_J4_BundlesPreloadLoadByKindAndCacheClears()
+    {
+        Start();
+        var abm = GameSystem.Instance.AssetBundleManager;
+        Assert.True(abm.PreLoadTotal > 0 && abm.PreLoadedCount == abm.PreLoadTotal);
+        Assert.True(Caching.spaceOccupied > 0);
+        UnityEngine.Object icon = null, model = null, again = null;
+        abm.LoadItemTexture("icon_item_100", a => icon = a);
+        abm.LoadCharacterPrefab("chara_body_1", a => model = a);
+        RunUntil(() => icon != null && model != null);
+        abm.LoadItemTexture("", a => again = a);   // no name: nothing is fetched
+        Frames();
+        Assert.Null(again);
+
+        abm.Reset();
+        Assert.Equal(0, Caching.spaceOccupied);
+        abm.LoadItemTexture("icon_item_100", a => again = a);
+        RunUntil(() => again != null);
+    }
+
+    [Fact]
+    public void J7_I1_LegalPageOpensAndUnpaidGemPurchaseAddsNothing()
+    {
+        var root = Start();
+        root.AddGemBuyListPanel();
+        Frames();
+        var list = Panel<GemBuyListPanel>();
+        Tap(list, "LegalButton");
+        var web = Panel<WebPanel>();
+        Assert.Equal(GameSystem.ServerUrl(GameSystem.URLType.Regal), web.WebView.Url);
+        Assert.EndsWith("/web/regal.html", web.UrlLabel.text);
+        web.Close();
+        Frames();
+
+        int before = ValbenixGem.GetGemCount();
+        list.SelectCell(list.GetComponentsInChildren<GemBuyListCell>()[0]);
+        Frames();
+        Tap(Panel<AlertPanel>(), "yesBuyGem1");
+        Frames();
+        Assert.Contains(Panel<AlertPanel>().GetComponentsInChildren<UILabel>(), l => l.text == SystemText.GemBuyFailed.GetText());
+        Assert.Equal(before, ValbenixGem.GetGemCount());
+        Assert.Equal(before.ToString(), (string)ServerUser["gem"]);
+    }
+
+    [Fact]
+    public void I2_I5_WalletSpendsGiftsSyncsAndCatchesCheats()
+    {
+        Start();
+        Assert.True(ValbenixGem.SetUse(-20, 4800, 0));
+        Assert.False(ValbenixGem.SetUse(-31, 4800, 0));   // more than held
+        Assert.False(ValbenixGem.SetUse(5, 4800, 0));
+        Assert.True(ValbenixGem.SetGift(5));
+        Assert.Equal(35, ValbenixGem.GetGemCount());
+        RunUntil(() => (string)ServerUser["gem"] == "35");
+
+        // a server value past the limit is a cheat: the wallet shows the fake balance
+        ValbenixGem.Login(new Dictionary<string, object> { ["gem_data"] = new Dictionary<string, object> { ["gem"] = "2000000" } });
+        Assert.Equal(99000, ValbenixGem.GetGemCount());
+        var login = new LoginRequest(null, null);
+        RunUntil(() => login.IsFinished);
+        Assert.Equal(35, ValbenixGem.GetGemCount());
+
+        // I5: the maintenance check reads the version row
+        ValbenixGem.SetReady();
+        RunUntil(() => ValbenixGem.refCheckMaintenance.IsFinished);
+        Assert.False(Master.Version.First().IsMaintenance);
+    }
+
+    [Fact]
+    public void I3_I4_PremiumBoughtWithGemsOpensGatesAndExpires()
+    {
+        var root = Start();
+        root.AddPremiumPanel(PremiumPanel.Mode.Info, null);
+        Frames();
+        var premium = Panel<PremiumPanel>();
+        Assert.True(premium.NotPremiumObject.activeSelf && premium.ShopButton.gameObject.activeSelf);
+        // I4: without premium the hair style change leads to the premium panel
+        Tap(root.MainPanel, "CharacterSlotButton");
+        Panel<CharacterSlotProfilePanel>().HairStyleChangeButtonClick();
+        Frames();
+        Assert.Equal(PremiumPanel.Mode.Induction, Get(Panel<PremiumPanel>(), "mode"));
+        Panel<PremiumPanel>().Close();
+        Panel<CharacterSlotProfilePanel>().Close();
+        Frames();
+
+        Tap(premium, "ShopButton");
+        var shop = Panel<ChargesShopListPanel>();
+        shop.SelectCell(shop.GetComponentsInChildren<ChargesShopListCell>()[0]);
+        Frames();
+        Tap(Panel<ShopBuyConfirmPanel>(), "BuyButton");   // 50 gems: too few
+        Assert.False(PremiumData.IsPremium);
+        Assert.NotNull(Panel<AlertPanel>());
+        Panel<AlertPanel>().Close();
+        Unity5Purchase.Instance.ToString();
+        UnityEngine.Purchasing.StandInStore.CompletePurchaseForTest("gem_330");
+        Assert.Equal(380, ValbenixGem.GetGemCount());
+        Tap(Panel<ShopBuyConfirmPanel>(), "BuyButton");
+        Assert.True(PremiumData.IsPremium);
+        Assert.InRange(PremiumData.RemainTotalDays, 29, 30);
+        Assert.Equal(80, ValbenixGem.GetGemCount());
+        RunUntil(() => (string)ServerUser["gem"] == "80");
+        Tap(root.MainPanel, "CharacterSlotButton");
+        Panel<CharacterSlotProfilePanel>().HairStyleChangeButtonClick();
+        Frames();
+        Assert.NotNull(Panel<HairChangePanel>());
+
+        // expiry: a limit in the past is no membership
+        PlayerPrefs.SetString("premium_limit_date", DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+        Assert.False(PremiumData.IsPremium);
+        Assert.True(PremiumData.IsBuyPremium);
+    }
+
+    [Fact]
+    public void H3_H4_EarlyFinishNeedsGemsAndBonusesGoToTheGiftBox()
+    {
+        Start();
+        var done = new List<HttpRequest>();
+        new BonusRequest(BonusRequest.GiftMode.MonthlyGet, done.Add, done.Add);
+        new BonusRequest(BonusRequest.GiftMode.ShortGet, done.Add, done.Add);
+        new BonusRequest(BonusRequest.GiftMode.MonthlyCheck, done.Add, done.Add);
+        new BonusRequest(BonusRequest.GiftMode.List, done.Add, done.Add);
+        RunUntil(() => done.Count == 4);
+        Assert.Equal("0", (string)done[2].Response["available"]);   // taken today already
+        var box = (Dictionary<string, object>)done[3].Response["gift"];
+        Assert.Equal(2, box.Count);
+        var get = new BonusRequest(box.Keys.Select(uint.Parse).Take(1).ToList(), null, null);
+        var wrong = new BonusRequest(new List<uint> { 999 }, null, null);
+        RunUntil(() => get.IsFinished && wrong.IsFinished);
+        Assert.Equal(HttpRequest.ReqCondition.Done, get.Condition);
+        Assert.Equal(HttpRequest.ReqCondition.Error, wrong.Condition);
+        Assert.Single(ServerUser["gifts"].AsArray());
+
+        // H3: a running trip of 60 minutes needs 6 gems to finish now
+        var start = new BonusRequest(3, "", null, null);
+        OfflineData.Check(null);
+        RunUntil(() => start.IsFinished && OfflineData.IsOfflineActive);
+        LoginbonusData ended = null;
+        var panel = AreaRoot.FindAreaRoot().AddPanel<OfflineActionRemainTimePanel>();
+        panel.Initialize(OfflineData.Active, d => ended = d);
+        Frames();
+        Assert.Equal(12, OfflineData.Active.NeedForceEndGem);
+        Assert.True(panel.ForceEndButton.gameObject.activeSelf);
+        panel.ForceEndButtonClick();
+        Assert.Same(Get(panel, "data"), ended);
+        ValbenixGem.SetUse(-45, 4800, 0);
+        panel = AreaRoot.FindAreaRoot().AddPanel<OfflineActionRemainTimePanel>();
+        panel.Initialize(OfflineData.Active, d => ended = null);
+        Frames();
+        Assert.False(panel.ForceEndButton.gameObject.activeSelf);
+        Assert.True(panel.BuyGemButton.gameObject.activeSelf);
+        panel.BuyGemButtonClick();
+        Assert.NotNull(Panel<GemBuyListPanel>());
+    }
+
+    [Fact]
+    public void A9_NewsInboxListsNoticesAndOpensOneInTheWebView()
+    {
+        PlayerLoop.Reset();
+        FelloPush.ClearAll();
+        FelloPush.Deliver("m1", "Festival", "http://127.0.0.1/news/1", new DateTime(2017, 3, 1, 9, 0, 0));
+        FelloPush.Deliver("m2", "Maintenance", "http://127.0.0.1/news/2", new DateTime(2017, 3, 2, 9, 0, 0));
+        new GameObject("FelloPush").AddComponent<FelloPush>();
+        var mc = new GameObject("MessageController").AddComponent<MessageController>();
+        RectTransform node(string n, Transform parent) { var t = (RectTransform)new GameObject(n, typeof(RectTransform)).transform; if (parent != null) t.SetParent(parent, false); return t; }
+        mc.MessageLauncherTransform = node("Launcher", mc.transform);
+        node("Text", node("Button", node("Container", mc.MessageLauncherTransform))).gameObject.AddComponent<UnityEngine.UI.Text>();
+        mc.MessageListTransform = node("List", mc.transform);
+        mc.MessageListContentTransform = node("Content", mc.MessageListTransform);
+        mc.MessageDetailTransform = node("Detail", mc.transform);
+        node("Web", mc.MessageDetailTransform).gameObject.AddComponent<WebViewObject>();
+        mc.MessageListNodePrefab = node("Row", null);
+        var button = node("Button", mc.MessageListNodePrefab);
+        button.gameObject.AddComponent<UnityEngine.UI.Button>();
+        foreach (var n in new[] { "Title", "Date" }) node(n, button).gameObject.AddComponent<UnityEngine.UI.Text>();
+        node("Read", button);
+        Frames(2);
+
+        mc.OpenView(1);
+        Frames(2);
+        var titles = mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Text>().Where(t => t.name == "Title").Select(t => t.text).ToList();
+        Assert.Equal(new[] { "Maintenance", "Festival" }, titles);
+        var launcherText = mc.MessageLauncherTransform.GetComponentInChildren<UnityEngine.UI.Text>(true);
+        Assert.EndsWith("(未読 2 件)", launcherText.text);
+
+        mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>()[1].onClick.Invoke();
+        Frames(2);
+        var web = mc.MessageDetailTransform.GetComponentInChildren<WebViewObject>();
+        Assert.Equal("http://127.0.0.1/news/1", web.Url);
+        Assert.True(web.Visible);
+        Assert.EndsWith("(未読 1 件)", launcherText.text);
+        mc.CloseView();
+        Frames(2);
+        Assert.False(web.Visible);
+        Assert.True(mc.MessageListTransform.gameObject.activeSelf);
     }
 }
