@@ -33,6 +33,8 @@ public class SystemJobsTests : IDisposable
     {
         server.Dispose();
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+        Master.ClearCash();   // static stores shared with other tests
+        UuidPlugin.ReportedGemBuys.Clear();
     }
 
     static void RunUntil(Func<bool> done)
