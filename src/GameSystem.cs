@@ -200,6 +200,7 @@ public partial class GameSystem : MonoBehaviour
         while (masters.Exists(r => !r.IsFinished)) {
             yield return null;
         }
+        SaveDataInfo.Save();
 
         StartupState = "account";
         if (string.IsNullOrEmpty(PlayerPrefs.GetString("login_key"))) {
@@ -306,10 +307,10 @@ public partial class GameSystem : MonoBehaviour
     /// </summary>
     public bool AddGem(int value, bool save)
     {
-        if (SaveDataInfo.Gem + value < 0) {
+        if (ValbenixGem.GetGemCount() + value < 0) {
             return false;
         }
-        SaveDataInfo.Gem += value;
+        SaveDataInfo.Gem = ValbenixGem.GetGemCount() + value;
         if (save) {
             SaveDataInfo.Save();
         }

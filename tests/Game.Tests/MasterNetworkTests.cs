@@ -21,6 +21,8 @@ public class MasterNetworkTests : IDisposable
     {
         PlayerLoop.Reset();
         Application.SetPersistentDataPath(Path.Combine(dir, "client"));
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(dir, "client"));
+        Master.ClearCash();   // a fresh install: no cached tables
         dataDir = Path.Combine(dir, "data");
         Directory.CreateDirectory(dataDir);
         foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
@@ -39,6 +41,8 @@ public class MasterNetworkTests : IDisposable
     {
         server.Dispose();
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+        PlayerLoop.Reset();
+        Master.ClearCash();
     }
 
     static void RunUntil(Func<bool> done)
@@ -123,5 +127,57 @@ public class MasterNetworkTests : IDisposable
         }
         var ticket = server.GetUser("carol")["items"].AsArray().First(n => n["item_id"].GetValue<string>() == "4800");
         Assert.Equal("1", ticket["count"].GetValue<string>());
+    }
+
+    [Fact]
+    public void BadEnumRowMarksCacheForClearingAndTheNextStartClearsIt()
+    {
+        string path = Path.Combine(dataDir, "item.json");
+        var table = JsonNode.Parse(File.ReadAllText(path)).AsArray();
+        table.Add(new JsonObject { ["item_id"] = "9002", ["name"] = "Odd", ["type"] = "NoSuchType", ["update_date"] = "2017-03-17 00:00:00" });
+        File.WriteAllText(path, table.ToJsonString());
+        EnumUtility.IsEnumError = false;
+        var gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+        RunUntil(() => gs.StartupState != null && gs.StartupState != "assets" && gs.StartupState != "master");
+        Assert.Equal(1, PlayerPrefs.GetInt("need_cache_clear"));
+        EnumUtility.IsEnumError = false;   // a new run of the program
+
+        // the row is mended on the server with the same date: only a cleared cache fetches it again
+        table[table.Count - 1]["type"] = "Food";
+        File.WriteAllText(path, table.ToJsonString());
+        PlayerLoop.Reset();
+        gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+        Assert.True(gs.SaveDataInfo.IsNeedCacheClear);
+        RunUntil(() => gs.StartupState != null && gs.StartupState != "assets" && gs.StartupState != "master");
+        Assert.False(gs.SaveDataInfo.IsNeedCacheClear);
+        Assert.Equal(ItemType.Food, Master.GetItemRecord(9002).Type);
+    }
+
+    [Fact]
+    public void GemSpendInShopBuyLowersTheServerBalance()
+    {
+        UiTests.makeWorld();
+        Send(new MasterRequest(Master.Type.Gem));
+        Send(new CreateRequest("erin", "pw", null, null));
+        int before = int.Parse(server.GetUser("erin")["gem"].GetValue<string>());
+        Assert.Equal(before, ValbenixGem.GetGemCount());
+        var shop = new MasterShop(new Dictionary<string, object> { ["shop_id"] = "108", ["article_id"] = "97001", ["currency"] = "Gem", ["price"] = "20" });
+        Assert.True(ShopData.Buy(UiTests.Player, shop, 2));
+        RunUntil(() => server.GetUser("erin")["gem"].GetValue<string>() != before.ToString());
+        Assert.Equal((before - 40).ToString(), server.GetUser("erin")["gem"].GetValue<string>());
+        Assert.Equal(2, UiTests.Player.CountItem(97001));
+    }
+
+    [Fact]
+    public void BonusRequestIdListTakesExactlyThoseGifts()
+    {
+        Send(new CreateRequest("dan", "pw", null, null));
+        var gifts = server.GetUser("dan")["gifts"].AsArray();
+        foreach (var id in new[] { "1", "2", "3" })
+            gifts.Add(new JsonObject { ["gift_id"] = id, ["kind"] = "Item", ["item"] = "1", ["count"] = "1" });
+        var req = Send(new BonusRequest(new List<uint> { 1, 3 }, null, null));
+        Assert.Equal(HttpRequest.ReqCondition.Done, req.Condition);
+        Assert.Equal(new[] { "1", "3" }, ((Dictionary<string, object>)req.Response["gift"]).Keys.OrderBy(k => k));
+        Assert.Equal("2", server.GetUser("dan")["gifts"].AsArray().Single()["gift_id"].GetValue<string>());
     }
 }

@@ -19,12 +19,15 @@ public class UiTests
     }
 
     /// <summary>A small world (no start-up) with a player holding weapon 97101 and skill 97201, and shop 7 / 107 rows.</summary>
-    static void makeWorld()
+    internal static HumanData Player => pc;
+
+    internal static void makeWorld()
     {
         PlayerLoop.Reset();
         string dir = Path.Combine(Path.GetTempPath(), "uitests_" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Application.SetPersistentDataPath(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         new GameObject("GameSystem").AddComponent<GameSystem>().enabled = false;
         User.Load();
         WorldData.SaveData = new SaveInfo();
