@@ -43,6 +43,7 @@ public class MasterNetworkTests : IDisposable
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
         PlayerLoop.Reset();
         Master.ClearCash();
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
     }
 
     static void RunUntil(Func<bool> done)
