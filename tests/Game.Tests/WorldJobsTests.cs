@@ -43,8 +43,7 @@ public class WorldJobsTests
         WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
         WorldData.areaFreeHouseNormal = new List<AreaName>();
         WorldData.Companys = new CompanyData();
-        WorldData.IsSkipping = false;
-        WorldData.ResetWaitDraw();
+        WorldData.InitialCleanupWorldData();
 
         List<HumanData> list = new List<HumanData>();
         for (int i = 0; i < residents; i++) {
