@@ -309,6 +309,13 @@ public partial class AbstractRoot : MonoBehaviour
     public GameObject AddSkillChangePanel(WeaponAttribute attribute)
     {
         SkillChangePanel panel = AddPanel<SkillChangePanel>();
+        panel.name = attribute + "SkillChangePanel";
+        for (int i = panel.EquippedCells.Count; i < (int)SkillSlot.SpSkill; ++i)
+        {
+            SkillChangeCell cell = AbstractWidget.AddChild(panel.transform, "SkillCell" + (i + 1)).AddComponent<SkillChangeCell>();
+            cell.Slot = (SkillSlot)(i + 1);
+            panel.EquippedCells.Add(cell);
+        }
         panel.Initialize(attribute);
         return panel.gameObject;
     }

@@ -125,9 +125,82 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("RegisterButton", "Register", () => AddPanel<RegisterPanel>().Initialize(), null);
         panel.AddMainButton("GuideButton", "Guide", () => AddPanel<GuideListPanel>().Initialize(), null);
         panel.AddMainButton("CaravanButton", "Caravan", () => OpenOfflineActionList(true), null);
+        panel.AddMainButton("ArenaButton", "Arena", () => OpenArena(), null);
+        panel.AddMainButton("BattleButton", "Battle", () => StartAreaBattle(), null);
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
         return panel;
+    }
+
+    /// <summary>The player fights up to three residents of the area (with no one here, one resident of the kingdom), ten turns at most.</summary>
+    public void StartAreaBattle()
+    {
+        HumanData player = WorldData.PlayerData;
+        List<HumanData> enemies = new List<HumanData>();
+        foreach (AnimalData a in WorldData.GetAreaAnimals(player.NowArea)) {
+            if (a.IsHuman && a.IsLiving && !a.IsPlayer && enemies.Count < 3) {
+                enemies.Add(a.GetHuman);
+            }
+        }
+        if (enemies.Count == 0) {
+            enemies.Add(randomResident());
+        }
+        StartCoroutine(battle(new BattleData(MatchData.Group.Monster, new List<HumanData> { player }, enemies, 10), enemies, null));
+    }
+
+    /// <summary>The arena: a resident of the kingdom is the opponent; a win adds to the streak and the score.</summary>
+    public void OpenArena()
+    {
+        HumanData player = WorldData.PlayerData;
+        HumanData enemy = randomResident();
+        int power = BattleMember.FromHuman(enemy, false, BattleData.Location.EnemyFrontCenter, false).Power;
+        UserArenaData arena = new UserArenaData(arenaWins, arenaScore, enemy.AutoNameLong, power, enemy.Weapon);
+        AddPanel<PvpPreparePanel>().Initialize(arena, (ticket, complimentary, preferential, experience) => {
+            UserArenaData.AddTicket(-ticket);
+            UserArenaData.AddComplimentary(-complimentary);
+            UserArenaData.AddPreferential(-preferential);
+            UserArenaData.AddFreeExperienceTicket(-experience);
+            player.RefreshBagCache();
+            List<HumanData> enemies = new List<HumanData> { enemy };
+            StartCoroutine(battle(new BattleData(MatchData.Group.Monster, new List<HumanData> { player }, enemies, 20, true), enemies, result => {
+                if (result == BattleData.Result.Win) {
+                    arenaScore += 10 * (complimentary > 0 ? 3 : 1) * arena.WinBonus(arenaWins) / 100;
+                    arenaWins++;
+                } else {
+                    arenaWins = 0;
+                }
+                AddPanel<PvpResultPanel>().Initialize(new UserArenaData(arenaWins, arenaScore, enemy.AutoNameLong, power, enemy.Weapon), null);
+            }));
+        }, null);
+    }
+
+    private int arenaWins;
+    private int arenaScore;
+
+    private HumanData randomResident()
+    {
+        List<HumanData> list = WorldData.Companys.ListHumans.FindAll(h => h.IsLiving && h.IsAdult && !h.IsPlayer && !h.IsHide);
+        return list[UnityEngine.Random.Range(0, list.Count)];
+    }
+
+    /// <summary>Runs a battle; enemies from elsewhere are shown for it. finished gets the result.</summary>
+    private System.Collections.IEnumerator battle(BattleData data, List<HumanData> enemies, Action<BattleData.Result> finished)
+    {
+        List<HumanData> shown = enemies.FindAll(h => !h.IsView);
+        foreach (HumanData h in shown) {
+            AnimalView.Create(h, transform);
+        }
+        BattlePanel panel = AddPanel<BattlePanel>();
+        panel.Initialize(data);
+        while (panel != null) {
+            yield return null;
+        }
+        foreach (HumanData h in shown) {
+            WorldData.EraseAnimalView(h);
+        }
+        if (finished != null) {
+            finished(data.CurrentResult);
+        }
     }
 
     public void AddAngelPanel(string message, AbstractPanel.CloseDelegate closeDelegate, bool isPlaySE)

@@ -17,7 +17,7 @@ public partial class BattleCommandSkillButton : MonoBehaviour
     public bool IsEnabled
     {
         get { return button != null && button.isEnabled; }
-        set { button.isEnabled = value; }
+        set { if (button != null) button.isEnabled = value; }
     }
 
     public void Initialize(BattlePanel battlePanel, SkillData skill)

@@ -55,6 +55,17 @@ public class BattleData
         IsChanged = true;
     }
 
+    /// <summary>住人どうしの戦闘: 味方は中央から、敵は前列から並ぶ</summary>
+    public BattleData(MatchData.Group group, List<HumanData> allies, List<HumanData> enemies, int limitTurn, bool isPvp = false)
+        : this(group, fromHumans(allies, true, Location.AllyCenter), fromHumans(enemies, false, Location.EnemyFrontCenter), limitTurn, false, false, false, isPvp)
+    {
+    }
+
+    private static List<BattleMember> fromHumans(List<HumanData> list, bool isAlly, Location first)
+    {
+        return list.ConvertAll(h => BattleMember.FromHuman(h, isAlly, first + list.IndexOf(h), false));
+    }
+
     public MatchData.Group MatchGroup { get; private set; }
     public string BGMName { get; private set; }
     public int Turn { get; private set; }

@@ -568,6 +568,25 @@ public partial class HumanData : AnimalData
 	/// <summary>持っているスキルを空いている枠に装備する</summary>
 	public bool AutoEquipSkills(WeaponAttribute attribute)
 	{
+		if (IsPlayer) {
+			// プレイヤーはユーザーのスキル: その属性の空いた枠へ強い順に
+			List<SkillData> owned = User.Skill;
+			List<SkillData> free = owned.FindAll(f => f.IsExist && f.WeaponAttribute == attribute && f.Slot == SkillSlot.None);
+			free.Sort((a, b) => b.EffectValue - a.EffectValue);
+			bool equipped = false;
+			foreach (SkillData s in free) {
+				SkillSlot first = s.IsSpSkill ? SkillSlot.SpSkill : SkillSlot.Skill_1;
+				SkillSlot last = s.IsSpSkill ? SkillSlot.SpSkill : SkillSlot.Skill_5;
+				for (SkillSlot slot = first; slot <= last; slot++) {
+					if (!owned.Exists(f => f.IsExist && f.WeaponAttribute == attribute && f.Slot == slot)) {
+						owned[owned.FindIndex(f => f.SkillId == s.SkillId && f.Slot == SkillSlot.None)] = new SkillData(s.SkillId, slot, s.Exp);
+						equipped = true;
+						break;
+					}
+				}
+			}
+			return equipped;
+		}
 		int max = Enum.GetValues(typeof(SkillSlot)).Length;
 		uint[] list = new uint[max];
 		if (equipSkills != null) {

@@ -283,7 +283,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Blank stand-ins for prefabs and assets that no file provides. A prefab named after a component type carries
-    /// that component; its serialized reference fields get blank child objects (arrays and lists stay empty).
+    /// that component; its serialized reference fields get blank child objects (lists and unsized arrays stay empty).
     /// Placeholders are assets: they are not in the scene and run nothing until instantiated.
     /// </summary>
     internal static class Placeholders
@@ -351,7 +351,15 @@ namespace UnityEngine
                 if (f.IsNotSerialized || f.IsInitOnly || f.DeclaringType.Assembly == typeof(Object).Assembly || KitAssemblies.Contains(f.DeclaringType.Assembly.GetName().Name)) continue;
                 if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                 var ft = f.FieldType; var v = f.GetValue(c);
-                if (ft.IsArray) { if (v == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
+                if (ft.IsArray)
+                {
+                    // A sized array of components (new T[5]) stands for slots the prefab fills: each gets a child Name1..n.
+                    if (v == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract && depth <= 3)
+                        for (int i = 0; i < ((Array)v).Length; i++)
+                            if (((Array)v).GetValue(i) == null) ((Array)v).SetValue(AddTo(Child(owner, f.Name.TrimEnd('s') + (i + 1)), ft.GetElementType(), depth + 1), i);
+                    continue;
+                }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { if (v == null) f.SetValue(c, Activator.CreateInstance(ft)); continue; }
                 if (v is Object o && o != null) continue;
                 if (ft == typeof(GameObject)) f.SetValue(c, Child(owner, f.Name));

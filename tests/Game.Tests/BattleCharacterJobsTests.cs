@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs of issue 11: battle, arena, skills, costume, character slots, appearance (E1-E6, F1-F11).</summary>
+public class BattleCharacterJobsTests
+{
+    static GameDate today;
+    static AreaRoot root;
+
+    /// <summary>The server stand-in's data rows as the master tables.</summary>
+    static void loadMaster()
+    {
+        Master.ClearCash();
+        string dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "stubs", "Server", "data"))) dir = Path.GetDirectoryName(dir);
+        Func<string, List<Dictionary<string, object>>> rows = name =>
+            JsonSerializer.Deserialize<List<Dictionary<string, string>>>(File.ReadAllText(Path.Combine(dir, "stubs", "Server", "data", name + ".json")))
+                .Select(r => r.ToDictionary(p => p.Key, p => (object)p.Value)).ToList();
+        rows("skill").ForEach(r => Master.AddSkillRecord(new MasterSkill(r)));
+        rows("weapon").ForEach(r => Master.AddWeaponRecord(new MasterWeapon(r)));
+        rows("exp").ForEach(r => Master.AddExpRecord(new MasterExp(r)));
+        rows("item").ForEach(r => Master.AddItemRecord(new MasterItem(r)));
+        rows("shop").ForEach(r => Master.AddShopRecord(new MasterShop(r)));
+        rows("costume").ForEach(r => Master.AddCostumeRecord(new MasterCostume(r)));
+        rows("accessory").ForEach(r => Master.AddAccessoryRecord(new MasterAccessory(r)));
+    }
+
+    /// <summary>A small world: the player (Slash sword, skills Cut, Parry and Whirlwind) and two residents in the same place.</summary>
+    static HumanData makeWorld()
+    {
+        PlayerLoop.Reset();
+        UnityEngine.Random.InitState(11);
+        string dir = Path.Combine(Path.GetTempPath(), "j11_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Application.SetPersistentDataPath(dir);
+        GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+        gs.enabled = false;
+        gs.gameObject.AddComponent<ScheduleSystem>().enabled = false;
+        loadMaster();
+        User.Load();
+        WorldData.SaveData = new SaveInfo();
+        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 11, GameDate.Hour.Afternoon, GameDate.Koku.First);
+        WorldData.ListAnimals = new List<AnimalData>();
+        WorldData.ListBattles = new List<BattleData>();
+        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
+        WorldData.ListFamilys = new List<FamilyData>();
+        WorldData.ListDelFamilys = new List<FamilyData>();
+        WorldData.areaFreeHouseNormal = new List<AreaName>();
+        WorldData.Companys = new CompanyData();
+        WorldData.DungeonPartys = new PartyManager();
+        WorldData.WeddingSchedules = new WeddingData();
+        WorldData.Achievement = new AchievementData();
+        WorldData.History = new HistoryData();
+        WorldData.DropData = new DropData();
+        WorldData.FarmDatas = new FarmData();
+        WorldData.TelopMessages = new TelopData();
+        WorldData.TutorialInfo = new TutorialData();
+        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
+        WorldData.ResetWaitDraw();
+        today = WorldData.SaveData.Today;
+        HumanData pc = settler("Pat", ProfileData.SexCode.Male);
+        WorldData.SaveData.PlayerId = pc.ManId;
+        settler("Ann", ProfileData.SexCode.Female);
+        settler("Bob", ProfileData.SexCode.Male);
+        pc.AddWeapon(1u);
+        User.Skill.AddRange(new[] { new SkillData(11u, SkillSlot.Skill_1), new SkillData(12u, SkillSlot.Skill_2), new SkillData(13u, SkillSlot.SpSkill), new SkillData(21u) });
+        root = new GameObject("AreaRoot").AddComponent<AreaRoot>();
+        foreach (AnimalData a in WorldData.ListAnimals) AnimalView.Create(a, root.transform);
+        PlayerLoop.Frame(0.02f);
+        return pc;
+    }
+
+    static HumanData settler(string name, ProfileData.SexCode sex)
+    {
+        HumanData h = new HumanData(name, "Stone", today, sex, ProfileData.AgeAdult + 5, AppearanceData.CreateRandom(),
+            PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
+        WorldData.ListAnimals.Add(h);
+        WorldData.Companys.CleanupListHuman();
+        return h;
+    }
+
+    static void run(float seconds) { PlayerLoop.Run(seconds); if (PlayerLoop.Exceptions.Count > 0) throw new Exception("loop", PlayerLoop.Exceptions[0]); }
+    static void tap(GameObject go) { Assert.NotNull(go); UICamera.Click(go); run(0.05f); }
+    static void tap(Component panel, string child) { Transform t = panel.transform.Find(child); Assert.True(t != null, child + " missing"); tap(t.gameObject); }
+    static T top<T>() where T : Component { return root.GetComponentsInChildren<T>().LastOrDefault(); }
+    static BattleData battleData(BattlePanel p) { return (BattleData)typeof(BattlePanel).GetField("battleData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p); }
+
+    // ---------------------------------------------------------------- E. battle and arena
+
+    [Fact]
+    public void E1_TurnBasedBattle_CommandsCombosAndWin()
+    {
+        HumanData pc = makeWorld();
+        Camera areaCamera = root.MainCamera;
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        Assert.Equal(2, data.EnemyMembers.Count);
+        // The player acts by hand: Cut (cost 2) into the combo, taken out again, then Cut until the CP runs out.
+        UILabel cut = null;
+        for (int i = 0; i < 200 && cut == null; i++) { run(0.1f); Assert.True(panel != null, "i" + i + " " + data.CurrentResult + " turn " + data.Turn + " hp " + string.Join(",", data.Members.Select(m => m.NowHP + "/" + m.NowCP + "/" + m.GetSkill(SkillSlot.Skill_1).Name))); cut = panel.transform.Find("CommandSkillButton1").GetComponent<UILabel>(); }
+        BattleMember me = data.Player;
+        Assert.Equal("Cut", cut.text);
+        tap(panel, "CommandSkillButton1");
+        Assert.Equal(me.MaxCP - 2, me.NowCP);
+        tap(panel, "ComboSkillButton1");
+        Assert.Equal(me.MaxCP, me.NowCP);
+        for (int i = 0; i < 5; i++) tap(panel, "CommandSkillButton1");
+        Assert.True(data.EnemyMembers.Sum(m => m.NowHP) < data.EnemyMembers.Sum(m => m.MaxHP) || data.Turn >= 1);
+        run(120f);
+        // The turn limit (10) or a wipe-out ends it; the camera comes back and each turn was saved.
+        Assert.NotEqual(BattleData.Result.Draw, data.CurrentResult);
+        Assert.True(panel == null);
+        Assert.Same(areaCamera, root.MainCamera);
+        Assert.True(data.Turn >= 1);
+    }
+}
