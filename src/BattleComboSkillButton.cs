@@ -29,7 +29,7 @@ public partial class BattleComboSkillButton : MonoBehaviour
     public void Initialize(BattlePanel battlePanel)
     {
         this.battlePanel = battlePanel;
-        button = AbstractWidget.AddButton(transform.parent, gameObject.name, "", this, "OnClick");
+        button = AbstractWidget.AddButton(transform.parent, gameObject.name, "", null, null);
         Reset();
     }
 

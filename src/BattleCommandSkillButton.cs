@@ -24,7 +24,7 @@ public partial class BattleCommandSkillButton : MonoBehaviour
     {
         this.battlePanel = battlePanel;
         this.skill = skill;
-        button = AbstractWidget.AddButton(transform.parent, gameObject.name, skill.Name, this, "OnClick");
+        button = AbstractWidget.AddButton(transform.parent, gameObject.name, skill.Name, null, null);
         button.GetComponent<UILabel>().text = skill.Name;
     }
 

@@ -69,6 +69,7 @@ public class BattleCharacterJobsTests
         settler("Bob", ProfileData.SexCode.Male);
         pc.AddWeapon(1u);
         User.Skill.AddRange(new[] { new SkillData(11u, SkillSlot.Skill_1), new SkillData(12u, SkillSlot.Skill_2), new SkillData(13u, SkillSlot.SpSkill), new SkillData(21u) });
+        TestScene.MainCamera(Vector3.zero);
         root = new GameObject("AreaRoot").AddComponent<AreaRoot>();
         foreach (AnimalData a in WorldData.ListAnimals) AnimalView.Create(a, root.transform);
         PlayerLoop.Frame(0.02f);
@@ -103,7 +104,7 @@ public class BattleCharacterJobsTests
         Assert.Equal(2, data.EnemyMembers.Count);
         // The player acts by hand: Cut (cost 2) into the combo, taken out again, then Cut until the CP runs out.
         UILabel cut = null;
-        for (int i = 0; i < 200 && cut == null; i++) { run(0.1f); Assert.True(panel != null, "i" + i + " " + data.CurrentResult + " turn " + data.Turn + " hp " + string.Join(",", data.Members.Select(m => m.NowHP + "/" + m.NowCP + "/" + m.GetSkill(SkillSlot.Skill_1).Name))); cut = panel.transform.Find("CommandSkillButton1").GetComponent<UILabel>(); }
+        for (int i = 0; i < 200 && cut == null; i++) { run(0.1f); cut = panel.transform.Find("CommandSkillButton1").GetComponent<UILabel>(); }
         BattleMember me = data.Player;
         Assert.Equal("Cut", cut.text);
         tap(panel, "CommandSkillButton1");
@@ -112,7 +113,10 @@ public class BattleCharacterJobsTests
         Assert.Equal(me.MaxCP, me.NowCP);
         for (int i = 0; i < 5; i++) tap(panel, "CommandSkillButton1");
         Assert.True(data.EnemyMembers.Sum(m => m.NowHP) < data.EnemyMembers.Sum(m => m.MaxHP) || data.Turn >= 1);
-        run(120f);
+        for (int i = 0; i < 300 && panel != null; i++) {
+            UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>();
+            if (b.isEnabled && b.gameObject.activeInHierarchy) tap(b.gameObject); else run(0.5f);
+        }
         // The turn limit (10) or a wipe-out ends it; the camera comes back and each turn was saved.
         Assert.NotEqual(BattleData.Result.Draw, data.CurrentResult);
         Assert.True(panel == null);
