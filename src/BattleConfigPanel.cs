@@ -13,7 +13,7 @@ public class BattleConfigPanel : AbstractPanel
     private void refleshLabel()
     {
         AddLabel(transform, "AutoBattleLabel", GameSystem.Instance.IsAutoBattle ? "Auto: ON" : "Auto: OFF");
-        AddLabel(transform, "SpeedLabel", string.Format("x{0}", GameSystem.Instance.TimeScale));
+        AddLabel(transform, "SpeedLabel", GameSystem.Instance.SaveDataInfo.BattleAnimationMode == GameSystem.LocalSaveData.AnimationMode.High ? "x2" : "x1");
     }
 
     public void AutoBattleButtonClick()
@@ -30,10 +30,12 @@ public class BattleConfigPanel : AbstractPanel
         playSE("se_ok");
     }
 
-    /// <summary>速さ 1 → 2 → 1</summary>
+    /// <summary>速さ（戦闘アニメーション） 1 → 2 → 1: パネルを閉じると効く</summary>
     public void SpeedButtonClick()
     {
-        GameSystem.Instance.TimeScale = GameSystem.Instance.TimeScale >= 2 ? 1 : 2;
+        GameSystem.LocalSaveData save = GameSystem.Instance.SaveDataInfo;
+        save.BattleAnimationMode = save.BattleAnimationMode == GameSystem.LocalSaveData.AnimationMode.High ? GameSystem.LocalSaveData.AnimationMode.Normal : GameSystem.LocalSaveData.AnimationMode.High;
+        save.Save();
         refleshLabel();
         playSE("se_ok");
     }

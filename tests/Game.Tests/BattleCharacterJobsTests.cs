@@ -123,4 +123,96 @@ public class BattleCharacterJobsTests
         Assert.Same(areaCamera, root.MainCamera);
         Assert.True(data.Turn >= 1);
     }
+
+    /// <summary>Lets the battle run, tapping the player's first skill when asked.</summary>
+    static void fight(BattlePanel panel)
+    {
+        for (int i = 0; i < 300 && panel != null; i++) {
+            UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>();
+            if (b != null && b.isEnabled && b.gameObject.activeInHierarchy) tap(b.gameObject); else run(0.5f);
+        }
+    }
+
+    static bool attackMenu(BattlePanel panel) { UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>(); return b != null && b.isEnabled; }
+
+    [Fact]
+    public void E2_AutoBattleSpeedAndSettings()
+    {
+        makeWorld();
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        for (int i = 0; i < 100 && !attackMenu(panel); i++) run(0.1f);
+        // The settings freeze the battle; the speed set there (x2) applies once they close.
+        tap(panel, "ConfigOpenButton");
+        Assert.Equal(0, GameSystem.Instance.TimeScale);
+        BattleConfigPanel config = top<BattleConfigPanel>();
+        tap(config, "SpeedButton");
+        tap(config, "CloseButton");
+        Assert.Equal(2, GameSystem.Instance.TimeScale);
+        // Auto battle takes over the player's turns until the end.
+        tap(panel, "StartAutoBattleButton");
+        Assert.True(GameSystem.Instance.IsAutoBattle);
+        Assert.True(data.Player.ComboCount > 0);
+        for (int i = 0; i < 300 && panel != null; i++) run(0.5f);
+        Assert.True(panel == null);
+        Assert.NotEqual(BattleData.Result.Draw, data.CurrentResult);
+        Assert.Equal(1, GameSystem.Instance.TimeScale);
+    }
+
+    [Fact]
+    public void E3_AnnihilationItemWinsAtOnce()
+    {
+        HumanData pc = makeWorld();
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        // Before the player's command turn the button does nothing.
+        tap(panel, "AnnihilationButton");
+        Assert.Null(top<ShopPanel>());
+        for (int i = 0; i < 100 && !attackMenu(panel); i++) run(0.1f);
+        // None held: the shop of the item (111) opens.
+        tap(panel, "AnnihilationButton");
+        Assert.True(top<ShopPanel>() != null || top<ChargesShopListPanel>() != null);
+        ((AbstractPanel)top<ShopPanel>() ?? top<ChargesShopListPanel>()).Close();
+        pc.AddItem(4603u, 2);
+        tap(panel, "AnnihilationButton");
+        tap(top<ItemUseConfirmPanel>(), "YesButton");
+        Assert.Equal(1, pc.CountItem(4603u));
+        run(3f);
+        Assert.Equal(BattleData.Result.Win, data.CurrentResult);
+        Assert.All(data.EnemyMembers, m => Assert.Equal(0, m.NowHP));
+    }
+
+    [Fact]
+    public void E4_E5_ArenaWithTicketsAndResult()
+    {
+        HumanData pc = makeWorld();
+        tap(root.MainPanel, "ArenaButton");
+        PvpPreparePanel prepare = top<PvpPreparePanel>();
+        Assert.False(string.IsNullOrEmpty(prepare.EnemyNameLabel.text));
+        // No ticket: the fight does not start.
+        tap(prepare, "FightButton");
+        Assert.Null(top<BattlePanel>());
+        // A ticket but no complimentary ticket for the x3 fight: the arena shop (104) opens instead.
+        pc.AddItem(4700u, 2);
+        tap(prepare, "ComplimentaryButton");
+        Assert.Equal((int.Parse(prepare.EnemyPowerLabel.text) / 3 * 3).ToString(), prepare.EnemyPowerLabel.text);
+        tap(prepare, "FightButton");
+        Assert.True(top<ShopPanel>() != null || top<ChargesShopListPanel>() != null);
+        ((AbstractPanel)top<ShopPanel>() ?? top<ChargesShopListPanel>()).Close();
+        tap(prepare, "TicketButton");
+        tap(prepare, "FightButton");
+        Assert.Equal(1, UserArenaData.CountTickets);
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        Assert.True(data.IsPvp);
+        fight(panel);
+        run(0.1f);
+        // E5: the result panel tells the streak and the score.
+        PvpResultPanel result = top<PvpResultPanel>();
+        Assert.NotNull(result);
+        Assert.Equal(data.CurrentResult == BattleData.Result.Win ? "10" : "0", result.NowPointLabel.text);
+        Assert.False(string.IsNullOrEmpty(result.WinningCountLabel.text));
+    }
 }
