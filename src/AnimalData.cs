@@ -326,7 +326,7 @@ public partial class AnimalData
 
 	public SkillData SpSkill
 	{
-		get { return spSkill; }
+		get { return IsPlayer ? User.EquippedSkill(GetHuman.WeaponAttribute).Find(f => f.Slot == SkillSlot.SpSkill) : spSkill; }
 		set { spSkill = value; }
 	}
 

@@ -18,6 +18,10 @@ public partial class CharacterSlotInfoDrawer : MonoBehaviour
 
     public void RefleshCostumeInfo()
     {
+        if (slotPC == null)
+        {
+            return;   // the panel reloads its model before it gives the drawer its slot
+        }
         ItemData item = new ItemData(slotPC.CostumeItemId, 1);
         AbstractWidget.AddLabel(transform, "CostumeLabel", item.IsExist ? item.Name : "-");
     }

@@ -215,4 +215,71 @@ public class BattleCharacterJobsTests
         Assert.Equal(data.CurrentResult == BattleData.Result.Win ? "10" : "0", result.NowPointLabel.text);
         Assert.False(string.IsNullOrEmpty(result.WinningCountLabel.text));
     }
+
+    // ---------------------------------------------------------------- F. character, skills, costume
+
+    [Fact]
+    public void F1_SkillsPerWeaponAttribute()
+    {
+        makeWorld();
+        User.Skill[0] = new SkillData(11u);   // Cut taken off: Slash keeps only the guard Parry
+        tap(root.MainPanel, "SkillButton");
+        SkillChangePanel slash = top<SkillSetPanel>().transform.Find("SlashSkillChangePanel").GetComponent<SkillChangePanel>();
+        tap(slash, "OpenListButton");
+        SkillChangeListPanel list = top<SkillChangeListPanel>();
+        tap(list, "DecisionButton");
+        Assert.Equal(SystemText.PleaseSetAttackSkill.GetText(), top<AlertPanel>().MessageLabel.text);
+        top<AlertPanel>().Close();
+        tap(slash, "AutoEquipButton");
+        Assert.Equal(SkillSlot.Skill_1, User.Skill.Find(f => f.SkillId == 11u).Slot);
+        Assert.Equal("Cut", slash.EquippedCells[0].Skill.Name);
+        Assert.Equal("3", slash.CpTotalLabel.text);
+        // Blow: Smash goes into the first slot of its own attribute.
+        SkillChangePanel blow = top<SkillSetPanel>().transform.Find("BlowSkillChangePanel").GetComponent<SkillChangePanel>();
+        tap(blow, "OpenListButton");
+        tap(blow, "AutoEquipButton");
+        Assert.Equal(SkillSlot.Skill_1, User.Skill.Find(f => f.SkillId == 21u).Slot);
+    }
+
+    [Fact]
+    public void F4_CharacterSlotNeedsPremium()
+    {
+        HumanData pc = makeWorld();
+        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
+        tap(root.MainPanel, "CharacterSlotButton");
+        CharacterSlotProfilePanel slot = top<CharacterSlotProfilePanel>();
+        // Without premium the hair colour and costume changes open the premium panel instead.
+        tap(slot, "HairColorChangeButton");
+        Assert.NotNull(top<PremiumPanel>());
+        Assert.Null(top<CharacterSlotCostumeChangePanel>());
+        top<PremiumPanel>().Close();
+        tap(slot, "CostumeChangeButton");
+        Assert.NotNull(top<PremiumPanel>());
+        Assert.False(PremiumData.IsPremium);
+    }
+
+    [Fact]
+    public void F10_SkillCardInBattle()
+    {
+        makeWorld();
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        for (int i = 0; i < 100 && !attackMenu(panel); i++) run(0.1f);
+        // The special skill card: name, rarity stars, cost ALL.
+        Assert.Equal("Whirlwind", panel.SPSkillDrawer.NameLabel.text);
+        Assert.Equal("ALL", panel.SPSkillDrawer.CostLabel.text);
+        Assert.False(panel.SpecialSkillButton.isEnabled);   // the SP gauge is not full yet
+    }
+
+    [Fact]
+    public void F11_VisitAResidentNeedsPremium()
+    {
+        makeWorld();
+        tap(root.MainPanel, "RegisterButton");
+        root.AddRegisterListPanel(WorldData.GetHumans(), "all");
+        RegisterListCell cell = top<RegisterListCell>();
+        tap(cell, "GoButton");
+        Assert.NotNull(top<PremiumPanel>());
+        Assert.Null(top<GoMeetConfirmPanel>());
+    }
 }
