@@ -7,8 +7,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs of issue 11: battle, arena, skills, costume, character slots, appearance (E1-E6, F1-F11).</summary>
-public class BattleCharacterJobsTests
+public class BattleCharacterJobsTests : IDisposable
 {
+    /// <summary>The battle saves mark the world's version as saved; a later world (another test) must start unsaved.</summary>
+    public void Dispose() { WorldData.alreadySavedVersion = false; PlayerLoop.Reset(); }
+
     static GameDate today;
     static AreaRoot root;
 
@@ -62,6 +65,8 @@ public class BattleCharacterJobsTests
         WorldData.TutorialInfo = new TutorialData();
         WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
         WorldData.ResetWaitDraw();
+        WorldData.IsTalk = false;   // a start-up run before may leave talk and pauses behind
+        ((System.Collections.IDictionary)typeof(WorldData).GetField("pauseCounts", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
         today = WorldData.SaveData.Today;
         HumanData pc = settler("Pat", ProfileData.SexCode.Male);
         WorldData.SaveData.PlayerId = pc.ManId;
@@ -104,7 +109,7 @@ public class BattleCharacterJobsTests
         Assert.Equal(2, data.EnemyMembers.Count);
         // The player acts by hand: Cut (cost 2) into the combo, taken out again, then Cut until the CP runs out.
         UILabel cut = null;
-        for (int i = 0; i < 200 && cut == null; i++) { run(0.1f); cut = panel.transform.Find("CommandSkillButton1").GetComponent<UILabel>(); }
+        for (int i = 0; i < 400 && cut == null; i++) { run(0.1f); System.Threading.Thread.Sleep(2); cut = panel.transform.Find("CommandSkillButton1").GetComponent<UILabel>(); }
         BattleMember me = data.Player;
         Assert.Equal("Cut", cut.text);
         tap(panel, "CommandSkillButton1");
@@ -133,6 +138,9 @@ public class BattleCharacterJobsTests
         }
     }
 
+    /// <summary>Until the player's command turn (the members' models load in the background first).</summary>
+    static void waitMenu(BattlePanel panel) { for (int i = 0; i < 400 && !attackMenu(panel); i++) { run(0.1f); System.Threading.Thread.Sleep(2); } }
+
     static bool attackMenu(BattlePanel panel) { UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>(); return b != null && b.isEnabled; }
 
     [Fact]
@@ -142,7 +150,7 @@ public class BattleCharacterJobsTests
         tap(root.MainPanel, "BattleButton");
         BattlePanel panel = top<BattlePanel>();
         BattleData data = battleData(panel);
-        for (int i = 0; i < 100 && !attackMenu(panel); i++) run(0.1f);
+        waitMenu(panel);
         // The settings freeze the battle; the speed set there (x2) applies once they close.
         tap(panel, "ConfigOpenButton");
         Assert.Equal(0, GameSystem.Instance.TimeScale);
@@ -170,7 +178,7 @@ public class BattleCharacterJobsTests
         // Before the player's command turn the button does nothing.
         tap(panel, "AnnihilationButton");
         Assert.Null(top<ShopPanel>());
-        for (int i = 0; i < 100 && !attackMenu(panel); i++) run(0.1f);
+        waitMenu(panel);
         // None held: the shop of the item (111) opens.
         tap(panel, "AnnihilationButton");
         Assert.True(top<ShopPanel>() != null || top<ChargesShopListPanel>() != null);
@@ -264,7 +272,7 @@ public class BattleCharacterJobsTests
         makeWorld();
         tap(root.MainPanel, "BattleButton");
         BattlePanel panel = top<BattlePanel>();
-        for (int i = 0; i < 100 && !attackMenu(panel); i++) run(0.1f);
+        waitMenu(panel);
         // The special skill card: name, rarity stars, cost ALL.
         Assert.Equal("Whirlwind", panel.SPSkillDrawer.NameLabel.text);
         Assert.Equal("ALL", panel.SPSkillDrawer.CostLabel.text);
