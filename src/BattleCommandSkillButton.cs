@@ -17,14 +17,14 @@ public partial class BattleCommandSkillButton : MonoBehaviour
     public bool IsEnabled
     {
         get { return button != null && button.isEnabled; }
-        set { button.isEnabled = value; }
+        set { if (button != null) button.isEnabled = value; }
     }
 
     public void Initialize(BattlePanel battlePanel, SkillData skill)
     {
         this.battlePanel = battlePanel;
         this.skill = skill;
-        button = AbstractWidget.AddButton(transform.parent, gameObject.name, skill.Name, this, "OnClick");
+        button = AbstractWidget.AddButton(transform.parent, gameObject.name, skill.Name, null, null);
         button.GetComponent<UILabel>().text = skill.Name;
     }
 
