@@ -200,6 +200,7 @@ public partial class GameSystem : MonoBehaviour
         while (masters.Exists(r => !r.IsFinished)) {
             yield return null;
         }
+        SaveDataInfo.Save();
 
         StartupState = "account";
         HttpRequest account;
