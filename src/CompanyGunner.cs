@@ -5,40 +5,29 @@ using System.Collections.Generic;
 /// 砲兵団：団長は選挙で選ばれた次期団長が継ぐ
 /// </summary>
 [System.Serializable]
-public partial class CompanyGunner
+public partial class CompanyGunner : CompanyBase
 {
-	[NonSerialized]
-	private bool changed;
-
-	private uint leaderId;
-
 	// 選挙で選ばれた次期団長
 	private uint nextChiefId;
 
 	public CompanyGunner()
 	{
-		changed = true;
 	}
 
-	protected CompanyGunner(bool load)
+	protected CompanyGunner(bool load) : base(load)
 	{
-		leaderId	= SaveManager.ReadUInt();
 		nextChiefId	= SaveManager.ReadUInt();
-		changed		= false;
 	}
 
-	public bool IsChanged
-	{
-		get { return changed; }
-		set { changed = value; }
-	}
+	protected override HumanData.Group group			{ get { return HumanData.Group.Gunner; } }
+	protected override JobTitle.Index leaderTitle	{ get { return JobTitle.Index.GunnerMaster; } }
 
 	/// <summary>
 	/// 現在の団員（毎回新しいリスト）
 	/// </summary>
 	public List<HumanData> CurrentMembers
 	{
-		get { return RankManager.GroupMembers(HumanData.Group.Gunner); }
+		get { return members; }
 	}
 
 	/// <summary>
@@ -52,46 +41,6 @@ public partial class CompanyGunner
 	public bool IsCandidate(HumanData man)
 	{
 		return RankManager.IsContained(GetCandidateList, man);
-	}
-
-	/// <summary>
-	/// 団長：任命された人、いなければ団長の肩書きを持つ団員
-	/// </summary>
-	public HumanData Leader
-	{
-		get
-		{
-			HumanData man = WorldData.FindLifeHuman(leaderId);
-			if (null != man && man.IsGunner)
-			{
-				return man;
-			}
-			return RankManager.FindTitleHolder(CurrentMembers, JobTitle.Index.GunnerMaster);
-		}
-		set
-		{
-			changed = true;
-			leaderId = null == value ? 0 : value.ManId;
-		}
-	}
-
-	public bool IsLeaderPC
-	{
-		get
-		{
-			HumanData man = Leader;
-			return null != man && man.IsPlayer;
-		}
-	}
-
-	public int CountLifeMember()
-	{
-		return CurrentMembers.Count;
-	}
-
-	public int CalcPayroll(HumanData man)
-	{
-		return RankManager.CalcPayrollByRank(man);
 	}
 
 	/// <summary>
@@ -118,39 +67,31 @@ public partial class CompanyGunner
 	/// <summary>
 	/// 次期団長：選ばれた人が健在ならその人、でなければ健在な団長、それもいなければ補欠
 	/// </summary>
-	public HumanData NextChief()
+	public override HumanData NextChief()
 	{
 		HumanData next = WorldData.FindLifeHuman(nextChiefId);
 		if (null != next && next.IsGunner && RankManager.IsFit(next))
 		{
 			return next;
 		}
-		HumanData top = Leader;
-		if (RankManager.IsFit(top))
-		{
-			return top;
-		}
-		return ScanDeputy(null);
+		return base.NextChief();
 	}
 
 	/// <summary>
 	/// 補欠：団長と除外者以外で探索ポイントの最も高い団員
 	/// </summary>
-	public HumanData ScanDeputy(List<HumanData> disables)
+	public override HumanData ScanDeputy(List<HumanData> disables)
 	{
-		HumanData top = Leader;
-		List<HumanData> ls = CurrentMembers.FindAll(h => h.IsAdult && RankManager.IsFit(h) && !RankManager.IsSame(h, top) && !RankManager.IsContained(disables, h));
-		ls = WorldData.SortHuman(WorldData.SortType.ExplorePointYearDescendingOrder, ls);
+		List<HumanData> ls = WorldData.SortHuman(WorldData.SortType.ExplorePointYearDescendingOrder, deputyCandidates(disables));
 		return ls.Count > 0 ? ls[0] : null;
 	}
 
-	public void Kill(HumanData man)
+	public override void Kill(HumanData man)
 	{
-		if (null != man)
+		base.Kill(man);
+		if (null != man && nextChiefId == man.ManId)
 		{
-			changed = true;
-			if (leaderId == man.ManId)		{ leaderId = 0; }
-			if (nextChiefId == man.ManId)	{ nextChiefId = 0; }
+			nextChiefId = 0;
 		}
 	}
 

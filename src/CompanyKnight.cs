@@ -5,119 +5,49 @@ using System.Collections.Generic;
 /// 騎士団：騎士の剣術大会（Chivalric）と入団選抜戦（Choose）
 /// </summary>
 [System.Serializable]
-public partial class CompanyKnight
+public partial class CompanyKnight : CompanyBase
 {
-	[NonSerialized]
-	private bool changed;
-
-	// 団長
-	private uint leaderId;
-
 	private MatchData.Tournament chivalric;
 	private MatchData.Tournament choose;
 
 	public CompanyKnight()
 	{
-		changed		= true;
 		chivalric	= new MatchData.Tournament();
 		choose		= new MatchData.Tournament();
 	}
 
-	protected CompanyKnight(bool load)
+	protected CompanyKnight(bool load) : base(load)
 	{
-		leaderId	= SaveManager.ReadUInt();
 		chivalric	= MatchData.Tournament.Load5792();
 		choose		= MatchData.Tournament.Load5792();
-		changed		= false;
 	}
 
-	public bool IsChanged
-	{
-		get { return changed; }
-		set { changed = value; }
-	}
+	protected override HumanData.Group group			{ get { return HumanData.Group.Knight; } }
+	protected override JobTitle.Index leaderTitle	{ get { return JobTitle.Index.KnightCaptain; } }
 
 	/// <summary>
 	/// 騎士全員（毎回新しいリスト）
 	/// </summary>
 	public List<HumanData> AllMembers
 	{
-		get { return RankManager.GroupMembers(HumanData.Group.Knight); }
-	}
-
-	/// <summary>
-	/// 団長：任命された人、いなければ団長の肩書きを持つ騎士
-	/// </summary>
-	public HumanData Leader
-	{
-		get
-		{
-			HumanData man = WorldData.FindLifeHuman(leaderId);
-			if (null != man && man.IsKnight)
-			{
-				return man;
-			}
-			return RankManager.FindTitleHolder(AllMembers, JobTitle.Index.KnightCaptain);
-		}
-		set
-		{
-			changed = true;
-			leaderId = null == value ? 0 : value.ManId;
-		}
-	}
-
-	public bool IsLeaderPC
-	{
-		get
-		{
-			HumanData man = Leader;
-			return null != man && man.IsPlayer;
-		}
-	}
-
-	public int CountLifeMember()
-	{
-		return AllMembers.Count;
-	}
-
-	public int CalcPayroll(HumanData man)
-	{
-		return RankManager.CalcPayrollByRank(man);
+		get { return members; }
 	}
 
 	/// <summary>
 	/// 補欠：団長と除外者以外で前回大会の成績が最も良い騎士
 	/// </summary>
-	public HumanData ScanDeputy(List<HumanData> disables)
+	public override HumanData ScanDeputy(List<HumanData> disables)
 	{
-		HumanData top = Leader;
-		List<HumanData> ls = AllMembers.FindAll(h => h.IsAdult && RankManager.IsFit(h) && !RankManager.IsSame(h, top) && !RankManager.IsContained(disables, h));
+		List<HumanData> ls = deputyCandidates(disables);
 		ls.Sort((x, y) => y.TournamentWinPoint.CompareTo(x.TournamentWinPoint));
 		return ls.Count > 0 ? ls[0] : null;
 	}
 
-	/// <summary>
-	/// 次期団長：団長が健在なら団長、でなければ補欠
-	/// </summary>
-	public HumanData NextChief()
+	public override void Kill(HumanData man)
 	{
-		HumanData top = Leader;
-		if (RankManager.IsFit(top))
-		{
-			return top;
-		}
-		return ScanDeputy(null);
-	}
-
-	public void Kill(HumanData man)
-	{
+		base.Kill(man);
 		if (null != man)
 		{
-			changed = true;
-			if (leaderId == man.ManId)
-			{
-				leaderId = 0;
-			}
 			chivalric.Kill(man);
 			choose.Kill(man);
 		}

@@ -5,14 +5,9 @@ using System.Collections.Generic;
 /// 傭兵団：団長は継承で交代し、年に一度の総当たりリーグを行う
 /// </summary>
 [System.Serializable]
-public partial class CompanyStriker
+public partial class CompanyStriker : CompanyBase
 {
 	public const int MaxLeague = 8;
-
-	[NonSerialized]
-	private bool changed;
-
-	private uint leaderId;
 
 	// リーグ
 	private int			leagueYear;
@@ -24,14 +19,12 @@ public partial class CompanyStriker
 
 	public CompanyStriker()
 	{
-		changed = true;
 		leagueYear = -1;
 		clearLeague();
 	}
 
-	protected CompanyStriker(bool load)
+	protected CompanyStriker(bool load) : base(load)
 	{
-		leaderId		= SaveManager.ReadUInt();
 		leagueYear		= SaveManager.ReadInt();
 		leagueEntries	= RankManager.ReadIds();
 		boutDays		= new List<int>();
@@ -46,7 +39,6 @@ public partial class CompanyStriker
 			boutB.Add(SaveManager.ReadUInt());
 			boutWinners.Add(SaveManager.ReadUInt());
 		}
-		changed = false;
 	}
 
 	private void clearLeague()
@@ -58,48 +50,15 @@ public partial class CompanyStriker
 		boutWinners		= new List<uint>();
 	}
 
-	public bool IsChanged
-	{
-		get { return changed; }
-		set { changed = value; }
-	}
+	protected override HumanData.Group group			{ get { return HumanData.Group.Striker; } }
+	protected override JobTitle.Index leaderTitle	{ get { return JobTitle.Index.StrikerCaptain; } }
 
 	/// <summary>
 	/// 団員全員（毎回新しいリスト）
 	/// </summary>
 	public List<HumanData> AllMembers
 	{
-		get { return RankManager.GroupMembers(HumanData.Group.Striker); }
-	}
-
-	/// <summary>
-	/// 団長：継いだ人、いなければ団長の肩書きを持つ団員
-	/// </summary>
-	public HumanData Leader
-	{
-		get
-		{
-			HumanData man = WorldData.FindLifeHuman(leaderId);
-			if (null != man && man.IsStriker)
-			{
-				return man;
-			}
-			return RankManager.FindTitleHolder(AllMembers, JobTitle.Index.StrikerCaptain);
-		}
-		set
-		{
-			changed = true;
-			leaderId = null == value ? 0 : value.ManId;
-		}
-	}
-
-	public bool IsLeaderPC
-	{
-		get
-		{
-			HumanData man = Leader;
-			return null != man && man.IsPlayer;
-		}
+		get { return members; }
 	}
 
 	public bool IsLeader(HumanData man)
@@ -166,44 +125,12 @@ public partial class CompanyStriker
 		}
 	}
 
-	public int CountLifeMember()
-	{
-		return AllMembers.Count;
-	}
-
-	public int CalcPayroll(HumanData man)
-	{
-		return RankManager.CalcPayrollByRank(man);
-	}
-
 	/// <summary>
 	/// 補欠：団長と除外者以外で順位の最も高い健在な団員
 	/// </summary>
-	public HumanData ScanDeputy(List<HumanData> disables)
+	public override HumanData ScanDeputy(List<HumanData> disables)
 	{
 		return successors.Find(h => RankManager.IsFit(h) && !RankManager.IsContained(disables, h));
-	}
-
-	public HumanData NextChief()
-	{
-		HumanData top = Leader;
-		if (RankManager.IsFit(top))
-		{
-			return top;
-		}
-		return ScanDeputy(null);
-	}
-
-	public void Kill(HumanData man)
-	{
-		if (null != man)
-		{
-			changed = true;
-			if (leaderId == man.ManId)
-			{
-				leaderId = 0;
-			}
-		}
 	}
 
 	//========================================================================================
@@ -265,11 +192,7 @@ public partial class CompanyStriker
 			uint win = 0;
 			if (null != ha && null != hb)
 			{
-				HumanData w = MatchData.Fight(ha, hb, winPC);
-				HumanData l = w == ha ? hb : ha;
-				w.IncWin();
-				l.IncLose();
-				win = w.ManId;
+				win = MatchData.Bout(ha, hb, winPC).ManId;
 			}
 			boutDays.Add(day);
 			boutA.Add(a);

@@ -61,14 +61,12 @@ public partial class MatchData
 		case ScheduleSystem.EventLabel.KnightCup1:
 		case ScheduleSystem.EventLabel.KnightCup2:
 		case ScheduleSystem.EventLabel.CloseKnight:
-			com.Knights.PlayRound(CompanyKnight.Category.Chivalric, day, winPC);
-			break;
-
 		case ScheduleSystem.EventLabel.OpenChoose:
 		case ScheduleSystem.EventLabel.ChooseCup1:
 		case ScheduleSystem.EventLabel.ChooseCup2:
 		case ScheduleSystem.EventLabel.CloseChoose:
-			com.Knights.PlayRound(CompanyKnight.Category.Choose, day, winPC);
+			// 選抜戦のラベルは騎士大会のラベルの後に並ぶ
+			com.Knights.PlayRound(label < ScheduleSystem.EventLabel.OpenChoose ? CompanyKnight.Category.Chivalric : CompanyKnight.Category.Choose, day, winPC);
 			break;
 
 		case ScheduleSystem.EventLabel.OpenStrikersLeague:
@@ -122,6 +120,17 @@ public partial class MatchData
 		int pa = a.StrengthNow + a.AgilityNow + a.SpiritNow;
 		int pb = b.StrengthNow + b.AgilityNow + b.SpiritNow;
 		return pb > pa ? b : a;
+	}
+
+	/// <summary>
+	/// 一対一を戦い、勝ち負けを記録して勝者を返す
+	/// </summary>
+	internal static HumanData Bout(HumanData a, HumanData b, bool winPC)
+	{
+		HumanData win = Fight(a, b, winPC);
+		win.IncWin();
+		(win == a ? b : a).IncLose();
+		return win;
 	}
 
 	/// <summary>
@@ -228,12 +237,9 @@ public partial class MatchData
 				HumanData b = i + 1 < part.Count ? WorldData.FindLifeHuman(part[i + 1]) : null;
 				if (null != a && null != b)
 				{
-					HumanData win = MatchData.Fight(a, b, winPC);
-					HumanData lose = win == a ? b : a;
-					win.IncWin();
-					lose.IncLose();
+					HumanData win = Bout(a, b, winPC);
 					next.Add(win.ManId);
-					lastLoser = lose.ManId;
+					lastLoser = (win == a ? b : a).ManId;
 				}
 				else if (null != a)
 				{

@@ -320,36 +320,13 @@ public partial class RankManager
 		return null == list ? null : list.Find(h => h.IsHandTitle(title));
 	}
 
+	// 給与表は商団と同じ：商団の計算を使う
+	private static readonly CompanyFarmer payTable = new CompanyFarmer();
+
 	/// <summary>階級グループによる給与（商団と同じ表）</summary>
 	internal static int CalcPayrollByRank(HumanData man)
 	{
-		float anRate;
-		int bonus;
-
-		switch (man.RankGroup)
-		{
-		case FusionRank.A:
-		case FusionRank.B:
-			anRate	= 3.0f;
-			bonus	= 10000;
-			break;
-
-		case FusionRank.C:
-			anRate	= 2.75f;
-			bonus	= 5000;
-			break;
-		default:
-			anRate	= 2.5f;
-			bonus	= 2500;
-			break;
-		}
-
-		int local = (int)(man.JobPoint.Local * anRate + bonus);
-		if (0 < local)
-		{
-			man.AddMoney(local);
-		}
-		return local;
+		return payTable.CalcPayroll(man);
 	}
 
 	internal static void WriteIds(List<uint> ids)
