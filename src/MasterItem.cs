@@ -83,5 +83,6 @@ public partial class MasterItem
 		isMustNotHaveNPC = MasterRow.Bool(json, "npc_ng");
 		isGift = MasterRow.Bool(json, "gift");
 		isEngage = MasterRow.Bool(json, "engage");
+		ReadPointColumns(json);
 	}
 }

@@ -12,14 +12,7 @@ public partial class MasterItem
     /// </summary>
     internal void ReadPointColumns(Dictionary<string, object> json)
     {
-        object value;
-        if (json.TryGetValue("point", out value) && !string.IsNullOrEmpty(value as string))
-        {
-            Point = float.Parse((string)value, System.Globalization.CultureInfo.InvariantCulture);
-        }
-        if (json.TryGetValue("point_type", out value) && !string.IsNullOrEmpty(value as string))
-        {
-            PointType = (ItemPointType)System.Enum.Parse(typeof(ItemPointType), (string)value);
-        }
+        Point = MasterRow.Float(json, "point");
+        PointType = MasterRow.Enum(json, "point_type", ItemPointType.None);
     }
 }

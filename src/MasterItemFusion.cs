@@ -38,5 +38,6 @@ public partial class MasterItemFusion
 		materialNum_1 = MasterRow.Int(json, "material_num_1");
 		materialItemId_2 = MasterRow.UInt(json, "material_item_id_2");
 		materialNum_2 = MasterRow.Int(json, "material_num_2");
+		ReadPlaceColumn(json);
 	}
 }

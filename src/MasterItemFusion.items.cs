@@ -10,10 +10,6 @@ public partial class MasterItemFusion
     /// </summary>
     internal void ReadPlaceColumn(Dictionary<string, object> json)
     {
-        object value;
-        if (json.TryGetValue("place", out value) && !string.IsNullOrEmpty(value as string))
-        {
-            Place = (FusionPlace)System.Enum.Parse(typeof(FusionPlace), (string)value);
-        }
+        Place = MasterRow.Enum(json, "place", FusionPlace.Kitchen);
     }
 }

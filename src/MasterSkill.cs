@@ -26,5 +26,6 @@ public partial class MasterSkill
 		cost = MasterRow.Int(json, "cost");
 		effectValue = MasterRow.Int(json, "effect_value");
 		isAttack = MasterRow.Bool(json, "attack");
+		ReadSkillColumns(json);
 	}
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 public partial class MasterSkill
 {
-    public string SkillName { get; private set; }
     public string IconName { get; private set; }
     public string EventIconName { get; private set; }
     public int Rarity { get; private set; }
@@ -14,36 +13,20 @@ public partial class MasterSkill
     public uint ExpId { get; private set; }
 
     /// <summary>
-    /// Reads the columns SkillData shows (name, icon_name, event_icon_name, rarity, range, type,
-    /// attribute, sp, level_max, exp_id); the row constructor calls it.
+    /// Reads the columns SkillData shows (icon_name, event_icon_name, rarity, range, type, attribute,
+    /// sp, level_max, exp_id); the row constructor calls it. A row without type is an attack when
+    /// marked as one.
     /// </summary>
     internal void ReadSkillColumns(Dictionary<string, object> json)
     {
-        SkillName = text(json, "name");
-        IconName = text(json, "icon_name");
-        EventIconName = text(json, "event_icon_name");
-        Rarity = number(json, "rarity");
-        Range = enumValue(json, "range", SkillRange.ShortSingle);
-        Type = enumValue(json, "type", number(json, "attack") != 0 ? SkillType.Attack : SkillType.None);
-        Attribute = enumValue(json, "attribute", WeaponAttribute.None);
-        IsSpSkill = number(json, "sp") != 0;
-        LevelMax = System.Math.Max(1, number(json, "level_max"));
-        ExpId = (uint)number(json, "exp_id");
-    }
-
-    private static string text(Dictionary<string, object> json, string key)
-    {
-        object value;
-        return json.TryGetValue(key, out value) ? value as string : null;
-    }
-    private static int number(Dictionary<string, object> json, string key)
-    {
-        string s = text(json, key);
-        return string.IsNullOrEmpty(s) ? 0 : int.Parse(s);
-    }
-    private static T enumValue<T>(Dictionary<string, object> json, string key, T defaultValue)
-    {
-        string s = text(json, key);
-        return string.IsNullOrEmpty(s) ? defaultValue : (T)System.Enum.Parse(typeof(T), s);
+        IconName = MasterRow.Str(json, "icon_name");
+        EventIconName = MasterRow.Str(json, "event_icon_name");
+        Rarity = MasterRow.Int(json, "rarity");
+        Range = MasterRow.Enum(json, "range", SkillRange.ShortSingle);
+        Type = MasterRow.Enum(json, "type", MasterRow.Bool(json, "attack") ? SkillType.Attack : SkillType.None);
+        Attribute = MasterRow.Enum(json, "attribute", WeaponAttribute.None);
+        IsSpSkill = MasterRow.Bool(json, "sp");
+        LevelMax = System.Math.Max(1, MasterRow.Int(json, "level_max"));
+        ExpId = MasterRow.UInt(json, "exp_id");
     }
 }

@@ -58,7 +58,7 @@ public struct SkillData
         set { this.slot = value; }
     }
 
-    public string Name { get { var m = master; return m == null ? null : m.SkillName; } }
+    public string Name { get { var m = master; return m == null ? null : m.Name; } }
     public string IconName { get { var m = master; return m == null ? null : m.IconName; } }
     public string EventIconName { get { var m = master; return m == null ? null : m.EventIconName; } }
     public int Rarity { get { var m = master; return m == null ? 0 : m.Rarity; } }
