@@ -15,6 +15,7 @@ public static class Program
         Console.WriteLine("Starting... (commands: print, tap <object>, type <object> <text>, wait <seconds>, quit)");
         string data = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? System.IO.Path.Combine(Environment.CurrentDirectory, "SaveData");
         Application.SetPersistentDataPath(data);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
         GameServer.Server server = null;
         if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null) {
             // The game server stand-in, on this machine.

@@ -95,8 +95,22 @@ public partial class AreaRoot : AbstractRoot
         });
         panel.AddMainLabel("WeatherLabel", () => "Weather " + WorldData.CurrentWeather);
         panel.AddMainLabel("TelopLabel", () => telop);
-        panel.AddMainButton("BagButton", "Bag", () => AddPanel<ItemBagPanel>().Initialize(), null);
+        panel.AddMainButton("BagButton", "Bag", () => {
+            ItemBagPanel bag = AddPanel<ItemBagPanel>();
+            // The bag prefab's equipment details panel carries an item drawer.
+            if (bag.EquipItemDetailsPanel.GetComponent<ItemInfoDrawer>() == null) {
+                bag.EquipItemDetailsPanel.gameObject.AddComponent<ItemInfoDrawer>();
+            }
+            bag.Initialize();
+        }, null);
         panel.AddMainButton("ShopButton", "Shop", () => AddShopPanel(1, null), null);
+        for (uint id = 2; id <= 7; id++) {
+            uint shopId = id;
+            panel.AddMainButton("Shop" + shopId + "Button", "Shop " + shopId, () => AddShopPanel(shopId, null), null);
+        }
+        panel.AddMainButton("SellButton", "Sell", () => AddPanel<ItemSaleListPanel>().Initialize(), null);
+        panel.AddMainButton("BazaarButton", "Bazaar", () => openDropItem(WorldData.DropData.Drops[0]), () => WorldData.DropData != null && WorldData.DropData.Drops.Count > 0);
+        panel.AddMainButton("GachaButton", "Gacha", () => drawGacha(GachaTicketId, "1"), null);
         panel.AddMainButton("GemShopButton", "Gem shop", () => AddShopPanel(ShopData.DefaultChargesShopId, null), null);
         panel.AddMainButton("GemBuyButton", "Buy gems", () => AddGemBuyListPanel(), null);
         panel.AddMainButton("MissionButton", IsMissionProgressBlink ? "Missions (!)" : "Missions", () => {
@@ -115,8 +129,19 @@ public partial class AreaRoot : AbstractRoot
         }
         panel.AddMainButton("RecipeBookButton", "Recipe book", () => AddPanel<ItemFusionListPanel>().Initialize(FusionPlace.Kitchen, true), null);
         panel.AddMainButton("ItemBookButton", "Item book", () => AddPanel<ItemDictionaryPanel>().Initialize(), null);
-        panel.AddMainButton("DeliveryButton", "Delivery", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Delivery, item => panel.RefleshButton()), null);
-        panel.AddMainButton("AmberButton", "Sell for amber", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Amber, item => panel.RefleshButton()), null);
+        panel.AddMainButton("DeliveryButton", "Delivery", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Delivery, item => {
+            HumanData player = WorldData.PlayerData;
+            player.AddItem(item.Id, -item.Count);
+            player.AddJobPoint(UnityUtility.FloatToInt(UnityUtility.MultipleFloat(item.Point, item.Count)));
+            panel.RefleshButton();
+        }), null);
+        panel.AddMainButton("AmberButton", "Sell for amber", () => AddPanel<ItemDeliveryListPanel>().Initialize(ItemPointType.Amber, item => {
+            HumanData player = WorldData.PlayerData;
+            int amber = UnityUtility.Range(0, 99999, UnityUtility.FloatToInt(UnityUtility.MultipleFloat(item.Point * player.JobPointMagnitude, item.Count)));
+            player.AddItem(item.Id, -item.Count);
+            player.AddItem(AmberItemId, amber);
+            panel.RefleshButton();
+        }), null);
         panel.AddMainButton("ParliamentButton", "Parliament", () => AddPanel<ParliamentaryPanel>().Initialize(), null);
         panel.AddMainButton("PolicyButton", "Propose a policy", () => AddPanel<PolicySelectPanel>().Initialize(null), null);
         panel.AddMainButton("VoteButton", "Vote", () => AddPanel<PolicyApprovalOrDisapprovalPanel>().Initialize(() => panel.RefleshButton(), null), null);
@@ -128,6 +153,49 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
         return panel;
+    }
+
+    /// <summary>The item amber is paid in, and the ticket the gacha button draws with.</summary>
+    public const uint AmberItemId = 3200, GachaTicketId = 4800;
+
+    /// <summary>A dropped bazaar item or wheat seed: its panel, and on Buy the price of the day's rule is paid.</summary>
+    private void openDropItem(DropData.DropInfo info)
+    {
+        AddPanel<DropItemBuyPanel>().Initialize(info, () => {
+            if (WorldData.SaveData.Today.ValueDay == 24) {
+                WorldData.DropData.BuyWheatSeed(WorldData.PlayerData, info.Point, true);
+            } else {
+                WorldData.DropData.BuyBazaar(WorldData.PlayerData, info.Point, true);
+            }
+            MainPanel.RefleshButton();
+        });
+    }
+
+    /// <summary>One gacha draw with a ticket: the drawn articles go to the player and are shown one after another.</summary>
+    private void drawGacha(uint ticketId, string gachaId)
+    {
+        new GachaData(ticketId, 1, gachaId, list => {
+            HumanData player = WorldData.PlayerData;
+            foreach (ArticleData article in list) {
+                if (article.Type == ArticleType.Item) {
+                    player.AddItem(article.Id, article.Count);
+                } else if (article.Type == ArticleType.Weapon) {
+                    player.AddWeapon(article.Id);
+                } else if (article.Type == ArticleType.Skill) {
+                    player.AddSkill(article.Id, SkillSlot.None, 0);
+                }
+            }
+            showArticles(list, 0);
+        }, () => AddAlertPanel(AlertType.Normal, string.Format(SystemText.DontHaveFormat2.GetText(), new ItemData(ticketId, 1).Name), new AlertPanel.ButtonParam(SystemText.Close.GetText(), null, null, true, AtlasImage.button_foot_green)));
+    }
+
+    private void showArticles(List<ArticleData> list, int index)
+    {
+        if (index < list.Count) {
+            AddPanel<ItemGetPanel>().Initialize(list[index].Id, list[index].Type, list[index].Count, () => showArticles(list, index + 1));
+        } else if (MainPanel != null) {
+            MainPanel.RefleshButton();
+        }
     }
 
     public void AddAngelPanel(string message, AbstractPanel.CloseDelegate closeDelegate, bool isPlaySE)

@@ -306,10 +306,10 @@ public partial class GameSystem : MonoBehaviour
     /// </summary>
     public bool AddGem(int value, bool save)
     {
-        if (SaveDataInfo.Gem + value < 0) {
+        if (ValbenixGem.GetGemCount() + value < 0) {
             return false;
         }
-        SaveDataInfo.Gem += value;
+        SaveDataInfo.Gem = ValbenixGem.GetGemCount() + value;
         if (save) {
             SaveDataInfo.Save();
         }

@@ -36,6 +36,9 @@ public partial class Human : AnimalView
         if (CurrentAction != null) {
             actionLeft -= Time.deltaTime;
             if (actionLeft <= 0f) {
+                if (CurrentAction == "EatLunch") {
+                    Owner.UseItem(Owner.HandItem.Item);
+                }
                 CurrentAction = null;
             }
         }
@@ -68,7 +71,7 @@ public partial class Human : AnimalView
         if (id == HandItemId) {
             return;
         }
-        RemoveHandItem();
+        clearHandItem();
         HandItemId = id;
         if (id != 0) {
             handItem = new GameObject("HandItem_" + id);
@@ -76,7 +79,14 @@ public partial class Human : AnimalView
         }
     }
 
+    /// <summary>The hand item is put away: out of the owner's hand and off the model.</summary>
     public void RemoveHandItem()
+    {
+        Owner.RemoveHandItem(false);
+        clearHandItem();
+    }
+
+    private void clearHandItem()
     {
         if (handItem != null) {
             Destroy(handItem);

@@ -370,8 +370,8 @@ public partial class HumanData : AnimalData
 
 	public bool IsFatigue80Per { get { return fatigue * 100 >= LimitFatigue * 80; } }
 
-	/// <summary>立てないほど疲れている</summary>
-	public bool IsStanding { get { return fatigue >= LimitFatigue; } }
+	/// <summary>まだ立っていられる（疲れ切っていない）</summary>
+	public bool IsStanding { get { return fatigue < LimitFatigue; } }
 
 	public int Happy
 	{

@@ -91,7 +91,7 @@ public partial class HumanData : AnimalData {
 
 	private uint[] equipItem = null;
 	[NonSerialized]
-	private ItemData cacheMoveSpeedItem = null;
+	private ItemData cacheMoveSpeedItem = ItemData.None;
 
 	private  byte dateMode = 0;
 	[NonSerialized]

@@ -67,6 +67,10 @@ public static class KitchenData
             man.AddItem(fusion.MaterialItemId_2, -fusion.MaterialNum_2 * count);
         }
         man.AddItem(fusion.FinishedItemId, count);
+        if (man.IsPlayer)
+        {
+            WorldData.Achievement.SetCooked(fusion.FinishedItemId);
+        }
         return true;
     }
 }

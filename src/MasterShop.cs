@@ -72,6 +72,6 @@ public partial class MasterShop
 		if (!string.IsNullOrEmpty(begin) || !string.IsNullOrEmpty(end)) {
 			range = new RealRange(begin, end);
 		}
-		endDate = MasterRow.Date(json, "end_date");
+		endDate = string.IsNullOrEmpty(end) ? DateTime.MaxValue : MasterRow.Date(json, "end_date");
 	}
 }

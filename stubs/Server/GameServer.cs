@@ -65,7 +65,7 @@ namespace GameServer
                 {
                     HttpListenerContext ctx;
                     try { ctx = listener.GetContext(); } catch { break; }
-                    try { Handle(ctx); } catch (Exception e) { Reply(ctx, 500, new JsonObject { ["error"] = e.Message }); }
+                    try { Handle(ctx); } catch (Exception e) { try { Reply(ctx, 500, new JsonObject { ["error"] = e.Message }); } catch { } }
                 }
             }) { IsBackground = true };
             thread.Start();
