@@ -15,7 +15,6 @@ public static class Program
         Console.WriteLine("Starting... (commands: print, tap <object>, type <object> <text>, wait <seconds>, quit)");
         string data = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? System.IO.Path.Combine(Environment.CurrentDirectory, "SaveData");
         Application.SetPersistentDataPath(data);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
         GameServer.Server server = null;
         if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null) {
             // The game server stand-in, on this machine.
@@ -42,6 +41,12 @@ public static class Program
                 break;
             }
             Console.Write(output);
+        }
+        // What the game still sends (a save upload, analytics) reaches the server before the end.
+        DateTime until = DateTime.Now.AddSeconds(10);
+        while (GameSystem.Instance != null && GameSystem.Instance.HttpManager.IsBusy && DateTime.Now < until) {
+            PlayerLoop.Frame(FrameTime);
+            System.Threading.Thread.Sleep(5);
         }
         if (server != null) {
             server.Dispose();

@@ -200,16 +200,19 @@ public partial class GameSystem : MonoBehaviour
         while (masters.Exists(r => !r.IsFinished)) {
             yield return null;
         }
+        SaveDataInfo.Save();
 
         StartupState = "account";
+        HttpRequest account;
         if (string.IsNullOrEmpty(PlayerPrefs.GetString("login_key"))) {
-            bool done = false;
             string name = "player" + UnityEngine.Random.Range(100000, 1000000);
             string pass = Guid.NewGuid().ToString("N");
-            new CreateRequest(name, pass, r => done = true, r => done = true);
-            while (!done) {
-                yield return null;
-            }
+            account = new CreateRequest(name, pass, null, null);
+        } else {
+            account = new LoginRequest(null, null);
+        }
+        while (!account.IsFinished) {
+            yield return null;
         }
 
         StartupState = "world";
@@ -273,6 +276,7 @@ public partial class GameSystem : MonoBehaviour
             }
         }
         WorldData.Companys = new CompanyData();
+        WorldData.alreadySavedVersion = false;
 
         GameDate today = WorldData.SaveData.Today;
         for (int i = 0; i < NewWorldResidents; i++) {
@@ -285,10 +289,33 @@ public partial class GameSystem : MonoBehaviour
                 UnityEngine.Random.Range(ProfileData.AgeAdult, ProfileData.AgeOld), AppearanceData.CreateRandom(), null, home, null);
             man.ChangeCurrentArea(home, false);
             WorldData.ListAnimals.Add(man);
+            if (i > 0 && i <= offices.Length) {
+                man.Company = officeGroups[i - 1];
+                man.CurrentJob = offices[i - 1];
+                if (man.CurrentJob == JobTitle.Index.King) {
+                    WorldData.SaveData.KingData.KingId = man.ManId;
+                }
+            }
             man.AddInitialItem();
         }
         WorldData.Companys.CleanupListHuman();
     }
+
+    /// <summary>The kingdom's offices held by the residents after the player (even = man, odd = woman: the queen and the miko).</summary>
+    private static readonly JobTitle.Index[] offices = {
+        JobTitle.Index.King, JobTitle.Index.PriestMaster, JobTitle.Index.MikoMaster, JobTitle.Index.Priest, JobTitle.Index.Miko,
+        JobTitle.Index.KnightCaptain, JobTitle.Index.KnightHeavy, JobTitle.Index.KnightLight, JobTitle.Index.StrikerCaptain,
+        JobTitle.Index.StrikerLeader, JobTitle.Index.GunnerMaster, JobTitle.Index.GunnerLeader, JobTitle.Index.Gunner,
+        JobTitle.Index.FarmerLeader, JobTitle.Index.FarmerSubLeader, JobTitle.Index.FarmerCaretakers, JobTitle.Index.KnightLight,
+        JobTitle.Index.People, JobTitle.Index.Gunner, JobTitle.Index.FarmerCaretakers,
+    };
+    private static readonly HumanData.Group[] officeGroups = {
+        HumanData.Group.Royal, HumanData.Group.Temple, HumanData.Group.Temple, HumanData.Group.Temple, HumanData.Group.Temple,
+        HumanData.Group.Knight, HumanData.Group.Knight, HumanData.Group.Knight, HumanData.Group.Striker,
+        HumanData.Group.Striker, HumanData.Group.Gunner, HumanData.Group.Gunner, HumanData.Group.Gunner,
+        HumanData.Group.Farmer, HumanData.Group.Farmer, HumanData.Group.Farmer, HumanData.Group.Knight,
+        HumanData.Group.Striker, HumanData.Group.Gunner, HumanData.Group.Farmer,
+    };
 
     private static readonly string[] familyNames = { "Abbot", "Baker", "Carter", "Dyer", "Fisher", "Glover", "Hunter", "Mason", "Porter", "Slater", "Turner", "Weaver" };
     private static readonly string[] maleNames = { "Alan", "Bert", "Cedric", "Dane", "Edwin", "Felix", "Gareth", "Hugo", "Ivo", "Jory", "Kit", "Leon" };
@@ -301,15 +328,16 @@ public partial class GameSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds to the gems the device holds. A spend that is more than it holds is refused. The
-    /// count is written at once when save.
+    /// Adds to the gems the device holds (the wallet's count). A spend that is more than it holds
+    /// is refused. The count is written at once when save.
     /// </summary>
     public bool AddGem(int value, bool save)
     {
-        if (ValbenixGem.GetGemCount() + value < 0) {
+        int have = ValbenixGem.GetGemCount();
+        if (have + value < 0) {
             return false;
         }
-        SaveDataInfo.Gem = ValbenixGem.GetGemCount() + value;
+        SaveDataInfo.Gem = have + value;
         if (save) {
             SaveDataInfo.Save();
         }
@@ -368,7 +396,8 @@ public partial class GameSystem : MonoBehaviour
 
     /// <summary>
     /// Starts a full save of the world. It is written on the next frame; ok or ng is called with
-    /// the result. With toServer the user store is sent to the server too.
+    /// the result. With toServer the saved files and the user store are sent to the server too,
+    /// and the result is the server's.
     /// </summary>
     public void StartSaveProc(Action ok, Action ng, bool toServer, bool show)
     {
@@ -392,6 +421,12 @@ public partial class GameSystem : MonoBehaviour
         bool result = save();
         if (result && toServer) {
             UserItemWriteRequest.SaveChages(true);
+            UserSkillWriteRequest.SaveSkill();
+            HttpRequest upload = new ServerSaveRequest(null, null);
+            while (!upload.IsFinished) {
+                yield return null;
+            }
+            result = upload.Condition == HttpRequest.ReqCondition.Done;
         }
         if (result) {
             if (ok != null) { ok(); }

@@ -18,7 +18,6 @@ public class ShopItemJobsTests : IDisposable
         PlayerLoop.Reset();
         UnityEngine.Random.InitState(3);
         Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(dir, "client"));
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
         int port = ((IPEndPoint)l.LocalEndpoint).Port;
@@ -40,7 +39,6 @@ public class ShopItemJobsTests : IDisposable
     {
         server.Dispose();
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
         Master.ClearCash();
     }
 
