@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -269,13 +270,14 @@ public class WorldJobsTests
         Assert.Equal(AreaName.area_fountain_1_1_1, man.HomeArea);
         Assert.True(man.IsAdult);
         WorldData.SaveData.PlayerId = man.ManId;
+        int loaded = Master.GetDistributionRecords((uint)MasterDistribution.CategoryIDs.InitializePC_1).Where(d => d.ArticleType == ArticleType.Money).Sum(d => d.Num);   // rows the server gave an earlier test
         var gift = new MasterDistribution(row("category", "InitializePC_1", "article_type", "Money", "num", "500"));
         var none = new MasterDistribution(row("category", "InitializePC_1", "article_type", "Money", "num", "0"));
         Master.AddDistributionRecord(gift);
         Master.AddDistributionRecord(none);
         try {
             man.AddInitialItem();
-            Assert.Equal(500, man.Money);
+            Assert.Equal(500 + loaded, man.Money);
         } finally {
             Master.Distribution.Remove(gift);
             Master.Distribution.Remove(none);
