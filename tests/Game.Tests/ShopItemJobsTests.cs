@@ -149,7 +149,7 @@ public class ShopItemJobsTests : IDisposable
         Tap("gemBuyButton1");
         Assert.NotNull(Panel<GemBuyListPanel>());
         Cell("GemBuyListCell", 0);                     // the billing stand-in answers unpaid
-        Until(() => true); PlayerLoop.Run(1f);
+        PlayerLoop.Run(1f);
         Assert.Equal(50, ValbenixGem.GetGemCount());
         Panel<GemBuyListPanel>().Close();
         Panel<ShopBuyConfirmPanel>().Close();
