@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs of issue 11: battle, arena, skills, costume, character slots, appearance (E1-E6, F1-F11).</summary>
+public class BattleCharacterJobsTests : IDisposable
+{
+    /// <summary>The battle saves mark the world's version as saved; a later world (another test) must start unsaved.</summary>
+    public void Dispose() { WorldData.alreadySavedVersion = false; PlayerLoop.Reset(); }
+
+    static GameDate today;
+    static AreaRoot root;
+
+    /// <summary>The server stand-in's data rows as the master tables.</summary>
+    static void loadMaster()
+    {
+        Master.ClearCash();
+        string dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "stubs", "Server", "data"))) dir = Path.GetDirectoryName(dir);
+        Func<string, List<Dictionary<string, object>>> rows = name =>
+            JsonSerializer.Deserialize<List<Dictionary<string, string>>>(File.ReadAllText(Path.Combine(dir, "stubs", "Server", "data", name + ".json")))
+                .Select(r => r.ToDictionary(p => p.Key, p => (object)p.Value)).ToList();
+        rows("skill").ForEach(r => Master.AddSkillRecord(new MasterSkill(r)));
+        rows("weapon").ForEach(r => Master.AddWeaponRecord(new MasterWeapon(r)));
+        rows("exp").ForEach(r => Master.AddExpRecord(new MasterExp(r)));
+        rows("item").ForEach(r => Master.AddItemRecord(new MasterItem(r)));
+        rows("shop").ForEach(r => Master.AddShopRecord(new MasterShop(r)));
+        rows("costume").ForEach(r => Master.AddCostumeRecord(new MasterCostume(r)));
+        rows("accessory").ForEach(r => Master.AddAccessoryRecord(new MasterAccessory(r)));
+    }
+
+    /// <summary>A small world: the player (Slash sword, skills Cut, Parry and Whirlwind) and two residents in the same place.</summary>
+    static HumanData makeWorld()
+    {
+        PlayerLoop.Reset();
+        UnityEngine.Random.InitState(11);
+        string dir = Path.Combine(Path.GetTempPath(), "j11_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Application.SetPersistentDataPath(dir);
+        GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
+        gs.enabled = false;
+        gs.gameObject.AddComponent<ScheduleSystem>().enabled = false;
+        loadMaster();
+        User.Load();
+        WorldData.SaveData = new SaveInfo();
+        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 11, GameDate.Hour.Afternoon, GameDate.Koku.First);
+        WorldData.ListAnimals = new List<AnimalData>();
+        WorldData.ListBattles = new List<BattleData>();
+        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
+        WorldData.ListFamilys = new List<FamilyData>();
+        WorldData.ListDelFamilys = new List<FamilyData>();
+        WorldData.areaFreeHouseNormal = new List<AreaName>();
+        WorldData.Companys = new CompanyData();
+        WorldData.DungeonPartys = new PartyManager();
+        WorldData.WeddingSchedules = new WeddingData();
+        WorldData.Achievement = new AchievementData();
+        WorldData.History = new HistoryData();
+        WorldData.DropData = new DropData();
+        WorldData.FarmDatas = new FarmData();
+        WorldData.TelopMessages = new TelopData();
+        WorldData.TutorialInfo = new TutorialData();
+        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
+        WorldData.ResetWaitDraw();
+        WorldData.IsTalk = false;   // a start-up run before may leave talk and pauses behind
+        ((System.Collections.IDictionary)typeof(WorldData).GetField("pauseCounts", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+        today = WorldData.SaveData.Today;
+        HumanData pc = settler("Pat", ProfileData.SexCode.Male);
+        WorldData.SaveData.PlayerId = pc.ManId;
+        settler("Ann", ProfileData.SexCode.Female);
+        settler("Bob", ProfileData.SexCode.Male);
+        pc.AddWeapon(1u);
+        User.Skill.AddRange(new[] { new SkillData(11u, SkillSlot.Skill_1), new SkillData(12u, SkillSlot.Skill_2), new SkillData(13u, SkillSlot.SpSkill), new SkillData(21u) });
+        TestScene.MainCamera(Vector3.zero);
+        root = new GameObject("AreaRoot").AddComponent<AreaRoot>();
+        foreach (AnimalData a in WorldData.ListAnimals) AnimalView.Create(a, root.transform);
+        PlayerLoop.Frame(0.02f);
+        return pc;
+    }
+
+    static HumanData settler(string name, ProfileData.SexCode sex)
+    {
+        HumanData h = new HumanData(name, "Stone", today, sex, ProfileData.AgeAdult + 5, AppearanceData.CreateRandom(),
+            PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
+        WorldData.ListAnimals.Add(h);
+        WorldData.Companys.CleanupListHuman();
+        return h;
+    }
+
+    static void run(float seconds) { PlayerLoop.Run(seconds); if (PlayerLoop.Exceptions.Count > 0) throw new Exception("loop", PlayerLoop.Exceptions[0]); }
+    static void tap(GameObject go) { Assert.NotNull(go); UICamera.Click(go); run(0.05f); }
+    static void tap(Component panel, string child) { Transform t = panel.transform.Find(child); Assert.True(t != null, child + " missing"); tap(t.gameObject); }
+    static T top<T>() where T : Component { return root.GetComponentsInChildren<T>().LastOrDefault(); }
+    static BattleData battleData(BattlePanel p) { return (BattleData)typeof(BattlePanel).GetField("battleData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p); }
+
+    // ---------------------------------------------------------------- E. battle and arena
+
+    [Fact]
+    public void E1_TurnBasedBattle_CommandsCombosAndWin()
+    {
+        HumanData pc = makeWorld();
+        Camera areaCamera = root.MainCamera;
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        Assert.Equal(2, data.EnemyMembers.Count);
+        // The player acts by hand: Cut (cost 2) into the combo, taken out again, then Cut until the CP runs out.
+        UILabel cut = null;
+        for (int i = 0; i < 400 && cut == null; i++) { run(0.1f); System.Threading.Thread.Sleep(2); cut = panel.transform.Find("CommandSkillButton1").GetComponent<UILabel>(); }
+        BattleMember me = data.Player;
+        Assert.Equal("Cut", cut.text);
+        tap(panel, "CommandSkillButton1");
+        Assert.Equal(me.MaxCP - 2, me.NowCP);
+        tap(panel, "ComboSkillButton1");
+        Assert.Equal(me.MaxCP, me.NowCP);
+        for (int i = 0; i < 5; i++) tap(panel, "CommandSkillButton1");
+        Assert.True(data.EnemyMembers.Sum(m => m.NowHP) < data.EnemyMembers.Sum(m => m.MaxHP) || data.Turn >= 1);
+        for (int i = 0; i < 300 && panel != null; i++) {
+            UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>();
+            if (b.isEnabled && b.gameObject.activeInHierarchy) tap(b.gameObject); else run(0.5f);
+        }
+        // The turn limit (10) or a wipe-out ends it; the camera comes back and each turn was saved.
+        Assert.NotEqual(BattleData.Result.Draw, data.CurrentResult);
+        Assert.True(panel == null);
+        Assert.Same(areaCamera, root.MainCamera);
+        Assert.True(data.Turn >= 1);
+    }
+
+    /// <summary>Lets the battle run, tapping the player's first skill when asked.</summary>
+    static void fight(BattlePanel panel)
+    {
+        for (int i = 0; i < 300 && panel != null; i++) {
+            UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>();
+            if (b != null && b.isEnabled && b.gameObject.activeInHierarchy) tap(b.gameObject); else run(0.5f);
+        }
+    }
+
+    /// <summary>Until the player's command turn (the members' models load in the background first).</summary>
+    static void waitMenu(BattlePanel panel) { for (int i = 0; i < 400 && !attackMenu(panel); i++) { run(0.1f); System.Threading.Thread.Sleep(2); } }
+
+    static bool attackMenu(BattlePanel panel) { UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>(); return b != null && b.isEnabled; }
+
+    [Fact]
+    public void E2_AutoBattleSpeedAndSettings()
+    {
+        makeWorld();
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        waitMenu(panel);
+        // The settings freeze the battle; the speed set there (x2) applies once they close.
+        tap(panel, "ConfigOpenButton");
+        Assert.Equal(0, GameSystem.Instance.TimeScale);
+        BattleConfigPanel config = top<BattleConfigPanel>();
+        tap(config, "SpeedButton");
+        tap(config, "CloseButton");
+        Assert.Equal(2, GameSystem.Instance.TimeScale);
+        // Auto battle takes over the player's turns until the end.
+        tap(panel, "StartAutoBattleButton");
+        Assert.True(GameSystem.Instance.IsAutoBattle);
+        Assert.True(data.Player.ComboCount > 0);
+        for (int i = 0; i < 300 && panel != null; i++) run(0.5f);
+        Assert.True(panel == null);
+        Assert.NotEqual(BattleData.Result.Draw, data.CurrentResult);
+        Assert.Equal(1, GameSystem.Instance.TimeScale);
+    }
+
+    [Fact]
+    public void E3_AnnihilationItemWinsAtOnce()
+    {
+        HumanData pc = makeWorld();
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        // Before the player's command turn the button does nothing.
+        tap(panel, "AnnihilationButton");
+        Assert.Null(top<ShopPanel>());
+        waitMenu(panel);
+        // None held: the shop of the item (111) opens.
+        tap(panel, "AnnihilationButton");
+        Assert.True(top<ShopPanel>() != null || top<ChargesShopListPanel>() != null);
+        ((AbstractPanel)top<ShopPanel>() ?? top<ChargesShopListPanel>()).Close();
+        pc.AddItem(4603u, 2);
+        tap(panel, "AnnihilationButton");
+        tap(top<ItemUseConfirmPanel>(), "YesButton");
+        Assert.Equal(1, pc.CountItem(4603u));
+        run(3f);
+        Assert.Equal(BattleData.Result.Win, data.CurrentResult);
+        Assert.All(data.EnemyMembers, m => Assert.Equal(0, m.NowHP));
+    }
+
+    [Fact]
+    public void E4_E5_ArenaWithTicketsAndResult()
+    {
+        HumanData pc = makeWorld();
+        tap(root.MainPanel, "ArenaButton");
+        PvpPreparePanel prepare = top<PvpPreparePanel>();
+        Assert.False(string.IsNullOrEmpty(prepare.EnemyNameLabel.text));
+        // No ticket: the fight does not start.
+        tap(prepare, "FightButton");
+        Assert.Null(top<BattlePanel>());
+        // A ticket but no complimentary ticket for the x3 fight: the arena shop (104) opens instead.
+        pc.AddItem(4700u, 2);
+        tap(prepare, "ComplimentaryButton");
+        Assert.Equal((int.Parse(prepare.EnemyPowerLabel.text) / 3 * 3).ToString(), prepare.EnemyPowerLabel.text);
+        tap(prepare, "FightButton");
+        Assert.True(top<ShopPanel>() != null || top<ChargesShopListPanel>() != null);
+        ((AbstractPanel)top<ShopPanel>() ?? top<ChargesShopListPanel>()).Close();
+        tap(prepare, "TicketButton");
+        tap(prepare, "FightButton");
+        Assert.Equal(1, UserArenaData.CountTickets);
+        BattlePanel panel = top<BattlePanel>();
+        BattleData data = battleData(panel);
+        Assert.True(data.IsPvp);
+        fight(panel);
+        run(0.1f);
+        // E5: the result panel tells the streak and the score.
+        PvpResultPanel result = top<PvpResultPanel>();
+        Assert.NotNull(result);
+        Assert.Equal(data.CurrentResult == BattleData.Result.Win ? "10" : "0", result.NowPointLabel.text);
+        Assert.False(string.IsNullOrEmpty(result.WinningCountLabel.text));
+    }
+
+    // ---------------------------------------------------------------- F. character, skills, costume
+
+    [Fact]
+    public void F1_SkillsPerWeaponAttribute()
+    {
+        makeWorld();
+        User.Skill[0] = new SkillData(11u);   // Cut taken off: Slash keeps only the guard Parry
+        tap(root.MainPanel, "SkillButton");
+        SkillChangePanel slash = top<SkillSetPanel>().transform.Find("SlashSkillChangePanel").GetComponent<SkillChangePanel>();
+        tap(slash, "OpenListButton");
+        SkillChangeListPanel list = top<SkillChangeListPanel>();
+        tap(list, "DecisionButton");
+        Assert.Equal(SystemText.PleaseSetAttackSkill.GetText(), top<AlertPanel>().MessageLabel.text);
+        top<AlertPanel>().Close();
+        tap(slash, "AutoEquipButton");
+        Assert.Equal(SkillSlot.Skill_1, User.Skill.Find(f => f.SkillId == 11u).Slot);
+        Assert.Equal("Cut", slash.EquippedCells[0].Skill.Name);
+        Assert.Equal("3", slash.CpTotalLabel.text);
+        // Blow: Smash goes into the first slot of its own attribute.
+        SkillChangePanel blow = top<SkillSetPanel>().transform.Find("BlowSkillChangePanel").GetComponent<SkillChangePanel>();
+        tap(blow, "OpenListButton");
+        tap(blow, "AutoEquipButton");
+        Assert.Equal(SkillSlot.Skill_1, User.Skill.Find(f => f.SkillId == 21u).Slot);
+    }
+
+    [Fact]
+    public void F4_CharacterSlotNeedsPremium()
+    {
+        HumanData pc = makeWorld();
+        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
+        tap(root.MainPanel, "CharacterSlotButton");
+        CharacterSlotProfilePanel slot = top<CharacterSlotProfilePanel>();
+        // Without premium the hair colour and costume changes open the premium panel instead.
+        tap(slot, "HairColorChangeButton");
+        Assert.NotNull(top<PremiumPanel>());
+        Assert.Null(top<CharacterSlotCostumeChangePanel>());
+        top<PremiumPanel>().Close();
+        tap(slot, "CostumeChangeButton");
+        Assert.NotNull(top<PremiumPanel>());
+        Assert.False(PremiumData.IsPremium);
+    }
+
+    [Fact]
+    public void F10_SkillCardInBattle()
+    {
+        makeWorld();
+        tap(root.MainPanel, "BattleButton");
+        BattlePanel panel = top<BattlePanel>();
+        waitMenu(panel);
+        // The special skill card: name, rarity stars, cost ALL.
+        Assert.Equal("Whirlwind", panel.SPSkillDrawer.NameLabel.text);
+        Assert.Equal("ALL", panel.SPSkillDrawer.CostLabel.text);
+        Assert.False(panel.SpecialSkillButton.isEnabled);   // the SP gauge is not full yet
+    }
+
+    [Fact]
+    public void F11_VisitAResidentNeedsPremium()
+    {
+        makeWorld();
+        tap(root.MainPanel, "RegisterButton");
+        root.AddRegisterListPanel(WorldData.GetHumans(), "all");
+        RegisterListCell cell = top<RegisterListCell>();
+        tap(cell, "GoButton");
+        Assert.NotNull(top<PremiumPanel>());
+        Assert.Null(top<GoMeetConfirmPanel>());
+    }
+}
