@@ -136,12 +136,25 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("GunnerRankingButton", "Gunner ranking", () => AddPanel<GunnerRankingPanel>().Initialize(GunnerRankingPanel.Mode.Explore), null);
         panel.AddMainButton("RegisterButton", "Register", () => AddPanel<RegisterPanel>().Initialize(), null);
         panel.AddMainButton("GuideButton", "Guide", () => AddPanel<GuideListPanel>().Initialize(), null);
-        panel.AddMainButton("CaravanButton", "Caravan", () => OpenOfflineActionList(true), null);
+        panel.AddMainButton("CaravanButton", "Caravan", () => OfflineData.Check(() => {
+            if (OfflineData.IsOfflineActive) {
+                AddPanel<OfflineActionRemainTimePanel>().Initialize(OfflineData.Active, forceEndOfflineAction);
+            } else {
+                OpenOfflineActionList(true);
+            }
+        }), null);
         panel.AddMainButton("ArenaButton", "Arena", () => OpenArena(), null);
         panel.AddMainButton("BattleButton", "Battle", () => StartAreaBattle(), null);
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
         return panel;
+    }
+
+    /// <summary>The gems are spent on the running trip, then the server ends it and puts its gift in the gift box.</summary>
+    private void forceEndOfflineAction(LoginbonusData data)
+    {
+        ValbenixGem.SetUse(-data.NeedForceEndGem, new OfflineData.OfflineInfo(data.OfflineGift).ID, 0);
+        new BonusRequest(BonusRequest.GiftMode.OfflineFinal, req => WorldData.CleanOfflineCache(), null);
     }
 
     /// <summary>The player fights up to three residents of the area (with no one here, one resident of the kingdom), ten turns at most.</summary>

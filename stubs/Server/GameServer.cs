@@ -443,7 +443,11 @@ namespace GameServer
                 case "OfflineFinal":
                 {
                     var act = u["offline"]?.AsObject() ?? throw new Fail(404, "no trip");
-                    if (string.CompareOrdinal(NowText, S(act, "end_date")) < 0) throw new Fail(409, "trip not finished");
+                    // Early: the last gem record must be a use for this trip of a gem per 10 minutes left.
+                    double left = (DateTime.ParseExact(S(act, "end_date"), DateFormat, null) - now).TotalMinutes;
+                    bool paid = S(u, "gem_action") == "use" && S(u, "gem_item_id") == S(act, "offline_id") && -I(u, "gem_change_val") >= Math.Ceiling(left / 10);
+                    if (left > 0 && !paid) throw new Fail(409, "trip not finished");
+                    if (left > 0) u["gem_item_id"] = "0";
                     var offer = Table("offline").First(r => S(r, "offline_id") == S(act, "offline_id"));
                     var g = NewGift(u, S(offer, "kind"), S(offer, "item"), Math.Max(1, I(offer, "count")), "Offline");
                     gifts.Add(g);

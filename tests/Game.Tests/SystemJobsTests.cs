@@ -78,7 +78,7 @@ public class SystemJobsTests : IDisposable
     {
         var root = Start();
         HumanData pc = WorldData.PlayerData;
-        root.OpenOfflineActionList(true);
+        Tap(root.MainPanel, "CaravanButton");
         RunUntil(() => Panel<OfflineActionListPanel>() != null);
         var list = Panel<OfflineActionListPanel>();
         Assert.Equal(3, list.GetComponentsInChildren<OfflineActionListCell>().Length);
@@ -117,6 +117,19 @@ public class SystemJobsTests : IDisposable
         Assert.True(drawer.TimeGauge.gameObject.activeSelf);
         Assert.InRange(OfflineData.LeftFinishSec, 3500, 3600);
         Assert.Equal(3600, OfflineData.GetFinishMaxSex);
+
+        // H2/H3 from the main panel: the running trip's time; unpaid it cannot end, 6 gems end it into the gift box
+        var early = new BonusRequest(BonusRequest.GiftMode.OfflineFinal, null, null);
+        RunUntil(() => early.IsFinished);
+        Assert.Equal(HttpRequest.ReqCondition.Error, early.Condition);
+        Tap(root.MainPanel, "CaravanButton");
+        RunUntil(() => Panel<OfflineActionRemainTimePanel>() != null);
+        Assert.Contains("0:59:", Panel<OfflineActionRemainTimePanel>().RemainTimeLabel.text);
+        int gems = ValbenixGem.GetGemCount();
+        Tap(Panel<OfflineActionRemainTimePanel>(), "ForceEndButton");
+        RunUntil(() => ServerUser["offline"] == null && !OfflineData.IsCheckEnable);
+        Assert.Equal((gems - 6).ToString(), (string)ServerUser["gem"]);
+        Assert.Contains(ServerUser["gifts"].AsArray(), g => (string)g["from"] == "Offline");
     }
 
     static string DataFile(string name) => Path.Combine(Application.persistentDataPath, name);
