@@ -72,7 +72,7 @@ public static class Program
             if (words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) {
                 return "usage: wait <seconds>\n";
             }
-            PlayerLoop.Run(seconds, FrameTime);
+            run(seconds);
             return Screen();
         case "tap":
             if (words.Length < 2) {
@@ -83,7 +83,7 @@ public static class Program
                 return "no such object on the screen\n";
             }
             UICamera.Click(target);
-            PlayerLoop.Run(0.2f, FrameTime);
+            run(0.2f);
             return Screen();
         case "type":
             if (words.Length < 3) {
@@ -99,10 +99,21 @@ public static class Program
             } else {
                 return "no input there\n";
             }
-            PlayerLoop.Run(0.2f, FrameTime);
+            run(0.2f);
             return Screen();
         default:
             return "commands: print, tap <object>, type <object> <text>, wait <seconds>, quit\n";
+        }
+    }
+
+    /// <summary>Plays the given seconds, then until the server has answered what the game sent (at most 10 s).</summary>
+    private static void run(float seconds)
+    {
+        PlayerLoop.Run(seconds, FrameTime);
+        DateTime until = DateTime.Now.AddSeconds(10);
+        while (GameSystem.Instance.HttpManager.IsBusy && DateTime.Now < until) {
+            PlayerLoop.Frame(FrameTime);
+            System.Threading.Thread.Sleep(5);
         }
     }
 
@@ -143,7 +154,7 @@ public static class Program
                 return found;
             }
         }
-        return t.name == name ? t.gameObject : null;
+        return t.name == name || (t.GetComponent<UnityEngine.UI.Button>() != null && t.GetComponentsInChildren<UnityEngine.UI.Text>().Any(x => x.text == name)) ? t.gameObject : null;
     }
 
     /// <summary>The screen: the date, then every active panel with its labels, buttons and sprites.</summary>
@@ -177,6 +188,20 @@ public static class Program
                         sb.AppendLine("  input " + input.name + ": \"" + input.value + "\"");
                     } else if (popup != null) {
                         sb.AppendLine("  list " + popup.name + ": " + popup.value + " of [" + string.Join(", ", popup.items) + "]");
+                    }
+                }
+            }
+            // The news inbox (uGUI): its texts and buttons; a button is tapped by its name or a text on it.
+            foreach (MessageController news in root.GetComponentsInChildren<MessageController>()) {
+                sb.AppendLine("[" + path(news.transform) + "]");
+                foreach (Component c in news.GetComponentsInChildren<Component>()) {
+                    UnityEngine.UI.Button button = c as UnityEngine.UI.Button;
+                    UnityEngine.UI.Text text = c as UnityEngine.UI.Text;
+                    if (button != null) {
+                        Transform unread = button.transform.Find("Read");
+                        sb.AppendLine("  button " + button.name + string.Concat(button.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => " \"" + t.text + "\"")) + (unread != null && unread.gameObject.activeSelf ? " (unread)" : ""));
+                    } else if (text != null && c.GetComponentInParent<UnityEngine.UI.Button>() == null) {
+                        sb.AppendLine("  " + text.name + ": " + text.text);
                     }
                 }
             }

@@ -145,9 +145,49 @@ public partial class AreaRoot : AbstractRoot
         }), null);
         panel.AddMainButton("ArenaButton", "Arena", () => OpenArena(), null);
         panel.AddMainButton("BattleButton", "Battle", () => StartAreaBattle(), null);
+        panel.AddMainButton("NewsButton", "News", () => OpenNews(), null);
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
         return panel;
+    }
+
+    private MessageController news;
+
+    /// <summary>The news inbox (uGUI), made once as the scene holds it: the launcher, the list with its row, the detail with its web view.</summary>
+    public void OpenNews()
+    {
+        if (news == null) {
+            new GameObject("FelloPush").AddComponent<FelloPush>();
+            news = new GameObject("MessageController").AddComponent<MessageController>();
+            news.MessageLauncherTransform = uiNode("Launcher", news.transform);
+            RectTransform launcher = uiNode("Button", uiNode("Container", news.MessageLauncherTransform));
+            launcher.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => news.OpenView(1));
+            uiNode("Text", launcher).gameObject.AddComponent<UnityEngine.UI.Text>();
+            news.MessageListTransform = uiNode("List", news.transform);
+            news.MessageListContentTransform = uiNode("Content", news.MessageListTransform);
+            news.MessageDetailTransform = uiNode("Detail", news.transform);
+            uiNode("Web", news.MessageDetailTransform).gameObject.AddComponent<WebViewObject>();
+            foreach (RectTransform view in new[] { news.MessageListTransform, news.MessageDetailTransform }) {
+                uiNode("NewsCloseButton", view).gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(news.CloseView);
+                view.gameObject.SetActive(false);
+            }
+            RectTransform prefabs = uiNode("Prefabs", news.transform);
+            prefabs.gameObject.SetActive(false);
+            news.MessageListNodePrefab = uiNode("Row", prefabs);
+            RectTransform row = uiNode("Button", news.MessageListNodePrefab);
+            row.gameObject.AddComponent<UnityEngine.UI.Button>();
+            uiNode("Title", row).gameObject.AddComponent<UnityEngine.UI.Text>();
+            uiNode("Date", row).gameObject.AddComponent<UnityEngine.UI.Text>();
+            uiNode("Read", row);
+        }
+        news.OpenView(1);
+    }
+
+    private static RectTransform uiNode(string name, Transform parent)
+    {
+        RectTransform t = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        t.SetParent(parent, false);
+        return t;
     }
 
     /// <summary>The gems are spent on the running trip, then the server ends it and puts its gift in the gift box.</summary>

@@ -103,6 +103,8 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
         /// <summary>What a tap on the button does (EventSystems' pointer click).</summary>
         public virtual void OnPointerClick(object eventData) { if (IsInteractable()) m_OnClick.Invoke(); }
+        /// <summary>A tap through NGUI's UICamera (the host's tap) is a pointer click.</summary>
+        void OnClick() => OnPointerClick(null);
     }
     public class Toggle : Selectable
     {

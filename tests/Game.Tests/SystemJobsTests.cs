@@ -408,34 +408,18 @@ public class SystemJobsTests : IDisposable
     [Fact]
     public void A9_NewsInboxListsNoticesAndOpensOneInTheWebView()
     {
-        PlayerLoop.Reset();
+        var root = Start();
         FelloPush.ClearAll();
         FelloPush.Deliver("m1", "Festival", "http://127.0.0.1/news/1", new DateTime(2017, 3, 1, 9, 0, 0));
         FelloPush.Deliver("m2", "Maintenance", "http://127.0.0.1/news/2", new DateTime(2017, 3, 2, 9, 0, 0));
-        new GameObject("FelloPush").AddComponent<FelloPush>();
-        var mc = new GameObject("MessageController").AddComponent<MessageController>();
-        RectTransform node(string n, Transform parent) { var t = (RectTransform)new GameObject(n, typeof(RectTransform)).transform; if (parent != null) t.SetParent(parent, false); return t; }
-        mc.MessageLauncherTransform = node("Launcher", mc.transform);
-        node("Text", node("Button", node("Container", mc.MessageLauncherTransform))).gameObject.AddComponent<UnityEngine.UI.Text>();
-        mc.MessageListTransform = node("List", mc.transform);
-        mc.MessageListContentTransform = node("Content", mc.MessageListTransform);
-        mc.MessageDetailTransform = node("Detail", mc.transform);
-        node("Web", mc.MessageDetailTransform).gameObject.AddComponent<WebViewObject>();
-        mc.MessageListNodePrefab = node("Row", null);
-        var button = node("Button", mc.MessageListNodePrefab);
-        button.gameObject.AddComponent<UnityEngine.UI.Button>();
-        foreach (var n in new[] { "Title", "Date" }) node(n, button).gameObject.AddComponent<UnityEngine.UI.Text>();
-        node("Read", button);
-        Frames(2);
-
-        mc.OpenView(1);
-        Frames(2);
+        Tap(root.MainPanel, "NewsButton");
+        var mc = Panel<MessageController>();
         var titles = mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Text>().Where(t => t.name == "Title").Select(t => t.text).ToList();
         Assert.Equal(new[] { "Maintenance", "Festival" }, titles);
         var launcherText = mc.MessageLauncherTransform.GetComponentInChildren<UnityEngine.UI.Text>(true);
         Assert.EndsWith("(未読 2 件)", launcherText.text);
 
-        mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>()[1].onClick.Invoke();
+        UICamera.Click(mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>()[1].gameObject);
         Frames(2);
         var web = mc.MessageDetailTransform.GetComponentInChildren<WebViewObject>();
         Assert.Equal("http://127.0.0.1/news/1", web.Url);
@@ -445,5 +429,9 @@ public class SystemJobsTests : IDisposable
         Frames(2);
         Assert.False(web.Visible);
         Assert.True(mc.MessageListTransform.gameObject.activeSelf);
+        Tap(root.MainPanel, "NewsButton");   // made once
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<MessageController>());
+        Assert.Throws<ArgumentException>(() => mc.OpenView(0));
+        FelloPush.ClearAll();
     }
 }
