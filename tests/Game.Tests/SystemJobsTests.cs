@@ -240,6 +240,8 @@ public class SystemJobsTests : IDisposable
         Assert.Equal(today, WorldData.SaveData.Today.Value);
         Assert.Equal(name, PlayerPrefs.GetString("user_name"));
         Assert.Equal(70, ValbenixGem.GetGemCount());
+        // the server's store on disk keeps the account for a server started again
+        Assert.Equal(name, (string)new GameServer.Server(server.Port, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(dir, "store")).GetUser(name)?["user_name"]);
 
         // A8: an empty name is refused by the server; a proper one renames the account
         var bad = new AccRenameRequest("", "pw2", null, null);
