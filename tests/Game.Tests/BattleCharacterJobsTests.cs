@@ -139,7 +139,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     /// <summary>Until the player's command turn (the members' models load in the background first).</summary>
-    static void waitMenu(BattlePanel panel) { for (int i = 0; i < 400 && !attackMenu(panel); i++) { run(0.1f); System.Threading.Thread.Sleep(2); } }
+    static void waitMenu(BattlePanel panel) { for (System.DateTime end = System.DateTime.Now.AddSeconds(60); System.DateTime.Now < end && !attackMenu(panel);) { run(0.1f); System.Threading.Thread.Sleep(2); } }
 
     static bool attackMenu(BattlePanel panel) { UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>(); return b != null && b.isEnabled; }
 

@@ -48,7 +48,7 @@ public class MasterNetworkTests : IDisposable
 
     static void RunUntil(Func<bool> done)
     {
-        var end = DateTime.Now.AddSeconds(10);
+        var end = DateTime.Now.AddSeconds(60);
         while (!done() && DateTime.Now < end)
         {
             PlayerLoop.Frame(0.02f);

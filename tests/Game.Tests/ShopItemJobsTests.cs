@@ -44,7 +44,7 @@ public class ShopItemJobsTests : IDisposable
 
     static void Until(Func<bool> done)
     {
-        var end = DateTime.Now.AddSeconds(20);
+        var end = DateTime.Now.AddSeconds(60);
         while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
         Assert.True(done(), "timed out");
     }

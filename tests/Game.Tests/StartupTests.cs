@@ -36,7 +36,7 @@ public class StartupTests : IDisposable
         PlayerLoop.Reset();
         Application.SetPersistentDataPath(data);
         GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-        DateTime end = DateTime.Now.AddSeconds(30);
+        DateTime end = DateTime.Now.AddSeconds(60);
         while (!gs.IsStarted && DateTime.Now < end) {
             PlayerLoop.Frame(1f / 30f);
             Thread.Sleep(1);

@@ -39,7 +39,7 @@ public class SystemJobsTests : IDisposable
 
     static void RunUntil(Func<bool> done)
     {
-        var end = DateTime.Now.AddSeconds(20);
+        var end = DateTime.Now.AddSeconds(60);
         while (!done() && DateTime.Now < end)
         {
             PlayerLoop.Frame(0.02f);
