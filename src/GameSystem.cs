@@ -299,6 +299,7 @@ public partial class GameSystem : MonoBehaviour
             man.AddInitialItem();
         }
         WorldData.Companys.CleanupListHuman();
+        WorldData.PlayerData.AppendSlotPC();
     }
 
     /// <summary>The kingdom's offices held by the residents after the player (even = man, odd = woman: the queen and the miko).</summary>

@@ -562,6 +562,10 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		skills[skillId] = exp;
+		if (IsPlayer) {
+			User.Skill.Add(new SkillData(skillId, slot, exp));
+			User.Save();
+		}
 		if (slot != SkillSlot.None) {
 			int max = Enum.GetValues(typeof(SkillSlot)).Length;
 			if (equipSkills == null || equipSkills.Length < max) {
