@@ -63,6 +63,7 @@ public partial class AreaRoot : AbstractRoot
         HumanData player = WorldData.PlayerData;
         if (next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear) {
             WorldData.Companys.InitCountPeopleDaily();
+            WorldData.GetHumans().ForEach(h => h.TestOutLicence());
             if (player != null) {
                 player.UpdateLeftDayQuest();
             }

@@ -290,4 +290,213 @@ public class BattleCharacterJobsTests : IDisposable
         Assert.NotNull(top<PremiumPanel>());
         Assert.Null(top<GoMeetConfirmPanel>());
     }
+
+    static MasterItem itemRow(string id, string type, string value)
+    {
+        return new MasterItem(new Dictionary<string, object> { { "item_id", id }, { "name", "Test " + id }, { "type", type }, { "effect_value", value }, { "update_date", "2017-03-17 00:00:00" } });
+    }
+
+    [Fact]
+    public void E6_WeaponPowerGrowsWithExpAndEnchant()
+    {
+        HumanData pc = makeWorld();
+        WeaponData sword = pc.Weapon;   // Bronze Sword: power 10 (+2 a level), defense 2 (+1), level 5 at most
+        Assert.Equal(1, sword.Level);
+        Assert.False(sword.AddExp(-5));   // no exp: nothing changes
+        Assert.Equal(0, sword.Exp);
+        Assert.False(sword.AddExp(250));
+        Assert.Equal(2, sword.Level);
+        Assert.Equal(12, sword.Power);
+        Assert.Equal(3, sword.Defense);
+        Assert.True(sword.AddExp(5000));   // grown to the top
+        Assert.Equal(5, sword.Level);
+        Assert.False(sword.AddExp(10));
+        Assert.Equal(5250, sword.Exp);
+        // Enchant: the one-hand specialisation adds to a one-hand weapon's power, a defense item to its defense; power never below 0.
+        Master.AddItemRecord(itemRow("9901", "SpecializeOneHand", "5"));
+        Master.AddItemRecord(itemRow("9902", "Defense", "3"));
+        Master.AddItemRecord(itemRow("9903", "SpecializeOneHand", "-100"));
+        EnchantData enchant = new EnchantData(new uint[] { 9901u, 9902u });
+        Assert.Equal(18 + 5, WeaponData.GetPower(sword, enchant, false));
+        Assert.Equal(6 + 3, WeaponData.GetDefense(sword, enchant, false));
+        Assert.Equal(0, WeaponData.GetPower(sword, new EnchantData(new uint[] { 9903u }), false));
+        Assert.Equal(8, WeaponData.GetPower(new WeaponData(2u), enchant, false));   // a two-hand staff gets no one-hand bonus
+    }
+
+    [Fact]
+    public void F2_CostumeAndAccessoriesWithPreview()
+    {
+        HumanData pc = makeWorld();
+        pc.AddItem(1002u, 1);
+        pc.AddItem(1101u, 1);
+        tap(root.MainPanel, "CostumeButton");
+        CostumeChangePanel panel = top<CostumeChangePanel>();
+        Func<uint, ItemListCell> cell = id => panel.GetComponentsInChildren<ItemListCell>().First(c => c.Item.Id == id);
+        Assert.False(panel.DecisionButton.isEnabled);
+        // Trying the apron and the glasses on changes nothing until the decision.
+        tap(cell(1002u).gameObject);
+        tap(cell(1101u).gameObject);
+        Assert.Equal(0u, pc.CurrentCostumeItemId);
+        Assert.True(panel.DecisionButton.isEnabled);
+        tap(panel, "DecisionButton");
+        Assert.Equal(1002u, pc.CurrentCostumeItemId);
+        Assert.Equal(1101u, pc.GetCurrentAccessory(AccessoryType.Glass));
+        Assert.Equal(0, pc.CountItem(1002u));
+        // A licence costume (Knight Coat) is worn; then no other costume may go on: the costume-error alert.
+        pc.AddItem(1001u, 1);
+        Assert.True(pc.SetCostume(1001u));
+        tap(root.MainPanel, "CostumeButton");
+        panel = top<CostumeChangePanel>();
+        tap(cell(1002u).gameObject);
+        tap(panel, "DecisionButton");
+        Assert.Equal(SystemText.CostumeLicenseError.GetText(), top<AlertPanel>().MessageLabel.text);
+        Assert.Equal(1001u, pc.CurrentCostumeItemId);
+    }
+
+    [Fact]
+    public void F3_CostumeLicenceRunsOut()
+    {
+        HumanData pc = makeWorld();
+        typeof(GameSystem).GetProperty("ScheduleManager").SetValue(GameSystem.Instance, GameSystem.Instance.GetComponent<ScheduleSystem>());
+        pc.AddItem(1001u, 1);
+        pc.AddItem(1002u, 1);
+        Assert.True(pc.SetCostume(1001u));   // Knight Coat: a Knight licence for 30 (master Period) from today
+        Assert.True(pc.IsCostumeLicence(HumanData.Group.Knight));
+        Assert.Equal(0, pc.CountItem(1001u));
+        Assert.False(pc.SetCostume(1002u));   // the apron may not replace it while the licence runs
+        for (int i = 0; i < 30; i++) root.NextKoku();
+        Assert.Equal(1001u, pc.CurrentCostumeItemId);   // the end date itself is still valid
+        for (int i = 0; i < GameDate.KokuPerDay + 1; i++) root.NextKoku();
+        Assert.Equal(0u, pc.CurrentCostumeItemId);
+        Assert.False(pc.IsCostumeLicence());
+        Assert.Equal(0, pc.CountItem(1001u));   // a licence costume is used up
+        Assert.True(pc.SetCostume(1002u));
+    }
+
+    [Fact]
+    public void F5_GiveASlotCharacterAWeapon()
+    {
+        HumanData pc = makeWorld();
+        HumanData ann = (HumanData)WorldData.ListAnimals[1];
+        typeof(HumanData).GetField("wrapSlotNo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ann, (byte)1);
+        ann.AddWeapon(1u);
+        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
+        WorldData.SaveData.AddSlotPC(1, ann.CreateSlotPC());
+        User.Weapon.AddRange(new[] { new WeaponData(1u), new WeaponData(4u, 300, 0), new WeaponData(3u) });
+        // Slot 0 is the player: no slot character to arm, the weapon list does not open.
+        tap(root.MainPanel, "CharacterSlotButton");
+        tap(top<CharacterSlotProfilePanel>(), "WeaponSelectButton");
+        Assert.Null(top<CharacterSlotWeaponChangeListPanel>());
+        top<CharacterSlotProfilePanel>().Close();
+        root.AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, WorldData.SaveData.GetSlot(1), 1);
+        tap(top<CharacterSlotProfilePanel>(), "WeaponSelectButton");
+        // Only the user's Slash weapons the player does not hold: the Dragon Blade.
+        WeaponChangeListCell[] cells = top<CharacterSlotWeaponChangeListPanel>().GetComponentsInChildren<WeaponChangeListCell>();
+        Assert.Equal(new uint[] { 4u }, cells.Select(c => c.Weapon.WeaponId).ToArray());
+        tap(cells[0].gameObject);
+        Assert.Equal(4u, ann.WeaponId);
+        Assert.Equal(300, ann.Weapon.Exp);
+        Assert.False(ann.IsHaveWeapon(1u));
+        Assert.Equal(3, User.Weapon.Count);
+    }
+
+    [Fact]
+    public void F6_AccessoriesOnAndOff()
+    {
+        HumanData pc = makeWorld();
+        pc.AddItem(1101u, 2);
+        Assert.True(pc.SetAccessory(1101u));
+        Assert.Equal(1101u, pc.GetCurrentAccessory(AccessoryType.Glass));
+        Assert.Equal(1, pc.CountItem(1101u));
+        Assert.False(pc.SetAccessory(1002u));   // an apron is no accessory
+        pc.RemoveAccessoryAll();
+        Assert.Equal(0u, pc.GetCurrentAccessory(AccessoryType.Glass));
+        Assert.Equal(2, pc.CountItem(1101u));
+    }
+
+    [Fact]
+    public void F7_TitlesAndJobTitles()
+    {
+        HumanData pc = makeWorld();
+        pc.SetTitles(HumanData.Titles.SwordMan);
+        Assert.True(pc.TestTitles(HumanData.Titles.SwordMan));
+        Assert.True(WorldData.Achievement.IsCompleted(AchievementData.Kind.Knight));
+        pc.SetTitles(HumanData.Titles.Leaders | (HumanData.Titles)0x4000);   // the unused bit is cleaned off; two flags give no achievement
+        Assert.True(pc.TestTitles(HumanData.Titles.Leaders));
+        Assert.False(pc.TestTitles((HumanData.Titles)0x4000));
+        Assert.False(WorldData.Achievement.IsCompleted(AchievementData.Kind.Assemblyman));
+        pc.SetTitles(HumanData.Titles.Worker);
+        pc.ClearWorkerFlag();
+        Assert.False(pc.TestTitles(HumanData.Titles.Worker));
+        Assert.True(pc.TestTitles(HumanData.Titles.SwordMan));
+        // The player made King: Royal and Monarch; a King stays King.
+        pc.CurrentJob = JobTitle.Index.King;
+        Assert.True(WorldData.Achievement.IsCompleted(AchievementData.Kind.Monarch));
+        Assert.True(WorldData.Achievement.IsCompleted(AchievementData.Kind.Royal));
+        pc.CurrentJob = JobTitle.Index.People;
+        Assert.Equal(JobTitle.Index.King, pc.CurrentJob);
+    }
+
+    [Fact]
+    public void F8_AppearanceAndPersonalityPanels()
+    {
+        HumanData pc = makeWorld();
+        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
+        tap(root.MainPanel, "CharacterSlotButton");
+        CharacterSlotProfilePanel slot = top<CharacterSlotProfilePanel>();
+        // Personality: free of premium.
+        string before = pc.PersonalityLabel;
+        tap(slot, "PersonalityChangeButton");
+        tap(top<PersonalityChangePanel>(), "DecisionButton");
+        Assert.Null(top<PersonalityChangePanel>());
+        Assert.NotEqual(before, pc.PersonalityLabel);
+        // Hair style from the slot needs premium.
+        tap(slot, "HairStyleChangeButton");
+        Assert.NotNull(top<PremiumPanel>());
+        Assert.Null(top<HairChangePanel>());
+        top<PremiumPanel>().Close();
+        slot.Close();
+        // A barber ticket in the hand, used from the bag: the hair panel, one ticket used.
+        pc.AddItem(2500u, 2);
+        Assert.True(pc.SetHandItem(2500u));
+        tap(root.MainPanel, "BagButton");
+        tap(top<ItemBagPanel>().GetComponentInChildren<HandItemDrawer>().UseButton.gameObject);
+        HairChangePanel hair = top<HairChangePanel>();
+        tap(hair, "NextButton");
+        tap(hair, "NextButton");
+        tap(hair, "DecisionButton");
+        Assert.Equal((AppearanceData.HairType)2, pc.Profile.Appearance.HairStyle);
+        Assert.Equal(1, pc.CountItem(2500u));
+    }
+
+    [Fact]
+    public void F9_ParamLevelUpDisplay()
+    {
+        makeWorld();
+        GameObject go = new GameObject("ParamDrawer");
+        ParamDrawer drawer = go.AddComponent<ParamDrawer>();
+        drawer.LevelLabel = new GameObject("LevelLabel").AddComponent<UILabel>();
+        drawer.ExpLabel = new GameObject("ExpLabel").AddComponent<UILabel>();
+        drawer.UpArrow = new GameObject("UpArrow").AddComponent<UISprite>();
+        drawer.CutInFlag = true;
+        AnimalData.Param param = new AnimalData.Param();
+        param.Max = 5;
+        param.Now = 2;
+        param.Exp = 2 * AnimalData.Param.ExpPerLevel;
+        drawer.Initialize(param, 1);
+        Assert.False(drawer.UpArrow.gameObject.activeSelf);
+        string start = drawer.LevelLabel.text;
+        Assert.EndsWith("+1", start);
+        drawer.AddExp(0, false);   // nothing gained: no arrow, same level
+        Assert.False(drawer.UpArrow.gameObject.activeSelf);
+        Assert.Equal(start, drawer.LevelLabel.text);
+        drawer.AddExp(AnimalData.Param.ExpPerLevel * 2, true);   // animated, one point a frame until skipped
+        Assert.True(drawer.IsAnimation);
+        drawer.IsSkip = true;
+        PlayerLoop.Frame(0.02f);
+        Assert.False(drawer.IsAnimation);
+        Assert.True(drawer.UpArrow.gameObject.activeSelf);
+        Assert.True(param.Now > 2);
+        Assert.Contains("→", drawer.LevelLabel.text);
+    }
 }
