@@ -78,7 +78,7 @@ public class SystemJobsTests : IDisposable
     {
         var root = Start();
         HumanData pc = WorldData.PlayerData;
-        root.OpenOfflineActionList(true);
+        Tap(root.MainPanel, "CaravanButton");
         RunUntil(() => Panel<OfflineActionListPanel>() != null);
         var list = Panel<OfflineActionListPanel>();
         Assert.Equal(3, list.GetComponentsInChildren<OfflineActionListCell>().Length);
@@ -117,6 +117,19 @@ public class SystemJobsTests : IDisposable
         Assert.True(drawer.TimeGauge.gameObject.activeSelf);
         Assert.InRange(OfflineData.LeftFinishSec, 3500, 3600);
         Assert.Equal(3600, OfflineData.GetFinishMaxSex);
+
+        // H2/H3 from the main panel: the running trip's time; unpaid it cannot end, 6 gems end it into the gift box
+        var early = new BonusRequest(BonusRequest.GiftMode.OfflineFinal, null, null);
+        RunUntil(() => early.IsFinished);
+        Assert.Equal(HttpRequest.ReqCondition.Error, early.Condition);
+        Tap(root.MainPanel, "CaravanButton");
+        RunUntil(() => Panel<OfflineActionRemainTimePanel>() != null);
+        Assert.Contains("0:59:", Panel<OfflineActionRemainTimePanel>().RemainTimeLabel.text);
+        int gems = ValbenixGem.GetGemCount();
+        Tap(Panel<OfflineActionRemainTimePanel>(), "ForceEndButton");
+        RunUntil(() => ServerUser["offline"] == null && !OfflineData.IsCheckEnable);
+        Assert.Equal((gems - 6).ToString(), (string)ServerUser["gem"]);
+        Assert.Contains(ServerUser["gifts"].AsArray(), g => (string)g["from"] == "Offline");
     }
 
     static string DataFile(string name) => Path.Combine(Application.persistentDataPath, name);
@@ -227,6 +240,8 @@ public class SystemJobsTests : IDisposable
         Assert.Equal(today, WorldData.SaveData.Today.Value);
         Assert.Equal(name, PlayerPrefs.GetString("user_name"));
         Assert.Equal(70, ValbenixGem.GetGemCount());
+        // the server's store on disk keeps the account for a server started again
+        Assert.Equal(name, (string)new GameServer.Server(server.Port, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(dir, "store")).GetUser(name)?["user_name"]);
 
         // A8: an empty name is refused by the server; a proper one renames the account
         var bad = new AccRenameRequest("", "pw2", null, null);
@@ -395,34 +410,18 @@ public class SystemJobsTests : IDisposable
     [Fact]
     public void A9_NewsInboxListsNoticesAndOpensOneInTheWebView()
     {
-        PlayerLoop.Reset();
+        var root = Start();
         FelloPush.ClearAll();
         FelloPush.Deliver("m1", "Festival", "http://127.0.0.1/news/1", new DateTime(2017, 3, 1, 9, 0, 0));
         FelloPush.Deliver("m2", "Maintenance", "http://127.0.0.1/news/2", new DateTime(2017, 3, 2, 9, 0, 0));
-        new GameObject("FelloPush").AddComponent<FelloPush>();
-        var mc = new GameObject("MessageController").AddComponent<MessageController>();
-        RectTransform node(string n, Transform parent) { var t = (RectTransform)new GameObject(n, typeof(RectTransform)).transform; if (parent != null) t.SetParent(parent, false); return t; }
-        mc.MessageLauncherTransform = node("Launcher", mc.transform);
-        node("Text", node("Button", node("Container", mc.MessageLauncherTransform))).gameObject.AddComponent<UnityEngine.UI.Text>();
-        mc.MessageListTransform = node("List", mc.transform);
-        mc.MessageListContentTransform = node("Content", mc.MessageListTransform);
-        mc.MessageDetailTransform = node("Detail", mc.transform);
-        node("Web", mc.MessageDetailTransform).gameObject.AddComponent<WebViewObject>();
-        mc.MessageListNodePrefab = node("Row", null);
-        var button = node("Button", mc.MessageListNodePrefab);
-        button.gameObject.AddComponent<UnityEngine.UI.Button>();
-        foreach (var n in new[] { "Title", "Date" }) node(n, button).gameObject.AddComponent<UnityEngine.UI.Text>();
-        node("Read", button);
-        Frames(2);
-
-        mc.OpenView(1);
-        Frames(2);
+        Tap(root.MainPanel, "NewsButton");
+        var mc = Panel<MessageController>();
         var titles = mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Text>().Where(t => t.name == "Title").Select(t => t.text).ToList();
         Assert.Equal(new[] { "Maintenance", "Festival" }, titles);
         var launcherText = mc.MessageLauncherTransform.GetComponentInChildren<UnityEngine.UI.Text>(true);
         Assert.EndsWith("(未読 2 件)", launcherText.text);
 
-        mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>()[1].onClick.Invoke();
+        UICamera.Click(mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>()[1].gameObject);
         Frames(2);
         var web = mc.MessageDetailTransform.GetComponentInChildren<WebViewObject>();
         Assert.Equal("http://127.0.0.1/news/1", web.Url);
@@ -432,5 +431,9 @@ public class SystemJobsTests : IDisposable
         Frames(2);
         Assert.False(web.Visible);
         Assert.True(mc.MessageListTransform.gameObject.activeSelf);
+        Tap(root.MainPanel, "NewsButton");   // made once
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<MessageController>());
+        Assert.Throws<ArgumentException>(() => mc.OpenView(0));
+        FelloPush.ClearAll();
     }
 }
