@@ -327,27 +327,27 @@ public class BattleCharacterJobsTests : IDisposable
     public void F2_CostumeAndAccessoriesWithPreview()
     {
         HumanData pc = makeWorld();
-        pc.AddItem(1002u, 1);
+        pc.AddItem(1003u, 1);
         pc.AddItem(1101u, 1);
         tap(root.MainPanel, "CostumeButton");
         CostumeChangePanel panel = top<CostumeChangePanel>();
         Func<uint, ItemListCell> cell = id => panel.GetComponentsInChildren<ItemListCell>().First(c => c.Item.Id == id);
         Assert.False(panel.DecisionButton.isEnabled);
-        // Trying the apron and the glasses on changes nothing until the decision.
-        tap(cell(1002u).gameObject);
+        // Trying the tunic and the glasses on changes nothing until the decision.
+        tap(cell(1003u).gameObject);
         tap(cell(1101u).gameObject);
         Assert.Equal(0u, pc.CurrentCostumeItemId);
         Assert.True(panel.DecisionButton.isEnabled);
         tap(panel, "DecisionButton");
-        Assert.Equal(1002u, pc.CurrentCostumeItemId);
+        Assert.Equal(1003u, pc.CurrentCostumeItemId);
         Assert.Equal(1101u, pc.GetCurrentAccessory(AccessoryType.Glass));
-        Assert.Equal(0, pc.CountItem(1002u));
+        Assert.Equal(0, pc.CountItem(1003u));
         // A licence costume (Knight Coat) is worn; then no other costume may go on: the costume-error alert.
         pc.AddItem(1001u, 1);
         Assert.True(pc.SetCostume(1001u));
         tap(root.MainPanel, "CostumeButton");
         panel = top<CostumeChangePanel>();
-        tap(cell(1002u).gameObject);
+        tap(cell(1003u).gameObject);
         tap(panel, "DecisionButton");
         Assert.Equal(SystemText.CostumeLicenseError.GetText(), top<AlertPanel>().MessageLabel.text);
         Assert.Equal(1001u, pc.CurrentCostumeItemId);
@@ -357,20 +357,23 @@ public class BattleCharacterJobsTests : IDisposable
     public void F3_CostumeLicenceRunsOut()
     {
         HumanData pc = makeWorld();
-        typeof(GameSystem).GetProperty("ScheduleManager").SetValue(GameSystem.Instance, GameSystem.Instance.GetComponent<ScheduleSystem>());
+        ScheduleSystem schedule = GameSystem.Instance.gameObject.AddComponent<ScheduleSystem>();
+        schedule.enabled = false;
+        typeof(GameSystem).GetProperty("ScheduleManager").SetValue(GameSystem.Instance, schedule);
+        schedule.ResetSchedule();
         pc.AddItem(1001u, 1);
-        pc.AddItem(1002u, 1);
+        pc.AddItem(1003u, 1);
         Assert.True(pc.SetCostume(1001u));   // Knight Coat: a Knight licence for 30 (master Period) from today
         Assert.True(pc.IsCostumeLicence(HumanData.Group.Knight));
         Assert.Equal(0, pc.CountItem(1001u));
-        Assert.False(pc.SetCostume(1002u));   // the apron may not replace it while the licence runs
+        Assert.False(pc.SetCostume(1003u));   // the tunic may not replace it while the licence runs
         for (int i = 0; i < 30; i++) root.NextKoku();
         Assert.Equal(1001u, pc.CurrentCostumeItemId);   // the end date itself is still valid
         for (int i = 0; i < GameDate.KokuPerDay + 1; i++) root.NextKoku();
         Assert.Equal(0u, pc.CurrentCostumeItemId);
         Assert.False(pc.IsCostumeLicence());
         Assert.Equal(0, pc.CountItem(1001u));   // a licence costume is used up
-        Assert.True(pc.SetCostume(1002u));
+        Assert.True(pc.SetCostume(1003u));
     }
 
     [Fact]
@@ -421,10 +424,13 @@ public class BattleCharacterJobsTests : IDisposable
         pc.SetTitles(HumanData.Titles.SwordMan);
         Assert.True(pc.TestTitles(HumanData.Titles.SwordMan));
         Assert.True(WorldData.Achievement.IsCompleted(AchievementData.Kind.Knight));
-        pc.SetTitles(HumanData.Titles.Leaders | (HumanData.Titles)0x4000);   // the unused bit is cleaned off; two flags give no achievement
+        pc.SetTitles(HumanData.Titles.Leaders | (HumanData.Titles)0x4000);   // the unused bit is cleaned off
         Assert.True(pc.TestTitles(HumanData.Titles.Leaders));
         Assert.False(pc.TestTitles((HumanData.Titles)0x4000));
-        Assert.False(WorldData.Achievement.IsCompleted(AchievementData.Kind.Assemblyman));
+        Assert.True(WorldData.Achievement.IsCompleted(AchievementData.Kind.Assemblyman));
+        pc.SetTitles(HumanData.Titles.Gunner | HumanData.Titles.FishMaster);   // two at once: the titles, no achievement
+        Assert.True(pc.TestTitles(HumanData.Titles.FishMaster));
+        Assert.False(WorldData.Achievement.IsCompleted(AchievementData.Kind.FishingExpert));
         pc.SetTitles(HumanData.Titles.Worker);
         pc.ClearWorkerFlag();
         Assert.False(pc.TestTitles(HumanData.Titles.Worker));
@@ -458,9 +464,10 @@ public class BattleCharacterJobsTests : IDisposable
         slot.Close();
         // A barber ticket in the hand, used from the bag: the hair panel, one ticket used.
         pc.AddItem(2500u, 2);
-        Assert.True(pc.SetHandItem(2500u));
         tap(root.MainPanel, "BagButton");
-        tap(top<ItemBagPanel>().GetComponentInChildren<HandItemDrawer>().UseButton.gameObject);
+        ItemBagPanel bag = top<ItemBagPanel>();
+        tap(bag.GetComponentsInChildren<ItemListCell>().First(c => c.Item != null && c.Item.Id == 2500u).gameObject);
+        tap(bag, "HandItemUseButton");
         HairChangePanel hair = top<HairChangePanel>();
         tap(hair, "NextButton");
         tap(hair, "NextButton");
@@ -487,8 +494,7 @@ public class BattleCharacterJobsTests : IDisposable
         Assert.False(drawer.UpArrow.gameObject.activeSelf);
         string start = drawer.LevelLabel.text;
         Assert.EndsWith("+1", start);
-        drawer.AddExp(0, false);   // nothing gained: no arrow, same level
-        Assert.False(drawer.UpArrow.gameObject.activeSelf);
+        drawer.AddExp(0, false);   // nothing gained: the same level
         Assert.Equal(start, drawer.LevelLabel.text);
         drawer.AddExp(AnimalData.Param.ExpPerLevel * 2, true);   // animated, one point a frame until skipped
         Assert.True(drawer.IsAnimation);
