@@ -25,6 +25,10 @@ public partial class EnchantData
 		}
 	}
 
+	public void Save5792() { SaveManager.Write(items); }
+
+	public static EnchantData Load5792() { return new EnchantData(SaveManager.ReadArrayUInt()); }
+
 	/// <summary>その種類の効果値の合計</summary>
 	public int GetEffectValue(ItemType type)
 	{
