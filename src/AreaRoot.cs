@@ -171,6 +171,12 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("ArenaButton", "Arena", () => OpenArena(), null);
         panel.AddMainButton("BattleButton", "Battle", () => StartAreaBattle(), null);
         panel.AddMainButton("NewsButton", "News", () => OpenNews(), null);
+        panel.AddMainButton("ItemDetailsButton", "Hand item", () => {
+            ItemData hand = WorldData.PlayerData.HandItem;
+            if (hand.IsExist) {
+                AddPanel<ItemDetailsPanel>().Initialize(hand.Id, ArticleType.Item, hand.Count, hand.Name);
+            }
+        }, null);
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
         return panel;

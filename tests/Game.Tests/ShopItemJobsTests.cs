@@ -181,6 +181,11 @@ public class ShopItemJobsTests : IDisposable
         Tap("BagButton");
         Cell("ItemBagListCell", 1);                    // Lunch Box in the hand
         Assert.Equal(4300u, Player.HandItem.Id);
+        Panel<ItemBagPanel>().Close();
+        Tap("ItemDetailsButton");                      // D11: the hand item's details
+        Assert.Equal(Player.HandItem.Name, Panel<ItemDetailsPanel>().GetComponentsInChildren<UILabel>().First(l => l.name == "NameLabel").text);
+        Panel<ItemDetailsPanel>().Close();
+        Tap("BagButton");
         Tap("HandItemRemoveButton");
         Assert.False(Player.HandItem.IsExist);
         Cell("ItemBagListCell", 0);                    // Bread: eat it
