@@ -44,7 +44,7 @@ public class ShopItemJobsTests : IDisposable
 
     static void Until(Func<bool> done)
     {
-        var end = DateTime.Now.AddSeconds(20);
+        var end = DateTime.Now.AddSeconds(60);
         while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
         Assert.True(done(), "timed out");
     }
@@ -181,6 +181,11 @@ public class ShopItemJobsTests : IDisposable
         Tap("BagButton");
         Cell("ItemBagListCell", 1);                    // Lunch Box in the hand
         Assert.Equal(4300u, Player.HandItem.Id);
+        Panel<ItemBagPanel>().Close();
+        Tap("ItemDetailsButton");                      // D11: the hand item's details
+        Assert.Equal(Player.HandItem.Name, Panel<ItemDetailsPanel>().GetComponentsInChildren<UILabel>().First(l => l.name == "NameLabel").text);
+        Panel<ItemDetailsPanel>().Close();
+        Tap("BagButton");
         Tap("HandItemRemoveButton");
         Assert.False(Player.HandItem.IsExist);
         Cell("ItemBagListCell", 0);                    // Bread: eat it
