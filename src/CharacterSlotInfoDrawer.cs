@@ -37,6 +37,6 @@ public partial class CharacterSlotInfoDrawer : MonoBehaviour
 
     public void RefleshEnchantInfo()
     {
-        AbstractWidget.AddLabel(transform, "EnchantLabel", slotPC.Enchant == null ? "-" : slotPC.Enchant.ToString());
+        AbstractWidget.AddLabel(transform, "EnchantLabel", slotPC.Enchant == null ? "-" : slotPC.Enchant.EffectText);
     }
 }

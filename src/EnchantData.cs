@@ -25,6 +25,21 @@ public partial class EnchantData
 		}
 	}
 
+	/// <summary>効果の表示: 装備しているアイテムの名前と効果</summary>
+	public string EffectText
+	{
+		get {
+			List<string> texts = new List<string>();
+			foreach (uint id in items) {
+				ItemData item = new ItemData(id, 1);
+				if (item.IsEnchant) {
+					texts.Add(item.Name + " " + item.EnchantEffectText);
+				}
+			}
+			return texts.Count == 0 ? "-" : string.Join(", ", texts.ToArray());
+		}
+	}
+
 	public void Save5792() { SaveManager.Write(items); }
 
 	public static EnchantData Load5792() { return new EnchantData(SaveManager.ReadArrayUInt()); }

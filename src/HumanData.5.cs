@@ -525,6 +525,10 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		weapons.Add(weapon);
+		if (IsPlayer) {
+			User.Weapon.Add(weapon);
+			User.Save();
+		}
 		if (!equipWeapon.IsExist) {
 			equipWeapon = weapon;
 		}

@@ -385,7 +385,7 @@ public class BattleCharacterJobsTests : IDisposable
         ann.AddWeapon(1u);
         WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
         WorldData.SaveData.AddSlotPC(1, ann.CreateSlotPC());
-        User.Weapon.AddRange(new[] { new WeaponData(1u), new WeaponData(4u, 300, 0), new WeaponData(3u) });
+        User.Weapon.AddRange(new[] { new WeaponData(4u, 300, 0), new WeaponData(3u) });   // the player's Bronze Sword is there already
         // Slot 0 is the player: no slot character to arm, the weapon list does not open.
         tap(root.MainPanel, "CharacterSlotButton");
         tap(top<CharacterSlotProfilePanel>(), "WeaponSelectButton");
@@ -401,6 +401,39 @@ public class BattleCharacterJobsTests : IDisposable
         Assert.Equal(300, ann.Weapon.Exp);
         Assert.False(ann.IsHaveWeapon(1u));
         Assert.Equal(3, User.Weapon.Count);
+    }
+
+    [Fact]
+    public void F5b_AWeaponBoughtInTheShopIsInTheWeaponChangeList()
+    {
+        HumanData pc = makeWorld();
+        HumanData ann = (HumanData)WorldData.ListAnimals[1];
+        typeof(HumanData).GetField("wrapSlotNo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ann, (byte)1);
+        ann.AddWeapon(1u);
+        WorldData.SaveData.AddSlotPC(1, ann.CreateSlotPC());
+        Master.AddShopRecord(new MasterShop(new Dictionary<string, object> { { "shop_id", "7" }, { "article_id", "4" }, { "article_type", "Weapon" }, { "price", "100" } }));
+        pc.Money = 1000;
+        tap(root.MainPanel, "Shop7Button");
+        tap(top<ShopBuyListPanel>().GetComponentsInChildren<ShopBuyListCell>().First(c => c.Shop.ArticleId == 4u).gameObject);
+        tap(top<ShopBuyConfirmPanel>(), "BuyButton");
+        Assert.True(pc.IsHaveWeapon(4u));
+        Assert.False(ann.IsHaveWeapon(4u));   // the account's weapon, not a resident's
+        top<ShopPanel>().Close();
+        root.AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, WorldData.SaveData.GetSlot(1), 1);
+        tap(top<CharacterSlotProfilePanel>(), "WeaponSelectButton");
+        Assert.Equal(new uint[] { 4u }, top<CharacterSlotWeaponChangeListPanel>().GetComponentsInChildren<WeaponChangeListCell>().Select(c => c.Weapon.WeaponId).ToArray());
+    }
+
+    [Fact]
+    public void F5c_SlotPanelShowsTheEnchant()
+    {
+        HumanData pc = makeWorld();
+        Master.AddItemRecord(itemRow("9901", "SpecializeOneHand", "5"));
+        Master.AddItemRecord(itemRow("9902", "Defense", "3"));
+        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
+        WorldData.SaveData.GetSlot(0).SetEnchant(new EnchantData(new uint[] { 9901u, 0u, 9902u }));   // an empty place is left out
+        tap(root.MainPanel, "CharacterSlotButton");
+        Assert.Equal("Test 9901 +5%, Test 9902 +3", top<CharacterSlotProfilePanel>().transform.Find("EnchantLabel").GetComponent<UILabel>().text);
     }
 
     [Fact]
