@@ -525,7 +525,7 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		weapons.Add(weapon);
-		if (IsPlayer) {
+		if (IsPlayer && !User.Weapon.Exists(w => w.WeaponId == weapon.WeaponId)) {
 			User.Weapon.Add(weapon);
 			User.Save();
 		}
@@ -566,7 +566,7 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		skills[skillId] = exp;
-		if (IsPlayer) {
+		if (IsPlayer && !User.Skill.Exists(s => s.SkillId == skillId)) {
 			User.Skill.Add(new SkillData(skillId, slot, exp));
 			User.Save();
 		}

@@ -36,13 +36,19 @@ public partial class MainPanel : AbstractPanel
         return label;
     }
 
-    /// <summary>各ボタンを出すかどうかを今の状態で決め直す</summary>
-    public void RefleshButton()
+    /// <summary>ラベルは毎フレーム今の状態に</summary>
+    void LateUpdate()
     {
         foreach (KeyValuePair<UILabel, Func<string>> pair in mainLabels)
         {
             pair.Key.text = pair.Value();
         }
+    }
+
+    /// <summary>各ボタンを出すかどうかを今の状態で決め直す</summary>
+    public void RefleshButton()
+    {
+        LateUpdate();
         foreach (KeyValuePair<UIButton, Func<bool>> pair in mainButtons)
         {
             pair.Key.gameObject.SetActive(pair.Value == null || pair.Value());
