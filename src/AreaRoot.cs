@@ -177,6 +177,7 @@ public partial class AreaRoot : AbstractRoot
                 AddPanel<ItemDetailsPanel>().Initialize(hand.Id, ArticleType.Item, hand.Count, hand.Name);
             }
         }, null);
+        panel.AddMainButton("GiftBoxButton", "Gift box", () => AddPanel<GiftBoxPanel>().Initialize(), null);
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
         return panel;

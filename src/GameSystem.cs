@@ -234,8 +234,37 @@ public partial class GameSystem : MonoBehaviour
         if (AreaRoot.FindAreaRoot() == null) {
             new GameObject("AreaRoot").AddComponent<AreaRoot>();
         }
+
+        // The login bonuses: each one the server says is due is taken into the gift box, and the player told.
+        Func<HttpRequest, bool> isDue = req => req.Condition == HttpRequest.ReqCondition.Done && (string)req.Response["available"] == "1";
+        List<string> bonuses = new List<string>();
+        foreach (BonusRequest.GiftMode mode in new BonusRequest.GiftMode[] { BonusRequest.GiftMode.MonthlyCheck, BonusRequest.GiftMode.ShortCheck }) {
+            HttpRequest bonus = new BonusRequest(mode, null, null);
+            while (!bonus.IsFinished) {
+                yield return null;
+            }
+            if (isDue(bonus)) {
+                bonus = new BonusRequest(mode == BonusRequest.GiftMode.MonthlyCheck ? BonusRequest.GiftMode.MonthlyGet : BonusRequest.GiftMode.ShortGet, null, null);
+                while (!bonus.IsFinished) {
+                    yield return null;
+                }
+                if (isDue(bonus)) {
+                    bonuses.Add(GiftBoxPanel.GiftText((Dictionary<string, object>)bonus.Response["bonus"]));
+                }
+            }
+        }
+        if (bonuses.Count > 0) {
+            WorldData.IsLoginBonus = true;
+            AreaRoot.FindAreaRoot().AddAlertPanel(AbstractRoot.AlertType.Normal, string.Join("\n", bonuses.ToArray()) + "\n(sent to the gift box)",
+                new AlertPanel.ButtonParam(SystemTextExt.GetText(SystemText.OK), gameObject, "loginBonusCloseButtonClick"), "Login bonus", true);
+        }
         IsStarted = true;
         StartupState = "play";
+    }
+
+    private void loginBonusCloseButtonClick()
+    {
+        WorldData.IsLoginBonus = false;
     }
 
     /// <summary>Residents a new world starts with, the player among them.</summary>

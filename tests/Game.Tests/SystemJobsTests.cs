@@ -368,22 +368,21 @@ public class SystemJobsTests : IDisposable
     [Fact]
     public void H3_H4_EarlyFinishNeedsGemsAndBonusesGoToTheGiftBox()
     {
-        Start();
-        var done = new List<HttpRequest>();
-        new BonusRequest(BonusRequest.GiftMode.MonthlyGet, done.Add, done.Add);
-        new BonusRequest(BonusRequest.GiftMode.ShortGet, done.Add, done.Add);
-        new BonusRequest(BonusRequest.GiftMode.MonthlyCheck, done.Add, done.Add);
-        new BonusRequest(BonusRequest.GiftMode.List, done.Add, done.Add);
-        RunUntil(() => done.Count == 4);
-        Assert.Equal("0", (string)done[2].Response["available"]);   // taken today already
-        var box = (Dictionary<string, object>)done[3].Response["gift"];
-        Assert.Equal(2, box.Count);
-        var get = new BonusRequest(box.Keys.Select(uint.Parse).Take(1).ToList(), null, null);
-        var wrong = new BonusRequest(new List<uint> { 999 }, null, null);
-        RunUntil(() => get.IsFinished && wrong.IsFinished);
-        Assert.Equal(HttpRequest.ReqCondition.Done, get.Condition);
-        Assert.Equal(HttpRequest.ReqCondition.Error, wrong.Condition);
-        Assert.Single(ServerUser["gifts"].AsArray());
+        var root = Start();                      // the start-up takes today's monthly and short bonuses into the gift box
+        Assert.True(WorldData.IsLoginBonus);
+        Assert.Contains(Panel<AlertPanel>().GetComponentsInChildren<UILabel>(), l => l.text.Contains("gift box"));
+        Tap(Panel<AlertPanel>(), "loginBonusCloseButton");
+        Assert.False(WorldData.IsLoginBonus);
+        Tap(root.MainPanel, "GiftBoxButton");
+        var box = Panel<GiftBoxPanel>();
+        RunUntil(() => box.GetComponentsInChildren<UIButton>().Count(b => b.name.StartsWith("GiftButton")) == 2);
+        int had = WorldData.PlayerData.CountItem(100);
+        Tap(box, "GiftButton1");                 // the monthly bonus: item 100
+        RunUntil(() => WorldData.PlayerData.CountItem(100) == had + 1 && ServerUser["gifts"].AsArray().Count == 1);
+        Tap(box, "TakeAllButton");
+        RunUntil(() => ServerUser["gifts"].AsArray().Count == 0 && !box.GetComponentsInChildren<UIButton>().Any(b => b.name.StartsWith("GiftButton")));
+        Tap(box, "TakeAllButton");               // the box is empty: told, nothing asked
+        Assert.Equal("The gift box is empty.", Panel<AlertPanel>().MessageLabel.text);
 
         // H3: a running trip of 60 minutes needs 6 gems to finish now
         var start = new BonusRequest(3, "", null, null);
