@@ -665,6 +665,7 @@ public static partial class WorldData
         IsSkipping = false;
         IsWarpEvent = false;
         IsTalk = false;
+        IsLoginBonus = false;
         activeIndex = 0;
         activeHumanIndex = 0;
         cacheHuman = null;

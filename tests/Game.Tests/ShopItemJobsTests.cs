@@ -33,6 +33,7 @@ public class ShopItemJobsTests : IDisposable
         new GameObject("GameSystem").AddComponent<GameSystem>();
         Until(() => GameSystem.Instance.IsStarted);
         PlayerLoop.Run(0.5f);
+        Panel<AlertPanel>().Close();                   // the login bonus
     }
 
     public void Dispose()
