@@ -525,6 +525,10 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		weapons.Add(weapon);
+		if (IsPlayer) {
+			User.Weapon.Add(weapon);
+			User.Save();
+		}
 		if (!equipWeapon.IsExist) {
 			equipWeapon = weapon;
 		}
@@ -562,6 +566,10 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		skills[skillId] = exp;
+		if (IsPlayer) {
+			User.Skill.Add(new SkillData(skillId, slot, exp));
+			User.Save();
+		}
 		if (slot != SkillSlot.None) {
 			int max = Enum.GetValues(typeof(SkillSlot)).Length;
 			if (equipSkills == null || equipSkills.Length < max) {
