@@ -525,6 +525,10 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		weapons.Add(weapon);
+		if (IsPlayer && !User.Weapon.Exists(w => w.WeaponId == weapon.WeaponId)) {
+			User.Weapon.Add(weapon);
+			User.Save();
+		}
 		if (!equipWeapon.IsExist) {
 			equipWeapon = weapon;
 		}
@@ -562,7 +566,7 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		skills[skillId] = exp;
-		if (IsPlayer) {
+		if (IsPlayer && !User.Skill.Exists(s => s.SkillId == skillId)) {
 			User.Skill.Add(new SkillData(skillId, slot, exp));
 			User.Save();
 		}
