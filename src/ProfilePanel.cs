@@ -11,6 +11,12 @@ public class ProfilePanel : AbstractPanel
         AddLabel(transform, "JobLabel", human.JobTitleLabel);
         AddLabel(transform, "MoneyLabel", string.Format(SystemText.HaveMoneyFormat.GetText(), human.Money));
         AddButton(transform, "TalkButton", "Talk", this, "TalkButtonClick").gameObject.SetActive(!human.IsPlayer && human.IsLiving);
+        foreach (AnimalData.ParamCode code in AnimalData.ParamCodes)
+        {
+            ParamDrawer drawer = Instantiate(Resources.Load<GameObject>("Panel/ParamDrawer"), transform).GetComponent<ParamDrawer>();
+            drawer.name = code + "Param";
+            drawer.Initialize(human.GetParam(code));
+        }
         this.human = human;
         initialize();
         playSE("se_winopen");

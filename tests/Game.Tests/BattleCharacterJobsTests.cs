@@ -513,6 +513,9 @@ public class BattleCharacterJobsTests : IDisposable
     public void F9_ParamLevelUpDisplay()
     {
         makeWorld();
+        root.AddProfilePanel(WorldData.PlayerData, null);   // the profile shows each parameter's level
+        ParamDrawer strength = top<ProfilePanel>().transform.Find("StrengthParam").GetComponent<ParamDrawer>();
+        Assert.StartsWith("Lv." + WorldData.PlayerData.GetParam(AnimalData.ParamCode.Strength).Now, strength.LevelLabel.text);
         GameObject go = new GameObject("ParamDrawer");
         ParamDrawer drawer = go.AddComponent<ParamDrawer>();
         drawer.LevelLabel = new GameObject("LevelLabel").AddComponent<UILabel>();
