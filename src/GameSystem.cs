@@ -276,36 +276,7 @@ public partial class GameSystem : MonoBehaviour
     /// </summary>
     private void createNewWorld()
     {
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = GameDate.StartDate;
-        WorldData.SaveData.PlayerId = 0;
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.DropData = new DropData();
-        WorldData.DungeonPartys = new PartyManager();
-        WorldData.FarmDatas = new FarmData();
-        WorldData.TelopMessages = new TelopData();
-        WorldData.TutorialInfo = new TutorialData();
-        WorldData.WeddingSchedules = new WeddingData();
-        WorldData.ListBattles = new List<BattleData>();
-        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
-        foreach (AreaData.WeatherZone zone in Enum.GetValues(typeof(AreaData.WeatherZone))) {
-            if (zone != AreaData.WeatherZone.Unknown) {
-                WorldData.Weathers[zone] = new WeatherData(zone);
-            }
-        }
-        WorldData.areaFreeHouseNormal = new List<AreaName>();
-        foreach (AreaName area in Enum.GetValues(typeof(AreaName))) {
-            if (!area.IsUnknown() && AreaData.IsHomeArea(area)) {
-                WorldData.areaFreeHouseNormal.Add(area);
-            }
-        }
-        WorldData.Companys = new CompanyData();
-        WorldData.alreadySavedVersion = false;
+        WorldData.CreateEmptyWorld(GameDate.StartDate);
 
         GameDate today = WorldData.SaveData.Today;
         for (int i = 0; i < NewWorldResidents; i++) {

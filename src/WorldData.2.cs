@@ -656,6 +656,41 @@ public static partial class WorldData
         OfflineData.Clean();
     }
 
+    /// <summary>A world with no one in it: the date, empty records, the weather of every zone, every home free.</summary>
+    public static void CreateEmptyWorld(GameDate today)
+    {
+        SaveData = new SaveInfo();
+        SaveData.Today = today;
+        SaveData.PlayerId = 0;
+        Achievement = new AchievementData();
+        History = new HistoryData();
+        ListAnimals = new List<AnimalData>();
+        ListFamilys = new List<FamilyData>();
+        ListDelFamilys = new List<FamilyData>();
+        DicProfiles = new Dictionary<uint, ProfileData>();
+        DropData = new DropData();
+        DungeonPartys = new PartyManager();
+        FarmDatas = new FarmData();
+        TelopMessages = new TelopData();
+        TutorialInfo = new TutorialData();
+        WeddingSchedules = new WeddingData();
+        ListBattles = new List<BattleData>();
+        Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
+        foreach (AreaData.WeatherZone zone in Enum.GetValues(typeof(AreaData.WeatherZone))) {
+            if (zone != AreaData.WeatherZone.Unknown) {
+                Weathers[zone] = new WeatherData(zone);
+            }
+        }
+        areaFreeHouseNormal = new List<AreaName>();
+        foreach (AreaName area in Enum.GetValues(typeof(AreaName))) {
+            if (!area.IsUnknown() && AreaData.IsHomeArea(area)) {
+                areaFreeHouseNormal.Add(area);
+            }
+        }
+        Companys = new CompanyData();
+        alreadySavedVersion = false;
+    }
+
     /// <summary> 始まりに、前のセッションの一時的な状態を捨てる </summary>
     public static void InitialCleanupWorldData()
     {

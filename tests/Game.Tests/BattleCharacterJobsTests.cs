@@ -1,10 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Text.Json;
-using UnityEngine;
-using Xunit;
 
 /// <summary>Jobs of issue 11: battle, arena, skills, costume, character slots, appearance (E1-E6, F1-F11).</summary>
 public class BattleCharacterJobsTests : IDisposable
@@ -38,32 +32,13 @@ public class BattleCharacterJobsTests : IDisposable
     {
         PlayerLoop.Reset();
         UnityEngine.Random.InitState(11);
-        string dir = Path.Combine(Path.GetTempPath(), "j11_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Application.SetPersistentDataPath(dir);
+        TestScene.DataFolder("j11_");
         GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
         gs.enabled = false;
         gs.gameObject.AddComponent<ScheduleSystem>().enabled = false;
         loadMaster();
         User.Load();
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 11, GameDate.Hour.Afternoon, GameDate.Koku.First);
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.ListBattles = new List<BattleData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
-        WorldData.areaFreeHouseNormal = new List<AreaName>();
-        WorldData.Companys = new CompanyData();
-        WorldData.DungeonPartys = new PartyManager();
-        WorldData.WeddingSchedules = new WeddingData();
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
-        WorldData.DropData = new DropData();
-        WorldData.FarmDatas = new FarmData();
-        WorldData.TelopMessages = new TelopData();
-        WorldData.TutorialInfo = new TutorialData();
-        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
+        TestScene.EmptyWorld(new GameDate(GameDate.StartYear + 3, 11, GameDate.Hour.Afternoon, GameDate.Koku.First));
         WorldData.ResetWaitDraw();
         WorldData.IsTalk = false;   // a start-up run before may leave talk and pauses behind
         ((System.Collections.IDictionary)typeof(WorldData).GetField("pauseCounts", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();

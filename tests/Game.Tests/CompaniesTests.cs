@@ -1,9 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using UnityEngine;
-using Xunit;
 
 public class CompaniesTests
 {
@@ -16,20 +11,10 @@ public class CompaniesTests
     static List<HumanData> makeWorld(HumanData.Group group, int count)
     {
         PlayerLoop.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "companies_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Application.SetPersistentDataPath(dir);
+        TestScene.DataFolder("companies_");
         new GameObject("GameSystem").AddComponent<GameSystem>();
 
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = date(10);
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
-        WorldData.Companys = new CompanyData();
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
+        TestScene.EmptyWorld(date(10));
 
         var list = new List<HumanData>();
         for (int i = 0; i < count; i++)

@@ -1,8 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using Xunit;
-
 /// <summary>
 /// Shop, sale, crafting and weapon growth (jobs D1, D4, D7, D9, E6) through the first commit's ShopData,
 /// KitchenData callers and WeaponData.
@@ -33,15 +28,7 @@ public class ItemsTests
         new UnityEngine.GameObject("GameSystem").AddComponent<GameSystem>();
         User.Load();
 
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 12, GameDate.Hour.Afternoon, GameDate.Koku.Third);
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.Companys = new CompanyData();
-        WorldData.TutorialInfo = new TutorialData();
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
+        TestScene.EmptyWorld(new GameDate(GameDate.StartYear + 3, 12, GameDate.Hour.Afternoon, GameDate.Koku.Third));
         var man = new HumanData("Alan", "Stone", WorldData.SaveData.Today, ProfileData.SexCode.Male, 30, AppearanceData.CreateRandom(),
                                 PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
         WorldData.ListAnimals.Add(man);

@@ -1,14 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using System.Threading;
-using UnityEngine;
 using UnityEngine.Purchasing;
-using Xunit;
 
 /// <summary>Master data, the network layer and the game server stand-in (jobs J1, A7, I1, D1 gacha, I5).</summary>
 public class MasterNetworkTests : IDisposable
@@ -27,20 +19,12 @@ public class MasterNetworkTests : IDisposable
         Directory.CreateDirectory(dataDir);
         foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
             File.Copy(f, Path.Combine(dataDir, Path.GetFileName(f)));
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
-        server = new GameServer.Server(port, dataDir, Path.Combine(dir, "store"));
-        server.Start();
+        server = TestScene.StartServer(dir, dataDir);
     }
 
     public void Dispose()
     {
-        server.Dispose();
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+        TestScene.StopServer(server);
         PlayerLoop.Reset();
         Master.ClearCash();
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);

@@ -1,9 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
-using Xunit;
-
 public class ResidentsTests
 {
     static GameDate today;
@@ -11,23 +5,10 @@ public class ResidentsTests
     static void makeWorld()
     {
         PlayerLoop.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "residents_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Application.SetPersistentDataPath(dir);
+        TestScene.DataFolder("residents_");
         new GameObject("GameSystem").AddComponent<GameSystem>();
 
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 12, GameDate.Hour.Afternoon, GameDate.Koku.Third);
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
-        WorldData.areaFreeHouseNormal = new List<AreaName>();
-        WorldData.Companys = new CompanyData();
-        WorldData.DungeonPartys = new PartyManager();
-        WorldData.WeddingSchedules = new WeddingData();
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
+        TestScene.EmptyWorld(new GameDate(GameDate.StartYear + 3, 12, GameDate.Hour.Afternoon, GameDate.Koku.Third));
         today = WorldData.SaveData.Today;
     }
 

@@ -1,10 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using UnityEngine;
-using Xunit;
-
 /// <summary>Jobs of issue 13: quests and missions, parliament, rankings, register, guide, names.</summary>
 public class RulesJobsTests
 {
@@ -18,29 +11,14 @@ public class RulesJobsTests
         Master.Quest.Clear();
         PlayerLoop.Reset();
         UnityEngine.Random.InitState(7);
-        string dir = Path.Combine(Path.GetTempPath(), "rulesjobs_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Application.SetPersistentDataPath(dir);
+        TestScene.DataFolder("rulesjobs_");
         GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
         gs.enabled = false;   // no start-up: the test builds the world
         schedule = gs.gameObject.AddComponent<ScheduleSystem>();
         schedule.enabled = false;
         typeof(GameSystem).GetProperty("ScheduleManager").SetValue(gs, schedule);
 
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, day - 1, hour, GameDate.Koku.First);
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
-        WorldData.areaFreeHouseNormal = new List<AreaName>();
-        WorldData.Companys = new CompanyData();
-        WorldData.DungeonPartys = new PartyManager();
-        WorldData.WeddingSchedules = new WeddingData();
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
-        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
-        WorldData.TelopMessages = new TelopData();
+        TestScene.EmptyWorld(new GameDate(GameDate.StartYear + 3, day - 1, hour, GameDate.Koku.First));
         today = WorldData.SaveData.Today;
         root = new GameObject("AreaRoot").AddComponent<AreaRoot>();
         PlayerLoop.Frame(0.02f);

@@ -1,11 +1,4 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using UnityEngine;
-using Xunit;
 
 /// <summary>Jobs of issue 10 (D1-D14), run as the host runs them: the start-up against the server stand-in, then taps.</summary>
 public class ShopItemJobsTests : IDisposable
@@ -18,14 +11,7 @@ public class ShopItemJobsTests : IDisposable
         PlayerLoop.Reset();
         UnityEngine.Random.InitState(3);
         Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
-        server = new GameServer.Server(port, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(dir, "store"));
-        server.Start();
+        server = TestScene.StartServer(dir);
         User.Load();                                   // the statics of an earlier world go
         WorldData.alreadySavedVersion = false;
         WorldData.InitialCleanupWorldData();
@@ -38,8 +24,7 @@ public class ShopItemJobsTests : IDisposable
 
     public void Dispose()
     {
-        server.Dispose();
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+        TestScene.StopServer(server);
         Master.ClearCash();
     }
 

@@ -1,10 +1,4 @@
-using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using UnityEngine;
-using Xunit;
 
 /// <summary>The program's start: GameSystem's start-up against the server stand-in, a new world, then the saved one.</summary>
 public class StartupTests : IDisposable
@@ -14,20 +8,12 @@ public class StartupTests : IDisposable
 
     public StartupTests()
     {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
-        server = new GameServer.Server(port, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(dir, "store"));
-        server.Start();
+        server = TestScene.StartServer(dir);
     }
 
     public void Dispose()
     {
-        server.Dispose();
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+        TestScene.StopServer(server);
         PlayerLoop.Reset();
     }
 

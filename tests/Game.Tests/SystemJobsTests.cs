@@ -1,13 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using System.Threading;
-using UnityEngine;
-using Xunit;
 
 /// <summary>Jobs A1-A9, H1-H4, I1-I5, J1-J7: save, account, server, assets, trips, bonuses, gems, premium, notices, web.</summary>
 public class SystemJobsTests : IDisposable
@@ -19,20 +11,12 @@ public class SystemJobsTests : IDisposable
     {
         PlayerLoop.Reset();
         Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
-        server = new GameServer.Server(port, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(dir, "store"));
-        server.Start();
+        server = TestScene.StartServer(dir);
     }
 
     public void Dispose()
     {
-        server.Dispose();
-        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+        TestScene.StopServer(server);
         Master.ClearCash();   // static stores shared with other tests
         UuidPlugin.ReportedGemBuys.Clear();
     }

@@ -1,10 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using UnityEngine;
-using Xunit;
-
 /// <summary>Issue 8: the UI framework through the first commit's shop panels, alerts and number input.</summary>
 public class UiTests
 {
@@ -24,30 +17,10 @@ public class UiTests
     internal static void makeWorld()
     {
         PlayerLoop.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "uitests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Application.SetPersistentDataPath(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        TestScene.DataFolder("uitests_", true);
         new GameObject("GameSystem").AddComponent<GameSystem>().enabled = false;
         User.Load();
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 11, GameDate.Hour.Afternoon, GameDate.Koku.First);
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
-        WorldData.areaFreeHouseNormal = new List<AreaName>();
-        WorldData.Companys = new CompanyData();
-        WorldData.DungeonPartys = new PartyManager();
-        WorldData.WeddingSchedules = new WeddingData();
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
-        WorldData.FarmDatas = new FarmData();
-        WorldData.TutorialInfo = new TutorialData();
-        WorldData.TelopMessages = new TelopData();
-        WorldData.DropData = new DropData();
-        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
-        WorldData.ListBattles = new List<BattleData>();
+        TestScene.EmptyWorld(new GameDate(GameDate.StartYear + 3, 11, GameDate.Hour.Afternoon, GameDate.Koku.First));
         pc = new HumanData("Pat", "Hero", WorldData.SaveData.Today, ProfileData.SexCode.Male, ProfileData.AgeAdult + 5,
             AppearanceData.CreateRandom(), PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
         WorldData.ListAnimals.Add(pc);

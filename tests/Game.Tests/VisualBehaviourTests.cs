@@ -1,7 +1,3 @@
-using System.Linq;
-using UnityEngine;
-using Xunit;
-
 /// <summary>The visual behaviours (jobs K1-K15) run by the player loop as Unity would run them.</summary>
 public class VisualBehaviourTests
 {
@@ -163,7 +159,7 @@ public class VisualBehaviourTests
         PlayerLoop.Frame(Frame);
         Assert.True((cam.transform.position - new Vector3(1, 2, 1)).magnitude < 1e-4f);
         Assert.True((cam.transform.forward - Vector3.back).magnitude < 1e-4f);
-        Object.Destroy(cam);
+        UnityEngine.Object.Destroy(cam);
         PlayerLoop.Frame(Frame);
         Assert.True(actor.layer == 0 && head.layer == 0);
         Assert.Empty(PlayerLoop.Exceptions);

@@ -1,10 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using UnityEngine;
-using Xunit;
-
 /// <summary>Jobs B1-B24: the world runs by itself.</summary>
 public class WorldJobsTests
 {
@@ -20,30 +13,11 @@ public class WorldJobsTests
     static List<HumanData> makeWorld(int residents, GameDate today)
     {
         TestScene.Fresh();
-        string dir = Path.Combine(Path.GetTempPath(), "worldjobs_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Application.SetPersistentDataPath(dir);
+        TestScene.DataFolder("worldjobs_");
         GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
         typeof(GameSystem).GetProperty("ScheduleManager").SetValue(gs, gs.gameObject.AddComponent<ScheduleSystem>());
 
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = today;
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.DropData = new DropData();
-        WorldData.DungeonPartys = new PartyManager();
-        WorldData.FarmDatas = new FarmData();
-        WorldData.TelopMessages = new TelopData();
-        WorldData.TutorialInfo = new TutorialData();
-        WorldData.WeddingSchedules = new WeddingData();
-        WorldData.ListBattles = new List<BattleData>();
-        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
-        WorldData.areaFreeHouseNormal = new List<AreaName>();
-        WorldData.Companys = new CompanyData();
+        TestScene.EmptyWorld(today);
         WorldData.InitialCleanupWorldData();
 
         List<HumanData> list = new List<HumanData>();

@@ -1,18 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
-using Xunit;
-
 public class WorldSaveTests
 {
     static string newDataFolder()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "world_save_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-        Application.SetPersistentDataPath(dir);
-        return dir;
+        return TestScene.DataFolder("world_save_", true);
     }
 
     /// <summary> A small world: two residents in one family, a date, empty other parts. </summary>
@@ -22,25 +12,8 @@ public class WorldSaveTests
         // Awake makes the FileManager; no frame is run, so the start-up does not begin.
         new GameObject("GameSystem").AddComponent<GameSystem>();
 
-        WorldData.SaveData = new SaveInfo();
-        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 3, 12, GameDate.Hour.Afternoon, GameDate.Koku.Third);
-        WorldData.ListAnimals = new List<AnimalData>();
-        WorldData.DicProfiles = new Dictionary<uint, ProfileData>();
-        WorldData.ListFamilys = new List<FamilyData>();
-        WorldData.ListDelFamilys = new List<FamilyData>();
+        TestScene.EmptyWorld(new GameDate(GameDate.StartYear + 3, 12, GameDate.Hour.Afternoon, GameDate.Koku.Third));
         WorldData.areaFreeHouseNormal = new List<AreaName> { AreaName.area_fountain_1_1_1 };
-        WorldData.Companys = new CompanyData();
-        WorldData.FarmDatas = new FarmData();
-        WorldData.DropData = new DropData();
-        WorldData.DungeonPartys = new PartyManager();
-        WorldData.WeddingSchedules = new WeddingData();
-        WorldData.Weathers = new Dictionary<AreaData.WeatherZone, WeatherData>();
-        WorldData.TutorialInfo = new TutorialData();
-        WorldData.TelopMessages = new TelopData();
-        WorldData.ListBattles = new List<BattleData>();
-        WorldData.Achievement = new AchievementData();
-        WorldData.History = new HistoryData();
-        WorldData.alreadySavedVersion = false;
 
         GameDate today = WorldData.SaveData.Today;
         HumanData papa = new HumanData("Alan", "Stone", today, ProfileData.SexCode.Male, 30, AppearanceData.CreateRandom(), PersonalityData.CreateRandom(), AreaName.area_fountain_1_1_1, new NativeAbility(true));
