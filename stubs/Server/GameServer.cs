@@ -88,7 +88,10 @@ namespace GameServer
                 // Asset bundles and web pages: the bundle is its name (the engine stand-in makes
                 // its assets blank placeholders); a page names what it shows.
                 string name = path.Split('/').Last();
-                byte[] body = Encoding.UTF8.GetBytes(path.StartsWith("/web/") ? "<html><body><h1>" + WebUtility.HtmlEncode(name) + "</h1></body></html>" : name);
+                // A bundle names its asset's kind (data/asset_kinds.json: name prefix -> engine type).
+                string asset = Path.GetFileNameWithoutExtension(name);
+                var kind = AssetKinds().FirstOrDefault(k => asset.StartsWith(k.Key));
+                byte[] body = Encoding.UTF8.GetBytes(path.StartsWith("/web/") ? "<html><body><h1>" + WebUtility.HtmlEncode(name) + "</h1></body></html>" : kind.Key == null ? name : asset + ": " + kind.Value);
                 ctx.Response.StatusCode = 200;
                 ctx.Response.ContentLength64 = body.Length;
                 ctx.Response.OutputStream.Write(body, 0, body.Length);
@@ -123,6 +126,12 @@ namespace GameServer
                 Persist();
             }
             Reply(ctx, 200, answer);
+        }
+
+        IEnumerable<KeyValuePair<string, string>> AssetKinds()
+        {
+            string file = Path.Combine(dataDir, "asset_kinds.json");
+            return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject().Select(k => new KeyValuePair<string, string>(k.Key, k.Value.GetValue<string>())) : Enumerable.Empty<KeyValuePair<string, string>>();
         }
 
         static Dictionary<string, string> ReadParams(HttpListenerRequest req)
