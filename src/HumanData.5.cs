@@ -726,4 +726,24 @@ public partial class HumanData : AnimalData
 		}
 		return false;
 	}
+
+	/// <summary>装備中のスキル（スロット付き）。戦闘の参加者を作るときに使う</summary>
+	public List<SkillData> GetEquippedSkills()
+	{
+		List<SkillData> list = new List<SkillData>();
+		if (equipSkills != null) {
+			for (int i = 0; i < equipSkills.Length; ++i) {
+				uint id = equipSkills[i];
+				if (id != 0) {
+					int exp;
+					skills.TryGetValue(id, out exp);
+					list.Add(new SkillData(id, (SkillSlot)i, exp));
+				}
+			}
+		}
+		return list;
+	}
+
+	/// <summary> この人が受け持つキャラスロットの番号（0 は無し） </summary>
+	public int WrapSlotNo { get { return wrapSlotNo; } }
 }

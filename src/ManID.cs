@@ -14,4 +14,10 @@ public partial class ManID
 	public uint Who { get; private set; }
 
 	public HumanData Data { get { return WorldData.FindHuman(Who); } }
+
+	/// <summary> セーブから読んだ人のID </summary>
+	public ManID(uint who)
+	{
+		Who = who;
+	}
 }

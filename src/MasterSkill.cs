@@ -28,4 +28,32 @@ public partial class MasterSkill
 		isAttack = MasterRow.Bool(json, "attack");
 		ReadSkillColumns(json);
 	}
+
+	public string IconName { get; private set; }
+	public string EventIconName { get; private set; }
+	public int Rarity { get; private set; }
+	public SkillRange Range { get; private set; }
+	public SkillType Type { get; private set; }
+	public WeaponAttribute Attribute { get; private set; }
+	public bool IsSpSkill { get; private set; }
+	public int LevelMax { get; private set; }
+	public uint ExpId { get; private set; }
+
+	/// <summary>
+	/// Reads the columns SkillData shows (icon_name, event_icon_name, rarity, range, type, attribute,
+	/// sp, level_max, exp_id); the row constructor calls it. A row without type is an attack when
+	/// marked as one.
+	/// </summary>
+	internal void ReadSkillColumns(Dictionary<string, object> json)
+	{
+		IconName = MasterRow.Str(json, "icon_name");
+		EventIconName = MasterRow.Str(json, "event_icon_name");
+		Rarity = MasterRow.Int(json, "rarity");
+		Range = MasterRow.Enum(json, "range", SkillRange.ShortSingle);
+		Type = MasterRow.Enum(json, "type", MasterRow.Bool(json, "attack") ? SkillType.Attack : SkillType.None);
+		Attribute = MasterRow.Enum(json, "attribute", WeaponAttribute.None);
+		IsSpSkill = MasterRow.Bool(json, "sp");
+		LevelMax = System.Math.Max(1, MasterRow.Int(json, "level_max"));
+		ExpId = MasterRow.UInt(json, "exp_id");
+	}
 }
