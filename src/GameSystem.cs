@@ -33,7 +33,6 @@ public partial class GameSystem : MonoBehaviour
         public AnimationMode BattleAnimationMode;
         public bool IsNeedCacheClear;
         public NameType NamePlate;
-        public int Gem;
 
         public static LocalSaveData Load()
         {
@@ -41,7 +40,6 @@ public partial class GameSystem : MonoBehaviour
             data.BattleAnimationMode = (AnimationMode)PlayerPrefs.GetInt("battle_animation", 0);
             data.IsNeedCacheClear = PlayerPrefs.GetInt("need_cache_clear", 0) != 0;
             data.NamePlate = (NameType)PlayerPrefs.GetInt("name_plate", 0);
-            data.Gem = PlayerPrefs.GetInt("gem", 0);
             return data;
         }
 
@@ -50,7 +48,6 @@ public partial class GameSystem : MonoBehaviour
             PlayerPrefs.SetInt("battle_animation", (int)BattleAnimationMode);
             PlayerPrefs.SetInt("need_cache_clear", IsNeedCacheClear ? 1 : 0);
             PlayerPrefs.SetInt("name_plate", (int)NamePlate);
-            PlayerPrefs.SetInt("gem", Gem);
             PlayerPrefs.Save();
         }
     }
@@ -329,16 +326,14 @@ public partial class GameSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds to the gems the device holds (the wallet's count). A spend that is more than it holds
-    /// is refused. The count is written at once when save.
+    /// Whether the gems the wallet holds allow the change: a spend that is more than it holds is
+    /// refused. With save the device's settings are written at once.
     /// </summary>
     public bool AddGem(int value, bool save)
     {
-        int have = ValbenixGem.GetGemCount();
-        if (have + value < 0) {
+        if (ValbenixGem.GetGemCount() + value < 0) {
             return false;
         }
-        SaveDataInfo.Gem = have + value;
         if (save) {
             SaveDataInfo.Save();
         }

@@ -83,20 +83,12 @@ public partial class MasterItem
 		isMustNotHaveNPC = MasterRow.Bool(json, "npc_ng");
 		isGift = MasterRow.Bool(json, "gift");
 		isEngage = MasterRow.Bool(json, "engage");
-		ReadPointColumns(json);
+		Point = MasterRow.Float(json, "point");
+		PointType = MasterRow.Enum(json, "point_type", ItemPointType.None);
 	}
 
 	/// <summary>1個あたりの納品ポイント（列 point）</summary>
 	public float Point { get; private set; }
 	/// <summary>納品先（列 point_type: Amber / Delivery）</summary>
 	public ItemPointType PointType { get; private set; }
-
-	/// <summary>
-	/// Reads the delivery columns of an item row; the row constructor calls it.
-	/// </summary>
-	internal void ReadPointColumns(Dictionary<string, object> json)
-	{
-		Point = MasterRow.Float(json, "point");
-		PointType = MasterRow.Enum(json, "point_type", ItemPointType.None);
-	}
 }

@@ -38,17 +38,9 @@ public partial class MasterItemFusion
 		materialNum_1 = MasterRow.Int(json, "material_num_1");
 		materialItemId_2 = MasterRow.UInt(json, "material_item_id_2");
 		materialNum_2 = MasterRow.Int(json, "material_num_2");
-		ReadPlaceColumn(json);
+		Place = MasterRow.Enum(json, "place", FusionPlace.Kitchen);
 	}
 
 	/// <summary>調合する場所（列 place）</summary>
 	public FusionPlace Place { get; private set; }
-
-	/// <summary>
-	/// Reads the place column of a fusion row; the row constructor calls it.
-	/// </summary>
-	internal void ReadPlaceColumn(Dictionary<string, object> json)
-	{
-		Place = MasterRow.Enum(json, "place", FusionPlace.Kitchen);
-	}
 }

@@ -26,7 +26,16 @@ public partial class MasterSkill
 		cost = MasterRow.Int(json, "cost");
 		effectValue = MasterRow.Int(json, "effect_value");
 		isAttack = MasterRow.Bool(json, "attack");
-		ReadSkillColumns(json);
+		IconName = MasterRow.Str(json, "icon_name");
+		EventIconName = MasterRow.Str(json, "event_icon_name");
+		Rarity = MasterRow.Int(json, "rarity");
+		Range = MasterRow.Enum(json, "range", SkillRange.ShortSingle);
+		// A row without type is an attack when marked as one.
+		Type = MasterRow.Enum(json, "type", isAttack ? SkillType.Attack : SkillType.None);
+		Attribute = MasterRow.Enum(json, "attribute", WeaponAttribute.None);
+		IsSpSkill = MasterRow.Bool(json, "sp");
+		LevelMax = System.Math.Max(1, MasterRow.Int(json, "level_max"));
+		ExpId = MasterRow.UInt(json, "exp_id");
 	}
 
 	public string IconName { get; private set; }
@@ -38,22 +47,4 @@ public partial class MasterSkill
 	public bool IsSpSkill { get; private set; }
 	public int LevelMax { get; private set; }
 	public uint ExpId { get; private set; }
-
-	/// <summary>
-	/// Reads the columns SkillData shows (icon_name, event_icon_name, rarity, range, type, attribute,
-	/// sp, level_max, exp_id); the row constructor calls it. A row without type is an attack when
-	/// marked as one.
-	/// </summary>
-	internal void ReadSkillColumns(Dictionary<string, object> json)
-	{
-		IconName = MasterRow.Str(json, "icon_name");
-		EventIconName = MasterRow.Str(json, "event_icon_name");
-		Rarity = MasterRow.Int(json, "rarity");
-		Range = MasterRow.Enum(json, "range", SkillRange.ShortSingle);
-		Type = MasterRow.Enum(json, "type", MasterRow.Bool(json, "attack") ? SkillType.Attack : SkillType.None);
-		Attribute = MasterRow.Enum(json, "attribute", WeaponAttribute.None);
-		IsSpSkill = MasterRow.Bool(json, "sp");
-		LevelMax = System.Math.Max(1, MasterRow.Int(json, "level_max"));
-		ExpId = MasterRow.UInt(json, "exp_id");
-	}
 }

@@ -219,7 +219,6 @@ public class SystemJobsTests : IDisposable
         ServerUser["gem"] = "70";
 
         // second start: the saved world, the same account, the server's gems
-        GameSystem.Instance.SaveDataInfo.Gem = 0;
         Start();
         Assert.Equal(today, WorldData.SaveData.Today.Value);
         Assert.Equal(name, PlayerPrefs.GetString("user_name"));
