@@ -2,22 +2,16 @@ using System;
 using UnityEngine;
 
 /// <summary>目の形を変える: 番号を選んで決定（バッグから使った時はそのアイテムを1つ使う）</summary>
-public class FaceChangePanel : AbstractPanel
+public class FaceChangePanel : AppearanceChangePanel
 {
     /// <summary>目の種類の数</summary>
     public int EyesCount = 8;
 
-    private HumanData target;
-    private HumanData user;
-    private Action finished;
     private int eyes;
 
     public void Initialize(HumanData target, HumanData user, int slotNo, Action finished)
     {
-        this.target = target;
-        this.user = user;
-        this.finished = finished;
-        initialize();
+        setup(target, user, finished);
         AddLabel(transform, "EyesLabel", eyes.ToString());
     }
 
@@ -31,15 +25,6 @@ public class FaceChangePanel : AbstractPanel
     public void DecisionButtonClick()
     {
         target.ChangeEyes(eyes);
-        if (user != null)
-        {
-            user.AddItem(user.HandItem.Id, -1, false);
-        }
-        playSE("se_ok");
-        Close();
-        if (finished != null)
-        {
-            finished();
-        }
+        decide();
     }
 }

@@ -2,20 +2,13 @@ using System;
 using UnityEngine;
 
 /// <summary>髪型を変える: 型を選んで決定（バッグから使った時はそのアイテムを1つ使う）</summary>
-public class HairChangePanel : AbstractPanel
+public class HairChangePanel : AppearanceChangePanel
 {
-    private HumanData target;
-    private HumanData user;
-    private Action finished;
     private int index;
 
-    /// <param name="user">アイテムを使う人（キャラスロットの時は null）</param>
     public void Initialize(HumanData target, HumanData user, int slotNo, Action finished)
     {
-        this.target = target;
-        this.user = user;
-        this.finished = finished;
-        initialize();
+        setup(target, user, finished);
         showChoice();
     }
 
@@ -34,15 +27,6 @@ public class HairChangePanel : AbstractPanel
     public void DecisionButtonClick()
     {
         target.ChangeHairStyle((AppearanceData.HairType)index);
-        if (user != null)
-        {
-            user.AddItem(user.HandItem.Id, -1, false);
-        }
-        playSE("se_ok");
-        Close();
-        if (finished != null)
-        {
-            finished();
-        }
+        decide();
     }
 }
