@@ -43,11 +43,7 @@ public static class Program
             Console.Write(output);
         }
         // What the game still sends (a save upload, analytics) reaches the server before the end.
-        DateTime until = DateTime.Now.AddSeconds(10);
-        while (GameSystem.Instance != null && GameSystem.Instance.HttpManager.IsBusy && DateTime.Now < until) {
-            PlayerLoop.Frame(FrameTime);
-            System.Threading.Thread.Sleep(5);
-        }
+        run(0f);
         if (server != null) {
             server.Dispose();
         }
