@@ -765,7 +765,7 @@ public static class ValbenixGem
         {
             if (0 != dummyServer)
             {
-                if (hideKey3 < dummyServer)
+                if (hideKey3 <= dummyServer)
                 {
                     uint calc = dummyServer - hideKey3;
                     if (calc < 1000000)
@@ -781,15 +781,12 @@ public static class ValbenixGem
         set
         {
             dummyServer = value;
-            if (0 != dummyServer)
+            if (1000000 <= dummyServer)
             {
-                if (1000000 <= dummyServer)
-                {
-                    isCheater = true;
-                    ValbenixKPI.SendCheatGem();
-                }
-                dummyServer += hideKey3;
+                isCheater = true;
+                ValbenixKPI.SendCheatGem();
             }
+            dummyServer += hideKey3;
         }
     }
     static private uint gem

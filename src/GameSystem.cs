@@ -211,6 +211,10 @@ public partial class GameSystem : MonoBehaviour
         while (!account.IsFinished) {
             yield return null;
         }
+        if (account.Condition != HttpRequest.ReqCondition.Done) {
+            // No account answer: the wallet holds nothing the server has not said it holds.
+            ValbenixGem.Login(null);
+        }
 
         StartupState = "world";
         WorldData.IsMakingInitialData = true;

@@ -58,6 +58,31 @@ public class SystemJobsTests : IDisposable
     List<string> Kpis() => JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "store", "server_store.json")))["kpi"].AsArray().Select(k => (string)k["action"]).ToList();
 
     [Fact]
+    public void I2_WalletHoldsOnlyTheGemsTheServerHolds()
+    {
+        Start();
+        Assert.True(ValbenixGem.GetGemCount() > 0);
+        string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+        var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);   // a start with the server out of reach
+        l.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", ((System.Net.IPEndPoint)l.LocalEndpoint).Port.ToString());
+        l.Stop();
+        Start();
+        Assert.Equal(0, ValbenixGem.GetGemCount());
+
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port);
+        ServerUser["gem"] = "0";                       // spent down to 0, then a restart
+        var root = Start();
+        Assert.Equal(0, ValbenixGem.GetGemCount());
+        Tap(root.MainPanel, "GemShopButton");
+        Tap(Panel<ChargesShopListPanel>(), "Tab2Button");
+        Tap(Panel<ChargesShopListPanel>(), "ChargesShopListCell0");   // the Premium Pass
+        Tap(Panel<ShopBuyConfirmPanel>(), "BuyButton");
+        Assert.False(PremiumData.IsPremium);
+        Assert.Equal(0, User.Item.Where(i => i.ItemId == 4420).Sum(i => i.Count));
+    }
+
+    [Fact]
     public void H1_H2_CaravanOrderTakesGoldAndMaterialsTellsServerAndShowsTime()
     {
         var root = Start();
