@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The area's UI root. It runs the world's clock: each koku the residents think, the weather
-/// changes, the day's schedule is checked and a pending event is offered to the player.
+/// The area's UI root. It runs the world's clock: each koku the residents think and work, the
+/// weather changes with the hour, the day's schedule is checked and a pending event is offered to
+/// the player; each day the drops are placed.
 /// </summary>
 public partial class AreaRoot : AbstractRoot
 {
@@ -64,6 +65,7 @@ public partial class AreaRoot : AbstractRoot
         if (next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear) {
             WorldData.Companys.InitCountPeopleDaily();
             WorldData.GetHumans().ForEach(h => h.TestOutLicence());
+            WorldData.DropData.PutDaily(next);
             if (player != null) {
                 player.UpdateLeftDayQuest();
             }
@@ -74,11 +76,12 @@ public partial class AreaRoot : AbstractRoot
             running = player == null || player.ListCurrentQuest == null ? 0 : player.ListCurrentQuest.Count;
         } while (running > 0 && player.TestRealOverQuest() < running);
         foreach (KeyValuePair<AreaData.WeatherZone, WeatherData> w in WorldData.Weathers) {
-            if (w.Value.UpdateWeather(w.Key)) {
+            if (next.ValueHour != today.ValueHour && w.Value.UpdateWeather(w.Key)) {
                 WorldData.changedWeather = true;
             }
         }
         ThinkNPC.ExecuteNPC();
+        ThinkNPC.WorkNPC();
 
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         schedule.Check(next);
@@ -93,7 +96,7 @@ public partial class AreaRoot : AbstractRoot
 
     /// <summary>
     /// The main panel, with a button for each screen the area opens: the bag, shops, missions,
-    /// skills, costume, character slot, crafting, item book, delivery, parliament, rankings,
+    /// skills, costume, character slot, crafting, item book, delivery, parliament, rankings, houses,
     /// register, guide, caravan trips, premium, gems, arena and battle.
     /// </summary>
     public MainPanel AddMainPanel()
@@ -160,6 +163,8 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("VoteButton", "Vote", () => AddPanel<PolicyApprovalOrDisapprovalPanel>().Initialize(() => panel.RefleshButton(), null), null);
         panel.AddMainButton("RankingButton", "Kingdom ranking", () => AddPanel<KingdomRankingPanel>().Initialize(KingdomRankingPanel.Tab.Money), null);
         panel.AddMainButton("GunnerRankingButton", "Gunner ranking", () => AddPanel<GunnerRankingPanel>().Initialize(GunnerRankingPanel.Mode.Explore), null);
+        panel.AddMainButton("GunnerApplicantButton", "Gunner applicants", () => AddPanel<GunnerRankingPanel>().Initialize(GunnerRankingPanel.Mode.Applicant), null);
+        panel.AddMainButton("HouseButton", "Houses", () => AddPanel<HouseListPanel>().Initialize(), null);
         panel.AddMainButton("RegisterButton", "Register", () => AddPanel<RegisterPanel>().Initialize(), null);
         panel.AddMainButton("GuideButton", "Guide", () => AddPanel<GuideListPanel>().Initialize(), null);
         panel.AddMainButton("CaravanButton", "Caravan", () => OfflineData.Check(() => {

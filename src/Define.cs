@@ -277,6 +277,68 @@ public static class ZoneData
 		}
 		return 0;
 	}
+
+	/// <summary>
+	/// 立っている場所で採る（一回分）：採掘・薬草・植物の場所では当たり外れで決まる抽選表から一つ（流星の日の
+	/// 植物は星の花）、釣りの場所では時期と場所の補正つきで当たれば魚を一匹。採れたら採掘・薬草は探索の、
+	/// 植物・釣りは仕事のポイントになる。採る場所でなければ false
+	/// </summary>
+	public static bool Gather(HumanData man)
+	{
+		AreaName area = man.NowArea;
+		GameDate today = WorldData.SaveData.Today;
+		uint item = 0;
+		bool explore = false;
+		if (AreaData.IsContainsArea(AreaData.MineAreas, area))
+		{
+			item = drawItem(GetMineItemLotteryId(area, man.HitOrMiss(), man.IsAdult, man.IsStriker));
+			explore = true;
+		}
+		else if (AreaData.IsContainsArea(AreaData.HerbAreas, area))
+		{
+			item = drawItem(GetHerbItemLotteryId(area, man.HitOrMiss(), man.IsAdult, man.IsGunner));
+			explore = true;
+		}
+		else if (AreaData.IsContainsArea(AreaData.PlantAreas, area))
+		{
+			item = drawItem(today.IsStarDay ? GetStarFlowerItemLotteryId() : GetPlantItemLotteryId(area, man.HitOrMiss(), man.IsAdult));
+		}
+		else if (AreaData.IsAreaFishing(area))
+		{
+			List<MasterFishLottery> fish = Master.FishLottery;
+			if (man.HitOrMiss(GetFishingHitValue(area, today)) && fish.Count > 0)
+			{
+				item = fish[UnityUtility.Lottery(fish.ConvertAll(f => f.Rate).ToArray())].ItemId;
+			}
+		}
+		else
+		{
+			return false;
+		}
+		if (item != 0 && man.AddItem(item, 1) > 0)
+		{
+			if (explore)
+			{
+				man.AddExplorePoint(explorePointGather);
+			}
+			else
+			{
+				man.AddJobPoint(AreaData.IsAreaFishing(area) ? JobPointData.Type.Fishing : JobPointData.Type.Gather);
+			}
+		}
+		return true;
+	}
+
+	private const int explorePointGather = 10;
+
+	/// <summary>
+	/// 抽選表 id から品物を一つ引く（重みは rate）。表が無ければ 0
+	/// </summary>
+	private static uint drawItem(uint lotteryId)
+	{
+		List<MasterItemLottery> rows = Master.GetItemLotteryRecords(lotteryId);
+		return rows.Count == 0 ? 0 : rows[UnityUtility.Lottery(rows.ConvertAll(r => r.Rate).ToArray())].ItemId;
+	}
 }
 
 /// <summary>

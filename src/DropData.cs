@@ -19,6 +19,25 @@ public partial class DropData
         return d;
     }
 
+    /// <summary> 麦の種の品物 ID と、露店の置き場所の数 </summary>
+    public const uint WheatSeedItemId = 11;
+    const int bazaarPoints = 3;
+
+    /// <summary> 新しい日の品物を置く：前の日のものは片付け、24 日は麦の種、ほかの日は露店の品（値段のある品から） </summary>
+    public void PutDaily(GameDate today)
+    {
+        drops.Clear();
+        IsChanged = true;
+        if (today.ValueDay == 24) {
+            Add(Kind.Seed, WheatSeedItemId, 0);
+            return;
+        }
+        List<MasterItem> goods = Master.Item.FindAll(i => i.Price > 0 && !i.IsCharges && !i.IsMustNotHaveNPC);
+        for (int point = 0; point < bazaarPoints && goods.Count > 0; point++) {
+            Add(Kind.Bazaar, goods[UnityUtility.RangeRandom(0, goods.Count)].Id, point);
+        }
+    }
+
     /// <summary> Writes WorldData.DropData to its file; all tells a full save is under way </summary>
     public static bool Save(bool all)
     {

@@ -270,6 +270,9 @@ public partial class HumanData : AnimalData
 		}
 		AreaName old = family.HomeArea;
 		family.HomeArea = area;
+		// 移った家は空き家でなくなり、誰もいなくなった元の家は空き家になる
+		WorldData.areaFreeHouseNormal.Remove(area);
+		WorldData.PushFreeHouse(old, this);
 		WorldData.changeFreeHouse = true;
 		changeFlag = true;
 		setDisableSimleSavePC();

@@ -596,11 +596,28 @@ public class CompanyData
 	}
 
 	/// <summary>
-	/// 貨幣が変更された
+	/// 刻が変更された：新年の始まりは給料日（昨年の仕事ぶりで給料、商団の家庭への給付）で、組織の年替わり
+	/// （年をとった団員の引退、商団の順位替えと新年の支度）
 	/// </summary>
 	public void OnChangeKoku()
 	{
-    }
+		GameDate today = WorldData.SaveData.Today;
+		if (0 != today.ValueDay || GameDate.Hour.Night != today.ValueHour || GameDate.Koku.First != today.ValueKoku)
+		{
+			return;
+		}
+
+		int pay = CalcPayroll() + Farmers.FarmerSupportGold();
+		WorldData.TelopMessages.Append(string.Format(SystemTextExt.GetText(SystemText.TelopPayrollFormat), pay));
+
+		// 王と組織幹部（階級 A・B）は引退しない
+		foreach (HumanData man in ListHumans.FindAll(h => h.IsLiving && h.IsOld && !h.IsKing && FusionRank.A != h.RankGroup && FusionRank.B != h.RankGroup))
+		{
+			AdultNormalResignation(man);
+		}
+		Farmers.SortFarm(null);
+		Farmers.SetupNewYear();
+	}
 
 	/// <summary>
 	/// 日次データ生成

@@ -255,6 +255,7 @@ public static partial class Master
 	public static List<MasterVersion> Version { get { return Table<MasterVersion>.List; } }
 	public static List<MasterLocalNotice> LocalNotice { get { return Table<MasterLocalNotice>.List; } }
 	public static List<MasterItemFusion> ItemFusion { get { return Table<MasterItemFusion>.List; } }
+	public static List<MasterFishLottery> FishLottery { get { return Table<MasterFishLottery>.List; } }
 
 	public static List<MasterCostume> GetCostumeRecords() { return Table<MasterCostume>.List; }
 	public static List<MasterDungeon> GetDungeonRecords() { return Table<MasterDungeon>.List; }
@@ -282,6 +283,14 @@ public static partial class Master
 	public static List<MasterShop> GetShopRecords(uint shopId)
 	{
 		return Table<MasterShop>.List.FindAll(f => f.ShopId == shopId);
+	}
+
+	/// <summary>
+	/// 抽選表 id の行 (表の順)
+	/// </summary>
+	public static List<MasterItemLottery> GetItemLotteryRecords(uint id)
+	{
+		return Table<MasterItemLottery>.List.FindAll(f => f.Id == id);
 	}
 
 	public static List<MasterDistribution> GetDistributionRecords(uint categoryId)

@@ -1091,4 +1091,28 @@ public class ShopData
 		}
 		return (false);
 	}
+
+	/// <summary>
+	/// 住人の買い物（一回分）：市場では市場の店のどれかで、港の輸入店ではキャラバンで（戦士は武器を新調して）買い、
+	/// いらない物を売る。売れば仕事のポイント。店の場所でなければ false
+	/// </summary>
+	public static bool ShoppingNPC(HumanData man)
+	{
+		switch (AreaData.GetAreaType(man.NowArea))
+		{
+		case AreaData.AreaType.Market:
+			ChoiceRandomAndBuy(man, (uint)UnityUtility.RangeRandom(NormalShopIdMin, CaravanShopId), 1);
+			break;
+		case AreaData.AreaType.ImportShop:
+			ChoiceWeaponAndBuy(man, CaravanShopId);
+			break;
+		default:
+			return (false);
+		}
+		if (ChoiceItemAndSale(man))
+		{
+			man.AddJobPoint(JobPointData.Type.Sale);
+		}
+		return (true);
+	}
 }

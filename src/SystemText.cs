@@ -251,4 +251,8 @@ public enum SystemText
 	WeaponBlow,
 	WeaponShoot,
 	FullNameFormat,
+	TelopPayrollFormat,
+	TitleHouseList,
+	HouseLockedFormat,
+	HouseBuyConfirmFormat,
 }

@@ -325,4 +325,25 @@ public static class ThinkNPC
 		}
 		list = null;
 	}
+
+	/// <summary>
+	/// 住人の仕事（一時間に一度）：店のある場所では買い物と売却、採る場所では採集や釣り
+	/// </summary>
+	public static void WorkNPC()
+	{
+		if (WorldData.SaveData.Today.ValueKoku != GameDate.Koku.First)
+		{
+			return;
+		}
+		foreach (HumanData man in WorldData.Companys.ListHumans)
+		{
+			if (!man.IsPlayer && man.IsLiving && !man.IsHide && !man.IsBaby)
+			{
+				if (!ShopData.ShoppingNPC(man))
+				{
+					ZoneData.Gather(man);
+				}
+			}
+		}
+	}
 }
