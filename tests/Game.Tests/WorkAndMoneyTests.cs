@@ -52,14 +52,14 @@ public class WorkAndMoneyTests : IDisposable
 
     readonly List<HumanData> used = new List<HumanData>();
 
-    /// <summary>A commoner of the kingdom (not the player, not the king) who stands in the area.</summary>
+    /// <summary>A commoner of the kingdom (not the player, not the king) held in the area (as an event holds its guests).</summary>
     HumanData Resident(AreaName area)
     {
         HumanData man = WorldData.Companys.ListHumans.First(h => !h.IsPlayer && !h.IsKing && h.IsAdult && !used.Contains(h));
         used.Add(man);
         man.Company = HumanData.Group.People;
         man.CurrentJob = JobTitle.Index.People;
-        man.ChangeCurrentArea(area, false);
+        man.EventWarp(area);
         return man;
     }
 
@@ -126,10 +126,7 @@ public class WorkAndMoneyTests : IDisposable
         Assert.True(miner.ExplorePointLocal > 0);
         Assert.True(gunner.CountItem(1) + gunner.CountItem(8) == 1);      // herb or salve
         for (int h = 1; h < 200 && fisher.CountItem(13) + fisher.CountItem(2501) == 0; h++)
-        {
-            fisher.ChangeCurrentArea(AreaName.area_stonebridge, false);
             StepOnto(new GameDate(hour.Value + h * GameDate.KokuPerHour));
-        }
         Assert.Equal(1, fisher.CountItem(13) + fisher.CountItem(2501));
         Assert.Equal((int)JobPointData.Type.Fishing, fisher.JobPointLocal);
 
