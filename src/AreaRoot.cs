@@ -121,6 +121,7 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("SellButton", "Sell", () => AddPanel<ItemSaleListPanel>().Initialize(), null);
         panel.AddMainButton("BazaarButton", "Bazaar", () => openDropItem(WorldData.DropData.Drops[0]), () => WorldData.DropData != null && WorldData.DropData.Drops.Count > 0);
         panel.AddMainButton("GachaButton", "Gacha", () => drawGacha(GachaTicketId, "1"), null);
+        panel.AddMainButton("TradeButton", "Trade", () => AddShopPanel(200, null), null);
         panel.AddMainButton("GemShopButton", "Gem shop", () => AddShopPanel(ShopData.DefaultChargesShopId, null), null);
         panel.AddMainButton("GemBuyButton", "Buy gems", () => AddGemBuyListPanel(), null);
         panel.AddMainButton("MissionButton", IsMissionProgressBlink ? "Missions (!)" : "Missions", () => {
@@ -233,7 +234,7 @@ public partial class AreaRoot : AbstractRoot
     public void OpenNews()
     {
         if (news == null) {
-            new GameObject("FelloPush").AddComponent<FelloPush>();
+            new GameObject("FelloPush").AddComponent<FelloPush>().ServiceUrl = HttpRequest.ServerUrl;
             news = new GameObject("MessageController").AddComponent<MessageController>();
             news.MessageLauncherTransform = uiNode("Launcher", news.transform);
             RectTransform launcher = uiNode("Button", uiNode("Container", news.MessageLauncherTransform));

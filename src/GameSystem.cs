@@ -179,6 +179,9 @@ public partial class GameSystem : MonoBehaviour
     IEnumerator Start()
     {
         StartupState = "assets";
+        if (SaveDataInfo.IsNeedCacheClear) {
+            AssetBundleManager.Reset();
+        }
         AssetBundleManager.StartPreLoad();
         while (!AssetBundleManager.IsPreloadFinished) {
             yield return null;

@@ -439,9 +439,6 @@ public partial class HumanData : AnimalData
 			return false;
 		}
 		AddFatigue(-what.EffectValue);
-		if (IsView) {
-			HumanObject.StartEatLunchAction();
-		}
 		return true;
 	}
 

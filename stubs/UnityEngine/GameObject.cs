@@ -100,6 +100,11 @@ namespace UnityEngine
                 foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (rt != null && GetComponent(rt) == null && !rt.IsAbstract) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(type, true);
+            // Serialized arrays and lists start empty, as the engine gives them.
+            foreach (var f in Object.InstanceFields(type))
+                if ((f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    && !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(c) == null)
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             c.ResetEngineState(this);
             comps.Add(c);
             c.EngineAdded();

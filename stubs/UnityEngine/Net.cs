@@ -193,7 +193,10 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(120) };
         readonly CancellationTokenSource cts = new CancellationTokenSource();
-        volatile bool done;
+        volatile bool finished;
+        // A cache hit is done from the next frame on, as in the engine.
+        readonly int doneFrame;
+        bool done => finished && Time.frameCount >= doneFrame;
         byte[] body = new byte[0];
         string err;
         Dictionary<string, string> headersIn = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -211,7 +214,7 @@ namespace UnityEngine
         WWW(string url, byte[] post, Dictionary<string, string> headers, string cacheKey)
         {
             this.url = url; this.cacheKey = cacheKey;
-            if (cacheKey != null) { lock (Caching.cache) if (Caching.cache.TryGetValue(cacheKey, out var b)) { body = b; done = true; return; } }
+            if (cacheKey != null) { lock (Caching.cache) if (Caching.cache.TryGetValue(cacheKey, out var b)) { body = b; doneFrame = Time.frameCount + 1; finished = true; return; } }
             Task.Run(() => Send(post, headers));
         }
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) => new WWW(url, null, null, url + "#" + hash);
@@ -246,7 +249,7 @@ namespace UnityEngine
             }
             catch (OperationCanceledException) { err = "Aborted"; }
             catch (Exception e) { err = e.InnerException?.Message ?? e.Message; }
-            finally { done = true; }
+            finally { finished = true; }
         }
 
         public bool isDone => done;

@@ -186,7 +186,8 @@ namespace UnityEngine
             if (type.IsSerializable && type.Namespace != "System" && !type.FullName.StartsWith("System."))
             {
                 var copy = CloneObj(v);
-                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                for (var t = type; t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var fv = f.GetValue(copy); var nf = CopyValue(fv, map, depth + 1);
                     if (!ReferenceEquals(fv, nf)) f.SetValue(copy, nf);

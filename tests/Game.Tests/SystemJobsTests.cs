@@ -413,34 +413,4 @@ public class SystemJobsTests : IDisposable
         panel.BuyGemButtonClick();
         Assert.NotNull(Panel<GemBuyListPanel>());
     }
-
-    [Fact]
-    public void A9_NewsInboxListsNoticesAndOpensOneInTheWebView()
-    {
-        var root = Start();
-        FelloPush.ClearAll();
-        FelloPush.Deliver("m1", "Festival", "http://127.0.0.1/news/1", new DateTime(2017, 3, 1, 9, 0, 0));
-        FelloPush.Deliver("m2", "Maintenance", "http://127.0.0.1/news/2", new DateTime(2017, 3, 2, 9, 0, 0));
-        Tap(root.MainPanel, "NewsButton");
-        var mc = Panel<MessageController>();
-        var titles = mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Text>().Where(t => t.name == "Title").Select(t => t.text).ToList();
-        Assert.Equal(new[] { "Maintenance", "Festival" }, titles);
-        var launcherText = mc.MessageLauncherTransform.GetComponentInChildren<UnityEngine.UI.Text>(true);
-        Assert.EndsWith("(未読 2 件)", launcherText.text);
-
-        UICamera.Click(mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>()[1].gameObject);
-        Frames(2);
-        var web = mc.MessageDetailTransform.GetComponentInChildren<WebViewObject>();
-        Assert.Equal("http://127.0.0.1/news/1", web.Url);
-        Assert.True(web.Visible);
-        Assert.EndsWith("(未読 1 件)", launcherText.text);
-        mc.CloseView();
-        Frames(2);
-        Assert.False(web.Visible);
-        Assert.True(mc.MessageListTransform.gameObject.activeSelf);
-        Tap(root.MainPanel, "NewsButton");   // made once
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<MessageController>());
-        Assert.Throws<ArgumentException>(() => mc.OpenView(0));
-        FelloPush.ClearAll();
-    }
 }

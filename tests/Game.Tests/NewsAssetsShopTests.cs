@@ -1,0 +1,139 @@
+using System.Threading;
+
+/// <summary>Jobs A9, J7, J2, J4, D5, D6, D3 of issue 17, run as the host runs them: the start-up against the server stand-in, then taps.</summary>
+public class NewsAssetsShopTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "newsassets_" + Guid.NewGuid().ToString("N"));
+    readonly GameServer.Server server;
+
+    public NewsAssetsShopTests()
+    {
+        PlayerLoop.Reset();
+        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
+        server = TestScene.StartServer(dir);
+        User.Load();                                   // the statics of an earlier world go
+    }
+
+    public void Dispose()
+    {
+        TestScene.StopServer(server);
+        Master.ClearCash();
+    }
+
+    static void RunUntil(Func<bool> done)
+    {
+        var end = DateTime.Now.AddSeconds(60);
+        while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
+        Assert.True(done(), "timed out");
+    }
+
+    static AreaRoot Start()
+    {
+        PlayerLoop.Reset();
+        new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 4;
+        RunUntil(() => GameSystem.Instance.IsStarted);
+        PlayerLoop.Run(0.1f);
+        return AreaRoot.FindAreaRoot();
+    }
+
+    static T Panel<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(p => p.gameObject.activeInHierarchy);
+
+    static void Tap(Component panel, string button)
+    {
+        UICamera.Click(panel.GetComponentsInChildren<Transform>().Last(c => c.name == button).gameObject);
+        PlayerLoop.Run(0.2f);
+    }
+
+    [Fact]
+    public void A9_J7_TheInboxListsTheServersNoticesAndEachRowOpensItsOwnPage()
+    {
+        Tap(Start().MainPanel, "NewsButton");
+        var mc = Panel<MessageController>();
+        Func<UnityEngine.UI.Button[]> rows = () => mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>();
+        RunUntil(() => rows().Length == 2);
+        Assert.Equal(new[] { "Maintenance on 3/20", "Spring festival in the kingdom" }, rows().Select(r => r.transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text));
+        var launcher = mc.MessageLauncherTransform.GetComponentInChildren<UnityEngine.UI.Text>(true);
+        Assert.EndsWith("(未読 2 件)", launcher.text);
+
+        UICamera.Click(rows()[0].gameObject);
+        PlayerLoop.Run(0.2f);
+        Assert.Equal(HttpRequest.ServerUrl + "web/news_maintenance.html", mc.MessageDetailTransform.GetComponentInChildren<WebViewObject>().Url);
+        RunUntil(() => launcher.text.EndsWith("(未読 1 件)"));   // the fetch after the read mark keeps it
+    }
+
+    [Fact]
+    public void J2_ACachedBundleReachesItsCaller()
+    {
+        Start();
+        UnityEngine.Object clip = null;
+        GameSystem.Instance.AssetBundleManager.LoadAudio("se_ok", a => clip = a);   // preloaded: in the download cache
+        RunUntil(() => clip != null);
+        clip = null;
+        GameSystem.Instance.AssetBundleManager.LoadAudio("se_ok", a => clip = a);   // and no longer pending
+        RunUntil(() => clip != null);
+        Assert.IsType<AudioClip>(clip);
+    }
+
+    [Fact]
+    public void J4_TheCacheClearFlagEmptiesTheDownloadCacheAtStart()
+    {
+        Start();
+        bool loaded = false;
+        GameSystem.Instance.AssetBundleManager.LoadAudio("bgm_extra", a => loaded = true);
+        RunUntil(() => loaded);
+        long cached = Caching.spaceOccupied;
+        GameSystem.Instance.SaveDataInfo.IsNeedCacheClear = true;
+        GameSystem.Instance.SaveDataInfo.Save();
+        Start();
+        Assert.True(Caching.spaceOccupied < cached);   // the preload only
+        Assert.False(GameSystem.Instance.SaveDataInfo.IsNeedCacheClear);
+    }
+
+    [Fact]
+    public void D5_AnEquippedItemsDetailsOpenInTheBag()
+    {
+        var root = Start();
+        HumanData pc = WorldData.PlayerData;
+        pc.AddItem(5001, 1);
+        Assert.True(pc.UseItem(5001u));                // the bait is worn
+        Tap(root.MainPanel, "BagButton");
+        var bag = Panel<ItemBagPanel>();
+        PlayerLoop.Exceptions.Clear();
+        UICamera.Click(bag.EquipItemPanel.GetComponentsInChildren<ItemListCell>().Single(c => c.Item.Id == 5001).gameObject);
+        PlayerLoop.Run(0.2f);
+        Assert.Empty(PlayerLoop.Exceptions);
+        Assert.Equal(5001u, bag.EquipItemDetailsPanel.GetComponent<ItemInfoDrawer>().Item.Id);
+    }
+
+    [Fact]
+    public void D6_FoodOnTheShownPlayerCostsOneUnitAndGivesOneEffect()
+    {
+        Start();
+        HumanData pc = WorldData.PlayerData;
+        pc.AddFatigue(50);
+        int fatigue = pc.Fatigue, bread = pc.CountItem(100);
+        Assert.True(pc.UseItem(100u));
+        PlayerLoop.Run(3f);
+        Assert.Equal(bread - 1, pc.CountItem(100));
+        Assert.Equal(fatigue - 10, pc.Fatigue);
+    }
+
+    [Fact]
+    public void D3_D5_AmberTradesInTheTradeShopAndChargeItemsAreSpecialItems()
+    {
+        var root = Start();
+        HumanData pc = WorldData.PlayerData;
+        pc.AddItem(AreaRoot.AmberItemId, 3);
+        Tap(root.MainPanel, "BagButton");
+        Assert.DoesNotContain(Panel<ItemBagPanel>().GetComponentsInChildren<ItemBagListCell>(), c => c.Item.IsCharges);
+        Tap(Panel<ItemBagPanel>(), "SpecialItemButton");
+        Assert.Contains(Panel<SpecialItemListPanel>().GetComponentsInChildren<ItemListCell>(), c => c.Item.Id == AreaRoot.AmberItemId);
+
+        Tap(root.MainPanel, "TradeButton");
+        Assert.Equal(3, Panel<ShopPanel>().GetComponentsInChildren<ShopBuyListCell>().Length);
+        Tap(Panel<ShopPanel>(), "ShopBuyListCell0");   // an arena ticket for 3 amber
+        Tap(Panel<ShopBuyConfirmPanel>(), "BuyButton");
+        Assert.Equal(1, pc.CountItem(4700));
+        Assert.Equal(0, pc.CountItem(AreaRoot.AmberItemId));
+    }
+}
