@@ -51,7 +51,7 @@ public class NewsAssetsShopTests : IDisposable
         var mc = Panel<MessageController>();
         Func<UnityEngine.UI.Button[]> rows = () => mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>();
         RunUntil(() => rows().Length == 2);
-        Assert.Equal(new[] { "Maintenance on 3/20", "Spring festival in the kingdom" }, rows().Select(r => r.transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text));
+        Assert.Equal(new[] { "Maintenance on March 20", "Spring festival in the kingdom" }, rows().Select(r => r.transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text));
         var launcher = mc.MessageLauncherTransform.GetComponentInChildren<UnityEngine.UI.Text>(true);
         Assert.EndsWith("(未読 2 件)", launcher.text);
 
