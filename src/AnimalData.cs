@@ -20,6 +20,7 @@ public partial class AnimalData
 		Human,
 		Lada,
 		Mofu,
+		Steward,
 	}
 
 	/// <summary>
@@ -233,6 +234,9 @@ public partial class AnimalData
 		if (code == TribeCode.Human) {
 			return HumanData.Load5792();
 		}
+		if (code == TribeCode.Steward) {
+			return new StewardData(code);
+		}
 		return new MonsterData(code);
 	}
 
@@ -383,15 +387,66 @@ public partial class AnimalData
 	}
 
 	/// <summary>
-	/// NPCの行動を一歩進める。stopped の時は目的地に直接着く。動いたら true
+	/// NPCの行動を一歩進める（一刻に一つ隣のエリアへ）。stopped の時は目的地に直接着く。
+	/// 目的地に着いている住人は次の行き先を決める。動いたか行き先が決まったら true
 	/// </summary>
 	public bool UpdateActionNPC(bool stopped)
 	{
 		AreaName goal = GoalArea;
+		if ((goal.IsUnknown() || nowArea.IsEqual(goal) || WorldData.SaveData.Today.IsNight) && choiceNextArea()) {
+			return true;
+		}
 		if (goal.IsUnknown() || nowArea.IsEqual(goal)) {
 			return false;
 		}
+		if (!stopped && StoppedTime(WorldData.SaveData.Today) < 1) {
+			return false;
+		}
 		ChangeCurrentArea(stopped ? goal : nextArea(nowArea, goal), true);
+		HumanData man = GetHuman;
+		if (nowArea.IsEqual(goal)) {
+			// 着いた時から休む。散歩の行き先に着いた住人は探索ポイントを得る
+			UpdateTimer(WorldData.SaveData.Today);
+			if (man != null && !man.IsPlayer && !man.TestHome(goal)) {
+				man.AddExplorePoint(AreaData.IsDungeon(goal) ? 10 : 1);
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// 住人の次の行き先: 夜は（前の日の催しも終わって）家にいるか寝床へ帰り、昼は着いてから二刻
+	/// 休んで混んでいない場所へ歩く（戦う人は時々ダンジョンへ）。プレイヤー、催しの客、赤ちゃんは
+	/// 決めない。行き先が変わったら true
+	/// </summary>
+	private bool choiceNextArea()
+	{
+		HumanData man = GetHuman;
+		GameDate today = WorldData.SaveData.Today;
+		if (man == null) {
+			return false;
+		}
+		if (today.IsNight) {
+			isEvent = false;
+		}
+		if (man.IsPlayer || isEvent || man.IsBaby || man.IsFetus) {
+			return false;
+		}
+		AreaName next = AreaName.unknown;
+		if (today.IsNight) {
+			next = man.IsArrivedHome ? nowArea : man.BedArea;
+		} else if (StoppedTime(today) >= 2) {
+			if ((man.IsFighter || man.IsGunner) && UnityUtility.RangeRandom(0, 3) == 0) {
+				next = AreaData.ChoiceRandomDungeon(man);
+			} else {
+				next = AreaData.LotteryRandomArea(AreaData.FreeRandomAreas(man));
+			}
+		}
+		if (next.IsUnknown() || next.IsEqual(GoalArea)) {
+			return false;
+		}
+		actionData.Action = ActionData.ActionCode.FreeRandom;
+		actionData.TargetArea = next;
 		return true;
 	}
 

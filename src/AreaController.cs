@@ -49,6 +49,8 @@ public partial class AreaController : AbstractController
         if (!player.NowArea.IsEqual(ShownArea)) {
             ReloadMapParts();
             GameSystem.Instance.AudioManager.PlayBGM(WorldData.SaveData.Today.IsNight ? AreaData.GetAreaNightBGM(ShownArea) : AreaData.GetAreaBGM(ShownArea));
+        } else if (IsChangedActiveList) {
+            ReloadMapParts();
         }
     }
 

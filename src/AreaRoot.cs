@@ -44,11 +44,36 @@ public partial class AreaRoot : AbstractRoot
         if (gs.IsPause || gs.IsNowSaving) {
             return;
         }
-        ThinkNPC.BackgroundNPC();
         kokuTimer += Time.deltaTime;
+        thinkNPC();
         while (kokuTimer >= SecondsPerKoku) {
             kokuTimer -= SecondsPerKoku;
             NextKoku();
+        }
+    }
+
+    private int frames;
+    private float frameSeconds;
+
+    /// <summary>
+    /// The residents of the area think: while the views are paused behind a screen or the clock
+    /// skips ahead (more than one koku in a frame) a fixed budget, else one that follows the frame
+    /// rate (WorldData.FrameCount, the frames of the last second).
+    /// </summary>
+    private void thinkNPC()
+    {
+        frames++;
+        frameSeconds += Time.unscaledDeltaTime;
+        if (frameSeconds >= 1f) {
+            WorldData.FrameCount = frames;
+            frames = 0;
+            frameSeconds -= 1f;
+        }
+        WorldData.IsSkipping = kokuTimer >= 2f * SecondsPerKoku;
+        if (WorldData.IsSkipping || WorldData.IsPauseAnimals) {
+            ThinkNPC.BackgroundNPC();
+        } else {
+            ThinkNPC.EscapeNPC();
         }
     }
 
@@ -128,8 +153,8 @@ public partial class AreaRoot : AbstractRoot
             AddPanel<MissionListPanel>().Initialize(null);
         }, null);
         panel.AddMainLabel("MissionProgressLabel", () => IsMissionProgressBlink ? "Mission progress!" : "");
-        panel.AddMainButton("TavernButton", "Tavern", () => AddPanel<QuestTalkPanel>().Initialize(new StewardData(StewardData.Group.Tavern)), null);
-        panel.AddMainButton("LibraryButton", "Library", () => AddPanel<QuestTalkPanel>().Initialize(new StewardData(StewardData.Group.Library)), null);
+        panel.AddMainButton("TavernButton", "Tavern", () => AddPanel<QuestTalkPanel>().Initialize(StewardData.Find(StewardData.Group.Tavern)), null);
+        panel.AddMainButton("LibraryButton", "Library", () => AddPanel<QuestTalkPanel>().Initialize(StewardData.Find(StewardData.Group.Library)), null);
         panel.AddMainButton("SkillButton", "Skills", () => AddPanel<SkillSetPanel>().Initialize(), null);
         panel.AddMainButton("CostumeButton", "Costume", () => AddPanel<CostumeChangePanel>().Initialize(WorldData.PlayerData), null);
         panel.AddMainButton("CharacterSlotButton", "Character slot", () => {

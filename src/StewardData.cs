@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>酒場・図書館の支配人</summary>
+/// <summary>酒場・図書館の支配人（組ごとに一人、世界の生き物として保存される）</summary>
 public partial class StewardData : AnimalData
 {
 	public enum Group
@@ -15,10 +15,41 @@ public partial class StewardData : AnimalData
 
 	public StewardData(Group company)
 	{
+		Tribe = TribeCode.Steward;
 		this.company = company;
+	}
+
+	/// <summary>ロード</summary>
+	public StewardData(TribeCode code) : base(code)
+	{
 	}
 
 	public Group Company { get { return company; } }
 
 	public override string Name { get { return company.ToString(); } }
+
+	/// <summary>支配人のいる場所</summary>
+	public override AreaName HomeArea { get { return company == Group.Tavern ? AreaName.area_tavern1 : AreaName.area_library; } }
+
+	protected override void save5792Extra()
+	{
+		SaveManager.Write((byte)company);
+	}
+
+	protected override void load5792Extra()
+	{
+		company = (Group)SaveManager.ReadByte();
+	}
+
+	/// <summary>その組の支配人。まだいなければ自分の場所に置く</summary>
+	public static StewardData Find(Group company)
+	{
+		AnimalData steward = WorldData.ListAnimals.Find(a => a.IsSteward && a.GetSteward.company == company);
+		if (steward == null) {
+			steward = new StewardData(company);
+			steward.ChangeCurrentArea(steward.HomeArea, true);
+			WorldData.ListAnimals.Add(steward);
+		}
+		return steward.GetSteward;
+	}
 }
