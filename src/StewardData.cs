@@ -41,7 +41,7 @@ public partial class StewardData : AnimalData
 		company = (Group)SaveManager.ReadByte();
 	}
 
-	/// <summary>その組の支配人。まだいなければ自分の場所に置く</summary>
+	/// <summary>その組の支配人。まだいなければ自分の場所に置く（簡易セーブには入らないので次は全体セーブ）</summary>
 	public static StewardData Find(Group company)
 	{
 		AnimalData steward = WorldData.ListAnimals.Find(a => a.IsSteward && a.GetSteward.company == company);
@@ -49,6 +49,7 @@ public partial class StewardData : AnimalData
 			steward = new StewardData(company);
 			steward.ChangeCurrentArea(steward.HomeArea, true);
 			WorldData.ListAnimals.Add(steward);
+			WorldData.SetDisableSimleSavePC();
 		}
 		return steward.GetSteward;
 	}
