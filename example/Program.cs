@@ -42,7 +42,8 @@ public static class Program
             }
             Console.Write(output);
         }
-        // What the game still sends (a save upload, analytics) reaches the server before the end.
+        // The player leaves the game (it saves itself); what it still sends (a save upload, analytics) reaches the server before the end.
+        PlayerLoop.Quit();
         run(0f);
         if (server != null) {
             server.Dispose();

@@ -268,7 +268,11 @@ public partial class AbstractRoot : MonoBehaviour
 
     public void AddPremiumPanel(PremiumPanel.Mode mode, AbstractPanel.CloseDelegate closeDelegate)
     {
-        AddPanel<PremiumPanel>().Initialize(mode, closeDelegate);
+        PremiumPanel panel = AddPanel<PremiumPanel>();
+        // The limit and the time left are parts of the member's view.
+        panel.LimitTimeLabel.transform.SetParent(panel.PremiumObject.transform, false);
+        panel.RemainTimeLabel.transform.SetParent(panel.PremiumObject.transform, false);
+        panel.Initialize(mode, closeDelegate);
     }
 
     public void AddProfilePanel(HumanData human, AbstractPanel.CloseDelegate closeDelegate)

@@ -181,6 +181,7 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("GiftBoxButton", "Gift box", () => AddPanel<GiftBoxPanel>().Initialize(), null);
         panel.AddMainButton("PremiumButton", "Premium", () => AddPremiumPanel(PremiumPanel.Mode.Info, null), null);
         panel.AddMainButton("SaveButton", "Save", () => GameSystem.Instance.StartSaveProc(null, null, true, true), null);
+        panel.AddMainButton("AccountButton", "Account", () => AddPanel<AccountPanel>().Initialize(), null);
         return panel;
     }
 
@@ -266,10 +267,28 @@ public partial class AreaRoot : AbstractRoot
         return t;
     }
 
-    /// <summary>The gems are spent on the running trip, then the server ends it and puts its gift in the gift box.</summary>
     private void forceEndOfflineAction(LoginbonusData data)
     {
-        ValbenixGem.SetUse(-data.NeedForceEndGem, new OfflineData.OfflineInfo(data.OfflineGift).ID, 0);
+        StartCoroutine(forceEndAfterMaintenanceCheck(data));
+    }
+
+    /// <summary>
+    /// After the maintenance check that the panel asked for (refused during maintenance), the gems
+    /// are spent on the running trip, then the server ends it and puts its gift in the gift box.
+    /// </summary>
+    private System.Collections.IEnumerator forceEndAfterMaintenanceCheck(LoginbonusData data)
+    {
+        while (!ValbenixGem.refCheckMaintenance.IsFinished) {
+            yield return null;
+        }
+        if (ValbenixGem.IsMaintenance) {
+            AddAlertPanel(AlertType.Normal, SystemText.GemShopMaintenance.GetText(), new AlertPanel.ButtonParam(SystemText.Close.GetText(), null, null, true, AtlasImage.button_foot_green));
+            yield break;
+        }
+        uint id = new OfflineData.OfflineInfo(data.OfflineGift).ID;
+        if (ValbenixGem.SetUse(-data.NeedForceEndGem, id, 0)) {
+            ValbenixKPI.SendExpressCaravan(id, data.LeftMinute, data.NeedForceEndGem);
+        }
         new BonusRequest(BonusRequest.GiftMode.OfflineFinal, req => WorldData.CleanOfflineCache(), null);
     }
 

@@ -947,6 +947,18 @@ public static class ValbenixGem
     {
         refCheckMaintenance = new MasterRequest(Master.Type.Version);
     }
+    /// <summary>
+    /// Gem sales are closed until the Version row that SetReady asked for has come, when it could
+    /// not be had, and while it says maintenance.
+    /// </summary>
+    public static bool IsMaintenance
+    {
+        get
+        {
+            return null == refCheckMaintenance || HttpRequest.ReqCondition.Done != refCheckMaintenance.Condition
+                || Master.Version.Exists(v => v.IsMaintenance);
+        }
+    }
 
     private static bool isErrorSave;
     private static actGem retryKey = actGem.unknown;

@@ -150,6 +150,8 @@ public partial class GameSystem : MonoBehaviour
         DontDestroyOnLoad(gameObject);
 
         IsDebugMode = Environment.GetEnvironmentVariable("GAME_DEBUG") == "1";
+        // The analytics send its third word.
+        WorldData.AppVersion = "App version " + Application.version;
         SaveDataInfo = LocalSaveData.Load();
         FileManager = new FileManager();
         AssetBundleManager = gameObject.AddComponent<AssetBundleManager>();
@@ -167,12 +169,28 @@ public partial class GameSystem : MonoBehaviour
 
     /// <summary>
     /// The device sends the game to the background: the world pauses, unless a store screen has
-    /// turned the pause panel off.
+    /// turned the pause panel off, and it is saved.
     /// </summary>
     void OnApplicationPause(bool pause)
     {
         if (disablePausePanelCount == 0) {
             IsPause = pause;
+        }
+        if (pause) {
+            saveOnLeave();
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        saveOnLeave();
+    }
+
+    /// <summary>The game is left (to the background, or closed): the world is saved at once, as no later frame may come.</summary>
+    private void saveOnLeave()
+    {
+        if (IsStarted) {
+            WorldData.Save();
         }
     }
 
@@ -401,33 +419,62 @@ public partial class GameSystem : MonoBehaviour
     /// </summary>
     public void StartSaveProc(Action ok, Action ng, bool toServer, bool show)
     {
-        StartCoroutine(saveProc(ok, ng, toServer, WorldData.Save));
+        StartCoroutine(saveProc(ok, ng, toServer, show, WorldData.functionsSaveProc));
     }
 
     /// <summary>Starts the player's quick save.</summary>
     public void StartLocalSavePcProc(bool show)
     {
-        StartCoroutine(saveProc(null, null, false, () => WorldData.SavePC(true, show)));
+        StartCoroutine(saveProc(null, null, false, show, WorldData.functionsLocalSavePC));
     }
 
-    private IEnumerator saveProc(Action ok, Action ng, bool toServer, Func<bool> save)
+    /// <summary>
+    /// A save pass of the given steps. IsNowSaving holds the world and every other save from its
+    /// start to its end (the server's answer too), and with show the loading sign stands as long.
+    /// A full save that succeeds turns quick saving back on, as WorldData.Save does.
+    /// </summary>
+    private IEnumerator saveProc(Action ok, Action ng, bool toServer, bool show, WorldData.funcSaveProc[] steps)
     {
         while (IsNowSaving) {
             yield return null;
         }
         IsNowSaving = true;
+        AbstractRoot root = show ? AbstractRoot.Find() : null;
+        if (root != null) {
+            root.AddNowLoadingPanel();
+            root.AutoNowLoading = false;
+        }
         yield return null;
-        IsNowSaving = false;
-        bool result = save();
+        bool result = true;
+        if (toServer || WorldData.IsNeedSave()) {
+            WorldData.SaveProcInitialyze(toServer);
+            foreach (WorldData.funcSaveProc step in steps) {
+                result = step();
+                if (!result) {
+                    WorldData.saveTempCheck++;
+                    break;
+                }
+            }
+            WorldData.SaveProcFinalyze(toServer, result);
+            if (result) { WorldData.alreadySavedVersion = true; }
+        }
+        if (result && steps == WorldData.functionsSaveProc) {
+            WorldData.OkSimpleCB();
+        }
         if (result && toServer) {
             UserItemWriteRequest.SaveChages(true);
             UserSkillWriteRequest.SaveSkill();
+            UserWeaponWriteRequest.SaveWeapon();
             HttpRequest upload = new ServerSaveRequest(null, null);
             while (!upload.IsFinished) {
                 yield return null;
             }
             result = upload.Condition == HttpRequest.ReqCondition.Done;
         }
+        if (root != null) {
+            root.AutoNowLoading = true;
+        }
+        IsNowSaving = false;
         if (result) {
             if (ok != null) { ok(); }
         } else {

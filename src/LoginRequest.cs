@@ -21,6 +21,8 @@ public class LoginRequest : HttpRequest
     {
         string key = "boost_limit_date";
         WorldData.InitBoostCom(Response.ContainsKey(key) ? (string)Response[key] : null);
+        // The account logged in with, and the server's id for it (the analytics and the gem records carry them).
+        WorldData.SaveAccount(UnityEngine.PlayerPrefs.GetString("user_name"), UnityEngine.PlayerPrefs.GetString("user_pass"), -1, Response.ContainsKey("user_id") ? Response["user_id"] : null, false);
         ValbenixGem.Login(Response);
         base.success();
     }

@@ -31,6 +31,11 @@ public partial class LoginbonusData
 	public int NeedForceEndGem { get { return (int)Math.Ceiling(leftSec / 60.0 / MinutesPerGem); } }
 
 	/// <summary>
+	/// 残り (分)
+	/// </summary>
+	public int LeftMinute { get { return (int)Math.Ceiling(leftSec / 60.0); } }
+
+	/// <summary>
 	/// 旅の中身 (OfflineData.OfflineInfo の元)
 	/// </summary>
 	public object OfflineGift { get { return json.ContainsKey("gift") ? json["gift"] : null; } }

@@ -184,7 +184,7 @@ public class ShopBuyConfirmPanel : AbstractPanel {
                 // If gems are short, an alert with Back and Yes is shown; Yes opens the gem
                 // purchase list through gemBuyButtonClick.
                 if (isBuy) {
-                    buy();
+                    StartCoroutine( buyAfterMaintenanceCheck() );
                 } else {
                     System.Collections.Generic.List<AlertPanel.ButtonParam> prmList = new System.Collections.Generic.List<AlertPanel.ButtonParam>();
                     prmList.Add( new AlertPanel.ButtonParam( SystemTextExt.GetText( SystemText.Back ), gameObject, "alertCloseButtonClick", true,
@@ -198,6 +198,21 @@ public class ShopBuyConfirmPanel : AbstractPanel {
                 break;
         }
     }
+    /// <summary>A gem sale waits for the maintenance check that Initialize asked for, and is refused during maintenance.</summary>
+    private System.Collections.IEnumerator buyAfterMaintenanceCheck() {
+        NGUIUtility.UIButtonSetEnabled( BuyButton, false );
+        while (!ValbenixGem.refCheckMaintenance.IsFinished) {
+            yield return null;
+        }
+        if (ValbenixGem.IsMaintenance) {
+            Root.AddAlertPanel( AbstractRoot.AlertType.Normal, SystemTextExt.GetText( SystemText.GemShopMaintenance ),
+                new AlertPanel.ButtonParam( SystemTextExt.GetText( SystemText.Close ), null, null, true, AtlasImage.button_foot_green ), (string)null, true );
+        } else {
+            buy();
+        }
+        updateButton();
+    }
+
     /// <summary>ジェム購入ボタンクリックイベント</summary>	
     private void gemBuyButtonClick() {
         Root.AddGemBuyListPanel( gemCountChanged );

@@ -251,4 +251,8 @@ public enum SystemText
 	WeaponBlow,
 	WeaponShoot,
 	FullNameFormat,
+	GemShopMaintenance,
+	Account,
+	AccountRenamed,
+	AccountRenameError,
 }

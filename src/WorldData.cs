@@ -361,6 +361,8 @@ public static partial class WorldData {
 			}
             ListAnimals.RemoveAll(a => a.IsStockSave || list.Exists(b => b.AnimalId == a.AnimalId));
             ListAnimals.AddRange(list);
+			// The overlay stands in no full save yet: the next full save writes it (and only then drops the quick save).
+			AnimalData.IsChanged = true;
 			// 処理したので、開放
 			list = null;
 			// The cached human and player may point to replaced objects, so they are cleared and

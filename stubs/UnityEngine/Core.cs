@@ -192,7 +192,7 @@ namespace UnityEngine
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string temporaryCachePath { get { var p = Path.Combine(Path.GetTempPath(), "GameCache"); Directory.CreateDirectory(p); return p; } }
         public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("Application.OpenURL: " + url); }
-        public static void Quit() { QuitRequested = true; quitting?.Invoke(); }
+        public static void Quit() { QuitRequested = true; PlayerLoop.Broadcast("OnApplicationQuit", null); quitting?.Invoke(); }
         public static void Quit(int exitCode) => Quit();
         [Obsolete] public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
         [Obsolete] public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;

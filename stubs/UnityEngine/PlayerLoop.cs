@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Host API: plays Unity's frame loop. Frame() runs one frame, Run() runs frames for some game time,
-    /// Reset() clears the whole scene (for tests), SceneRoots lists the scene's root objects.
+    /// Reset() clears the whole scene (for tests), Quit() leaves the game, SceneRoots lists the scene's root objects.
     /// </summary>
     public static class PlayerLoop
     {
@@ -110,6 +110,19 @@ namespace UnityEngine
                 SceneManagement.SceneManager.ProcessPending();
             }
             finally { InFrame = false; inEndOfFrame = false; }
+        }
+
+        /// <summary>Host API: the player leaves the game: it goes to the background (OnApplicationPause(true)), then Application.Quit.</summary>
+        public static void Quit()
+        {
+            Broadcast("OnApplicationPause", true);
+            Application.Quit();
+        }
+
+        /// <summary>A message to every script of the active objects (application messages).</summary>
+        internal static void Broadcast(string name, object arg)
+        {
+            foreach (var g in LiveObjects().Where(g => g.activeInHierarchy).ToList()) SendTo(g, name, arg);
         }
 
         public static void Reset()

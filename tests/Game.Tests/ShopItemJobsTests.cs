@@ -141,7 +141,7 @@ public class ShopItemJobsTests : IDisposable
         Panel<ShopBuyConfirmPanel>().Close();
         Cell("ChargesShopListCell", 3);                // Gacha Ticket, 30 gems
         Tap("BuyButton");
-        Assert.Equal(20, ValbenixGem.GetGemCount());
+        Until(() => ValbenixGem.GetGemCount() == 20);  // the sale waits for the maintenance check
         Assert.Equal(1, User.Item.Single(i => i.ItemId == AreaRoot.GachaTicketId).Count);
         Assert.Equal("You bought Gacha Ticket x1.", Text("MessageLabel"));
     }
@@ -300,6 +300,7 @@ public class ShopItemJobsTests : IDisposable
         Panel<AlertPanel>().Close();
         Tap("GemShopButton"); Tap("Tab2Button");
         Cell("ChargesShopListCell", 3); Tap("BuyButton");
+        Until(() => ValbenixGem.GetGemCount() == 20);  // the sale waits for the maintenance check
         Tap("GachaButton");
         Until(() => Panel<ItemGetPanel>() != null);
         Assert.Equal(0, User.Item.Single(i => i.ItemId == AreaRoot.GachaTicketId).Count);
