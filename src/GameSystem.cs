@@ -150,7 +150,7 @@ public partial class GameSystem : MonoBehaviour
         DontDestroyOnLoad(gameObject);
 
         IsDebugMode = Environment.GetEnvironmentVariable("GAME_DEBUG") == "1";
-        // The analytics send its third word.
+        // The analytics (ValbenixKPI) send its third word as appver.
         WorldData.AppVersion = "App version " + Application.version;
         SaveDataInfo = LocalSaveData.Load();
         FileManager = new FileManager();
