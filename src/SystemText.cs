@@ -255,4 +255,8 @@ public enum SystemText
 	TitleHouseList,
 	HouseLockedFormat,
 	HouseBuyConfirmFormat,
+	GemShopMaintenance,
+	Account,
+	AccountRenamed,
+	AccountRenameError,
 }
