@@ -114,6 +114,13 @@ public partial class AbstractWidget : MonoBehaviour
         return obj;
     }
 
+    /// <summary>子を外してから壊す（壊れるのはフレームの終わりなので、それまでに同名の子を AddChild しても拾わない）</summary>
+    public static void RemoveChild(GameObject child)
+    {
+        child.transform.parent = null;
+        Destroy(child);
+    }
+
     /// <summary>ラベルを作る（同名の子があればそれを使う）</summary>
     public static UILabel AddLabel(Transform parent, string objectName, string text)
     {

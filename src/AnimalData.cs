@@ -39,10 +39,11 @@ public partial class AnimalData
 
 		public int Now { get { return now; } set { now = value; } }
 		public ushort Max { get { return max; } set { max = value; } }
+		/// <summary>今の値の中での経験値</summary>
 		public int Exp { get { return exp; } set { exp = value; } }
 
-		/// <summary>次の値まで必要な経験値</summary>
-		public int NextExp { get { return IsLimitLevel ? 0 : (now + 1) * ExpPerLevel - exp; } }
+		/// <summary>次の値まで一つの値に要る経験値</summary>
+		public int NextExp { get { return IsLimitLevel ? 0 : ExpPerLevel; } }
 
 		public bool IsLimitLevel { get { return now >= max; } }
 
@@ -52,12 +53,12 @@ public partial class AnimalData
 				return;
 			}
 			exp += add;
-			int level = exp / ExpPerLevel;
-			if (level >= max) {
-				level = max;
-				exp = max * ExpPerLevel;
+			for (; exp >= ExpPerLevel && now < max; now++) {
+				exp -= ExpPerLevel;
 			}
-			now = level;
+			if (IsLimitLevel) {
+				exp = 0;
+			}
 		}
 
 		/// <summary>両親の平均を受け継ぐ</summary>

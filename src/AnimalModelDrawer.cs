@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,6 +20,14 @@ public partial class AnimalModelDrawer : MonoBehaviour
     public void Initialize(uint costumeId, AccessoryData accessory, int layer, Action<AnimalModelDrawer> loaded)
     {
         RemoveModel();
+        StopAllCoroutines();
+        StartCoroutine(load(costumeId, layer, loaded));
+    }
+
+    /// <summary>モデルはバンドルから読むので、出来るのは次のフレーム。出来たら loaded</summary>
+    private IEnumerator load(uint costumeId, int layer, Action<AnimalModelDrawer> loaded)
+    {
+        yield return null;
         model = AbstractWidget.AddChild(transform, "Model");
         model.layer = layer;
         AbstractWidget.AddLabel(model.transform, "CostumeLabel", costumeId.ToString());
@@ -42,7 +51,7 @@ public partial class AnimalModelDrawer : MonoBehaviour
         if (model != null)
         {
             model.SetActive(false);
-            Destroy(model);
+            AbstractWidget.RemoveChild(model);
             model = null;
         }
     }

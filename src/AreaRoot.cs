@@ -133,8 +133,8 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("SkillButton", "Skills", () => AddPanel<SkillSetPanel>().Initialize(), null);
         panel.AddMainButton("CostumeButton", "Costume", () => AddPanel<CostumeChangePanel>().Initialize(WorldData.PlayerData), null);
         panel.AddMainButton("CharacterSlotButton", "Character slot", () => {
-            SaveInfo.SlotPC slot = WorldData.SaveData.GetSlot(0);
-            AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, slot, 0);
+            int slotNo = WorldData.PlayerData.WrapSlotNo;
+            AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, WorldData.SaveData.GetSlot(slotNo), slotNo);
         }, null);
         foreach (FusionPlace place in Enum.GetValues(typeof(FusionPlace))) {
             FusionPlace p = place;
@@ -295,7 +295,7 @@ public partial class AreaRoot : AbstractRoot
         HumanData player = WorldData.PlayerData;
         HumanData enemy = randomResident();
         int power = BattleMember.FromHuman(enemy, false, BattleData.Location.EnemyFrontCenter, false).Power;
-        UserArenaData arena = new UserArenaData(arenaWins, arenaScore, enemy.AutoNameLong, power, enemy.Weapon);
+        UserArenaData arena = new UserArenaData(UserArenaData.WinCount, UserArenaData.Score, enemy.AutoNameLong, power, enemy.Weapon);
         AddPanel<PvpPreparePanel>().Initialize(arena, (ticket, complimentary, preferential, experience) => {
             UserArenaData.AddTicket(-ticket);
             UserArenaData.AddComplimentary(-complimentary);
@@ -303,20 +303,12 @@ public partial class AreaRoot : AbstractRoot
             UserArenaData.AddFreeExperienceTicket(-experience);
             player.RefreshBagCache();
             List<HumanData> enemies = new List<HumanData> { enemy };
-            StartCoroutine(battle(new BattleData(MatchData.Group.Monster, new List<HumanData> { player }, enemies, 20, true), enemies, result => {
-                if (result == BattleData.Result.Win) {
-                    arenaScore += 10 * (complimentary > 0 ? 3 : 1) * arena.WinBonus(arenaWins) / 100;
-                    arenaWins++;
-                } else {
-                    arenaWins = 0;
-                }
-                AddPanel<PvpResultPanel>().Initialize(new UserArenaData(arenaWins, arenaScore, enemy.AutoNameLong, power, enemy.Weapon), null);
+            StartCoroutine(battle(new BattleData(MatchData.Group.Pvp, new List<HumanData> { player }, enemies, 20, true), enemies, result => {
+                UserArenaData.AddResult(result == BattleData.Result.Win, 10 * (complimentary > 0 ? 3 : 1) * arena.WinBonus(UserArenaData.WinCount) / 100);
+                AddPanel<PvpResultPanel>().Initialize(new UserArenaData(UserArenaData.WinCount, UserArenaData.Score, enemy.AutoNameLong, power, enemy.Weapon), null);
             }));
         }, null);
     }
-
-    private int arenaWins;
-    private int arenaScore;
 
     private HumanData randomResident()
     {
@@ -332,12 +324,24 @@ public partial class AreaRoot : AbstractRoot
             AnimalView.Create(h, transform);
         }
         BattlePanel panel = AddPanel<BattlePanel>();
+        // The battle prefab's status cell template carries its drawer.
+        panel.StatusCellTemplate.AddComponent<BattleStatusDrawer>();
+        WorldData.ListBattles.Add(data);
         panel.Initialize(data);
         while (panel != null) {
             yield return null;
         }
+        WorldData.ListBattles.Remove(data);
         foreach (HumanData h in shown) {
             WorldData.EraseAnimalView(h);
+        }
+        // The weapon the player fought with grows by the power of the enemies beaten.
+        if (data.CurrentResult == BattleData.Result.Win && data.IsPlayerBattle) {
+            int exp = 0;
+            foreach (BattleMember m in data.EnemyMembers) {
+                exp += m.Power;
+            }
+            WorldData.PlayerData.AddWeaponExp(exp);
         }
         if (finished != null) {
             finished(data.CurrentResult);

@@ -44,10 +44,14 @@ public class BattleMember
         MaxSP = maxSP;
     }
 
-    /// <summary>住人から参加者を作る。プレイヤーはユーザーの装備スキル、それ以外は本人の装備スキル</summary>
+    /// <summary>住人から参加者を作る。プレイヤーはユーザーの装備スキル、それ以外は本人の装備スキル（無ければ持っているスキルを装備して）</summary>
     public static BattleMember FromHuman(HumanData man, bool isAlly, BattleData.Location location, bool isEvent)
     {
         WeaponData weapon = man.Weapon;
+        if (!man.IsPlayer && man.GetEquippedSkills().Count == 0)
+        {
+            man.AutoEquipSkills(weapon.Attribute);
+        }
         List<SkillData> skills = man.IsPlayer ? User.EquippedSkill(weapon.Attribute) : man.GetEquippedSkills();
         int maxHP = 100 + man.StrengthNow * 2 + man.SpiritNow;
         int power = WeaponData.GetPower(weapon, man.Enchant, isEvent) + man.StrengthNow / 4;

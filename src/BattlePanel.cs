@@ -241,6 +241,8 @@ public class BattlePanel : AbstractPanel
     {
         //生成直後にBattlePanelが外部に影響しないように当たり判定を無くす
     }
+    /// <summary>戦闘は結果が出るまで閉じない</summary>
+    protected override bool isCloseButton { get { return false; } }
 
 
     //------------------------------------------------------

@@ -298,6 +298,9 @@ public partial class GameSystem : MonoBehaviour
                 }
             }
             man.AddInitialItem();
+            if (!man.IsPlayer) {
+                WorldData.Companys.Distribution(man, MasterDistribution.CategoryIDs.Adult);
+            }
         }
         WorldData.Companys.CleanupListHuman();
         WorldData.PlayerData.AppendSlotPC();

@@ -26,7 +26,7 @@ public class GiftBoxPanel : AbstractPanel
     private void refresh()
     {
         new BonusRequest(BonusRequest.GiftMode.List, req => {
-            giftButtons.ForEach(Destroy);
+            giftButtons.ForEach(RemoveChild);
             giftButtons.Clear();
             giftIds.Clear();
             foreach (KeyValuePair<string, object> pair in (Dictionary<string, object>)req.Response["gift"]) {

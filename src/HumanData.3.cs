@@ -554,9 +554,9 @@ public partial class HumanData : AnimalData
 					if ((cacheCostume = MasterCostume.CvtItem2Costume(itemId, IsMale)) != null) {
 						if (cacheCostume.Licence != Group.Unknown) {
 							// The licence runs from today for Period days inclusive; for example
-							// today 100 with Period 7 gives an end of 107, and the costume stays
-							// active while today is 107 or earlier.
-							endLicenceCostume = new GameDate((int)(WorldData.SaveData.Today.Value + cacheCostume.Period));
+							// Period 7 ends 7 days (7 * KokuPerDay koku) after now, and the costume
+							// stays active until then.
+							endLicenceCostume = new GameDate((int)(WorldData.SaveData.Today.Value + cacheCostume.Period * GameDate.KokuPerDay));
 							if (IsPlayer) {
 								switch (itemId) {
 								case 5005:

@@ -118,12 +118,13 @@ public partial class HumanData : AnimalData
 	}
 	
 	/// <summary>
-	/// Adds the slot at index 0 and advances the generation counter.
+	/// Adds the slot at the first free number, which this character wraps, and advances the
+	/// generation counter.
 	/// </summary>
 	public void AppendSlotPC()
 	{
 		SaveInfo.SlotPC newPC = CreateSlotPC();
-		WorldData.SaveData.AddSlotPC(0, newPC);
+		wrapSlotNo = (byte)WorldData.SaveData.AddSlotPC(0, newPC);
 		WorldData.SaveData.IncPlayersGeneration();
 	}
 

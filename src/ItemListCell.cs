@@ -86,6 +86,10 @@ public class ItemListCell : AbstractListCell
             // when that state changes.
             bool activeSelf = parentPanel.IsSelected(item);
             SelectedMark.SetActive(activeSelf);
+            if (SelectedMarkLabel != null)
+            {
+                SelectedMarkLabel.gameObject.SetActive(activeSelf);
+            }
         }
     }
 }

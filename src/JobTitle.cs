@@ -49,6 +49,14 @@ public partial class JobTitle
 		return value == index;
 	}
 
+	/// <summary>肩書きの表示名（Index の順）</summary>
+	private static readonly string[] labels = {
+		"Citizen", "Baby", "King", "Prince Consort", "Former Prince Consort", "Former Royal Child",
+		"Knight Captain", "Heavy Knight", "Light Knight", "Striker Captain", "Striker Leader",
+		"Gunner Master", "Gunner Leader", "Gunner", "Farm Leader", "Farm Subleader", "Caretaker",
+		"High Priest", "Priest", "Head Miko", "Miko",
+	};
+
 	/// <summary>肩書きの表示（女性の王は女王）</summary>
 	public string GetIndexLabel(ProfileData.SexCode sex)
 	{
@@ -56,7 +64,7 @@ public partial class JobTitle
 		if (female && value == Index.King) {
 			return "Queen";
 		}
-		return value.ToString();
+		return labels[(int)value];
 	}
 
 	/// <summary>元の肩書き（Old の付く肩書きは元の肩書きで）</summary>

@@ -339,5 +339,6 @@ public partial class MatchData
 		VsDragon,
 		Mofu,
 		Monster,
+		Pvp,
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>性格を変えるかの確認: はいで新しい性格にして、使ったアイテムを1つ減らす</summary>
+/// <summary>性格を変えるかの確認: はいで新しい性格にして、使ったアイテムを1つ減らす（持っていなければ変えない）</summary>
 public class PersonalityChangePanel : AbstractPanel
 {
     private MasterItem item;
@@ -19,11 +19,13 @@ public class PersonalityChangePanel : AbstractPanel
 
     public void DecisionButtonClick()
     {
-        target.SetPersonality(PersonalityData.CreateRandom());
-        if (item != null)
+        if (item == null || playerData.CountItem(item.Id) <= 0)
         {
-            playerData.AddItem(item.Id, -1, false);
+            Root.AddSmallAlertPanel(string.Format(SystemText.DontHaveFormat2.GetText(), item == null ? null : item.Name), new AlertPanel.ButtonParam(SystemText.OK.GetText()));
+            return;
         }
+        target.SetPersonality(PersonalityData.CreateRandom());
+        playerData.AddItem(item.Id, -1, false);
         playSE("se_ok");
         Close();
         if (finished != null)

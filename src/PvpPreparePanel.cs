@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 武道大会エントリー画面.
 /// </summary>
+[RequireComponent(typeof(WeaponInfoDrawer))]
 public class PvpPreparePanel : AbstractPanel {
 	public GameObject WinningObject;
 
@@ -20,11 +21,11 @@ public class PvpPreparePanel : AbstractPanel {
 
 	public UILabel AttributeQualityLabel;
 
-	public ItemInfoDrawer[] TicketInfo;
+	public ItemInfoDrawer[] TicketInfo = new ItemInfoDrawer[1];
 
-	public ItemInfoDrawer[] ComplimentaryInfo;
+	public ItemInfoDrawer[] ComplimentaryInfo = new ItemInfoDrawer[1];
 
-	public ItemInfoDrawer[] PreferentialInfo;
+	public ItemInfoDrawer[] PreferentialInfo = new ItemInfoDrawer[1];
 
 	public GameObject TicketButtonMask;
 

@@ -73,9 +73,14 @@ public static class ResourceLoad
 		return asset.text.Replace("\r\n", "\n").Split('\n');
 	}
 
+	/// <summary>
+	/// A battle camera (Resources/Camera/name), instantiated: the prefab carries its Camera and
+	/// BattleCamera.
+	/// </summary>
 	public static GameObject Camera(string name)
 	{
-		return instantiate("Camera/" + name);
+		BattleCamera prefab = Resources.Load<BattleCamera>("Camera/" + name);
+		return prefab == null ? null : Object.Instantiate(prefab.gameObject);
 	}
 
 	public static GameObject Particle(string name)

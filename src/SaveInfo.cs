@@ -100,10 +100,15 @@ public partial class SaveInfo
         return slots.TryGetValue(slotNo, out s) ? s : null;
     }
 
-    public void AddSlotPC(int slotNo, SaveInfo.SlotPC slot)
+    /// <summary> slotNo のスロットに置く（0 なら空いている一番若い番号に足す）。置いた番号を返す </summary>
+    public int AddSlotPC(int slotNo, SaveInfo.SlotPC slot)
     {
+        if (slotNo == 0) {
+            for (slotNo = 1; slots.ContainsKey(slotNo); slotNo++) { }
+        }
         slots[slotNo] = slot;
         IsChanged = true;
+        return slotNo;
     }
 
     public void IncPlayersGeneration()

@@ -10,7 +10,7 @@ using UnityEngine;
 public static class User
 {
     private const string fileName = "user_store.dat";
-    private const int fileVersion = 1;
+    private const int fileVersion = 2;
 
     private static bool loaded = false;
     private static List<UserItem> item;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// アリーナ（対人戦）。チケット類の所持数はユーザー単位（User と一緒に保存）、
+/// アリーナ（対人戦）。チケット類の所持数と連勝数・スコアはユーザー単位（User と一緒に保存）、
 /// インスタンスは今回の対戦（連勝数、スコア、相手）。
 /// </summary>
 public class UserArenaData
@@ -13,6 +13,8 @@ public class UserArenaData
     private static int countPreferential;
     private static int countExperience;
     private static int countAnnihilation;
+    private static int winCount;
+    private static int score;
 
     /// <summary>アリーナチケット(4700)</summary>
     public static int CountTickets { get { ensureLoaded(); return countTickets; } }
@@ -31,6 +33,20 @@ public class UserArenaData
     public static void AddFreeExperienceTicket(int add) { ensureLoaded(); countExperience = Math.Max(0, countExperience + add); User.Save(); }
     public static void AddAnnihilation(int add) { ensureLoaded(); countAnnihilation = Math.Max(0, countAnnihilation + add); User.Save(); }
 
+    /// <summary>今の連勝数</summary>
+    public static int WinCount { get { ensureLoaded(); return winCount; } }
+    /// <summary>今のスコア</summary>
+    public static int Score { get { ensureLoaded(); return score; } }
+
+    /// <summary>対戦の結果: 勝てば連勝が伸びてスコアに point が入る、負ければ連勝が切れる</summary>
+    public static void AddResult(bool win, int point)
+    {
+        ensureLoaded();
+        winCount = win ? winCount + 1 : 0;
+        score += win ? point : 0;
+        User.Save();
+    }
+
     private static void ensureLoaded()
     {
         // The counts are stored in the User file; touching User loads it once.
@@ -42,7 +58,7 @@ public class UserArenaData
 
     internal static void ResetCounts()
     {
-        countTickets = countComplimentary = countPreferential = countExperience = countAnnihilation = 0;
+        countTickets = countComplimentary = countPreferential = countExperience = countAnnihilation = winCount = score = 0;
     }
     internal static void ReadCounts(BinaryReader reader)
     {
@@ -51,6 +67,8 @@ public class UserArenaData
         countPreferential = reader.ReadInt32();
         countExperience = reader.ReadInt32();
         countAnnihilation = reader.ReadInt32();
+        winCount = reader.ReadInt32();
+        score = reader.ReadInt32();
     }
     internal static void WriteCounts(BinaryWriter writer)
     {
@@ -59,6 +77,8 @@ public class UserArenaData
         writer.Write(countPreferential);
         writer.Write(countExperience);
         writer.Write(countAnnihilation);
+        writer.Write(winCount);
+        writer.Write(score);
     }
 
     //---------------------------------------------------------------

@@ -15,8 +15,10 @@ public partial class UserSkillWriteRequest : HttpRequest
 
 	public override string File { get { return "user_skill_write.php"; } }
 
+	/// <summary>User.Skill を端末に保存し、サーバーへの書き込みを待ち行列に入れる</summary>
 	public static void SaveSkill()
 	{
+		User.Save();
 		if (waiting == null) {
 			waiting = new UserSkillWriteRequest();
 		}

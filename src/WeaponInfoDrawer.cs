@@ -9,7 +9,7 @@ public partial class WeaponInfoDrawer : MonoBehaviour
 
     public void Initialize(WeaponData weapon)
     {
-        AbstractWidget.AddLabel(transform, "NameLabel", weapon.IsExist ? weapon.Name : "-");
+        AbstractWidget.AddLabel(transform, "WeaponNameLabel", weapon.IsExist ? weapon.Name : "-");
         AbstractWidget.AddLabel(transform, "LevelLabel", weapon.IsExist ? string.Format("Lv.{0}", weapon.Level) : "");
         AbstractWidget.AddLabel(transform, "AttributeLabel", weapon.IsExist ? weapon.Attribute.GetName() : "");
         if (Icon != null)

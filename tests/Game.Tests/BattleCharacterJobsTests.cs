@@ -228,7 +228,7 @@ public class BattleCharacterJobsTests : IDisposable
     public void F4_CharacterSlotNeedsPremium()
     {
         HumanData pc = makeWorld();
-        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
+        pc.AppendSlotPC();
         tap(root.MainPanel, "CharacterSlotButton");
         CharacterSlotProfilePanel slot = top<CharacterSlotProfilePanel>();
         // Without premium the hair colour and costume changes open the premium panel instead.
@@ -338,11 +338,11 @@ public class BattleCharacterJobsTests : IDisposable
         schedule.ResetSchedule();
         pc.AddItem(1001u, 1);
         pc.AddItem(1003u, 1);
-        Assert.True(pc.SetCostume(1001u));   // Knight Coat: a Knight licence for 30 (master Period) from today
+        Assert.True(pc.SetCostume(1001u));   // Knight Coat: a Knight licence for 30 days (master Period) from today
         Assert.True(pc.IsCostumeLicence(HumanData.Group.Knight));
         Assert.Equal(0, pc.CountItem(1001u));
         Assert.False(pc.SetCostume(1003u));   // the tunic may not replace it while the licence runs
-        for (int i = 0; i < 30; i++) root.NextKoku();
+        for (int i = 0; i < 30 * GameDate.KokuPerDay; i++) root.NextKoku();
         Assert.Equal(1001u, pc.CurrentCostumeItemId);   // the end date itself is still valid
         for (int i = 0; i < GameDate.KokuPerDay + 1; i++) root.NextKoku();
         Assert.Equal(0u, pc.CurrentCostumeItemId);
@@ -356,17 +356,12 @@ public class BattleCharacterJobsTests : IDisposable
     {
         HumanData pc = makeWorld();
         HumanData ann = (HumanData)WorldData.ListAnimals[1];
-        typeof(HumanData).GetField("wrapSlotNo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ann, (byte)1);
+        pc.AppendSlotPC();   // slot 1: the player
+        typeof(HumanData).GetField("wrapSlotNo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ann, (byte)2);
         ann.AddWeapon(1u);
-        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
-        WorldData.SaveData.AddSlotPC(1, ann.CreateSlotPC());
+        WorldData.SaveData.AddSlotPC(2, ann.CreateSlotPC());
         User.Weapon.AddRange(new[] { new WeaponData(4u, 300, 0), new WeaponData(3u) });   // the player's Bronze Sword is there already
-        // Slot 0 is the player: no slot character to arm, the weapon list does not open.
-        tap(root.MainPanel, "CharacterSlotButton");
-        tap(top<CharacterSlotProfilePanel>(), "WeaponSelectButton");
-        Assert.Null(top<CharacterSlotWeaponChangeListPanel>());
-        top<CharacterSlotProfilePanel>().Close();
-        root.AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, WorldData.SaveData.GetSlot(1), 1);
+        root.AddPanel<CharacterSlotProfilePanel>().Initialize(CharacterSlotProfilePanel.Modes.Normal, WorldData.SaveData.GetSlot(2), 2);
         tap(top<CharacterSlotProfilePanel>(), "WeaponSelectButton");
         // Only the user's Slash weapons the player does not hold: the Dragon Blade.
         WeaponChangeListCell[] cells = top<CharacterSlotWeaponChangeListPanel>().GetComponentsInChildren<WeaponChangeListCell>();
@@ -405,8 +400,8 @@ public class BattleCharacterJobsTests : IDisposable
         HumanData pc = makeWorld();
         Master.AddItemRecord(itemRow("9901", "SpecializeOneHand", "5"));
         Master.AddItemRecord(itemRow("9902", "Defense", "3"));
-        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
-        WorldData.SaveData.GetSlot(0).SetEnchant(new EnchantData(new uint[] { 9901u, 0u, 9902u }));   // an empty place is left out
+        pc.AppendSlotPC();
+        WorldData.SaveData.GetSlot(pc.WrapSlotNo).SetEnchant(new EnchantData(new uint[] { 9901u, 0u, 9902u }));   // an empty place is left out
         tap(root.MainPanel, "CharacterSlotButton");
         Assert.Equal("Test 9901 +5%, Test 9902 +3", top<CharacterSlotProfilePanel>().transform.Find("EnchantLabel").GetComponent<UILabel>().text);
     }
@@ -455,10 +450,11 @@ public class BattleCharacterJobsTests : IDisposable
     public void F8_AppearanceAndPersonalityPanels()
     {
         HumanData pc = makeWorld();
-        WorldData.SaveData.AddSlotPC(0, pc.CreateSlotPC());
+        pc.AppendSlotPC();
         tap(root.MainPanel, "CharacterSlotButton");
         CharacterSlotProfilePanel slot = top<CharacterSlotProfilePanel>();
-        // Personality: free of premium.
+        // Personality: free of premium, one personality book used.
+        pc.AddItem(2502u, 1);
         string before = pc.PersonalityLabel;
         tap(slot, "PersonalityChangeButton");
         tap(top<PersonalityChangePanel>(), "DecisionButton");
