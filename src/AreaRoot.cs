@@ -332,6 +332,7 @@ public partial class AreaRoot : AbstractRoot
             yield return null;
         }
         WorldData.ListBattles.Remove(data);
+        BattleData.IsChanged = true;
         foreach (HumanData h in shown) {
             WorldData.EraseAnimalView(h);
         }
