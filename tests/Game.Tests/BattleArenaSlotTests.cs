@@ -111,7 +111,7 @@ public class BattleArenaSlotTests : IDisposable
         Tap("AnnihilationButton");
         Tap("ChargesShopListCell0");
         Tap("BuyButton");                                                   // 30 of the 50 gems
-        Assert.Equal(1, Player.CountItem(4603u));
+        Until(() => Player.CountItem(4603u) == 1);                          // the sale waits for the maintenance check
         Panel<AlertPanel>().Close();
         Tap("BuyButton");                                                   // 20 left: refused
         Assert.Equal(1, Player.CountItem(4603u));
@@ -136,6 +136,7 @@ public class BattleArenaSlotTests : IDisposable
         Tap("FightButton");                                                 // no ticket: the arena shop
         Tap("ChargesShopListCell0");
         Tap("BuyButton");
+        Until(() => Panel<AlertPanel>() != null);
         Panel<AlertPanel>().Close();
         Panel<ShopBuyConfirmPanel>().Close();
         Panel<ChargesShopListPanel>().Close();
