@@ -158,6 +158,9 @@ public static class Program
     {
         StringBuilder sb = new StringBuilder();
         sb.AppendLine("==== " + (WorldData.SaveData != null && WorldData.SaveData.Today != null ? WorldData.SaveData.Today.ToString() : "") + " ====");
+        if (AreaController.Instance != null && AreaController.Instance.CurrentEvent != null) {
+            sb.AppendLine("[event scene: " + AreaController.Instance.CurrentEvent.name + "]");
+        }
         foreach (GameObject root in PlayerLoop.SceneRoots) {
             foreach (AbstractPanel panel in root.GetComponentsInChildren<AbstractPanel>()) {
                 if (!panel.gameObject.activeInHierarchy) {

@@ -121,6 +121,19 @@ public partial class AbstractListPanel : AbstractPanel
         resetScrollViewPosition();
     }
 
+    /// <summary>並べ直した後、スクロール位置は保ったまま新しい並びに合わせる</summary>
+    protected void updateScrollViewPosition()
+    {
+        if (Grid != null)
+        {
+            Grid.Reposition();
+        }
+        if (ScrollView != null)
+        {
+            ScrollView.UpdatePosition();
+        }
+    }
+
     protected virtual void resetScrollViewPosition()
     {
         if (ScrollView != null)

@@ -83,9 +83,11 @@ public partial class AbstractRoot : MonoBehaviour
         return obj.GetComponent<T>();
     }
 
-    public void AddAlertPanel(AlertType type, string message, AlertPanel.ButtonParam[] buttons, string title = null, bool isPlaySE = false)
+    public AlertPanel AddAlertPanel(AlertType type, string message, AlertPanel.ButtonParam[] buttons, string title = null, bool isPlaySE = false)
     {
-        AddPanel<AlertPanel>().Initialize(type, message, buttons, title, isPlaySE);
+        AlertPanel panel = AddPanel<AlertPanel>();
+        panel.Initialize(type, message, buttons, title, isPlaySE);
+        return panel;
     }
 
     public void AddAlertPanel(AlertType type, string message, AlertPanel.ButtonParam button, string title = null, bool isPlaySE = false)

@@ -13,7 +13,7 @@ public partial class AreaRoot : AbstractRoot
 
     private float kokuTimer;
 
-    /// <summary>The last telop message shown.</summary>
+    /// <summary>The telop message shown: one a koku, in the order they came.</summary>
     private string telop = "";
 
     public MainPanel MainPanel { get; private set; }
@@ -63,6 +63,7 @@ public partial class AreaRoot : AbstractRoot
         HumanData player = WorldData.PlayerData;
         if (next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear) {
             WorldData.Companys.InitCountPeopleDaily();
+            WorldData.SaveData.OpenDiscussion();
             WorldData.GetHumans().ForEach(h => h.TestOutLicence());
             if (player != null) {
                 player.UpdateLeftDayQuest();
@@ -73,6 +74,7 @@ public partial class AreaRoot : AbstractRoot
         do {
             running = player == null || player.ListCurrentQuest == null ? 0 : player.ListCurrentQuest.Count;
         } while (running > 0 && player.TestRealOverQuest() < running);
+        reportRealOverQuest(player);
         foreach (KeyValuePair<AreaData.WeatherZone, WeatherData> w in WorldData.Weathers) {
             if (w.Value.UpdateWeather(w.Key)) {
                 WorldData.changedWeather = true;
@@ -83,11 +85,22 @@ public partial class AreaRoot : AbstractRoot
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         schedule.Check(next);
         schedule.PrintDelayPanel();
-        while (WorldData.TelopMessages.Count > 0) {
+        if (WorldData.TelopMessages.Count > 0) {
             telop = WorldData.TelopMessages.Pop();
         }
         if (MainPanel != null) {
             MainPanel.RefleshButton();
+        }
+    }
+
+    /// <summary>The quests dropped because their real-date window ended are told to the player.</summary>
+    private void reportRealOverQuest(HumanData player)
+    {
+        List<uint> over = player == null ? null : player.QuestData.GetRealOverList();
+        if (over != null) {
+            player.QuestData.CleanRealOverList();
+            List<string> titles = over.ConvertAll(id => Master.GetQuestRecord(id) == null ? id.ToString() : Master.GetQuestRecord(id).Title);
+            AddAlertPanel(AlertType.Normal, string.Join("\n", titles.ToArray()), new AlertPanel.ButtonParam(SystemText.OK.GetText()), SystemText.MissionLeftDayOver.GetText());
         }
     }
 
@@ -172,6 +185,7 @@ public partial class AreaRoot : AbstractRoot
         panel.AddMainButton("ArenaButton", "Arena", () => OpenArena(), null);
         panel.AddMainButton("BattleButton", "Battle", () => StartAreaBattle(), null);
         panel.AddMainButton("NewsButton", "News", () => OpenNews(), null);
+        panel.AddMainButton("CalendarButton", "Calendar", () => AddPanel<EventCalendarPanel>().Initialize(), null);
         panel.AddMainButton("ItemDetailsButton", "Hand item", () => {
             ItemData hand = WorldData.PlayerData.HandItem;
             if (hand.IsExist) {
@@ -344,9 +358,11 @@ public partial class AreaRoot : AbstractRoot
         }
     }
 
-    public void AddAngelPanel(string message, AbstractPanel.CloseDelegate closeDelegate, bool isPlaySE)
+    public AngelPanel AddAngelPanel(string message, AbstractPanel.CloseDelegate closeDelegate, bool isPlaySE)
     {
-        AddPanel<AngelPanel>().Initialize(message, closeDelegate, isPlaySE);
+        AngelPanel panel = AddPanel<AngelPanel>();
+        panel.Initialize(message, closeDelegate, isPlaySE);
+        return panel;
     }
 
     public void StartMisisonProgressAnimation()

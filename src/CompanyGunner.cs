@@ -65,6 +65,28 @@ public partial class CompanyGunner : CompanyBase
 	}
 
 	/// <summary>
+	/// 年が改まり、選ばれた次期団長が団長に就く（前の団長は幹部に下がり、次期の称号は外れる）
+	/// </summary>
+	public void ChangeNextChief()
+	{
+		HumanData next = WorldData.FindLifeHuman(nextChiefId);
+		nextChiefId = 0;
+		if (null == next || !next.IsGunner)
+		{
+			return;
+		}
+		changed = true;
+		HumanData old = Leader;
+		if (null != old && !RankManager.IsSame(old, next))
+		{
+			old.CurrentJob = JobTitle.Index.GunnerLeader;
+		}
+		Leader = next;
+		next.CurrentJob = JobTitle.Index.GunnerMaster;
+		next.ClearTitles(HumanData.Titles.NextGunner);
+	}
+
+	/// <summary>
 	/// 次期団長：選ばれた人が健在ならその人、でなければ健在な団長、それもいなければ補欠
 	/// </summary>
 	public override HumanData NextChief()

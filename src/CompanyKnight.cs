@@ -59,11 +59,12 @@ public partial class CompanyKnight : CompanyBase
 	}
 
 	/// <summary>
-	/// その日に戦う騎士
+	/// その日に戦う騎士（その年に始まっていなければ出場する人）
 	/// </summary>
 	public List<HumanData> GetPairFighter(Category cat, int day)
 	{
-		return getTournament(cat).GetFighters(day);
+		MatchData.Tournament t = getTournament(cat);
+		return t.IsStarted ? t.GetFighters(day) : pickupEntries(cat);
 	}
 
 	/// <summary>

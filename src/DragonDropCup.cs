@@ -15,6 +15,11 @@ public partial class DragonDropCup
 	// 竜と戦った年
 	private int dragonYear;
 
+	/// <summary>
+	/// 出場者の上限：開幕と二日の試合、三回戦で決まる数
+	/// </summary>
+	public const int MaxEntry = 8;
+
 	public DragonDropCup()
 	{
 		changed		= true;
@@ -80,7 +85,7 @@ public partial class DragonDropCup
 			List<HumanData> ls = WorldData.Companys.ListHumans.FindAll(h => h.IsLiving && !h.IsHide && !h.IsEnemyPvP && h.IsAdult && RankManager.IsFit(h)
 										&& (h.IsKnight || h.IsStriker || h.IsGunner));
 			ls.Sort((x, y) => y.TournamentWinPoint.CompareTo(x.TournamentWinPoint));
-			cup.Start(ls);
+			cup.Start(ls.GetRange(0, Math.Min(ls.Count, MaxEntry)));
 			if (cup.IsFinished)
 			{
 				reward();

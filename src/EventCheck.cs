@@ -963,6 +963,22 @@ public class EventCheck
 				}
 			}
 			break;
+		case ScheduleSystem.EventLabel.NewMikoMaster:
+		case ScheduleSystem.EventLabel.NewMikoSlave:
+		case ScheduleSystem.EventLabel.NewPriestMaster:
+		case ScheduleSystem.EventLabel.NewPriestSlave:
+		case ScheduleSystem.EventLabel.NextStriker:
+			// Held only when an office is handed on: the successor, then the one who leaves.
+			ScheduleSystem.EventFromTalk talk = GameSystem.Instance.ScheduleManager.FindTalkEventArg(eLabel.ToString());
+			if( talk != null ){
+				roster = new List<HumanData>();
+				if( talk.Animal2 != null ){ addList(roster, talk.Animal2.GetHuman); }
+				addList(roster, talk.Animal1.GetHuman);
+				result.area = eLabel == ScheduleSystem.EventLabel.NextStriker ? AreaName.area_workshop_s : AreaName.area_altar;
+				result.enableFlag = true;
+				eventPibot = roster.Count;
+			}
+			break;
 		case ScheduleSystem.EventLabel.DailyAngel:
 			roster = new List<HumanData>();
 			// Always enabled, with the player as the sole attendee. SortCode ranks it above all

@@ -218,9 +218,12 @@ public partial class GameSystem : MonoBehaviour
 
         StartupState = "world";
         WorldData.IsMakingInitialData = true;
-        if (!WorldData.Load()) {
+        bool newWorld = !WorldData.Load();
+        if (newWorld) {
             createNewWorld();
         }
+        // Quests the master data no longer holds are dropped.
+        WorldData.PlayerData.QuestData.CleanDustQuest();
         WorldData.IsMakingInitialData = false;
 
         ScheduleManager = gameObject.AddComponent<ScheduleSystem>();
@@ -234,6 +237,10 @@ public partial class GameSystem : MonoBehaviour
         }
         if (AreaRoot.FindAreaRoot() == null) {
             new GameObject("AreaRoot").AddComponent<AreaRoot>();
+        }
+        if (newWorld) {
+            // The world's first koku is checked as every later one is.
+            ScheduleManager.Check(WorldData.SaveData.Today);
         }
 
         // The login bonuses: each one the server says is due is taken into the gift box, and the player told.

@@ -843,6 +843,13 @@ public partial class HumanData : AnimalData
 		changeFlag = true;
 	}
 
+	// 指定した称号を外す
+	public void ClearTitles(Titles flags)
+	{
+		flgT = (uint)((int)flagTitles & ~(int)flags);
+		changeFlag = true;
+	}
+
 	// もう議員じゃなくなりました
 	private void clearEnaChild()
 	{

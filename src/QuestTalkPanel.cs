@@ -35,7 +35,7 @@ public class QuestTalkPanel : AbstractPanel
 
         addCommonParts(owner.PlateName, true);
         AddLabel(transform, "QuestLabel", shown == null ? null : shown.Title);
-        AddLabel(transform, "TalkLabel", shown == null ? SystemText.None.GetText() : talk ?? shown.Message);
+        AddLabel(transform, "TalkLabel", shown == null ? SystemText.None.GetText() : ConvertMessage.Convert(talk ?? shown.Message, owner, playerData));
         AddButton(transform, "AcceptButton", "Accept", this, "AcceptButtonClick").gameObject.SetActive(reportQuest == null && newQuest != null);
         AddButton(transform, "ReportButton", "Report", this, "ReportButtonClick").gameObject.SetActive(reportQuest != null);
         initialize();

@@ -164,13 +164,21 @@ public partial class SaveInfo
     public ParliamentaryData.Resolution TestResolution() { return parliament.TestResolution; }
     public void FinalizeDiscussion() { parliament.FinalizeDiscussion(); IsChanged = true; }
 
-    /// <summary> 今日の議会の議員（と王）が、まだ選んでいなければ自分で選ぶ </summary>
+    /// <summary> 今日の議会の議員（と王）が、まだ選んでいなければ自分で選ぶ。プレイヤーの提案があれば、それを議題に残す </summary>
     public void SelectPolicyAutoNPC()
     {
-        parliament.InitDiscussion();
+        bool proposed = parliament.TargetPolicy != ParliamentaryData.Policy.Unknown && parliament.IsSelected(WorldData.PlayerData);
         foreach (HumanData man in assemblyMembers) {
-            if (!man.IsPlayer && !parliament.IsSelected(man)) { parliament.SelectPolicy(man); }
+            if (!proposed && !man.IsPlayer && !parliament.IsSelected(man)) { parliament.SelectPolicy(man); }
         }
+        IsChanged = true;
+    }
+
+    /// <summary> 日が変わった: 今日が議会の日ならその議題を開き、そうでなければ閉じる（30日の朝は議員の候補を選び直す） </summary>
+    public void OpenDiscussion()
+    {
+        if (Today.ValueDay == 29) { parliament.Init30thMorning(); }
+        parliament.InitDiscussion();
         IsChanged = true;
     }
 

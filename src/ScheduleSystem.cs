@@ -11,6 +11,9 @@ public class ScheduleSystem : MonoBehaviour
 	private delayEventPC cacheEventPC;
 	private List<uint> cacheEventReserve;
 	private List<EventFromTalk> listTalkEventArg;
+	// The pending event last offered to the player, and the panel that offers it.
+	private delayEventPC offered;
+	private AbstractPanel offerPanel;
 
 	public enum EventLabel
 	{
@@ -510,7 +513,14 @@ public class ScheduleSystem : MonoBehaviour
 	/// </summary>
 	public void PrintDelayPanel()
 	{
-		if (WorldData.IsGuideView || WorldData.IsWarpEvent) {
+		if (WorldData.IsWarpEvent && offered != cacheEventPC) {
+			// The offer went unanswered and its event is resolved: it is taken down.
+			if (offerPanel != null) {
+				Destroy(offerPanel.gameObject);
+			}
+			WorldData.ClearEventWarp();
+		}
+		if (WorldData.IsGuideView || WorldData.IsWarpEvent || offered == cacheEventPC) {
 			return;
 		}
 
@@ -535,27 +545,29 @@ public class ScheduleSystem : MonoBehaviour
 					break;
 				}
 				WorldData.PauseEventWarp();
+				offered = cacheEventPC;
 				if (cacheEventPC.EventCheck.IsProtagonistPC) {
-					root.AddAngelPanel(msg, closeReportButtonClick, true);
+					offerPanel = root.AddAngelPanel(msg, closeReportButtonClick, true);
 				} else {
-					openEventSelector(msg);
+					offerPanel = openEventSelector(msg);
 				}
 				GameSystem.Instance.AudioManager.PlaySE("se_telop");
 			}
 		}
 	}
 
-	private void openEventSelector(string msg)
+	private AbstractPanel openEventSelector(string msg)
 	{
 		var root = AbstractRoot.Find();
 		if (root != null) {
 			msg += SystemTextExt.GetText(SystemText.SelectEvent);
-			root.AddAlertPanel(AbstractRoot.AlertType.Normal, msg,
+			return root.AddAlertPanel(AbstractRoot.AlertType.Normal, msg,
 				new AlertPanel.ButtonParam[] {
 					new AlertPanel.ButtonParam(SystemTextExt.GetText(SystemText.No), gameObject, "closeCancelEventClick", true, AtlasImage.button_foot_green),
 					new AlertPanel.ButtonParam(SystemTextExt.GetText(SystemText.Yes), gameObject, "closeReportButtonClick", true, AtlasImage.button_foot_green)
 				}, null, true);
 		}
+		return null;
 	}
 
 	/// <summary>
@@ -590,12 +602,11 @@ public class ScheduleSystem : MonoBehaviour
 	{
 		GameSystem.Instance.AudioManager.PlaySE("se_warp");
 		GameSystem.Instance.IsPause = false;
+		WorldData.ClearEventWarp();
 
 		if (cacheEventPC != null) {
-			// When the event is outside a fixed area, the player is warped to it.
-			if (!cacheEventPC.TestArea) {
-				GameSystem.Instance.SetEventWarpPlayer();
-			}
+			// The player is warped to the event, or it plays at once where the player stands.
+			GameSystem.Instance.SetEventWarpPlayer();
 		}
 	}
 
@@ -700,6 +711,7 @@ public class ScheduleSystem : MonoBehaviour
 	private void silentEventCritical()
 	{
 		if (WorldData.SaveData.TomorrowDead != null) {
+			queueSuccession(WorldData.SaveData.TomorrowDead.Data);
 			WorldData.SaveData.TomorrowDead.Data.Kill();
 
 			// 人が死ぬと村が暗くなる
@@ -1046,6 +1058,7 @@ public class ScheduleSystem : MonoBehaviour
 
 	private void silentEventGunnerNewYear()
 	{
+		WorldData.Companys.Gunners.ChangeNextChief();
 	}
 
 	private void silentEventGunnerYearEnd()
@@ -1114,8 +1127,21 @@ public class ScheduleSystem : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// With the player at home, one of the household (or the player, living alone) says the day's
+	/// dinner line, shown as a telop.
+	/// </summary>
 	private void silentEventDinner()
 	{
+		HumanData pc = WorldData.PlayerData;
+		if (pc != null && pc.NowArea.IsEqual(pc.BedArea)) {
+			EventData evt = new EventData(pc.BedArea, null);
+			HumanData speaker = evt.GetHomeMember().Find((HumanData h) => !h.IsPlayer) ?? pc;
+			string line = new DinnerMessage(evt).Convert(speaker, "$(Talk)$");
+			if (line != null) {
+				WorldData.TelopMessages.Append(speaker.AutoName + ": " + line);
+			}
+		}
 	}
 
 	private void silentEventBirthday()
@@ -1205,6 +1231,37 @@ public class ScheduleSystem : MonoBehaviour
 			}
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// The first queued argument set of this name, left in the queue.
+	/// </summary>
+	public EventFromTalk FindTalkEventArg(string eName)
+	{
+		return listTalkEventArg == null ? null : listTalkEventArg.Find((EventFromTalk e) => e.IsMatch(eName));
+	}
+
+	/// <summary>
+	/// At the deathbed a temple or striker head hands the office on: the miko or priest slave
+	/// becomes master and an unaffiliated adult of the same sex the new slave, the best-ranked
+	/// striker the captain. The slave events come a koku before the master events.
+	/// </summary>
+	private void queueSuccession(HumanData man)
+	{
+		CompanyTemple temple = WorldData.Companys.Temples;
+		HumanData newcomer = RankManager.GroupMembers(HumanData.Group.People).Find((HumanData h) => h.IsAdult && RankManager.IsFit(h) && h.IsMale == man.IsMale);
+		if (man.ManId == temple.WhoMikoMaster || man.ManId == temple.WhoPriestMaster) {
+			string role = man.ManId == temple.WhoMikoMaster ? "Miko" : "Priest";
+			HumanData slave = role == "Miko" ? temple.GetMikoSlave : temple.GetPriestSlave;
+			if (slave != null && slave.IsLiving) {
+				AddTalkEventArg("New" + role + "Slave", slave, newcomer);
+				AddTalkEventArg("New" + role + "Master", man, slave);
+			}
+		} else if (temple.IsMiko(man.ManId) || temple.IsPriest(man.ManId)) {
+			AddTalkEventArg(temple.IsMiko(man.ManId) ? "NewMikoSlave" : "NewPriestSlave", man, newcomer);
+		} else if (WorldData.Companys.Strikers.IsLeader(man)) {
+			AddTalkEventArg(EventLabel.NextStriker.ToString(), man, WorldData.Companys.Strikers.ScanDeputy(null));
+		}
 	}
 
 	public void AddTalkEventArg(string e, AnimalData a1, AnimalData a2)

@@ -53,11 +53,11 @@ public class RulesJobsTests
     {
         makeWorld(3);
         HumanData pc = player();
-        // Before the assembly sits there is nothing to propose: the panel closes at once.
+        // Before the day's discussion opens there is nothing to propose: the panel closes at once.
         tapMain("PolicyButton");
         Assert.Null(top<PolicySelectPanel>());
 
-        WorldData.SaveData.SelectPolicyAutoNPC();
+        WorldData.SaveData.OpenDiscussion();
         ParliamentaryData.Policy current = WorldData.SaveData.CurrentPolicy;
         Assert.NotEqual(ParliamentaryData.Policy.Unknown, current);
         tapMain("PolicyButton");
@@ -88,7 +88,7 @@ public class RulesJobsTests
         tapMain("VoteButton");
         Assert.Null(top<PolicyApprovalOrDisapprovalPanel>());
 
-        WorldData.SaveData.SelectPolicyAutoNPC();
+        WorldData.SaveData.OpenDiscussion();
         WorldData.SaveData.SelectPolicy(pc, WorldData.SaveData.OtherPolicys[0]);
         tapMain("VoteButton");
         Assert.NotNull(top<PolicyApprovalOrDisapprovalPanel>());
@@ -117,7 +117,7 @@ public class RulesJobsTests
         WorldData.SaveData.KingData.KingId = king.ManId;
 
         // A tie (the proposer for the change, one against): the king keeps the current policy.
-        WorldData.SaveData.SelectPolicyAutoNPC();
+        WorldData.SaveData.OpenDiscussion();
         ParliamentaryData.Policy current = WorldData.SaveData.CurrentPolicy;
         ParliamentaryData.Policy change = WorldData.SaveData.OtherPolicys[0];
         WorldData.SaveData.SelectPolicy(pc, change);
@@ -127,7 +127,7 @@ public class RulesJobsTests
         Assert.Equal(current, WorldData.SaveData.CurrentPolicy);
 
         // A majority for the change: the policy changes and the world's flag follows.
-        WorldData.SaveData.SelectPolicyAutoNPC();
+        WorldData.SaveData.OpenDiscussion();
         WorldData.SaveData.SelectPolicy(pc, change);
         WorldData.SaveData.SetApprovalOrDisapproval(a, true);
         WorldData.SaveData.SetApprovalOrDisapproval(b, false);
@@ -569,7 +569,7 @@ public class RulesJobsTests
         typeof(MasterQuest).GetField("preEnd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dated, "2001-01-01 00:00:00");
         root.NextKoku();
         Assert.Equal(new uint[] { 804 }, pc.QuestData.ListCurrent.Select(c => c.QuestID));
-        Assert.Contains(805u, pc.QuestData.GetRealOverList());
+        Assert.Contains(dated.Title, alert().MessageLabel.text);   // and the player is told
     }
 
     [Fact]

@@ -20,6 +20,7 @@ public class ShopItemJobsTests : IDisposable
         Until(() => GameSystem.Instance.IsStarted);
         PlayerLoop.Run(0.5f);
         Panel<AlertPanel>().Close();                   // the login bonus
+        Until(() => AreaController.Instance.CurrentEvent == null);   // the first morning's angel
     }
 
     public void Dispose()

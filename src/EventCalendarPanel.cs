@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>行事の暦: 今年の行事を最初の日の順に、日と時刻、題名、場所、説明、アイコンで見せる</summary>
+public class EventCalendarPanel : AbstractPanel
+{
+    public void Initialize()
+    {
+        addCommonParts("Event calendar", true, true);
+        ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
+        int year = WorldData.SaveData.Today.ValueYear;
+        List<ScheduleData> listed = new List<ScheduleData>();
+        for (int day = 0; day < GameDate.LimitDay; day++)
+        {
+            foreach (ScheduleData sd in schedule.ListEventsAll)
+            {
+                if (!listed.Contains(sd) && sd.TestCalendarYear(year) && sd.TestCalendarDay(day))
+                {
+                    listed.Add(sd);
+                    ScheduleSystem.EventLabel label = sd.GetLabel;
+                    UILabel row = AddLabel(transform, "EventLabel" + listed.Count, string.Format("{0} {1} {2}: {3} ({4}) {5}",
+                        schedule.GetDayString(label), sd.GetHour(), sd.GetKoku(), schedule.GetTitle(label), AreaData.GetAreaName(schedule.FindArea(label)), schedule.GetDescription(label)));
+                    AddChild(row.transform, "Icon").AddComponent<UISprite>().spriteName = schedule.GetIcon(label);
+                }
+            }
+        }
+        initialize();
+        playSE("se_winopen");
+    }
+}
