@@ -118,7 +118,7 @@ public partial class CompanyKnight : CompanyBase
 	}
 
 	/// <summary>
-	/// 一回戦分を進める。その年に始まっていなければ出場者を決めてから
+	/// 一回戦分を進める。その年に始まっていなければ出場者を決めてから。選抜戦が決まれば優勝者に印
 	/// </summary>
 	public void PlayRound(Category cat, int day, bool winPC)
 	{
@@ -129,6 +129,10 @@ public partial class CompanyKnight : CompanyBase
 			t.Start(pickupEntries(cat));
 		}
 		t.Play(day, winPC);
+		if (cat == Category.Choose && t.IsFinished)
+		{
+			UpdateNextSwordMark();
+		}
 	}
 
 	public void Save5792()

@@ -10,6 +10,10 @@ public class ProfilePanel : AbstractPanel
         AddLabel(transform, "AgeLabel", human.Age.ToString());
         AddLabel(transform, "JobLabel", human.JobTitleLabel);
         AddLabel(transform, "MoneyLabel", string.Format(SystemText.HaveMoneyFormat.GetText(), human.Money));
+        foreach (TitleGroup group in new TitleGroup[] { TitleGroup.Fight, TitleGroup.Temple, TitleGroup.Job, TitleGroup.Other })
+        {
+            AddLabel(transform, group + "TitleLabel", human.TitleStringGroup(group));
+        }
         AddButton(transform, "TalkButton", "Talk", this, "TalkButtonClick").gameObject.SetActive(!human.IsPlayer && human.IsLiving);
         foreach (AnimalData.ParamCode code in AnimalData.ParamCodes)
         {

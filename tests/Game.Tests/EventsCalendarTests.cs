@@ -1,0 +1,203 @@
+using System.Threading;
+
+/// <summary>Jobs of issue 21: event offers, the calendar, tournaments, guild leadership, parliament sittings, dialogue texts, telops, missions.</summary>
+public class EventsCalendarTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "eventscalendar_" + Guid.NewGuid().ToString("N"));
+    readonly GameServer.Server server;
+
+    public EventsCalendarTests()
+    {
+        PlayerLoop.Reset();
+        UnityEngine.Random.InitState(5);
+        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
+        server = TestScene.StartServer(dir);
+    }
+
+    public void Dispose()
+    {
+        TestScene.StopServer(server);
+        Master.ClearCash();
+    }
+
+    static void Until(Func<bool> done)
+    {
+        var end = DateTime.Now.AddSeconds(60);
+        while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
+        Assert.True(done(), "timed out");
+    }
+
+    /// <summary>The program's start-up with a new world; the login bonus is closed.</summary>
+    static AreaRoot Start()
+    {
+        new GameObject("GameSystem").AddComponent<GameSystem>();
+        Until(() => GameSystem.Instance.IsStarted);
+        PlayerLoop.Frame(0.02f);
+        Tap("loginBonusCloseButton");
+        return AreaRoot.FindAreaRoot();
+    }
+
+    static GameObject Find(string name) => PlayerLoop.SceneRoots.Where(r => r.activeInHierarchy).SelectMany(r => r.GetComponentsInChildren<Transform>()).LastOrDefault(c => c.name == name && c.gameObject.activeInHierarchy)?.gameObject;
+
+    static void Tap(string name) { var go = Find(name); Assert.True(go != null, "no " + name); UICamera.Click(go); PlayerLoop.Frame(0.02f); }
+
+    /// <summary>The area loop's koku steps until the given day (1-based) begins, answering nothing.</summary>
+    static void RunTo(AreaRoot root, int year, int day)
+    {
+        var until = new GameDate(year, day - 1, GameDate.Hour.Morning, GameDate.Koku.First);
+        while (WorldData.SaveData.Today.Value < until.Value) root.NextKoku();
+    }
+
+    /// <summary>The koku steps until a new offer is open.</summary>
+    static AlertPanel NextOffer(AreaRoot root)
+    {
+        AlertPanel open = Panel<AlertPanel>();
+        for (int k = 0; k < 400 && Panel<AlertPanel>() == open; k++) { root.NextKoku(); PlayerLoop.Frame(0.02f); }
+        return Panel<AlertPanel>();
+    }
+
+    static T Panel<T>() where T : Component => PlayerLoop.SceneRoots.SelectMany(r => r.GetComponentsInChildren<T>()).LastOrDefault();
+
+    static string Text(Component panel, string label) => panel.GetComponentsInChildren<UILabel>().First(l => l.name == label).text;
+
+    static HumanData Pc => WorldData.PlayerData;
+
+    [Fact]
+    public void B4_AnOfferLeftUnansweredMakesWayForTheNextAndYesPlaysItWhereThePlayerStands()
+    {
+        var root = Start();
+        Assert.Equal("EventDailyAngel", AreaController.Instance.CurrentEvent.name);   // day 1's first koku is checked
+        Pc.ChangeCurrentArea(AreaName.area_altar, false);
+        RunTo(root, GameDate.StartYear, 20);
+        AlertPanel star = NextOffer(root);
+        Assert.StartsWith("Star Day is starting.", Text(star, "MessageLabel"));
+        AlertPanel farmers = NextOffer(root);                                // left unanswered: the next morning takes it down
+        Assert.True(star == null);
+        Assert.StartsWith("Farmer Festival is starting.", Text(farmers, "MessageLabel"));
+        Tap("closeReportButton1");                                            // Yes, at the altar
+        Assert.Equal("EventFarmerFestival", AreaController.Instance.CurrentEvent.name);
+        Assert.StartsWith("Festival 3 is starting.", Text(NextOffer(root), "MessageLabel"));
+    }
+
+    [Fact]
+    public void B7_TheCalendarListsTheYearsEventsWithTheirTexts()
+    {
+        Start();
+        Tap("CalendarButton");
+        var calendar = Panel<EventCalendarPanel>();
+        UILabel cup = calendar.GetComponentsInChildren<UILabel>().Single(l => l.text.Contains("Dragon Drop Cup Opening"));
+        Assert.Equal("Day 9 Afternoon First: Dragon Drop Cup Opening (Knight Arena) Dragon Drop Cup Opening takes place.", cup.text);
+        Assert.Equal("icon_event_openddcup", cup.GetComponentInChildren<UISprite>().spriteName);
+        Assert.StartsWith("Every day Morning First: Daily Angel", Text(calendar, "EventLabel1"));
+    }
+
+    [Fact]
+    public void B11_BothCupsEndWithWinnersAndTheirTitles()
+    {
+        var root = Start();
+        RunTo(root, GameDate.StartYear, 24);
+        HumanData hero = WorldData.Companys.DDCup.TournamentWinner;
+        Assert.True(hero.TestTitles(HumanData.Titles.Hero));
+        Assert.True(hero.TestTitles(HumanData.Titles.DragonSlayer));
+        Assert.True(WorldData.Companys.Knights.GetTournamentWinner(CompanyKnight.Category.Choose).TestTitles(HumanData.Titles.NextSword));
+    }
+
+    [Fact]
+    public void B12_TheElectedGunnerTakesOfficeAtTheYearsTurn()
+    {
+        var root = Start();
+        RunTo(root, GameDate.StartYear, 27);
+        HumanData elected = WorldData.Companys.Gunners.CurrentMembers.Single(h => h.TestTitles(HumanData.Titles.NextGunner));
+        HumanData old = WorldData.Companys.Gunners.Leader;
+        if (old == elected) { old = null; }
+        RunTo(root, GameDate.StartYear + 1, 2);
+        Assert.Same(elected, WorldData.Companys.Gunners.Leader);
+        Assert.Equal(JobTitle.Index.GunnerMaster, elected.CurrentJob);
+        Assert.False(elected.TestTitles(HumanData.Titles.NextGunner));
+        if (old != null) Assert.Equal(JobTitle.Index.GunnerLeader, old.CurrentJob);
+    }
+
+    [Fact]
+    public void B12_AtTheMikoMastersDeathbedTheSlaveSucceedsAndANewcomerServes()
+    {
+        var root = Start();
+        CompanyTemple temple = WorldData.Companys.Temples;
+        HumanData master = temple.GetMikoMaster, slave = temple.GetMikoSlave;
+        WorldData.SaveData.TomorrowDead = new ManID(master);
+        RunTo(root, GameDate.StartYear, 3);
+        Assert.False(master.IsLiving);
+        Assert.Same(slave, temple.GetMikoMaster);
+        Assert.Equal(JobTitle.Index.MikoMaster, slave.CurrentJob);
+        HumanData newcomer = temple.GetMikoSlave;
+        Assert.True(newcomer.IsFemale && newcomer.IsTemple && newcomer.CurrentJob == JobTitle.Index.Miko);
+    }
+
+    [Fact]
+    public void G2_G3_TheProposalAndVoteMadeBeforeTheSittingCountAtIt()
+    {
+        var root = Start();
+        Tap("PolicyButton");                                     // day 1: no sitting, nothing to propose
+        Assert.Null(Panel<PolicySelectPanel>());
+        RunTo(root, GameDate.StartYear, 3);                      // the day change opens day 3's discussion
+        Tap("PolicyButton");
+        var cell = Panel<PolicySelectPanel>().cellList[1];
+        ParliamentaryData.Policy proposal = cell.GetComponent<PolicySelectCell>().Policy;
+        Tap(cell.name);
+        Tap("proposalButton1");
+        Tap("VoteButton");
+        Tap("ApprovalButton1");
+        Tap("confirmOKButton1");
+        Assert.Equal(proposal, WorldData.SaveData.TargetPolicy);
+        while (WorldData.SaveData.Today.ValueHour != GameDate.Hour.Afternoon || WorldData.SaveData.Today.ValueKoku != GameDate.Koku.Second) root.NextKoku();
+        Assert.True(WorldData.SaveData.Parliament.IsSelected(Pc));   // still in the count the sitting made
+    }
+
+    [Fact]
+    public void G5_Day30TakesTheChiefsOfThatMorning()
+    {
+        var root = Start();
+        RunTo(root, GameDate.StartYear, 30);
+        HumanData gunner = WorldData.SaveData.Parliament.ListMembers.Single(h => h.IsGunner);
+        HumanData other = WorldData.Companys.Gunners.VoteMember().First(h => h != gunner);
+        WorldData.SaveData.Today = new GameDate(GameDate.StartYear + 1, 28, GameDate.Hour.Evening, GameDate.Koku.Fourth);
+        WorldData.Companys.Gunners.SetNextChief(other);
+        RunTo(root, GameDate.StartYear + 1, 30);
+        Assert.Contains(other, WorldData.SaveData.Parliament.ListMembers);
+    }
+
+    [Fact]
+    public void B24_TheTavernsRequestAndTheDinnerLineAreFilledIn()
+    {
+        var root = Start();
+        Tap("TavernButton");
+        Assert.Equal("Hello, you. The tavern needs 30 gold.", Text(Panel<QuestTalkPanel>(), "TalkLabel"));
+        Panel<QuestTalkPanel>().Close();
+        var lines = new List<string>();
+        for (int k = 0; k < 16; k++) { root.NextKoku(); lines.Add(Text(root.MainPanel, "TelopLabel")); }
+        Assert.Contains(lines, l => l.Contains(": ") && !l.Contains("$("));
+    }
+
+    [Fact]
+    public void Telops_EachIsShownInTurn()
+    {
+        var root = Start();
+        WorldData.TelopMessages.Append("first");
+        WorldData.TelopMessages.Append("second");
+        root.NextKoku();
+        Assert.Equal("first", Text(root.MainPanel, "TelopLabel"));
+        root.NextKoku();
+        Assert.Equal("second", Text(root.MainPanel, "TelopLabel"));
+    }
+
+    [Fact]
+    public void C3_SortingTheMissionsListLogsNoError()
+    {
+        Start();
+        var errors = new List<string>();
+        Application.logMessageReceived += (m, s, t) => { if (t == LogType.Error) errors.Add(m); };
+        Tap("MissionButton");
+        Find("PullDown").GetComponent<UIPopupList>().value = "Oldest";
+        for (int i = 0; i < 5; i++) PlayerLoop.Frame(0.02f);
+        Assert.Empty(errors);
+    }
+}
