@@ -1139,7 +1139,7 @@ public class ScheduleSystem : MonoBehaviour
 			HumanData speaker = evt.GetHomeMember().Find((HumanData h) => !h.IsPlayer) ?? pc;
 			string line = new DinnerMessage(evt).Convert(speaker, "$(Talk)$");
 			if (line != null) {
-				WorldData.TelopMessages.Append(speaker.AutoName + ": " + line);
+				WorldData.TelopMessages.Append(speaker.AutoNameLong + ": " + line);
 			}
 		}
 	}
@@ -1243,13 +1243,13 @@ public class ScheduleSystem : MonoBehaviour
 
 	/// <summary>
 	/// At the deathbed a temple or striker head hands the office on: the miko or priest slave
-	/// becomes master and an unaffiliated adult of the same sex the new slave, the best-ranked
+	/// becomes master and an unaffiliated resident of the same sex the new slave, the best-ranked
 	/// striker the captain. The slave events come a koku before the master events.
 	/// </summary>
 	private void queueSuccession(HumanData man)
 	{
 		CompanyTemple temple = WorldData.Companys.Temples;
-		HumanData newcomer = RankManager.GroupMembers(HumanData.Group.People).Find((HumanData h) => h.IsAdult && RankManager.IsFit(h) && h.IsMale == man.IsMale);
+		HumanData newcomer = RankManager.GroupMembers(HumanData.Group.People).Find((HumanData h) => h.IsAdult && !h.IsPlayer && RankManager.IsFit(h) && h.IsMale == man.IsMale);
 		if (man.ManId == temple.WhoMikoMaster || man.ManId == temple.WhoPriestMaster) {
 			string role = man.ManId == temple.WhoMikoMaster ? "Miko" : "Priest";
 			HumanData slave = role == "Miko" ? temple.GetMikoSlave : temple.GetPriestSlave;
