@@ -59,11 +59,12 @@ public partial class CompanyKnight : CompanyBase
 	}
 
 	/// <summary>
-	/// その日に戦う騎士
+	/// その日に戦う騎士（その年に始まっていなければ出場する人）
 	/// </summary>
 	public List<HumanData> GetPairFighter(Category cat, int day)
 	{
-		return getTournament(cat).GetFighters(day);
+		MatchData.Tournament t = getTournament(cat);
+		return t.IsStarted ? t.GetFighters(day) : pickupEntries(cat);
 	}
 
 	/// <summary>
@@ -117,7 +118,7 @@ public partial class CompanyKnight : CompanyBase
 	}
 
 	/// <summary>
-	/// 一回戦分を進める。その年に始まっていなければ出場者を決めてから
+	/// 一回戦分を進める。その年に始まっていなければ出場者を決めてから。選抜戦が決まれば優勝者に印
 	/// </summary>
 	public void PlayRound(Category cat, int day, bool winPC)
 	{
@@ -128,6 +129,10 @@ public partial class CompanyKnight : CompanyBase
 			t.Start(pickupEntries(cat));
 		}
 		t.Play(day, winPC);
+		if (cat == Category.Choose && t.IsFinished)
+		{
+			UpdateNextSwordMark();
+		}
 	}
 
 	public void Save5792()
