@@ -79,6 +79,7 @@ public partial class AreaRoot : AbstractRoot
             }
         }
         ThinkNPC.ExecuteNPC();
+        HumanData.PassKoku(next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear);
 
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         schedule.Check(next);

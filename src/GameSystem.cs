@@ -286,7 +286,7 @@ public partial class GameSystem : MonoBehaviour
             if (home.IsUnknown()) {
                 home = WorldData.PlayerData != null ? WorldData.PlayerData.HomeArea : AreaName.area_fountain_1_1_1;
             }
-            HumanData man = new HumanData(residentName(i, sex), familyNames[i % familyNames.Length], today, sex,
+            HumanData man = new HumanData(ResidentName(i, sex), familyNames[i % familyNames.Length], today, sex,
                 UnityEngine.Random.Range(ProfileData.AgeAdult, ProfileData.AgeOld), AppearanceData.CreateRandom(), null, home, null);
             man.ChangeCurrentArea(home, false);
             WorldData.ListAnimals.Add(man);
@@ -296,11 +296,29 @@ public partial class GameSystem : MonoBehaviour
                 if (man.CurrentJob == JobTitle.Index.King) {
                     WorldData.SaveData.KingData.KingId = man.ManId;
                 }
+                if (man.IsFarmer) {
+                    WorldData.Companys.Farmers.Add(man);
+                }
             }
             man.AddInitialItem();
         }
         WorldData.Companys.CleanupListHuman();
         WorldData.PlayerData.AppendSlotPC();
+        WorldData.SaveCurrentAreaName(WorldData.PlayerData.NowArea);
+    }
+
+    /// <summary>A settler moves into the free house home, as the new world's residents did, with the goods settlers start with.</summary>
+    public HumanData AddSettler(AreaName home)
+    {
+        int i = WorldData.ListAnimals.Count;
+        ProfileData.SexCode sex = i % 2 == 0 ? ProfileData.SexCode.Male : ProfileData.SexCode.Female;
+        HumanData man = new HumanData(ResidentName(i, sex), familyNames[i % familyNames.Length], WorldData.SaveData.Today, sex,
+            UnityEngine.Random.Range(ProfileData.AgeAdult, ProfileData.AgeOld), AppearanceData.CreateRandom(), null, home, null);
+        man.ChangeCurrentArea(home, false);
+        WorldData.ListAnimals.Add(man);
+        WorldData.Companys.AddListHuman(man);
+        man.AddInitialItem();
+        return man;
     }
 
     /// <summary>The kingdom's offices held by the residents after the player (even = man, odd = woman: the queen and the miko).</summary>
@@ -323,7 +341,8 @@ public partial class GameSystem : MonoBehaviour
     private static readonly string[] maleNames = { "Alan", "Bert", "Cedric", "Dane", "Edwin", "Felix", "Gareth", "Hugo", "Ivo", "Jory", "Kit", "Leon" };
     private static readonly string[] femaleNames = { "Ada", "Beth", "Cora", "Dora", "Edith", "Fern", "Greta", "Hilda", "Iris", "Joan", "Kate", "Lena" };
 
-    private static string residentName(int i, ProfileData.SexCode sex)
+    /// <summary>The i-th resident's first name (settlers and babies are named from the same list).</summary>
+    public static string ResidentName(int i, ProfileData.SexCode sex)
     {
         string[] names = sex == ProfileData.SexCode.Male ? maleNames : femaleNames;
         return names[(i / 2) % names.Length];

@@ -549,7 +549,9 @@ public partial class HumanData : AnimalData
 		{
 			changeFlag = true;
 			deadPlayer = new ManID(deadPC);
+			SwapBagPC(deadPC, false, true, false);
 			WorldData.SaveData.PlayerId = ManId; 
+			AppendSlotPC();
 			ResetAction();
 			// Redraw state is reset and the current area is saved only when the successor stands
 			// elsewhere. Otherwise the current area is simply reloaded.

@@ -341,6 +341,7 @@ public partial class HumanData : AnimalData
 		changeFlag = true;
 		IsHide = false;
 		Company = Group.People;
+		WorldData.Companys.AddListHuman(this);
 		ChangeCurrentArea(HomeArea, true);
 		ResetAction();
 		List<uint> parents = Profile.Parents;
@@ -362,6 +363,79 @@ public partial class HumanData : AnimalData
 			HumanData pc = WorldData.PlayerData;
 			return pc != null && pc.deadPlayer != null && pc.deadPlayer.Who == ManId;
 		}
+	}
+
+	/// <summary>
+	/// 刻が進んだ：同じ場所で過ごす人どうしが親しくなり、日が変わったならその日の生き死にが進む
+	/// </summary>
+	public static void PassKoku(bool isNewDay)
+	{
+		List<HumanData> humans = WorldData.GetHumans();
+		for (int i = 0; i < humans.Count; i++) {
+			for (int j = i + 1; j < humans.Count; j++) {
+				if (humans[i].NowArea.IsEqual(humans[j].NowArea) && UnityEngine.Random.Range(0, GameDate.KokuPerDay) == 0) {
+					stepFriends(humans[i], humans[j]);
+				}
+			}
+		}
+		if (isNewDay) {
+			nextDay();
+		}
+	}
+
+	/// <summary>
+	/// 日が変わった：昨日危篤だった人が亡くなっていれば今日が葬式、誕生の印は一日で消える。寿命が一日縮み、
+	/// 尽きた人が危篤（明日の死者）になる。臨月の母が産み、夫婦に子が授かり、人手の足りない国の空き家に
+	/// 入植者が来て、世継ぎのいない王には王族から世継ぎが立つ
+	/// </summary>
+	private static void nextDay()
+	{
+		SaveInfo save = WorldData.SaveData;
+		GameDate today = save.Today;
+		ManID dead = save.TomorrowDead;
+		save.TodayDead = (dead != null && dead.Data != null && !dead.Data.IsLiving) ? dead : null;
+		save.TomorrowDead = null;
+		save.TodayBorn = null;
+		ResetDailyPregnancy();
+		WorldData.WeddingSchedules.RemovePast();
+
+		List<HumanData> mothers = new List<HumanData>();
+		foreach (HumanData man in WorldData.GetHumans()) {
+			man.Life = man.Life - 1;
+			if (man.Life <= 0 && save.TomorrowDead == null) {
+				man.SetCriticalCondition();
+				save.TomorrowDead = new ManID(man);
+			}
+			if (man.IsPregnancy && save.TodayBorn == null && man.GetTodayBabys(false).Exists(c => GameDate.DiffDay(today, c.BirthDay) <= 0)) {
+				man.SetHaveBaby();
+			}
+			if (man.IsFemale && man.IsMarriaged && man.IsEnablePregnancy) {
+				mothers.Add(man);
+			}
+		}
+		if (mothers.Count > 0 && UnityEngine.Random.Range(0, 10) == 0) {
+			HumanData mama = mothers[UnityEngine.Random.Range(0, mothers.Count)];
+			ProfileData.SexCode sex = UnityEngine.Random.Range(0, 2) == 0 ? ProfileData.SexCode.Male : ProfileData.SexCode.Female;
+			WorldData.ListAnimals.Add(new HumanData(mama, GameSystem.ResidentName(WorldData.ListAnimals.Count, sex), today, sex, false));
+		}
+		if (WorldData.CountFreeHouseNormal > 0 && WorldData.Companys.TestTravelPeople()) {
+			GameSystem.Instance.AddSettler(WorldData.FreeHouse);
+		}
+		KingData king = save.KingData;
+		if (king.Data != null && king.PrinceData == null) {
+			HumanData heir = king.Data.scanHeir();
+			if (heir != null) {
+				king.SuccessorId = heir.ManId;
+			}
+		}
+	}
+
+	/// <summary>王の世継ぎ：殿下と呼ばれる王族のうち王の子（年長から）、次に王の伴侶でない人、最後に王の伴侶</summary>
+	private HumanData scanHeir()
+	{
+		List<HumanData> list = WorldData.GetHumans().FindAll(h => !h.IsKing && !h.IsBaby && h.IsRoyal && h.isHighness);
+		list.Sort((x, y) => x.BirthDay.Value - y.BirthDay.Value);
+		return list.Find(h => h.IsParent(this)) ?? list.Find(h => !h.IsKingHusband) ?? (list.Count > 0 ? list[0] : null);
 	}
 
 	/// <summary>永続効果（状態の表示）を更新する</summary>
@@ -661,6 +735,69 @@ public partial class HumanData : AnimalData
 	public bool IsGoodFriend(HumanData you) { FriendInfo info = findFriend(you); return info != null && info.Rank == FriendRank.GoodFriend; }
 	public bool IsBestFriend(HumanData you) { FriendInfo info = findFriend(you); return info != null && info.Rank == FriendRank.BestFriend; }
 	public bool IsFiance(HumanData you) { FriendInfo info = findFriend(you); return info != null && info.IsFiance; }
+
+	/// <summary>
+	/// 同じ場所で過ごした二人が一段親しくなる：知人、友達、仲良し、親友。恋人になれる二人の親友は恋人に、
+	/// 恋人どうしは婚約して翌日の結婚式が予定に入り（式を逃せば入れ直す）、式を挙げた二人は夫婦になる
+	/// </summary>
+	private static void stepFriends(HumanData a, HumanData b)
+	{
+		FriendInfo info = a.findFriend(b);
+		FriendRank rank = (info == null) ? FriendRank.Know : info.Rank;
+		if (info == null) {
+			if (a.isFullFriends || b.isFullFriends) {
+				return;
+			}
+		} else if (rank < FriendRank.BestFriend) {
+			rank++;
+		} else if (rank == FriendRank.BestFriend && a.isCanCouple(b)) {
+			rank = FriendRank.Lover;
+		} else if ((rank == FriendRank.Lover && a.isCanCouple(b)) || (rank == FriendRank.Fiance && !a.IsHusband(b))) {
+			rank = FriendRank.Fiance;
+			if (!a.IsTodayWedding && !a.IsTomorrowWedding) {
+				HumanData male = a.IsMale ? a : b;
+				WorldData.WeddingSchedules.Add(male, male == a ? b : a, new GameDate(WorldData.SaveData.Today.AddDay(1)));
+			}
+		} else if (rank == FriendRank.Fiance) {
+			rank = FriendRank.Husband;
+		} else {
+			return;
+		}
+		a.setFriendRank(b, rank);
+		b.setFriendRank(a, rank);
+	}
+
+	/// <summary>you との間柄を rank にする（無ければ友達リストに載せる）。恋人から先の相手はリストの先頭に立つ</summary>
+	private void setFriendRank(HumanData you, FriendRank rank)
+	{
+		FriendInfo info = findFriend(you);
+		if (info == null) {
+			if (friends == null) {
+				friends = new List<FriendInfo>();
+			}
+			info = new FriendInfo(you.ManId, rank);
+			friends.Add(info);
+		}
+		info.Rank = rank;
+		if (rank >= FriendRank.Lover) {
+			friends.Remove(info);
+			friends.Insert(0, info);
+		}
+		changeFlag = true;
+	}
+
+	private bool isFullFriends { get { return friends != null && friends.Count >= limitFriendCount; } }
+
+	/// <summary>恋人・婚約者になれる二人か：独身の大人の男女で家族でなく、どちらにも他に生きている恋人や婚約者がいない</summary>
+	private bool isCanCouple(HumanData you)
+	{
+		return IsCanEngagement && you.IsCanEngagement && IsMale != you.IsMale && !TestFamily(you) && !hasOtherLover(you) && !you.hasOtherLover(this);
+	}
+
+	private bool hasOtherLover(HumanData you)
+	{
+		return friends.Exists(f => f.Who != you.ManId && (f.Rank == FriendRank.Lover || f.Rank == FriendRank.Fiance) && WorldData.FindLifeHuman(f.Who) != null);
+	}
 
 	public bool IsHusband(HumanData you)
 	{
