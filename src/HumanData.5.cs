@@ -386,7 +386,7 @@ public partial class HumanData : AnimalData
 	/// <summary>
 	/// 日が変わった：昨日危篤だった人が亡くなっていれば今日が葬式、誕生の印は一日で消える。寿命が一日縮み、
 	/// 尽きた人が危篤（明日の死者）になる。臨月の母が産み、夫婦に子が授かり、人手の足りない国の空き家に
-	/// 入植者が来て、世継ぎのいない王には王族から世継ぎが立つ
+	/// 入植者が来て、王の世継ぎが王族から選ばれる（王の子が育てば伴侶に代わって世継ぎになる）
 	/// </summary>
 	private static void nextDay()
 	{
@@ -422,11 +422,9 @@ public partial class HumanData : AnimalData
 			GameSystem.Instance.AddSettler(WorldData.FreeHouse);
 		}
 		KingData king = save.KingData;
-		if (king.Data != null && king.PrinceData == null) {
-			HumanData heir = king.Data.scanHeir();
-			if (heir != null) {
-				king.SuccessorId = heir.ManId;
-			}
+		HumanData heir = (king.Data == null) ? null : king.Data.scanHeir();
+		if (heir != null && heir.ManId != king.SuccessorId) {
+			king.SuccessorId = heir.ManId;
 		}
 	}
 
