@@ -90,7 +90,7 @@ public partial class AreaController : AbstractController
         ReloadMapParts();
     }
 
-    /// <summary>The player has died: the ending plays, then the successor's area is loaded.</summary>
+    /// <summary>The player has died: the ending plays, then the successor plays on (no longer seeing as the dead) in their area.</summary>
     public void PlayerDeadEnding()
     {
         StartCoroutine(deadEnding());
@@ -102,6 +102,7 @@ public partial class AreaController : AbstractController
         GameSystem.Instance.AudioManager.PlayBGM("amb_silence");
         yield return new WaitForSeconds(EndingTime);
         GameSystem.Instance.IsNowFade = false;
+        WorldData.PlayerData.ClearDeadPlayer();
         WorldData.LoadCurrentAreaScene();
         ReloadMapParts();
     }

@@ -365,6 +365,13 @@ public partial class HumanData : AnimalData
 		}
 	}
 
+	/// <summary>亡くなったプレイヤーの葬式（エンディング）が済んだ：後継ぎはもう魂の目で見ない</summary>
+	public void ClearDeadPlayer()
+	{
+		changeFlag = true;
+		deadPlayer = null;
+	}
+
 	/// <summary>
 	/// 刻が進んだ：同じ場所で過ごす人どうしが親しくなり、日が変わったならその日の生き死にが進む
 	/// </summary>

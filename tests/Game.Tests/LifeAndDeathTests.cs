@@ -18,6 +18,7 @@ public class LifeAndDeathTests
         typeof(GameSystem).GetProperty("ScheduleManager").SetValue(gs, schedule);
         User.Load();
         TestScene.EmptyWorld(new GameDate(year, day, GameDate.Hour.Morning, GameDate.Koku.First));
+        WorldData.InitialCleanupWorldData();
         schedule.ResetSchedule();
         root = new GameObject("AreaRoot").AddComponent<AreaRoot>();
         PlayerLoop.Frame(0.02f);
@@ -68,18 +69,32 @@ public class LifeAndDeathTests
             Master.AddItemRecord(new MasterItem(new Dictionary<string, object> { { "item_id", "97901" }, { "name", "Heirloom" }, { "type", "Food" }, { "attribute", "Bag" } }));
         }
         HumanData heir = settler(ProfileData.SexCode.Female, AreaName.area_fountain_1_1_2);
+        AreaController area = new GameObject("Area").AddComponent<AreaController>();
+        area.EventTime = area.EndingTime = 0f;
         player.Money = 700;
         player.AddItem(97901, 3);
         player.AddWeapon(5);
         int generation = WorldData.SaveData.PlayersGeneration;
         player.Life = 1;
-        until(() => !player.IsLiving);
+        ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
+        until(() => schedule.IsSkipTimeEvent);   // the deathbed is offered to the player, at home
+        schedule.DelayEventPC();
+        PlayerLoop.Run(0.5f);
+        Assert.False(player.IsLiving);
         Assert.Equal(heir.ManId, WorldData.SaveData.PlayerId);
         Assert.Equal(700, heir.Money);
         Assert.Equal(3, heir.CountItem(97901));
         Assert.Equal(5u, heir.WeaponId);
         Assert.Equal(heir.ManId, WorldData.SaveData.GetSlot(0).Prof.ManId);
         Assert.Equal(generation + 1, WorldData.SaveData.PlayersGeneration);
+        // The heir sees as the dead one until the funeral's ending has played.
+        Assert.True(heir.IsDeadViewPC);
+        until(() => schedule.IsSkipTimeEvent);
+        schedule.DelayEventPC();   // to the catacomb
+        schedule.DelayEventPC();
+        PlayerLoop.Run(0.5f);
+        Assert.Equal(player.ManId, WorldData.SaveData.TodayDead.Who);
+        Assert.False(heir.IsDeadViewPC);
     }
 
     [Fact]
