@@ -391,8 +391,8 @@ public partial class HumanData : AnimalData
 	}
 
 	/// <summary>
-	/// 日が変わった：昨日危篤だった人が亡くなっていれば今日が葬式、誕生の印は一日で消える。寿命が一日縮み、
-	/// 尽きた人が危篤（明日の死者）になる。臨月の母が産み、夫婦に子が授かり、人手の足りない国の空き家に
+	/// 日が変わった：昨日危篤だった人が亡くなっていれば今日が葬式（まだなら危篤のまま）、誕生の印は一日で消える。
+	/// 寿命が一日縮み、尽きた人が危篤（明日の死者）になる。臨月の母が産み、夫婦に子が授かり、人手の足りない国の空き家に
 	/// 入植者が来て、王の世継ぎが王族から選ばれる（王の子が育てば伴侶に代わって世継ぎになる）
 	/// </summary>
 	private static void nextDay()
@@ -400,8 +400,10 @@ public partial class HumanData : AnimalData
 		SaveInfo save = WorldData.SaveData;
 		GameDate today = save.Today;
 		ManID dead = save.TomorrowDead;
-		save.TodayDead = (dead != null && dead.Data != null && !dead.Data.IsLiving) ? dead : null;
-		save.TomorrowDead = null;
+		save.TodayDead = (dead != null && !dead.Data.IsLiving) ? dead : null;
+		if (save.TodayDead != null) {
+			save.TomorrowDead = null;
+		}
 		save.TodayBorn = null;
 		ResetDailyPregnancy();
 		WorldData.WeddingSchedules.RemovePast();
