@@ -87,7 +87,8 @@ public partial class AreaRoot : AbstractRoot
 
         WorldData.Companys.OnChangeKoku();
         HumanData player = WorldData.PlayerData;
-        if (next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear) {
+        bool newDay = next.ValueDay != today.ValueDay || next.ValueYear != today.ValueYear;
+        if (newDay) {
             WorldData.Companys.InitCountPeopleDaily();
             WorldData.SaveData.OpenDiscussion();
             WorldData.GetHumans().ForEach(h => h.TestOutLicence());
@@ -109,6 +110,7 @@ public partial class AreaRoot : AbstractRoot
         }
         ThinkNPC.ExecuteNPC();
         ThinkNPC.WorkNPC();
+        HumanData.PassKoku(newDay);
 
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         schedule.Check(next);
