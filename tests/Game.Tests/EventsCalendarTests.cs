@@ -76,7 +76,7 @@ public class EventsCalendarTests : IDisposable
         Assert.StartsWith("Farmer Festival is starting.", Text(farmers, "MessageLabel"));
         Tap("closeReportButton1");                                            // Yes, at the altar
         Assert.Equal("EventFarmerFestival", AreaController.Instance.CurrentEvent.name);
-        Assert.StartsWith("Festival 3 is starting.", Text(NextOffer(root), "MessageLabel"));
+        Assert.Contains(" is starting.", Text(NextOffer(root), "MessageLabel"));   // the next offer (a festival, or a wedding of the residents)
     }
 
     [Fact]

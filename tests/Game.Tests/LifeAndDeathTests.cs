@@ -85,7 +85,7 @@ public class LifeAndDeathTests
         Assert.Equal(700, heir.Money);
         Assert.Equal(3, heir.CountItem(97901));
         Assert.Equal(5u, heir.WeaponId);
-        Assert.Equal(heir.ManId, WorldData.SaveData.GetSlot(0).Prof.ManId);
+        Assert.Equal(heir.ManId, WorldData.SaveData.GetSlot(heir.WrapSlotNo).Prof.ManId);
         Assert.Equal(generation + 1, WorldData.SaveData.PlayersGeneration);
         // The heir sees as the dead one until the funeral's ending has played.
         Assert.True(heir.IsDeadViewPC);

@@ -107,8 +107,10 @@ public class WorkAndMoneyTests : IDisposable
         Assert.Equal(0, shopper.CountItem(1));                            // sold
         Assert.NotEqual(money, shopper.Money);
         Assert.Equal(5, shopper.JobPointLocal);
-        for (int h = 1; h < 20 && !shopper.HandItem.IsExist; h++)         // some market shops have nothing this season
+        for (int h = 1; h < 20 && !shopper.HandItem.IsExist; h++) {       // some market shops have nothing this season
+            shopper.EventWarp(AreaName.area_port2);                       // guests go home at night
             StepOnto(new GameDate(hour.Value + h * GameDate.KokuPerHour));
+        }
         Assert.True(shopper.HandItem.IsExist);                           // what was bought is in hand
         Assert.True(knight.IsHaveWeapon(4));                              // the caravan's slash weapon
     }
