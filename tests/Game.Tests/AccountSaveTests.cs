@@ -1,66 +1,21 @@
 using System.Text.Json.Nodes;
-using System.Threading;
+using static TestScene;
 
 /// <summary>Issue 17: the maintenance check (I5), the quick save (A4), saving, the account screen (A8), analytics (J5), weapons in the server save (J6), the premium panel.</summary>
-public class AccountSaveTests : IDisposable
+public class AccountSaveTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "accountsave_" + Guid.NewGuid().ToString("N"));
-    readonly string data;
-    readonly GameServer.Server server;
+    public AccountSaveTests() : base(true) { }   // the server's rows, which a test may change
 
-    public AccountSaveTests()
+    public override void Dispose()
     {
-        PlayerLoop.Reset();
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        data = Path.Combine(dir, "data");   // the server's rows, which a test may change
-        Directory.CreateDirectory(data);
-        foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"))) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
-        server = TestScene.StartServer(dir, data);
-    }
-
-    public void Dispose()
-    {
-        if (GameSystem.Instance != null) RunUntil(() => !GameSystem.Instance.HttpManager.IsBusy);   // what the test left to send reaches the server
-        TestScene.StopServer(server);
-        Master.ClearCash();   // static stores shared with other tests
-    }
-
-    static void RunUntil(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end)
-        {
-            PlayerLoop.Frame(0.02f);
-            Thread.Sleep(2);
-        }
-        Assert.True(done(), "timed out");
-    }
-
-    static void Frames(int n = 20) { for (int i = 0; i < n; i++) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); } }
-
-    /// <summary>The program's start-up (as the host runs it), with a small new world or the saved one.</summary>
-    static AreaRoot Start()
-    {
-        PlayerLoop.Reset();
-        new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 4;
-        RunUntil(() => GameSystem.Instance.IsStarted);
-        Frames(5);
-        return AreaRoot.FindAreaRoot();
-    }
-
-    static T Panel<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(p => p.gameObject.activeInHierarchy);
-
-    static void Tap(Component panel, string button)
-    {
-        var t = panel.GetComponentsInChildren<Transform>().First(c => c.name == button && c.gameObject.activeInHierarchy);
-        UICamera.Click(t.gameObject);
-        Frames(10);
+        if (GameSystem.Instance != null) Until(() => !GameSystem.Instance.HttpManager.IsBusy);   // what the test left to send reaches the server
+        base.Dispose();
     }
 
     static void SaveAndWait(AreaRoot root)
     {
         Tap(root.MainPanel, "SaveButton");
-        RunUntil(() => !GameSystem.Instance.IsNowSaving);
+        Until(() => !GameSystem.Instance.IsNowSaving);
     }
 
     JsonObject ServerUser => server.GetUser(PlayerPrefs.GetString("user_name"));
@@ -78,7 +33,7 @@ public class AccountSaveTests : IDisposable
         Tap(Panel<ChargesShopListPanel>(), "ChargesShopListCell2");   // 3500 for 50 gems
         var confirm = Panel<ShopBuyConfirmPanel>();
         Tap(confirm, "BuyButton");
-        RunUntil(() => Panel<AlertPanel>()?.MessageLabel.text == SystemText.GemShopMaintenance.GetText());
+        Until(() => Panel<AlertPanel>()?.MessageLabel.text == SystemText.GemShopMaintenance.GetText());
         Assert.Equal(50, ValbenixGem.GetGemCount());
         Assert.Equal(0, WorldData.PlayerData.CountItem(3500));
 
@@ -91,7 +46,7 @@ public class AccountSaveTests : IDisposable
         UICamera.Click(confirm.BuyButton.gameObject);                  // before the check has come: the sale waits
         Assert.False(confirm.BuyButton.isEnabled);
         Assert.Equal(50, ValbenixGem.GetGemCount());
-        RunUntil(() => ValbenixGem.GetGemCount() == 0);
+        Until(() => ValbenixGem.GetGemCount() == 0);
         Assert.Equal(1, WorldData.PlayerData.CountItem(3500));
     }
 
@@ -120,7 +75,7 @@ public class AccountSaveTests : IDisposable
         PlayerLoop.Frame(0.02f);                                       // the save is written; the server's answer is awaited
         Assert.True(GameSystem.Instance.IsNowSaving);
         Assert.NotNull(Panel<NowLoadingPanel>());
-        RunUntil(() => !GameSystem.Instance.IsNowSaving);
+        Until(() => !GameSystem.Instance.IsNowSaving);
         Frames(2);
         Assert.Null(Panel<NowLoadingPanel>());
         Assert.NotNull(ServerUser["save"]);
@@ -143,13 +98,13 @@ public class AccountSaveTests : IDisposable
         Assert.Equal(name, account.NameLabel.text);
         account.PassInput.value = "pw2";
         Tap(account, "RenameButton");                                  // no name: the server refuses
-        RunUntil(() => Panel<AlertPanel>()?.MessageLabel.text == string.Format(SystemText.AccountRenameError.GetText(), "400 Bad Request"));
+        Until(() => Panel<AlertPanel>()?.MessageLabel.text == string.Format(SystemText.AccountRenameError.GetText(), "400 Bad Request"));
         Assert.Equal(name, PlayerPrefs.GetString("user_name"));
         Panel<AlertPanel>().Close();
 
         account.NameInput.value = "hero";
         Tap(account, "RenameButton");
-        RunUntil(() => Panel<AlertPanel>()?.MessageLabel.text == string.Format(SystemText.AccountRenamed.GetText(), "hero"));
+        Until(() => Panel<AlertPanel>()?.MessageLabel.text == string.Format(SystemText.AccountRenamed.GetText(), "hero"));
         Assert.Equal("hero", PlayerPrefs.GetString("user_name"));
         Assert.Equal("pw2", PlayerPrefs.GetString("user_pass"));
         Assert.Equal("hero", WorldData.MyAccountName);
@@ -168,12 +123,12 @@ public class AccountSaveTests : IDisposable
         Assert.Equal(uint.Parse((string)ServerUser["user_id"]), WorldData.MyAccountNumber);
 
         var trip = new BonusRequest(3, "", null, null);                // a trip of 120 minutes runs
-        RunUntil(() => trip.IsFinished);
+        Until(() => trip.IsFinished);
         Tap(root.MainPanel, "CaravanButton");
-        RunUntil(() => Panel<OfflineActionRemainTimePanel>() != null && !ValbenixGem.IsMaintenance);
+        Until(() => Panel<OfflineActionRemainTimePanel>() != null && !ValbenixGem.IsMaintenance);
         Tap(Panel<OfflineActionRemainTimePanel>(), "ForceEndButton");
         JsonNode kpi = null;
-        RunUntil(() => (kpi = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "store", "server_store.json")))["kpi"].AsArray()
+        Until(() => (kpi = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "store", "server_store.json")))["kpi"].AsArray()
             .LastOrDefault(k => (string)k["action"] == "ExpressCaravan")) != null);
         Assert.Equal(Application.version, (string)kpi["appver"]);
         Assert.Equal(name, (string)kpi["guid"]);

@@ -1,23 +1,17 @@
-using System.Threading;
+using static TestScene;
 
 /// <summary>Jobs of issue 22 run as the host runs them (the start-up against the server stand-in, then taps):
 /// residents who fight back, the arena, the shop rows, weapon growth, kept skills, model previews, the slot weapon, the level-up label.</summary>
-public class BattleArenaSlotTests : IDisposable
+public class BattleArenaSlotTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "i22_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
-
     public BattleArenaSlotTests()
     {
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        server = TestScene.StartServer(dir);
         Start();
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        TestScene.StopServer(server);
-        Master.ClearCash();
+        base.Dispose();
         WorldData.alreadySavedVersion = false;
     }
 
@@ -26,38 +20,16 @@ public class BattleArenaSlotTests : IDisposable
     {
         PlayerLoop.Reset();
         UnityEngine.Random.InitState(5);
-        User.Load();
-        WorldData.alreadySavedVersion = false;
-        WorldData.InitialCleanupWorldData();
+        ClearStatics();
         new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 6;
         Until(() => GameSystem.Instance.IsStarted);
         PlayerLoop.Run(0.5f);
         Panel<AlertPanel>()?.Close();
     }
 
-    static void Until(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(90);
-        while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.05f); Thread.Sleep(1); }
-        Assert.True(done(), "timed out");
-    }
+    static void Until(Func<bool> done) => TestScene.Until(done, 0.05f, 90);
 
-    static GameObject Find(string name)
-    {
-        foreach (var root in PlayerLoop.SceneRoots.Where(r => r.activeInHierarchy).Reverse())
-        {
-            var t = root.GetComponentsInChildren<Transform>().LastOrDefault(c => c.name == name && c.gameObject.activeInHierarchy);
-            if (t != null) return t.gameObject;
-        }
-        return null;
-    }
-
-    static void Tap(GameObject go) { Assert.True(go != null, "nothing to tap"); UICamera.Click(go); PlayerLoop.Run(0.2f); }
-    static void Tap(string name) => Tap(Find(name));
-    static void Tap(Component parent, string child) => Tap(parent.transform.Find(child)?.gameObject);
-    static T Panel<T>() where T : Component => PlayerLoop.SceneRoots.SelectMany(r => r.GetComponentsInChildren<T>()).LastOrDefault();
     static string Text(Component parent, string child) => parent.transform.Find(child).GetComponent<UILabel>().text;
-    static HumanData Player => WorldData.PlayerData;
 
     /// <summary>Skills, Slash, auto-equip: what a new player does before a fight.</summary>
     static void EquipSlashSkills()
@@ -223,7 +195,8 @@ public class BattleArenaSlotTests : IDisposable
         HumanData priest = WorldData.GetHumans().First(h => h.CurrentJob == JobTitle.Index.PriestMaster);
         Tap("RegisterButton");
         Tap("SearchButton");
-        Tap(Panel<RegisterListPanel>().GetComponentsInChildren<HumanListCell>().First(c => c.NameLabel.text == priest.AutoName).gameObject);
+        UICamera.Click(Panel<RegisterListPanel>().GetComponentsInChildren<HumanListCell>().First(c => c.NameLabel.text == priest.AutoName).gameObject);
+        PlayerLoop.Run(0.2f);
         var profile = Panel<ProfilePanel>();
         Assert.Equal("High Priest", Text(profile, "JobLabel"));
         int[] exp = Text(profile, "StrengthParam/ExpLabel").Split('/').Select(int.Parse).ToArray();

@@ -1,30 +1,11 @@
-using System.Threading;
+using static TestScene;
 
 /// <summary>Jobs of issue 21: event offers, the calendar, tournaments, guild leadership, parliament sittings, dialogue texts, telops, missions.</summary>
-public class EventsCalendarTests : IDisposable
+public class EventsCalendarTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "eventscalendar_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
-
     public EventsCalendarTests()
     {
-        PlayerLoop.Reset();
         UnityEngine.Random.InitState(5);
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        server = TestScene.StartServer(dir);
-    }
-
-    public void Dispose()
-    {
-        TestScene.StopServer(server);
-        Master.ClearCash();
-    }
-
-    static void Until(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
-        Assert.True(done(), "timed out");
     }
 
     /// <summary>The program's start-up with a new world; the login bonus is closed.</summary>
@@ -37,9 +18,7 @@ public class EventsCalendarTests : IDisposable
         return AreaRoot.FindAreaRoot();
     }
 
-    static GameObject Find(string name) => PlayerLoop.SceneRoots.Where(r => r.activeInHierarchy).SelectMany(r => r.GetComponentsInChildren<Transform>()).LastOrDefault(c => c.name == name && c.gameObject.activeInHierarchy)?.gameObject;
-
-    static void Tap(string name) { var go = Find(name); Assert.True(go != null, "no " + name); UICamera.Click(go); PlayerLoop.Frame(0.02f); }
+    static void Tap(string name) { Click(name); PlayerLoop.Frame(0.02f); }
 
     /// <summary>The area loop's koku steps until the given day (1-based) begins, answering nothing.</summary>
     static void RunTo(AreaRoot root, int year, int day)
@@ -56,18 +35,14 @@ public class EventsCalendarTests : IDisposable
         return Panel<AlertPanel>();
     }
 
-    static T Panel<T>() where T : Component => PlayerLoop.SceneRoots.SelectMany(r => r.GetComponentsInChildren<T>()).LastOrDefault();
-
     static string Text(Component panel, string label) => panel.GetComponentsInChildren<UILabel>().First(l => l.name == label).text;
-
-    static HumanData Pc => WorldData.PlayerData;
 
     [Fact]
     public void B4_AnOfferLeftUnansweredMakesWayForTheNextAndYesPlaysItWhereThePlayerStands()
     {
         var root = Start();
         Assert.Equal("EventDailyAngel", AreaController.Instance.CurrentEvent.name);   // day 1's first koku is checked
-        Pc.ChangeCurrentArea(AreaName.area_altar, false);
+        Player.ChangeCurrentArea(AreaName.area_altar, false);
         RunTo(root, GameDate.StartYear, 20);
         AlertPanel star = NextOffer(root);
         Assert.StartsWith("Star Day is starting.", Text(star, "MessageLabel"));
@@ -149,7 +124,7 @@ public class EventsCalendarTests : IDisposable
         Tap("confirmOKButton1");
         Assert.Equal(proposal, WorldData.SaveData.TargetPolicy);
         while (WorldData.SaveData.Today.ValueHour != GameDate.Hour.Afternoon || WorldData.SaveData.Today.ValueKoku != GameDate.Koku.Second) root.NextKoku();
-        Assert.True(WorldData.SaveData.Parliament.IsSelected(Pc));   // still in the count the sitting made
+        Assert.True(WorldData.SaveData.Parliament.IsSelected(Player));   // still in the count the sitting made
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-using System.Threading;
+using static TestScene;
 
 /// <summary>Issue 19: the world's daily step (jobs B8, B9, B10, B13, B14, B15), the new world's area and farmers.</summary>
 public class LifeAndDeathTests
@@ -9,15 +9,15 @@ public class LifeAndDeathTests
     /// <summary>A small world (no start-up) on the given day (0-based) at morning, the area root, the schedule, the player at home.</summary>
     static void makeWorld(int year = GameDate.StartYear + 2, int day = 4)
     {
-        TestScene.Fresh(3);
-        TestScene.DataFolder("lifeanddeath_");
+        Fresh(3);
+        DataFolder("lifeanddeath_");
         GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
         gs.enabled = false;   // no start-up: the test builds the world
         ScheduleSystem schedule = gs.gameObject.AddComponent<ScheduleSystem>();
         schedule.enabled = false;
         typeof(GameSystem).GetProperty("ScheduleManager").SetValue(gs, schedule);
         User.Load();
-        TestScene.EmptyWorld(new GameDate(year, day, GameDate.Hour.Morning, GameDate.Koku.First));
+        EmptyWorld(new GameDate(year, day, GameDate.Hour.Morning, GameDate.Koku.First));
         WorldData.InitialCleanupWorldData();
         schedule.ResetSchedule();
         root = new GameObject("AreaRoot").AddComponent<AreaRoot>();
@@ -178,25 +178,18 @@ public class LifeAndDeathTests
     [Fact]
     public void NewWorldHasItsAreaAndItsFarmers()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "lifeanddeath_" + Guid.NewGuid().ToString("N"));
-        GameServer.Server server = TestScene.StartServer(dir);
+        GameServer.Server server = StartServer(DataFolder("lifeanddeath_"));
         try {
             PlayerLoop.Reset();
-            Application.SetPersistentDataPath(Path.Combine(dir, "client"));
             GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-            DateTime end = DateTime.Now.AddSeconds(60);
-            while (!gs.IsStarted && DateTime.Now < end) {
-                PlayerLoop.Frame(1f / 30f);
-                Thread.Sleep(1);
-            }
-            Assert.True(gs.IsStarted);
+            Until(() => gs.IsStarted, 1f / 30f);
             Assert.Equal(WorldData.PlayerData.NowArea, WorldData.SaveData.CurrentArea);
             Assert.NotEqual("", AreaData.CurrentSceneName);
             CompanyFarmer farmers = WorldData.Companys.Farmers;
             Assert.Equal(JobTitle.Index.FarmerLeader, farmers.Leader.CurrentJob);
             Assert.Equal(WorldData.GetHumans().Count(h => h.IsFarmer), farmers.AllMembers.Count);
         } finally {
-            TestScene.StopServer(server);
+            StopServer(server);
             PlayerLoop.Reset();
         }
     }

@@ -1,47 +1,25 @@
 using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine.Purchasing;
+using static TestScene;
 
 /// <summary>Master data, the network layer and the game server stand-in (jobs J1, A7, I1, D1 gacha, I5).</summary>
-public class MasterNetworkTests : IDisposable
+public class MasterNetworkTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "mastertest_" + Guid.NewGuid().ToString("N"));
-    readonly string dataDir;
-    readonly GameServer.Server server;
-
-    public MasterNetworkTests()
+    public MasterNetworkTests() : base(true)
     {
-        PlayerLoop.Reset();
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(dir, "client"));
         Master.ClearCash();   // a fresh install: no cached tables
-        dataDir = Path.Combine(dir, "data");
-        Directory.CreateDirectory(dataDir);
-        foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
-            File.Copy(f, Path.Combine(dataDir, Path.GetFileName(f)));
-        server = TestScene.StartServer(dir, dataDir);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        TestScene.StopServer(server);
+        base.Dispose();
         PlayerLoop.Reset();
-        Master.ClearCash();
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
     }
 
-    static void RunUntil(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end)
-        {
-            PlayerLoop.Frame(0.02f);
-            Thread.Sleep(5);
-        }
-        Assert.True(done(), "timed out");
-    }
-
-    static HttpRequest Send(HttpRequest req) { RunUntil(() => req.IsFinished); return req; }
+    static HttpRequest Send(HttpRequest req) { Until(() => req.IsFinished); return req; }
 
     [Fact]
     public void MasterRequestFillsStoreAndCacheThenGetsOnlyNewerRows()
@@ -56,9 +34,9 @@ public class MasterNetworkTests : IDisposable
         Assert.Equal("2017-03-17 00:00:00", cached);
 
         // the server gets a newer row; the next request asks with the cached date
-        var table = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "item.json"))).AsArray();
+        var table = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "item.json"))).AsArray();
         table.Add(new JsonObject { ["item_id"] = "9001", ["name"] = "New Gadget", ["update_date"] = "2017-04-01 00:00:00" });
-        File.WriteAllText(Path.Combine(dataDir, "item.json"), table.ToJsonString());
+        File.WriteAllText(Path.Combine(data, "item.json"), table.ToJsonString());
         var second = Send(new MasterRequest(Master.Type.Item));
         Assert.Single(second.Response);
         Assert.Equal(rows + 1, Master.Item.Count);
@@ -117,13 +95,13 @@ public class MasterNetworkTests : IDisposable
     [Fact]
     public void BadEnumRowMarksCacheForClearingAndTheNextStartClearsIt()
     {
-        string path = Path.Combine(dataDir, "item.json");
+        string path = Path.Combine(data, "item.json");
         var table = JsonNode.Parse(File.ReadAllText(path)).AsArray();
         table.Add(new JsonObject { ["item_id"] = "9002", ["name"] = "Odd", ["type"] = "NoSuchType", ["update_date"] = "2017-03-17 00:00:00" });
         File.WriteAllText(path, table.ToJsonString());
         EnumUtility.IsEnumError = false;
         var gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-        RunUntil(() => gs.StartupState != null && gs.StartupState != "assets" && gs.StartupState != "master");
+        Until(() => gs.StartupState != null && gs.StartupState != "assets" && gs.StartupState != "master");
         Assert.Equal(1, PlayerPrefs.GetInt("need_cache_clear"));
         EnumUtility.IsEnumError = false;   // a new run of the program
 
@@ -133,7 +111,7 @@ public class MasterNetworkTests : IDisposable
         PlayerLoop.Reset();
         gs = new GameObject("GameSystem").AddComponent<GameSystem>();
         Assert.True(gs.SaveDataInfo.IsNeedCacheClear);
-        RunUntil(() => gs.StartupState != null && gs.StartupState != "assets" && gs.StartupState != "master");
+        Until(() => gs.StartupState != null && gs.StartupState != "assets" && gs.StartupState != "master");
         Assert.False(gs.SaveDataInfo.IsNeedCacheClear);
         Assert.Equal(ItemType.Food, Master.GetItemRecord(9002).Type);
     }
@@ -148,7 +126,7 @@ public class MasterNetworkTests : IDisposable
         Assert.Equal(before, ValbenixGem.GetGemCount());
         var shop = new MasterShop(new Dictionary<string, object> { ["shop_id"] = "108", ["article_id"] = "97001", ["currency"] = "Gem", ["price"] = "20" });
         Assert.True(ShopData.Buy(UiTests.Player, shop, 2));
-        RunUntil(() => server.GetUser("erin")["gem"].GetValue<string>() != before.ToString());
+        Until(() => server.GetUser("erin")["gem"].GetValue<string>() != before.ToString());
         Assert.Equal((before - 40).ToString(), server.GetUser("erin")["gem"].GetValue<string>());
         Assert.Equal(2, UiTests.Player.CountItem(97001));
     }

@@ -1,47 +1,21 @@
-using System.Threading;
+using static TestScene;
 
 /// <summary>Jobs A9, J7, J2, J4, D5, D6, D3 of issue 17, run as the host runs them: the start-up against the server stand-in, then taps.</summary>
-public class NewsAssetsShopTests : IDisposable
+public class NewsAssetsShopTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "newsassets_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
-
     public NewsAssetsShopTests()
     {
-        PlayerLoop.Reset();
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        server = TestScene.StartServer(dir);
         User.Load();                                   // the statics of an earlier world go
     }
 
-    public void Dispose()
-    {
-        TestScene.StopServer(server);
-        Master.ClearCash();
-    }
-
-    static void RunUntil(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
-        Assert.True(done(), "timed out");
-    }
-
+    /// <summary>The start-up as TestScene.Start runs it, but then 0.1 s of frames with no pauses (J4 counts the cache the start-up leaves).</summary>
     static AreaRoot Start()
     {
         PlayerLoop.Reset();
         new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 4;
-        RunUntil(() => GameSystem.Instance.IsStarted);
+        Until(() => GameSystem.Instance.IsStarted);
         PlayerLoop.Run(0.1f);
         return AreaRoot.FindAreaRoot();
-    }
-
-    static T Panel<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(p => p.gameObject.activeInHierarchy);
-
-    static void Tap(Component panel, string button)
-    {
-        UICamera.Click(panel.GetComponentsInChildren<Transform>().Last(c => c.name == button).gameObject);
-        PlayerLoop.Run(0.2f);
     }
 
     [Fact]
@@ -50,7 +24,7 @@ public class NewsAssetsShopTests : IDisposable
         Tap(Start().MainPanel, "NewsButton");
         var mc = Panel<MessageController>();
         Func<UnityEngine.UI.Button[]> rows = () => mc.MessageListContentTransform.GetComponentsInChildren<UnityEngine.UI.Button>();
-        RunUntil(() => rows().Length == 2);
+        Until(() => rows().Length == 2);
         Assert.Equal(new[] { "Maintenance on March 20", "Spring festival in the kingdom" }, rows().Select(r => r.transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text));
         var launcher = mc.MessageLauncherTransform.GetComponentInChildren<UnityEngine.UI.Text>(true);
         Assert.EndsWith("(未読 2 件)", launcher.text);
@@ -58,7 +32,7 @@ public class NewsAssetsShopTests : IDisposable
         UICamera.Click(rows()[0].gameObject);
         PlayerLoop.Run(0.2f);
         Assert.Equal(HttpRequest.ServerUrl + "web/news_maintenance.html", mc.MessageDetailTransform.GetComponentInChildren<WebViewObject>().Url);
-        RunUntil(() => launcher.text.EndsWith("(未読 1 件)"));   // the fetch after the read mark keeps it
+        Until(() => launcher.text.EndsWith("(未読 1 件)"));   // the fetch after the read mark keeps it
     }
 
     [Fact]
@@ -67,10 +41,10 @@ public class NewsAssetsShopTests : IDisposable
         Start();
         UnityEngine.Object clip = null;
         GameSystem.Instance.AssetBundleManager.LoadAudio("se_ok", a => clip = a);   // preloaded: in the download cache
-        RunUntil(() => clip != null);
+        Until(() => clip != null);
         clip = null;
         GameSystem.Instance.AssetBundleManager.LoadAudio("se_ok", a => clip = a);   // and no longer pending
-        RunUntil(() => clip != null);
+        Until(() => clip != null);
         Assert.IsType<AudioClip>(clip);
     }
 
@@ -80,7 +54,7 @@ public class NewsAssetsShopTests : IDisposable
         Start();
         bool loaded = false;
         GameSystem.Instance.AssetBundleManager.LoadAudio("bgm_extra", a => loaded = true);
-        RunUntil(() => loaded);
+        Until(() => loaded);
         long cached = Caching.spaceOccupied;
         GameSystem.Instance.SaveDataInfo.IsNeedCacheClear = true;
         GameSystem.Instance.SaveDataInfo.Save();

@@ -1,35 +1,29 @@
 using System.Threading;
+using static TestScene;
 
 /// <summary>Jobs of issue 18 (B1, B2, B6, B20, C4, C9): the active list, residents' walks, event guests, the player's walk to a mission, stewards.</summary>
-public class ResidentsMoveTests : IDisposable
+public class ResidentsMoveTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "residentsmove_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
     AreaRoot root;
 
     public ResidentsMoveTests()
     {
         UnityEngine.Random.InitState(5);
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        server = TestScene.StartServer(dir);
         Environment.SetEnvironmentVariable("GAME_KOKU_SECONDS", "0.025");   // about a koku a frame
         Start();
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        TestScene.StopServer(server);
+        base.Dispose();
         Environment.SetEnvironmentVariable("GAME_KOKU_SECONDS", null);
-        Master.ClearCash();
     }
 
     /// <summary>The program's start-up (as the host runs it) with a small new world or the saved one; the login bonus closed.</summary>
     void Start()
     {
         PlayerLoop.Reset();
-        User.Load();
-        WorldData.alreadySavedVersion = false;
-        WorldData.InitialCleanupWorldData();
+        ClearStatics();
         typeof(UserItemWriteRequest).GetField("waiting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 10;
         Until(() => GameSystem.Instance.IsStarted);
@@ -46,17 +40,9 @@ public class ResidentsMoveTests : IDisposable
     }
 
     static GameDate Today => WorldData.SaveData.Today;
-    static HumanData Player => WorldData.PlayerData;
     static List<HumanData> Residents => WorldData.GetHumans().FindAll(h => !h.IsPlayer && h.IsLiving);
-    static T Panel<T>() where T : Component => PlayerLoop.SceneRoots.SelectMany(r => r.GetComponentsInChildren<T>()).LastOrDefault();
 
-    static void Tap(string name)
-    {
-        var go = PlayerLoop.SceneRoots.Where(r => r.activeInHierarchy).SelectMany(r => r.GetComponentsInChildren<Transform>()).LastOrDefault(t => t.name == name && t.gameObject.activeInHierarchy);
-        Assert.True(go != null, "no " + name);
-        UICamera.Click(go.gameObject);
-        PlayerLoop.Frame(0.02f);
-    }
+    static void Tap(string name) { Click(name); PlayerLoop.Frame(0.02f); }
 
     static void UntilNightEnd() => Until(() => Today.IsNight && Today.ValueKoku == GameDate.Koku.Fourth);
 

@@ -1,20 +1,12 @@
-using System.Threading;
+using static TestScene;
 
 /// <summary>Jobs of issue 10 (D1-D14), run as the host runs them: the start-up against the server stand-in, then taps.</summary>
-public class ShopItemJobsTests : IDisposable
+public class ShopItemJobsTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "shopjobs_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
-
     public ShopItemJobsTests()
     {
-        PlayerLoop.Reset();
         UnityEngine.Random.InitState(3);
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        server = TestScene.StartServer(dir);
-        User.Load();                                   // the statics of an earlier world go
-        WorldData.alreadySavedVersion = false;
-        WorldData.InitialCleanupWorldData();
+        ClearStatics();
         typeof(UserItemWriteRequest).GetField("waiting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         new GameObject("GameSystem").AddComponent<GameSystem>();
         Until(() => GameSystem.Instance.IsStarted);
@@ -23,36 +15,6 @@ public class ShopItemJobsTests : IDisposable
         Until(() => AreaController.Instance.CurrentEvent == null);   // the first morning's angel
     }
 
-    public void Dispose()
-    {
-        TestScene.StopServer(server);
-        Master.ClearCash();
-    }
-
-    static void Until(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
-        Assert.True(done(), "timed out");
-    }
-
-    /// <summary>The newest active object of that name, as the host's tap finds it.</summary>
-    static GameObject Find(string name)
-    {
-        foreach (var root in PlayerLoop.SceneRoots.Where(r => r.activeInHierarchy).Reverse())
-        {
-            var t = root.GetComponentsInChildren<Transform>().LastOrDefault(c => c.name == name && c.gameObject.activeInHierarchy);
-            if (t != null) return t.gameObject;
-        }
-        return null;
-    }
-
-    static void Tap(string name) { var go = Find(name); Assert.True(go != null, "no " + name); UICamera.Click(go); PlayerLoop.Run(0.2f); }
-
-    static HumanData Player => WorldData.PlayerData;
-
-    static T Panel<T>() where T : Component => PlayerLoop.SceneRoots.SelectMany(r => r.GetComponentsInChildren<T>()).LastOrDefault();
-    static string Text(string name) => Find(name).GetComponent<UILabel>().text;
     static void Cell(string cell, int i) => Tap(cell + i);
 
     /// <summary>Opens the NumInputPanel by its button, types n and confirms.</summary>

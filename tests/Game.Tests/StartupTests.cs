@@ -1,19 +1,11 @@
 using System.Threading;
 
 /// <summary>The program's start: GameSystem's start-up against the server stand-in, a new world, then the saved one.</summary>
-public class StartupTests : IDisposable
+public class StartupTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "startup_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
-
-    public StartupTests()
+    public override void Dispose()
     {
-        server = TestScene.StartServer(dir);
-    }
-
-    public void Dispose()
-    {
-        TestScene.StopServer(server);
+        base.Dispose();
         PlayerLoop.Reset();
     }
 

@@ -1,56 +1,13 @@
 using System.Text.Json.Nodes;
-using System.Threading;
+using static TestScene;
 
 /// <summary>Jobs A1-A9, H1-H4, I1-I5, J1-J7: save, account, server, assets, trips, bonuses, gems, premium, notices, web.</summary>
-public class SystemJobsTests : IDisposable
+public class SystemJobsTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "systemjobs_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
-
-    public SystemJobsTests()
+    public override void Dispose()
     {
-        PlayerLoop.Reset();
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        server = TestScene.StartServer(dir);
-    }
-
-    public void Dispose()
-    {
-        TestScene.StopServer(server);
-        Master.ClearCash();   // static stores shared with other tests
+        base.Dispose();
         UuidPlugin.ReportedGemBuys.Clear();
-    }
-
-    static void RunUntil(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end)
-        {
-            PlayerLoop.Frame(0.02f);
-            Thread.Sleep(2);
-        }
-        Assert.True(done(), "timed out");
-    }
-
-    static void Frames(int n = 20) { for (int i = 0; i < n; i++) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); } }
-
-    /// <summary>The program's start-up (as the host runs it), with a small new world.</summary>
-    static AreaRoot Start()
-    {
-        PlayerLoop.Reset();
-        new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 4;
-        RunUntil(() => GameSystem.Instance.IsStarted);
-        Frames(5);
-        return AreaRoot.FindAreaRoot();
-    }
-
-    static T Panel<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(p => p.gameObject.activeInHierarchy);
-
-    static void Tap(Component panel, string button)
-    {
-        var t = panel.GetComponentsInChildren<Transform>().First(c => c.name == button && c.gameObject.activeInHierarchy);
-        UICamera.Click(t.gameObject);
-        Frames(10);
     }
 
     JsonObject ServerUser => server.GetUser(PlayerPrefs.GetString("user_name"));
@@ -88,7 +45,7 @@ public class SystemJobsTests : IDisposable
         var root = Start();
         HumanData pc = WorldData.PlayerData;
         Tap(root.MainPanel, "CaravanButton");
-        RunUntil(() => Panel<OfflineActionListPanel>() != null);
+        Until(() => Panel<OfflineActionListPanel>() != null);
         var list = Panel<OfflineActionListPanel>();
         Assert.Equal(3, list.GetComponentsInChildren<OfflineActionListCell>().Length);
         // not enough gold and stone: the order button stays off
@@ -106,12 +63,12 @@ public class SystemJobsTests : IDisposable
         var confirm = Panel<OfflineActionConfirmPanel>();
         Assert.True(confirm.DecisionButton.isEnabled);
         Tap(confirm, "DecisionButton");
-        RunUntil(() => OfflineData.IsCheckEnable && OfflineData.IsOfflineActive && Panel<OfflineActionListPanel>() != list);
+        Until(() => OfflineData.IsCheckEnable && OfflineData.IsOfflineActive && Panel<OfflineActionListPanel>() != list);
         Assert.Equal(300, pc.Money);
         Assert.Equal(2, pc.CountItem(1));
         Assert.Equal("1", (string)ServerUser["offline"]["offline_id"]);
         Assert.Contains(NotificateData.Notices, n => n.Kind == "FinishCaravan" && Math.Abs((n.FireDate - DateTime.Now).TotalMinutes - 60) < 1);
-        RunUntil(() => Kpis().Contains("OrderCaravan"));
+        Until(() => Kpis().Contains("OrderCaravan"));
         // J6: the server save sent the save files and the user store
         Assert.True(ServerUser["save"]["save_d"] != null && ServerUser["save"]["save_version"] != null);
         Assert.Contains(ServerUser["items"].AsArray(), i => (string)i["item_id"] == "4304" && (string)i["count"] == "1");
@@ -129,14 +86,14 @@ public class SystemJobsTests : IDisposable
 
         // H2/H3 from the main panel: the running trip's time; unpaid it cannot end, 6 gems end it into the gift box
         var early = new BonusRequest(BonusRequest.GiftMode.OfflineFinal, null, null);
-        RunUntil(() => early.IsFinished);
+        Until(() => early.IsFinished);
         Assert.Equal(HttpRequest.ReqCondition.Error, early.Condition);
         Tap(root.MainPanel, "CaravanButton");
-        RunUntil(() => Panel<OfflineActionRemainTimePanel>() != null);
+        Until(() => Panel<OfflineActionRemainTimePanel>() != null);
         Assert.Contains("0:59:", Panel<OfflineActionRemainTimePanel>().RemainTimeLabel.text);
         int gems = ValbenixGem.GetGemCount();
         Tap(Panel<OfflineActionRemainTimePanel>(), "ForceEndButton");
-        RunUntil(() => ServerUser["offline"] == null && !OfflineData.IsCheckEnable);
+        Until(() => ServerUser["offline"] == null && !OfflineData.IsCheckEnable);
         Assert.Equal((gems - 6).ToString(), (string)ServerUser["gem"]);
         Assert.Contains(ServerUser["gifts"].AsArray(), g => (string)g["from"] == "Offline");
     }
@@ -178,7 +135,7 @@ public class SystemJobsTests : IDisposable
         bytes[IndexOf(bytes, money)] ^= 1;
         File.WriteAllBytes(file, bytes);
         Assert.False(WorldData.Load());
-        RunUntil(() => Kpis().Contains("BrokenSave"));
+        Until(() => Kpis().Contains("BrokenSave"));
     }
 
     static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
@@ -253,10 +210,10 @@ public class SystemJobsTests : IDisposable
 
         // A8: an empty name is refused by the server; a proper one renames the account
         var bad = new AccRenameRequest("", "pw2", null, null);
-        RunUntil(() => bad.IsFinished);
+        Until(() => bad.IsFinished);
         Assert.Equal(HttpRequest.ReqCondition.Error, bad.Condition);
         var ok = new AccRenameRequest(name + "x", "pw2", null, null);
-        RunUntil(() => ok.IsFinished);
+        Until(() => ok.IsFinished);
         Assert.Equal("pw2", (string)server.GetUser(name + "x")["user_pass"]);
     }
 
@@ -270,7 +227,7 @@ public class SystemJobsTests : IDisposable
         UnityEngine.Object icon = null, model = null, again = null;
         abm.LoadItemTexture("icon_item_100", a => icon = a);
         abm.LoadCharacterPrefab("chara_body_1", a => model = a);
-        RunUntil(() => icon != null && model != null);
+        Until(() => icon != null && model != null);
         abm.LoadItemTexture("", a => again = a);   // no name: nothing is fetched
         Frames();
         Assert.Null(again);
@@ -278,7 +235,7 @@ public class SystemJobsTests : IDisposable
         abm.Reset();
         Assert.Equal(0, Caching.spaceOccupied);
         abm.LoadItemTexture("icon_item_100", a => again = a);
-        RunUntil(() => again != null);
+        Until(() => again != null);
     }
 
     [Fact]
@@ -314,18 +271,18 @@ public class SystemJobsTests : IDisposable
         Assert.False(ValbenixGem.SetUse(5, 4800, 0));
         Assert.True(ValbenixGem.SetGift(5));
         Assert.Equal(35, ValbenixGem.GetGemCount());
-        RunUntil(() => (string)ServerUser["gem"] == "35");
+        Until(() => (string)ServerUser["gem"] == "35");
 
         // a server value past the limit is a cheat: the wallet shows the fake balance
         ValbenixGem.Login(new Dictionary<string, object> { ["gem_data"] = new Dictionary<string, object> { ["gem"] = "2000000" } });
         Assert.Equal(99000, ValbenixGem.GetGemCount());
         var login = new LoginRequest(null, null);
-        RunUntil(() => login.IsFinished);
+        Until(() => login.IsFinished);
         Assert.Equal(35, ValbenixGem.GetGemCount());
 
         // I5: the maintenance check reads the version row
         ValbenixGem.SetReady();
-        RunUntil(() => ValbenixGem.refCheckMaintenance.IsFinished);
+        Until(() => ValbenixGem.refCheckMaintenance.IsFinished);
         Assert.False(Master.Version.First().IsMaintenance);
     }
 
@@ -361,7 +318,7 @@ public class SystemJobsTests : IDisposable
         Assert.True(PremiumData.IsPremium);
         Assert.InRange(PremiumData.RemainTotalDays, 29, 30);
         Assert.Equal(80, ValbenixGem.GetGemCount());
-        RunUntil(() => (string)ServerUser["gem"] == "80");
+        Until(() => (string)ServerUser["gem"] == "80");
         Tap(root.MainPanel, "CharacterSlotButton");
         Panel<CharacterSlotProfilePanel>().HairStyleChangeButtonClick();
         Frames();
@@ -383,19 +340,19 @@ public class SystemJobsTests : IDisposable
         Assert.False(WorldData.IsLoginBonus);
         Tap(root.MainPanel, "GiftBoxButton");
         var box = Panel<GiftBoxPanel>();
-        RunUntil(() => box.GetComponentsInChildren<UIButton>().Count(b => b.name.StartsWith("GiftButton")) == 2);
+        Until(() => box.GetComponentsInChildren<UIButton>().Count(b => b.name.StartsWith("GiftButton")) == 2);
         int had = WorldData.PlayerData.CountItem(100);
         Tap(box, "GiftButton1");                 // the monthly bonus: item 100
-        RunUntil(() => WorldData.PlayerData.CountItem(100) == had + 1 && ServerUser["gifts"].AsArray().Count == 1);
+        Until(() => WorldData.PlayerData.CountItem(100) == had + 1 && ServerUser["gifts"].AsArray().Count == 1);
         Tap(box, "TakeAllButton");
-        RunUntil(() => ServerUser["gifts"].AsArray().Count == 0 && !box.GetComponentsInChildren<UIButton>().Any(b => b.name.StartsWith("GiftButton")));
+        Until(() => ServerUser["gifts"].AsArray().Count == 0 && !box.GetComponentsInChildren<UIButton>().Any(b => b.name.StartsWith("GiftButton")));
         Tap(box, "TakeAllButton");               // the box is empty: told, nothing asked
         Assert.Equal("The gift box is empty.", Panel<AlertPanel>().MessageLabel.text);
 
         // H3: a running trip of 60 minutes needs 6 gems to finish now
         var start = new BonusRequest(3, "", null, null);
         OfflineData.Check(null);
-        RunUntil(() => start.IsFinished && OfflineData.IsOfflineActive);
+        Until(() => start.IsFinished && OfflineData.IsOfflineActive);
         LoginbonusData ended = null;
         var panel = AreaRoot.FindAreaRoot().AddPanel<OfflineActionRemainTimePanel>();
         panel.Initialize(OfflineData.Active, d => ended = d);

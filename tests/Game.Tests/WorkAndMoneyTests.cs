@@ -1,47 +1,20 @@
-using System.Threading;
+using static TestScene;
 
 /// <summary>Jobs of issue 20 (B16, B18, B21, B22, B23, D12, G7, G8), through the start-up against the server stand-in, the area loop and the main panel.</summary>
-public class WorkAndMoneyTests : IDisposable
+public class WorkAndMoneyTests : ServerTests
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "workjobs_" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server server;
     readonly AreaRoot root;
 
     public WorkAndMoneyTests()
     {
-        PlayerLoop.Reset();
         UnityEngine.Random.InitState(5);
-        Application.SetPersistentDataPath(Path.Combine(dir, "client"));
-        server = TestScene.StartServer(dir);
-        User.Load();
-        WorldData.alreadySavedVersion = false;
-        WorldData.InitialCleanupWorldData();
+        ClearStatics();
         new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 6;   // a house each
         Until(() => GameSystem.Instance.IsStarted);
         PlayerLoop.Run(0.5f);
         Panel<AlertPanel>().Close();                   // the login bonus
         root = AreaRoot.FindAreaRoot();
     }
-
-    public void Dispose()
-    {
-        TestScene.StopServer(server);
-        Master.ClearCash();
-    }
-
-    static void Until(Func<bool> done)
-    {
-        var end = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < end) { PlayerLoop.Frame(0.02f); Thread.Sleep(2); }
-        Assert.True(done(), "timed out");
-    }
-
-    static GameObject Find(string name) => PlayerLoop.SceneRoots.Where(r => r.activeInHierarchy).Reverse()
-        .Select(r => r.GetComponentsInChildren<Transform>().LastOrDefault(c => c.name == name && c.gameObject.activeInHierarchy)).FirstOrDefault(t => t != null)?.gameObject;
-    static void Tap(string name) { var go = Find(name); Assert.True(go != null, "no " + name); UICamera.Click(go); PlayerLoop.Run(0.2f); }
-    static string Text(string name) => Find(name).GetComponent<UILabel>().text;
-    static T Panel<T>() where T : Component => PlayerLoop.SceneRoots.SelectMany(r => r.GetComponentsInChildren<T>()).LastOrDefault();
-    static HumanData Player => WorldData.PlayerData;
 
     /// <summary>The clock is set to the koku before, then the area loop takes one step onto it.</summary>
     void StepOnto(GameDate date)
@@ -84,7 +57,7 @@ public class WorkAndMoneyTests : IDisposable
         farmers.ForEach(h => { h.Company = HumanData.Group.Farmer; WorldData.Companys.Farmers.Add(h); });
         farmers[2].AddJobPoint(500);                                      // the year's best worker
         for (int i = 0; i < 3; i++)                                       // 30, 60 (old at the new year) and 30 years old
-            TestScene.Set(farmers[i].Profile, "birthDay", new GameDate(2 - (i == 1 ? ProfileData.AgeOld : 30), 0, GameDate.Hour.Night, GameDate.Koku.First));
+            Set(farmers[i].Profile, "birthDay", new GameDate(2 - (i == 1 ? ProfileData.AgeOld : 30), 0, GameDate.Hour.Night, GameDate.Koku.First));
         StepOnto(new GameDate(2, 0, GameDate.Hour.Night, GameDate.Koku.First));
         Assert.True(WorldData.Companys.Farmers.IsShopMan(farmers[2].ManId));
         Assert.DoesNotContain(farmers[1], WorldData.Companys.Farmers.AllMembers);
@@ -206,7 +179,7 @@ public class WorkAndMoneyTests : IDisposable
         WeatherData plain = WorldData.Weathers[AreaData.WeatherZone.Plain];
         GameDate hour = new GameDate(1, 27, GameDate.Hour.Morning, GameDate.Koku.First);
         StepOnto(hour);
-        TestScene.Set(plain, "curWeather", WeatherData.WeatherType.Dead);  // not in the table
+        Set(plain, "curWeather", WeatherData.WeatherType.Dead);  // not in the table
         root.NextKoku();
         root.NextKoku();
         root.NextKoku();
