@@ -8,16 +8,6 @@ public class NewsAssetsShopTests : ServerTests
         User.Load();                                   // the statics of an earlier world go
     }
 
-    /// <summary>The start-up as TestScene.Start runs it, but then 0.1 s of frames with no pauses (J4 counts the cache the start-up leaves).</summary>
-    static AreaRoot Start()
-    {
-        PlayerLoop.Reset();
-        new GameObject("GameSystem").AddComponent<GameSystem>().NewWorldResidents = 4;
-        Until(() => GameSystem.Instance.IsStarted);
-        PlayerLoop.Run(0.1f);
-        return AreaRoot.FindAreaRoot();
-    }
-
     [Fact]
     public void A9_J7_TheInboxListsTheServersNoticesAndEachRowOpensItsOwnPage()
     {
@@ -51,15 +41,18 @@ public class NewsAssetsShopTests : ServerTests
     [Fact]
     public void J4_TheCacheClearFlagEmptiesTheDownloadCacheAtStart()
     {
+        EnumUtility.IsEnumError = false;               // an earlier test's bad row would flag the clear again
         Start();
         bool loaded = false;
         GameSystem.Instance.AssetBundleManager.LoadAudio("bgm_extra", a => loaded = true);
         Until(() => loaded);
-        long cached = Caching.spaceOccupied;
+        var cache = (Dictionary<string, byte[]>)typeof(Caching).GetField("cache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        Func<bool> extraCached = () => { lock (cache) return cache.Keys.Any(k => k.Contains("bgm_extra")); };
+        Assert.True(extraCached());
         GameSystem.Instance.SaveDataInfo.IsNeedCacheClear = true;
         GameSystem.Instance.SaveDataInfo.Save();
         Start();
-        Assert.True(Caching.spaceOccupied < cached);   // the preload only
+        Assert.False(extraCached());                   // the preload only
         Assert.False(GameSystem.Instance.SaveDataInfo.IsNeedCacheClear);
     }
 
