@@ -314,29 +314,19 @@ public partial class AreaRoot : AbstractRoot
         return t;
     }
 
-    private void forceEndOfflineAction(LoginbonusData data)
-    {
-        StartCoroutine(forceEndAfterMaintenanceCheck(data));
-    }
-
     /// <summary>
     /// After the maintenance check that the panel asked for (refused during maintenance), the gems
     /// are spent on the running trip, then the server ends it and puts its gift in the gift box.
     /// </summary>
-    private System.Collections.IEnumerator forceEndAfterMaintenanceCheck(LoginbonusData data)
+    private void forceEndOfflineAction(LoginbonusData data)
     {
-        while (!ValbenixGem.refCheckMaintenance.IsFinished) {
-            yield return null;
-        }
-        if (ValbenixGem.IsMaintenance) {
-            AddAlertPanel(AlertType.Normal, SystemText.GemShopMaintenance.GetText(), new AlertPanel.ButtonParam(SystemText.Close.GetText(), null, null, true, AtlasImage.button_foot_green));
-            yield break;
-        }
-        uint id = new OfflineData.OfflineInfo(data.OfflineGift).ID;
-        if (ValbenixGem.SetUse(-data.NeedForceEndGem, id, 0)) {
-            ValbenixKPI.SendExpressCaravan(id, data.LeftMinute, data.NeedForceEndGem);
-        }
-        new BonusRequest(BonusRequest.GiftMode.OfflineFinal, req => WorldData.CleanOfflineCache(), null);
+        StartCoroutine(ValbenixGem.SellAfterMaintenanceCheck(this, () => {
+            uint id = new OfflineData.OfflineInfo(data.OfflineGift).ID;
+            if (ValbenixGem.SetUse(-data.NeedForceEndGem, id, 0)) {
+                ValbenixKPI.SendExpressCaravan(id, data.LeftMinute, data.NeedForceEndGem);
+            }
+            new BonusRequest(BonusRequest.GiftMode.OfflineFinal, req => WorldData.CleanOfflineCache(), null);
+        }));
     }
 
     /// <summary>The player fights up to three residents of the area (with no one here, one resident of the kingdom), ten turns at most.</summary>

@@ -1021,6 +1021,26 @@ public static class ValbenixGem
                 || Master.Version.Exists(v => v.IsMaintenance);
         }
     }
+    /// <summary>
+    /// A gem sale: it waits for the maintenance check, then sells, or during maintenance tells the
+    /// player on root and sells nothing.
+    /// </summary>
+    public static System.Collections.IEnumerator SellAfterMaintenanceCheck(AbstractRoot root, System.Action sell)
+    {
+        while (!refCheckMaintenance.IsFinished)
+        {
+            yield return null;
+        }
+        if (IsMaintenance)
+        {
+            root.AddAlertPanel(AbstractRoot.AlertType.Normal, SystemTextExt.GetText(SystemText.GemShopMaintenance),
+                new AlertPanel.ButtonParam(SystemTextExt.GetText(SystemText.Close), null, null, true, AtlasImage.button_foot_green), null, true);
+        }
+        else
+        {
+            sell();
+        }
+    }
 
     private static bool isErrorSave;
     private static actGem retryKey = actGem.unknown;

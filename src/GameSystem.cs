@@ -307,17 +307,12 @@ public partial class GameSystem : MonoBehaviour
     {
         WorldData.CreateEmptyWorld(GameDate.StartDate);
 
-        GameDate today = WorldData.SaveData.Today;
         for (int i = 0; i < NewWorldResidents; i++) {
-            ProfileData.SexCode sex = i % 2 == 0 ? ProfileData.SexCode.Male : ProfileData.SexCode.Female;
             AreaName home = WorldData.FreeHouse;
             if (home.IsUnknown()) {
                 home = WorldData.PlayerData != null ? WorldData.PlayerData.HomeArea : AreaName.area_fountain_1_1_1;
             }
-            HumanData man = new HumanData(ResidentName(i, sex), familyNames[i % familyNames.Length], today, sex,
-                UnityEngine.Random.Range(ProfileData.AgeAdult, ProfileData.AgeOld), AppearanceData.CreateRandom(), null, home, null);
-            man.ChangeCurrentArea(home, false);
-            WorldData.ListAnimals.Add(man);
+            HumanData man = newResident(home);
             if (i > 0 && i <= offices.Length) {
                 man.Company = officeGroups[i - 1];
                 man.CurrentJob = offices[i - 1];
@@ -341,14 +336,21 @@ public partial class GameSystem : MonoBehaviour
     /// <summary>A settler moves into the free house home, as the new world's residents did, with the goods settlers start with.</summary>
     public HumanData AddSettler(AreaName home)
     {
+        HumanData man = newResident(home);
+        WorldData.Companys.AddListHuman(man);
+        man.AddInitialItem();
+        return man;
+    }
+
+    /// <summary>A new adult in the house home, standing there, in the world's list; named and sexed by their place in it.</summary>
+    private HumanData newResident(AreaName home)
+    {
         int i = WorldData.ListAnimals.Count;
         ProfileData.SexCode sex = i % 2 == 0 ? ProfileData.SexCode.Male : ProfileData.SexCode.Female;
         HumanData man = new HumanData(ResidentName(i, sex), familyNames[i % familyNames.Length], WorldData.SaveData.Today, sex,
             UnityEngine.Random.Range(ProfileData.AgeAdult, ProfileData.AgeOld), AppearanceData.CreateRandom(), null, home, null);
         man.ChangeCurrentArea(home, false);
         WorldData.ListAnimals.Add(man);
-        WorldData.Companys.AddListHuman(man);
-        man.AddInitialItem();
         return man;
     }
 

@@ -201,15 +201,7 @@ public class ShopBuyConfirmPanel : AbstractPanel {
     /// <summary>A gem sale waits for the maintenance check that Initialize asked for, and is refused during maintenance.</summary>
     private System.Collections.IEnumerator buyAfterMaintenanceCheck() {
         NGUIUtility.UIButtonSetEnabled( BuyButton, false );
-        while (!ValbenixGem.refCheckMaintenance.IsFinished) {
-            yield return null;
-        }
-        if (ValbenixGem.IsMaintenance) {
-            Root.AddAlertPanel( AbstractRoot.AlertType.Normal, SystemTextExt.GetText( SystemText.GemShopMaintenance ),
-                new AlertPanel.ButtonParam( SystemTextExt.GetText( SystemText.Close ), null, null, true, AtlasImage.button_foot_green ), (string)null, true );
-        } else {
-            buy();
-        }
+        yield return ValbenixGem.SellAfterMaintenanceCheck( Root, buy );
         updateButton();
     }
 
