@@ -326,6 +326,9 @@ public partial class GameSystem : MonoBehaviour
             man.AddInitialItem();
             if (!man.IsPlayer) {
                 WorldData.Companys.Distribution(man, MasterDistribution.CategoryIDs.Adult);
+            } else if (man.AutoEquipSkills(man.WeaponAttribute)) {
+                // The player starts with the skills of the weapon held equipped, as the Skills screen's auto-equip does.
+                UserSkillWriteRequest.SaveSkill();
             }
         }
         WorldData.Companys.CleanupListHuman();

@@ -97,6 +97,39 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
+    public void E1_ANewPlayerStartsWithTheHeldWeaponsSkillsEquippedAndDealsDamage()
+    {
+        Tap("SkillButton");
+        var slash = Panel<SkillSetPanel>().transform.Find("SlashSkillChangePanel").GetComponent<SkillChangePanel>();
+        Assert.Equal("Cut", slash.EquippedCells[0].Skill.Name);
+        Panel<SkillSetPanel>().Close();
+        Tap("BattleButton");
+        var data = Fight();
+        Assert.Contains(data.EnemyMembers, m => m.NowHP < m.MaxHP);
+    }
+
+    [Fact]
+    public void E3_TheArenaOffersItsOwnAnnihilationScrollFromShop120()
+    {
+        UserArenaData.AddTicket(1);
+        Tap("ArenaButton");
+        Tap("FightButton");
+        Until(() => Find("CommandSkillButton1")?.GetComponent<UIButton>()?.isEnabled == true);
+        Tap("AnnihilationButton");                                          // none held: shop 120
+        Tap("ChargesShopListCell0");
+        Tap("BuyButton");
+        Until(() => Player.CountItem(4606u) == 1);
+        Panel<AlertPanel>().Close();
+        Panel<ShopBuyConfirmPanel>().Close();
+        Panel<ChargesShopListPanel>().Close();
+        Tap("AnnihilationButton");
+        Tap("YesButton");
+        Until(() => Panel<PvpResultPanel>() != null);
+        Assert.Equal("10", Panel<PvpResultPanel>().NowPointLabel.text);    // a win
+        Assert.Equal(0, Player.CountItem(4606u));
+    }
+
+    [Fact]
     public void E4_E5_E6_ArenaTicketFromTheShopAWinKeptAcrossARestartAndTheWeaponGrows()
     {
         EquipSlashSkills();
