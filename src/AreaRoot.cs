@@ -345,10 +345,17 @@ public partial class AreaRoot : AbstractRoot
         StartCoroutine(battle(new BattleData(MatchData.Group.Monster, new List<HumanData> { player }, enemies, 10), enemies, null));
     }
 
-    /// <summary>The arena: a resident of the kingdom is the opponent; a win adds to the streak and the score.</summary>
+    /// <summary>
+    /// The arena, open only while a PvP limited event is in its hold period (else the player is told it is not open):
+    /// a resident of the kingdom is the opponent; a win adds to the streak and the score.
+    /// </summary>
     public void OpenArena()
     {
         HumanData player = WorldData.PlayerData;
+        if (!AreaData.TestDungeonLicense(player, AreaName.area_pvp_arena, false)) {
+            AddAlertPanel(AlertType.Normal, SystemText.DungeonOutOfPeriod.GetText(), new AlertPanel.ButtonParam(SystemText.OK.GetText()));
+            return;
+        }
         HumanData enemy = randomResident();
         int power = BattleMember.FromHuman(enemy, false, BattleData.Location.EnemyFrontCenter, false).Power;
         UserArenaData arena = new UserArenaData(UserArenaData.WinCount, UserArenaData.Score, enemy.AutoNameLong, power, enemy.Weapon);

@@ -188,14 +188,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Real HTTP through System.Net.Http on a background task; isDone turns true when the answer arrived.</summary>
+    /// <summary>Real HTTP through System.Net.Http on a background task; isDone turns true when the answer arrived, not before the next frame.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(120) };
         readonly CancellationTokenSource cts = new CancellationTokenSource();
         volatile bool finished;
-        // A cache hit is done from the next frame on, as in the engine.
-        readonly int doneFrame;
+        // Every request is done from the next frame on at the earliest, as in the engine.
+        readonly int doneFrame = Time.frameCount + 1;
         bool done => finished && Time.frameCount >= doneFrame;
         byte[] body = new byte[0];
         string err;
@@ -214,7 +214,7 @@ namespace UnityEngine
         WWW(string url, byte[] post, Dictionary<string, string> headers, string cacheKey)
         {
             this.url = url; this.cacheKey = cacheKey;
-            if (cacheKey != null) { lock (Caching.cache) if (Caching.cache.TryGetValue(cacheKey, out var b)) { body = b; doneFrame = Time.frameCount + 1; finished = true; return; } }
+            if (cacheKey != null) { lock (Caching.cache) if (Caching.cache.TryGetValue(cacheKey, out var b)) { body = b; finished = true; return; } }
             Task.Run(() => Send(post, headers));
         }
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) => new WWW(url, null, null, url + "#" + hash);

@@ -25,6 +25,7 @@ public class BattleCharacterJobsTests : IDisposable
         rows("shop").ForEach(r => Master.AddShopRecord(new MasterShop(r)));
         rows("costume").ForEach(r => Master.AddCostumeRecord(new MasterCostume(r)));
         rows("accessory").ForEach(r => Master.AddAccessoryRecord(new MasterAccessory(r)));
+        rows("limited_event").ForEach(r => Master.AddLimitedEventRecord(new MasterLimitedEvent(r)));   // the arena's PvP event
     }
 
     /// <summary>A small world: the player (Slash sword, skills Cut, Parry and Whirlwind) and two residents in the same place.</summary>

@@ -632,6 +632,33 @@ public class RulesJobsTests
         Assert.Equal("After", top<GuideListPanel>().cellList[1].GetComponent<GuideListCell>().TitleLabel.text);
     }
 
+    // ---------------------------------------------------------------- E. the arena
+
+    [Fact]
+    public void E4_TheArenaOpensOnlyInThePvpEventsHoldPeriod()
+    {
+        string dir = TestScene.DataFolder("rulesjobs_arena_"), data = Path.Combine(dir, "data");
+        Directory.CreateDirectory(data);
+        foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"))) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
+        Action<string, string> pvpEvent = (holdEnd, date) => File.WriteAllText(Path.Combine(data, "limited_event.json"),
+            "[{\"event_id\": \"1\", \"kind\": \"Pvp\", \"begin_date\": \"2017-01-01 00:00:00\", \"end_date\": \"2099-12-31 00:00:00\", \"hold_begin_date\": \"2017-01-01 00:00:00\", \"hold_end_date\": \"" + holdEnd + "\", \"update_date\": \"" + date + "\"}]");
+        pvpEvent("2018-01-01 00:00:00", "2017-03-17 00:00:00");   // announced, its hold period over
+        GameServer.Server server = TestScene.StartServer(dir, data);
+        try {
+            Master.ClearCash();
+            TestScene.Tap(TestScene.Start().MainPanel, "ArenaButton");
+            Assert.Null(TestScene.Panel<PvpPreparePanel>());
+            Assert.Equal(SystemText.DungeonOutOfPeriod.GetText(), TestScene.Panel<AlertPanel>().MessageLabel.text);
+
+            pvpEvent("2099-12-31 00:00:00", "2017-04-01 00:00:00");   // held again: served at the next start
+            TestScene.Tap(TestScene.Start().MainPanel, "ArenaButton");
+            Assert.NotNull(TestScene.Panel<PvpPreparePanel>());
+        } finally {
+            TestScene.StopServer(server);
+            Master.ClearCash();
+        }
+    }
+
     // ---------------------------------------------------------------- C. money and points
 
     [Fact]
