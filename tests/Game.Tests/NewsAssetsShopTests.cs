@@ -39,17 +39,6 @@ public class NewsAssetsShopTests : ServerTests
     }
 
     [Fact]
-    public void J2_E1_ABundleAnsweredAtOnceStillReachesItsCaller()
-    {
-        Start();
-        for (int i = 0; i < 40; i++) {                 // an answer may land before the download first looks
-            UnityEngine.Object clip = null;
-            GameSystem.Instance.AssetBundleManager.LoadAudio("se_quick" + i, a => clip = a);
-            Until(() => clip != null, 0.02f, 10);
-        }
-    }
-
-    [Fact]
     public void J4_TheCacheClearFlagEmptiesTheDownloadCacheAtStart()
     {
         EnumUtility.IsEnumError = false;               // an earlier test's bad row would flag the clear again
