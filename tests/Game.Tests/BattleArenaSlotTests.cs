@@ -31,7 +31,7 @@ public class BattleArenaSlotTests : ServerTests
 
     static string Text(Component parent, string child) => parent.transform.Find(child).GetComponent<UILabel>().text;
 
-    /// <summary>Skills, Slash, auto-equip: what a new player does before a fight.</summary>
+    /// <summary>Skills, Slash, auto-equip on the Skills screen.</summary>
     static void EquipSlashSkills()
     {
         Tap("SkillButton");
@@ -77,7 +77,6 @@ public class BattleArenaSlotTests : ServerTests
     [Fact]
     public void E3_TheAnnihilationScrollIsSoldForGemsInTheShopTheBattleOpens()
     {
-        EquipSlashSkills();
         Tap("BattleButton");
         Until(() => Find("CommandSkillButton1")?.GetComponent<UIButton>()?.isEnabled == true);
         Tap("AnnihilationButton");
@@ -132,7 +131,6 @@ public class BattleArenaSlotTests : ServerTests
     [Fact]
     public void E4_E5_E6_ArenaTicketFromTheShopAWinKeptAcrossARestartAndTheWeaponGrows()
     {
-        EquipSlashSkills();
         Tap("ArenaButton");
         var prepare = Panel<PvpPreparePanel>();
         Assert.Equal("Arena Ticket", Text(prepare.TicketInfo[0], "NameLabel"));
