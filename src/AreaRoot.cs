@@ -93,6 +93,10 @@ public partial class AreaRoot : AbstractRoot
             WorldData.SaveData.OpenDiscussion();
             WorldData.GetHumans().ForEach(h => h.TestOutLicence());
             WorldData.DropData.PutDaily(next);
+            GameSystem.Instance.ScheduleManager.CleanupCacheEventReserve();
+            if (next.IsFishingCompetition) {
+                WorldData.Companys.FishCompe = new FishingCompetition();
+            }
             if (player != null) {
                 player.UpdateLeftDayQuest();
             }

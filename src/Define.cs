@@ -324,6 +324,10 @@ public static class ZoneData
 			else
 			{
 				man.AddJobPoint(AreaData.IsAreaFishing(area) ? JobPointData.Type.Fishing : JobPointData.Type.Gather);
+				if (AreaData.IsAreaFishing(area) && today.IsFishingCompetition)
+				{
+					WorldData.Companys.FishCompe.Entry(man, Master.GetItemRecord(item).Price);
+				}
 			}
 		}
 		return true;

@@ -46,6 +46,20 @@ public partial class FishingCompetition : CompanyFishBattle
 		}
 	}
 
+	/// <summary>
+	/// 大会の日の釣果で参加する（一人一件、釣果は魚の値打ちで大きい方を残す）
+	/// </summary>
+	public void Entry(HumanData man, int size)
+	{
+		FishInfo info = GetInfo(man);
+		if (info == null || info.Size < size)
+		{
+			infos.Remove(info);
+			infos.Add(new FishInfo(man.ManId, size));
+			changed = true;
+		}
+	}
+
 	public void Save5792()
 	{
 		SaveManager.Write(infos.Count);

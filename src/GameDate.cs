@@ -24,7 +24,7 @@ public partial class GameDate
     const int dayHarvest = 7;         // 収穫の日
     const int dayStar = 19;           // 流星の日
     const int dayWhiteNight = 24;     // 雪の夜
-    const int dayFishing = 13;        // 釣り大会
+    const int dayFishing = 5;         // 釣り大会（翌日の祭りに参加者を招く）
 
     int value;
 

@@ -43,14 +43,14 @@ public class EventsCalendarTests : ServerTests
         var root = Start();
         Assert.Equal("EventDailyAngel", AreaController.Instance.CurrentEvent.name);   // day 1's first koku is checked
         Player.ChangeCurrentArea(AreaName.area_altar, false);
-        RunTo(root, GameDate.StartYear, 20);
-        AlertPanel star = NextOffer(root);
-        Assert.StartsWith("Star Day is starting.", Text(star, "MessageLabel"));
-        AlertPanel farmers = NextOffer(root);                                // left unanswered: the next morning takes it down
-        Assert.True(star == null);
-        Assert.StartsWith("Farmer Festival is starting.", Text(farmers, "MessageLabel"));
+        RunTo(root, GameDate.StartYear, 22);
+        AlertPanel wedding = NextOffer(root);
+        Assert.StartsWith("Wedding is starting.", Text(wedding, "MessageLabel"));
+        AlertPanel festival = NextOffer(root);                               // left unanswered: a later morning takes it down
+        Assert.True(wedding == null);
+        Assert.StartsWith("Festival 3 is starting.", Text(festival, "MessageLabel"));
         Tap("closeReportButton1");                                            // Yes, at the altar
-        Assert.Equal("EventFarmerFestival", AreaController.Instance.CurrentEvent.name);
+        Assert.Equal("EventFestival3", AreaController.Instance.CurrentEvent.name);
         Assert.Contains(" is starting.", Text(NextOffer(root), "MessageLabel"));   // the next offer (a festival, or a wedding of the residents)
     }
 

@@ -1,7 +1,7 @@
 using System.Threading;
 using static TestScene;
 
-/// <summary>Jobs of issue 18 (B1, B2, B6, B20, C4, C9): the active list, residents' walks, event guests, the player's walk to a mission, stewards.</summary>
+/// <summary>Jobs of issue 18 (B1, B2, B6, B20, C4, C9): the active list, residents' walks, event guests, the player's walk to a mission, stewards; the fishing competition's entrants at the festival (B3, B5).</summary>
 public class ResidentsMoveTests : ServerTests
 {
     AreaRoot root;
@@ -148,6 +148,44 @@ public class ResidentsMoveTests : ServerTests
         Assert.Equal(AreaName.area_tavern1, errand.Owner.NowArea);
         Tap("TavernButton");
         Assert.True(Panel<QuestTalkPanel>().transform.Find("ReportButton").gameObject.activeSelf);
+    }
+
+    /// <summary>The area loop's koku steps until the given day (0-based) and hour begin.</summary>
+    void RunTo(int day, GameDate.Hour hour)
+    {
+        var until = new GameDate(Today.ValueYear, day, hour, GameDate.Koku.First);
+        while (Today.Value < until.Value) root.NextKoku();
+    }
+
+    [Fact]
+    public void B6_EachDayHoldsItsOwnGuests()
+    {
+        ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
+        Residents.ForEach(h => schedule.TestReserve(h));   // day 1's list
+        RunTo(23, GameDate.Hour.Morning);                  // day 24: the contest
+        var contest = EventCheck.CheckEnvironment(ScheduleSystem.EventLabel.Contest, Today.ValueYear, Today.ValueDay);
+        Assert.True(contest.IsEnable);
+        Assert.All(contest.ListHumans.Where(h => !h.IsPlayer), h => Assert.True(schedule.TestReserve(h), h.AutoName));
+    }
+
+    [Fact]
+    public void B3_B5_ACatchOnTheCompetitionDayEntersItsCatcherWhomTheNextFestivalInvites()
+    {
+        FishingCompetition compe() => WorldData.Companys.FishCompe;
+        HumanData old = Residents[0];
+        compe().Entry(old, 100);                           // last year's entrant
+        RunTo(5, GameDate.Hour.Morning);                   // day 6: the competition
+        Assert.Null(compe().GetInfo(old));
+        HumanData ann = Residents.Last();
+        ann.ChangeCurrentArea(AreaName.area_port1, true);
+        for (int i = 0; i < 200 && compe().GetInfo(ann) == null; i++) ZoneData.Gather(ann);
+        Assert.NotNull(compe().GetInfo(ann));
+        RunTo(6, GameDate.Hour.Evening);                   // day 7: the festival, in the second koku
+        Assert.False(ann.IsEvent);
+        root.NextKoku();
+        root.NextKoku();
+        Assert.Equal(AreaName.area_altar, ann.NowArea);    // a guest of the festival
+        Assert.True(ann.IsEvent);
     }
 
     [Fact]
