@@ -63,8 +63,8 @@ public partial class AreaController : AbstractController
     }
 
     /// <summary>
-    /// Plays an event's scene in the area. When it has played, its outcome is applied the way a
-    /// skipped event's is, and the world goes on.
+    /// Plays an event's scene in the area; the clock holds meanwhile. When it has played, its
+    /// outcome is applied the way a skipped event's is, and the world goes on.
     /// </summary>
     public void MakeEvent(string prefabName, object arg1, object arg2)
     {
@@ -73,14 +73,18 @@ public partial class AreaController : AbstractController
         CurrentEvent.name = prefabName;
         CurrentEvent.transform.SetParent(transform, false);
         WorldData.PauseAllAnimals(WorldData.PauseMode.Etc);
-        StartCoroutine(playEvent(prefabName));
+        GameSystem.Instance.IsPause = true;
+        StartCoroutine(playEvent(prefabName, CurrentEvent));
     }
 
-    private IEnumerator playEvent(string prefabName)
+    private IEnumerator playEvent(string prefabName, GameObject scene)
     {
         yield return new WaitForSeconds(EventTime);
-        Destroy(CurrentEvent);
-        CurrentEvent = null;
+        Destroy(scene);
+        if (CurrentEvent == scene) {
+            CurrentEvent = null;
+        }
+        GameSystem.Instance.IsPause = false;
         WorldData.ResumeAllAnimals(WorldData.PauseMode.Etc);
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         foreach (ScheduleSystem.EventLabel label in Enum.GetValues(typeof(ScheduleSystem.EventLabel))) {

@@ -47,7 +47,7 @@ public partial class AreaRoot : AbstractRoot
         }
         kokuTimer += Time.deltaTime;
         thinkNPC();
-        while (kokuTimer >= SecondsPerKoku) {
+        while (kokuTimer >= SecondsPerKoku && !gs.IsPause) {
             kokuTimer -= SecondsPerKoku;
             NextKoku();
         }

@@ -356,6 +356,7 @@ public static partial class WorldData
     public static void PauseEventWarp()
     {
         IsWarpEvent = true;
+        GameSystem.Instance.IsPause = true;
     }
 
     public static void ClearEventWarp()

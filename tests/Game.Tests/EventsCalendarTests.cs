@@ -54,6 +54,46 @@ public class EventsCalendarTests : ServerTests
         Assert.Contains(" is starting.", Text(NextOffer(root), "MessageLabel"));   // the next offer (a festival, or a wedding of the residents)
     }
 
+    /// <summary>The area loop (a koku of 0.05 s, short scenes) until the first offer is open: a residents' wedding.</summary>
+    static void FirstOffer(AreaRoot root)
+    {
+        root.SecondsPerKoku = 0.05f;
+        AreaController.Instance.EventTime = 0.1f;
+        Until(() => Panel<AlertPanel>() != null, 0.02f, 120);
+        Assert.StartsWith("Wedding is starting.", Text(Panel<AlertPanel>(), "MessageLabel"));
+    }
+
+    [Fact]
+    public void B4_AnOpenOfferHoldsTheClockTillItIsAnswered()
+    {
+        var root = Start();
+        FirstOffer(root);
+        int offered = WorldData.SaveData.Today.Value;
+        Frames(100);                                                   // 2 s: 40 koku of play
+        Assert.Equal(offered, WorldData.SaveData.Today.Value);
+        Tap("closeCancelEvent");                                       // No: the clock runs on
+        Frames(10);
+        Assert.True(WorldData.SaveData.Today.Value > offered);
+    }
+
+    [Fact]
+    public void B4_TheAttendedEventHoldsTheClockAndItsOutcomeLandsOnItsDay()
+    {
+        var root = Start();
+        FirstOffer(root);
+        HumanData groom = WorldData.WeddingSchedules.Today.Male;
+        AreaController.Instance.EventTime = 1f;
+        Tap("closeReportButton1");                                     // Yes: the player goes to the wedding
+        Until(() => AreaController.Instance.CurrentEvent != null);
+        Assert.Equal("EventMarriagePartA", AreaController.Instance.CurrentEvent.name);
+        int playing = WorldData.SaveData.Today.Value;
+        Frames(40);                                                    // 0.8 s: 16 koku of play
+        Assert.Equal(playing, WorldData.SaveData.Today.Value);
+        Until(() => AreaController.Instance.CurrentEvent == null);
+        Assert.True(groom.IsMarriaged);                                // married at the scene's end, on its koku
+        Assert.Equal(playing, WorldData.SaveData.Today.Value);
+    }
+
     [Fact]
     public void B7_TheCalendarListsTheYearsEventsWithTheirTexts()
     {

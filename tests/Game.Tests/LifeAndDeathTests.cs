@@ -90,6 +90,7 @@ public class LifeAndDeathTests
         // The heir sees as the dead one until the funeral's ending has played.
         Assert.True(heir.IsDeadViewPC);
         until(() => schedule.IsSkipTimeEvent);
+        Click("CloseButton");      // the funeral's offer answered
         schedule.DelayEventPC();   // to the catacomb
         schedule.DelayEventPC();
         PlayerLoop.Run(0.5f);

@@ -35,7 +35,11 @@ public class ResidentsMoveTests : ServerTests
 
     static void Until(Func<bool> done, int frames = 3000)
     {
-        for (int i = 0; i < frames && !done(); i++) { PlayerLoop.Frame(0.02f); Thread.Sleep(1); }
+        for (int i = 0; i < frames && !done(); i++) {
+            PlayerLoop.Frame(0.02f);
+            Thread.Sleep(1);
+            if (Find("closeCancelEvent") != null) Click("closeCancelEvent");   // an open offer holds the clock: the player declines it
+        }
         Assert.True(done(), "timed out");
     }
 
@@ -120,7 +124,7 @@ public class ResidentsMoveTests : ServerTests
     [Fact]
     public void C4_GoOnATavernErrandWalksThePlayerThere()
     {
-        Until(() => Today.IsMorning);
+        Until(() => Today.IsMorning && AreaController.Instance.CurrentEvent == null);   // the morning's angel has played
         Tap("TavernButton");
         Tap("AcceptButton");
         Tap("MissionButton");
@@ -153,7 +157,7 @@ public class ResidentsMoveTests : ServerTests
     [Fact]
     public void B1_B2_TheAreaLoopCountsFramesAndSkipsWhenTheClockRunsAhead()
     {
-        Until(() => Today.IsMorning);
+        Until(() => Today.ValueDay == 1 && Today.IsMorning && AreaController.Instance.CurrentEvent == null);   // day 2's morning, its angel played
         HumanData ann = Visitor();
         PlayerLoop.Frame(0.02f);
         Assert.False(WorldData.IsSkipping);
