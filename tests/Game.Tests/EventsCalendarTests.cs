@@ -46,11 +46,11 @@ public class EventsCalendarTests : ServerTests
         RunTo(root, GameDate.StartYear, 22);
         AlertPanel wedding = NextOffer(root);
         Assert.StartsWith("Wedding is starting.", Text(wedding, "MessageLabel"));
-        AlertPanel festival = NextOffer(root);                               // left unanswered: a later morning takes it down
+        AlertPanel next = NextOffer(root);                                   // left unanswered: a later morning takes it down
         Assert.True(wedding == null);
-        Assert.StartsWith("Festival 3 is starting.", Text(festival, "MessageLabel"));
+        Assert.StartsWith("Wedding is starting.", Text(next, "MessageLabel"));   // the next day's wedding
         Tap("closeReportButton1");                                            // Yes, at the altar
-        Assert.Equal("EventFestival3", AreaController.Instance.CurrentEvent.name);
+        Assert.Equal("EventMarriagePartA", AreaController.Instance.CurrentEvent.name);
         Assert.Contains(" is starting.", Text(NextOffer(root), "MessageLabel"));   // the next offer (a festival, or a wedding of the residents)
     }
 

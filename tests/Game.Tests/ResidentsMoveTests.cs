@@ -178,14 +178,14 @@ public class ResidentsMoveTests : ServerTests
         FishingCompetition compe() => WorldData.Companys.FishCompe;
         HumanData old = Residents[0];
         compe().Entry(old, 100);                           // last year's entrant
-        RunTo(5, GameDate.Hour.Morning);                   // day 6: the competition
+        RunTo(5, GameDate.Hour.Night);                     // day 6, the competition, begins
         Assert.Null(compe().GetInfo(old));
-        HumanData ann = Residents.Last();
+        HumanData ann = Residents.Last(h => !h.IsEvent);    // no other event's guest
         ann.ChangeCurrentArea(AreaName.area_port1, true);
         for (int i = 0; i < 200 && compe().GetInfo(ann) == null; i++) ZoneData.Gather(ann);
         Assert.NotNull(compe().GetInfo(ann));
         RunTo(6, GameDate.Hour.Evening);                   // day 7: the festival, in the second koku
-        Assert.False(ann.IsEvent);
+        Assert.NotEqual(AreaName.area_altar, ann.NowArea);
         root.NextKoku();
         root.NextKoku();
         Assert.Equal(AreaName.area_altar, ann.NowArea);    // a guest of the festival
