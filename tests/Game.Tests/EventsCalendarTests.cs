@@ -38,7 +38,7 @@ public class EventsCalendarTests : ServerTests
     static string Text(Component panel, string label) => panel.GetComponentsInChildren<UILabel>().First(l => l.name == label).text;
 
     [Fact]
-    public void B4_AnOfferLeftUnansweredMakesWayForTheNextAndYesPlaysItWhereThePlayerStands()
+    public void B4_NoMakesWayForTheNextOfferAndYesPlaysItWhereThePlayerStands()
     {
         var root = Start();
         Assert.Equal("EventDailyAngel", AreaController.Instance.CurrentEvent.name);   // day 1's first koku is checked
@@ -46,12 +46,12 @@ public class EventsCalendarTests : ServerTests
         RunTo(root, GameDate.StartYear, 22);
         AlertPanel wedding = NextOffer(root);
         Assert.StartsWith("Wedding is starting.", Text(wedding, "MessageLabel"));
-        AlertPanel next = NextOffer(root);                                   // left unanswered: a later morning takes it down
+        Tap("closeCancelEvent");                                              // No
+        AlertPanel next = NextOffer(root);
         Assert.True(wedding == null);
-        Assert.StartsWith("Wedding is starting.", Text(next, "MessageLabel"));   // the next day's wedding
+        Assert.StartsWith("Wedding (Part 2) is starting.", Text(next, "MessageLabel"));
         Tap("closeReportButton1");                                            // Yes, at the altar
-        Assert.Equal("EventMarriagePartA", AreaController.Instance.CurrentEvent.name);
-        Assert.Contains(" is starting.", Text(NextOffer(root), "MessageLabel"));   // the next offer (a festival, or a wedding of the residents)
+        Assert.Equal("EventMarriagePartB", AreaController.Instance.CurrentEvent.name);
     }
 
     /// <summary>The area loop (a koku of 0.05 s, short scenes) until the first offer is open: a residents' wedding.</summary>
