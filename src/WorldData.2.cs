@@ -556,6 +556,7 @@ public static partial class WorldData
     {
         if (male == null || female == null) { return; }
         AreaName home = area.IsUnknown() ? male.HomeArea : area;
+        AreaName maleOld = male.HomeArea, femaleOld = female.HomeArea;
         uint famId = 1;
         foreach (FamilyData f in ListFamilys) { if (f.FamilyId >= famId) { famId = f.FamilyId + 1; } }
         foreach (FamilyData f in ListDelFamilys) { if (f.FamilyId >= famId) { famId = f.FamilyId + 1; } }
@@ -572,8 +573,9 @@ public static partial class WorldData
         }
         male.Profile.HusbandID = female.ManId;
         female.Profile.HusbandID = male.ManId;
-        if (!female.HomeArea.IsEqual(home)) { female.ChangeNewHouse(home, false, false); }
-        if (!male.HomeArea.IsEqual(home)) { male.ChangeNewHouse(home, false, false); }
+        // 移った人の元の家は、誰も住んでいなければ空き家になる
+        if (!femaleOld.IsEqual(home)) { PushFreeHouse(femaleOld, female); }
+        if (!maleOld.IsEqual(home)) { PushFreeHouse(maleOld, male); }
         FamilyData.IsChanged = true;
         AnimalData.changeFlag = true;
         SetDisableSimleSavePC();

@@ -176,6 +176,31 @@ public class LifeAndDeathTests
     }
 
     [Fact]
+    public void B15_B18_AWeddingFreesTheHouseTheBrideLeavesEmptyButNotOneStillLivedIn()
+    {
+        GameServer.Server server = StartServer(DataFolder("lifeanddeath_"));
+        try {
+            root = Start();   // the new world: the player, a woman, a man and a woman, each alone in a house
+            List<HumanData> ones = WorldData.GetHumans();
+            HumanData groom = GameSystem.Instance.AddSettler(WorldData.FreeHouse);
+            HumanData housemate = GameSystem.Instance.AddSettler(ones[3].HomeArea);   // lives on in the second bride's house
+            GameDate today = WorldData.SaveData.Today;
+            WorldData.WeddingSchedules.Add(ones[2], ones[1], new GameDate(today.AddDay(1)));
+            WorldData.WeddingSchedules.Add(groom, ones[3], new GameDate(today.AddDay(2)));
+            until(() => ones[2].IsMarriaged, 2);
+            Assert.Equal(ones[2].HomeArea, ones[1].HomeArea);
+            Assert.Contains(AreaName.area_fountain_1_1_2, WorldData.areaFreeHouseNormal);   // the first bride's house is empty: free
+            until(() => groom.IsMarriaged, 2);
+            Assert.Equal(groom.HomeArea, ones[3].HomeArea);
+            Assert.Equal(AreaName.area_fountain_1_1_4, housemate.HomeArea);
+            Assert.DoesNotContain(AreaName.area_fountain_1_1_4, WorldData.areaFreeHouseNormal);
+        } finally {
+            StopServer(server);
+            PlayerLoop.Reset();
+        }
+    }
+
+    [Fact]
     public void NewWorldHasItsAreaAndItsFarmers()
     {
         GameServer.Server server = StartServer(DataFolder("lifeanddeath_"));
