@@ -191,6 +191,8 @@ public class LifeAndDeathTests
             until(() => ones[2].IsMarriaged, 2);
             Assert.Equal(ones[2].HomeArea, ones[1].HomeArea);
             Assert.Contains(AreaName.area_fountain_1_1_2, WorldData.areaFreeHouseNormal);   // the first bride's house is empty: free
+            HumanData late = GameSystem.Instance.AddSettler(AreaName.area_fountain_1_1_2);   // his family takes his own number, no wedding family's
+            Assert.Equal(AreaName.area_fountain_1_1_2, late.HomeArea);
             until(() => groom.IsMarriaged, 2);
             Assert.Equal(groom.HomeArea, ones[3].HomeArea);
             Assert.Equal(AreaName.area_fountain_1_1_4, housemate.HomeArea);
