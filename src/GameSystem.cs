@@ -169,17 +169,23 @@ public partial class GameSystem : MonoBehaviour
 
     /// <summary>
     /// The device sends the game to the background: the world pauses, unless a store screen has
-    /// turned the pause panel off, and it is saved.
+    /// turned the pause panel off, and it is saved. Back in front, the pause held before (an open
+    /// offer, an event's scene) holds on.
     /// </summary>
     void OnApplicationPause(bool pause)
     {
         if (disablePausePanelCount == 0) {
-            IsPause = pause;
+            if (pause) {
+                pausedBeforeLeave = IsPause;
+            }
+            IsPause = pause || pausedBeforeLeave;
         }
         if (pause) {
             saveOnLeave();
         }
     }
+
+    private bool pausedBeforeLeave;
 
     void OnApplicationQuit()
     {

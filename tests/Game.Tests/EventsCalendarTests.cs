@@ -70,6 +70,9 @@ public class EventsCalendarTests : ServerTests
         FirstOffer(root);
         int offered = WorldData.SaveData.Today.Value;
         Frames(100);                                                   // 2 s: 40 koku of play
+        GameSystem.Instance.SendMessage("OnApplicationPause", true);   // to the background and back
+        GameSystem.Instance.SendMessage("OnApplicationPause", false);
+        Frames(20);
         Assert.Equal(offered, WorldData.SaveData.Today.Value);
         Tap("closeCancelEvent");                                       // No: the clock runs on
         Frames(10);
