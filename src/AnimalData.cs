@@ -178,12 +178,8 @@ public partial class AnimalData
 			}
 		}
 		// 新しい人の家族は本人の番号を使うので、結婚でできた家族の番号とも重ならないように
-		foreach (List<FamilyData> fams in new[] { WorldData.ListFamilys, WorldData.ListDelFamilys }) {
-			if (fams == null) { continue; }
-			foreach (FamilyData f in fams) {
-				if (f.FamilyId > id) { id = f.FamilyId; }
-			}
-		}
+		uint lastFamily = WorldData.LastFamilyId;
+		if (lastFamily > id) { id = lastFamily; }
 		lastAnimalId = id + 1;
 		return lastAnimalId;
 	}

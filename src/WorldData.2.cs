@@ -549,6 +549,19 @@ public static partial class WorldData
         }
     }
 
+    /// <summary>The highest family number in use, the deleted families' included (0 with none).</summary>
+    public static uint LastFamilyId
+    {
+        get {
+            uint id = 0;
+            foreach (List<FamilyData> fams in new[] { ListFamilys, ListDelFamilys }) {
+                if (fams == null) { continue; }
+                foreach (FamilyData f in fams) { if (f.FamilyId > id) { id = f.FamilyId; } }
+            }
+            return id;
+        }
+    }
+
     /// <summary>
     /// 結婚: a new family under the husband's name; the couple moves to area, or to the
     /// husband's home when area is unknown.
@@ -558,9 +571,7 @@ public static partial class WorldData
         if (male == null || female == null) { return; }
         AreaName home = area.IsUnknown() ? male.HomeArea : area;
         AreaName maleOld = male.HomeArea, femaleOld = female.HomeArea;
-        uint famId = 1;
-        foreach (FamilyData f in ListFamilys) { if (f.FamilyId >= famId) { famId = f.FamilyId + 1; } }
-        foreach (FamilyData f in ListDelFamilys) { if (f.FamilyId >= famId) { famId = f.FamilyId + 1; } }
+        uint famId = LastFamilyId + 1;
 
         FamilyData fam = new FamilyData(famId, male.FamilyName, home);
         fam.Leader = male.ManId;
