@@ -20,13 +20,6 @@ public class EventsCalendarTests : ServerTests
 
     static void Tap(string name) { Click(name); PlayerLoop.Frame(0.02f); }
 
-    /// <summary>The area loop's koku steps until the given day (1-based) begins, answering nothing.</summary>
-    static void RunTo(AreaRoot root, int year, int day)
-    {
-        var until = new GameDate(year, day - 1, GameDate.Hour.Morning, GameDate.Koku.First);
-        while (WorldData.SaveData.Today.Value < until.Value) root.NextKoku();
-    }
-
     /// <summary>The koku steps until a new offer is open.</summary>
     static AlertPanel NextOffer(AreaRoot root)
     {

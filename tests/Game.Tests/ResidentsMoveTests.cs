@@ -154,19 +154,12 @@ public class ResidentsMoveTests : ServerTests
         Assert.True(Panel<QuestTalkPanel>().transform.Find("ReportButton").gameObject.activeSelf);
     }
 
-    /// <summary>The area loop's koku steps until the given day (0-based) and hour begin.</summary>
-    void RunTo(int day, GameDate.Hour hour)
-    {
-        var until = new GameDate(Today.ValueYear, day, hour, GameDate.Koku.First);
-        while (Today.Value < until.Value) root.NextKoku();
-    }
-
     [Fact]
     public void B6_EachDayHoldsItsOwnGuests()
     {
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         Residents.ForEach(h => schedule.TestReserve(h));   // day 1's list
-        RunTo(23, GameDate.Hour.Morning);                  // day 24: the contest
+        RunTo(root, Today.ValueYear, 24);                  // day 24: the contest
         var contest = EventCheck.CheckEnvironment(ScheduleSystem.EventLabel.Contest, Today.ValueYear, Today.ValueDay);
         Assert.True(contest.IsEnable);
         Assert.All(contest.ListHumans.Where(h => !h.IsPlayer), h => Assert.True(schedule.TestReserve(h), h.AutoName));
@@ -178,13 +171,13 @@ public class ResidentsMoveTests : ServerTests
         FishingCompetition compe() => WorldData.Companys.FishCompe;
         HumanData old = Residents[0];
         compe().Entry(old, 100);                           // last year's entrant
-        RunTo(5, GameDate.Hour.Night);                     // day 6, the competition, begins
+        RunTo(root, Today.ValueYear, 6, GameDate.Hour.Night);   // day 6, the competition, begins
         Assert.Null(compe().GetInfo(old));
         HumanData ann = Residents.Last(h => !h.IsEvent);    // no other event's guest
         ann.ChangeCurrentArea(AreaName.area_port1, true);
         for (int i = 0; i < 200 && compe().GetInfo(ann) == null; i++) ZoneData.Gather(ann);
         Assert.NotNull(compe().GetInfo(ann));
-        RunTo(6, GameDate.Hour.Evening);                   // day 7: the festival, in the second koku
+        RunTo(root, Today.ValueYear, 7, GameDate.Hour.Evening);   // day 7: the festival, in the second koku
         Assert.NotEqual(AreaName.area_altar, ann.NowArea);
         root.NextKoku();
         root.NextKoku();
