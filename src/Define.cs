@@ -1236,7 +1236,7 @@ public class BonusRequest : HttpRequest
                 strBuf += getOmission.ToString();
                 add = ",";
             }
-            dicParam["gift_mode"] = strBuf;
+            dicParam["gift_ids"] = strBuf;
         }
         return dicParam;
     }

@@ -465,8 +465,8 @@ namespace GameServer
                 }
                 default:
                 {
-                    // Get: the ids to receive (BonusRequest writes the id list into gift_mode itself).
-                    var ids = (mode == "Get" ? p.GetValueOrDefault("gift_ids") ?? "" : mode).Split(',', StringSplitOptions.RemoveEmptyEntries);
+                    // Get: the ids to receive, in gift_ids.
+                    var ids = (mode == "Get" ? p.GetValueOrDefault("gift_ids") ?? "" : "").Split(',', StringSplitOptions.RemoveEmptyEntries);
                     if (ids.Length == 0 || ids.Any(s => !uint.TryParse(s, out _))) throw new Fail(400, "bad gift_mode");
                     var taken = new JsonArray();
                     foreach (var g in gifts.ToList())
