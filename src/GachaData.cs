@@ -123,6 +123,7 @@ public class GachaData
                             }
                         }
 
+                        condition = HttpRequest.ReqCondition.Done;
                         if (cbOK != null)
                         {
                             cbOK(articleList);

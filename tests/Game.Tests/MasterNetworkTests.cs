@@ -90,6 +90,11 @@ public class MasterNetworkTests : ServerTests
         }
         var ticket = server.GetUser("carol")["items"].AsArray().First(n => n["item_id"].GetValue<string>() == "4800");
         Assert.Equal("1", ticket["count"].GetValue<string>());
+        // the game's draw with the last ticket: done once its rewards came, no longer connecting
+        List<ArticleData> got = null;
+        var draw = new GachaData(4800, 1, null, list => got = list);
+        Until(() => got != null);
+        Assert.True(draw.IsDone && draw.IsFinished && !draw.IsConnection);
     }
 
     [Fact]
