@@ -702,12 +702,11 @@ public partial class HumanData : AnimalData
 	// 最初に見つかった称号の文字列を得る
 	public string RepresentativeTitleString {
 		get {
-			// This returns the first title that has display text, whether or not the character
-			// holds it.
+			// This returns the first title held that has display text, or null when none is held.
 			foreach (Titles t in Enum.GetValues(typeof(Titles))) {
 				if (t == Titles.NoType) continue;
 				string text = GetStringTitle(t);
-				if (text != null) {
+				if (text != null && TestTitles(t)) {
 					return text;
 				}
 			}

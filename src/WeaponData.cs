@@ -414,14 +414,13 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// <summary>現在の武器攻撃力(戦闘力).</summary>
 	public int EventPower
 	{
-		get { return this.weapon == null ? 0 : (int)(this.Power * this.EventMag); }
+		get { return this.weapon == null ? 0 : ((this.EventMag <= 0f) ? this.Power : (int)(this.Power * this.EventMag)); }
 	}
 
 	/// <summary>現在の武器防御力.</summary>
 	public int EventDefense
 	{
-		// A non-positive EventMag leaves defense unscaled. EventPower has no such guard, so an
-		// EventMag of 0 gives an event power of 0.
+		// A non-positive EventMag leaves defense unscaled, as it leaves EventPower.
 		get { return this.weapon == null ? 0 : ((this.EventMag <= 0f) ? this.Defense : (int)(this.Defense * this.EventMag)); }
 	}
 

@@ -297,6 +297,10 @@ public class BattleCharacterJobsTests : IDisposable
         Assert.Equal(6 + 3, WeaponData.GetDefense(sword, enchant, false));
         Assert.Equal(0, WeaponData.GetPower(sword, new EnchantData(new uint[] { 9903u }), false));
         Assert.Equal(8, WeaponData.GetPower(new WeaponData(2u), enchant, false));   // a two-hand staff gets no one-hand bonus
+        // A weapon with no event multiplier keeps its power and defense in an event battle.
+        Master.AddWeaponRecord(new MasterWeapon(new Dictionary<string, object> { { "weapon_id", "9905" }, { "power", "10" }, { "defense", "2" }, { "exp_id", "1" }, { "level_max", "5" }, { "update_date", "2017-03-17 00:00:00" } }));
+        Assert.Equal(10, WeaponData.GetPower(new WeaponData(9905u), null, true));
+        Assert.Equal(2, WeaponData.GetDefense(new WeaponData(9905u), null, true));
     }
 
     [Fact]
@@ -431,6 +435,7 @@ public class BattleCharacterJobsTests : IDisposable
         pc.SetTitles(HumanData.Titles.Leaders | (HumanData.Titles)0x4000);   // the unused bit is cleaned off
         Assert.True(pc.TestTitles(HumanData.Titles.Leaders));
         Assert.False(pc.TestTitles((HumanData.Titles)0x4000));
+        Assert.Equal(SystemText.TitleLeaders.GetText(), pc.RepresentativeTitleString);   // the first title held
         Assert.True(WorldData.Achievement.IsCompleted(AchievementData.Kind.Assemblyman));
         pc.SetTitles(HumanData.Titles.Gunner | HumanData.Titles.FishMaster);   // two at once: the titles, no achievement
         Assert.True(pc.TestTitles(HumanData.Titles.FishMaster));
