@@ -1121,11 +1121,11 @@ public class QuestData {
 
 				foreach(Current c in clib) {
 					// IsAchievement can remove expired quests from listCurrent. That is allowed
-					// here because the loop runs over the FindAll copy.
+					// here because the loop runs over the FindAll copy; a removed one is not offered.
 					if( IsAchievement(man, c.QuestID, true) ) {
 						cDly.Add(c);
 					}
-					else {
+					else if( listCurrent.Contains(c) ) {
 						cErr.Add(c);
 					}
 				}
@@ -1161,7 +1161,7 @@ public class QuestData {
 					if( IsAchievement(man, c.QuestID, true) ) {
 						cDly.Add(c);
 					}
-					else {
+					else if( listCurrent.Contains(c) ) {
 						cErr.Add(c);
 					}
 				}

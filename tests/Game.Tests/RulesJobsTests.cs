@@ -436,7 +436,7 @@ public class RulesJobsTests
         HumanData pc = player();
         HumanData ann = settler("Ann", "Oak", ProfileData.SexCode.Female, AreaName.area_fountain_1_1_1);
         row(601, "Human", "Event", "req", "Bring me gold", "need_type1", "Gold", "need_count1", "50", "reward_type1", "Gold", "reward_count1", "90", "limit_days", "3");
-        row(602, "Tavern", "Event", "need_type1", "Gold", "need_count1", "10", "ready_type1", "Gold", "ready_count1", "5");
+        MasterQuest tavern = row(602, "Tavern", "Event", "pre_beg", "2000-01-01 00:00:00", "pre_end", "2099-12-31 00:00:00", "need_type1", "Gold", "need_count1", "10", "ready_type1", "Gold", "ready_count1", "5");
         row(603, "Human", "Event", "pre_finished", "601", "need_type1", "Gold", "need_count1", "1");
         string otherSeason = (WorldData.SaveData.Today.ValueSeason4 == GameDate.Season.Winter ? GameDate.Season.Summer : GameDate.Season.Winter).ToString();
         row(604, "Human", "Event", "pre_season", otherSeason, "need_type1", "Gold", "need_count1", "1");
@@ -472,6 +472,9 @@ public class RulesJobsTests
         for (uint i = 0; i < 20; i++) { row(610 + i, "Unknown", "Event", "need_type1", "Gold", "need_count1", "1"); }
         Assert.Equal(18, QuestData.StartNewSystemQuest(pc));
         Assert.Null(pc.ScanNewQuest(ann));
+        // The tavern quest's real-date window closes: it is dropped, and no longer the tavern's current quest.
+        typeof(MasterQuest).GetField("preEnd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(tavern, "2001-01-01 00:00:00");
+        Assert.Null(pc.GetCurrentTavernQuest());
     }
 
     [Fact]
