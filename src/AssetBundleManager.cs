@@ -449,7 +449,7 @@ public class AssetBundleManager : MonoBehaviour
     /// <returns></returns>
     private IEnumerator downloadAndCache(string fileName, AssetBundleManager.FileType fileType, UnloadMode unload, int limitCount)
     {
-        while (!Caching.ready || this.countDownloading > limitCount)
+        while (!Caching.ready || this.countDownloading >= limitCount)
         {
             if (this.isQuit)
             {
@@ -899,7 +899,7 @@ public class AssetBundleManager : MonoBehaviour
                 List<assetCacheData> listCache = assetCaches.ContainsKey(type) ? assetCaches[type] : null;
                 if (listCache != null)
                 {
-                    if (listCache.Count > cacheLimit)
+                    if (listCache.Count >= cacheLimit)
                     {
                         listCache.RemoveAt(0);
                     }

@@ -386,8 +386,8 @@ public class ShopData
 				}
 				else
 				{
-					// Materials are taken before the goods are handed over; if the second material
-					// or the handover fails, the first material stays spent.
+					// Materials are taken before the goods are handed over; if the handover fails,
+					// the materials stay spent.
 					man.AddItem(shop.MaterialItemId_1, -need);
 				}
 			}
@@ -400,6 +400,10 @@ public class ShopData
 				if (have < need)
 				{
 					err = true;
+					if (IsNeedMaterial_1(shop))
+					{
+						man.AddItem(shop.MaterialItemId_1, NeedMaterialNum_1(shop, sel));
+					}
 				}
 				else
 				{
