@@ -759,7 +759,7 @@ public class CompanyData
 			{
 				foreach (FamilyData fd in fdlist)
 				{
-					List<uint> ls = fd.ListFamilys;
+					List<uint> ls = (null != fd.ListFamilys) ? new List<uint>(fd.ListFamilys) : null;
 					if (null != ls && 0 < ls.Count)
 					{
 						foreach (uint fdId in ls)
@@ -791,7 +791,7 @@ public class CompanyData
 							}
 						}
 
-						// This empties the family's own member list, not a copy.
+						// This empties a copy, not the family's own member list.
 						ls.Clear();
 						ls = null;
 					}

@@ -114,6 +114,17 @@ public class CompaniesTests
     }
 
     [Fact]
+    public void ExpelledFromTheLeaderHouseTheFamilyMovesWithAllItsMembers()
+    {
+        var men = makeWorld(HumanData.Group.Knight, 1);
+        FamilyData family = men[0].Familys;
+        WorldData.areaFreeHouseNormal = new List<AreaName> { AreaName.area_fountain_1_1_2 };
+        WorldData.Companys.ExpelLeaderHouse(new List<HumanData>(men), AreaName.area_fountain_1_1_1);
+        Assert.Equal(AreaName.area_fountain_1_1_2, men[0].HomeArea);
+        Assert.Equal(new List<uint> { men[0].ManId }, family.ListFamilys);
+    }
+
+    [Fact]
     public void StrikersLeaguePlaysOneBoutADayAndRanksTheLeague()
     {
         var strikers = makeWorld(HumanData.Group.Striker, 3);
