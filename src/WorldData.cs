@@ -274,9 +274,8 @@ public static partial class WorldData {
 	}
 
 	/// <summary>
-	/// Writes a ushort count and then each animal. It returns false for an empty list, because
-	/// isSave starts false and the loop never runs. It also stops at the first animal whose save
-	/// fails.
+	/// Writes a ushort count and then each animal; an empty list writes the count alone. It stops
+	/// at the first animal whose save fails.
 	/// </summary>
 	static bool saveAnimals5792(string fname, List<AnimalData> list)
 	{
@@ -777,9 +776,6 @@ public static partial class WorldData {
 	static bool saveProcWeather() 
 	{
 		if(changedWeather || alreadySavedVersion==false) {
-			// The flag is cleared before the write, so a failed open does not set it again.
-			changedWeather = false;
-			
 			bool isSave = false;
 			if(SaveManager.CreateOpen(fileNameWeather)) {
 				SaveManager.Write(Weathers.Count);
@@ -793,7 +789,7 @@ public static partial class WorldData {
 			}
 
 			if(isSave) {
-				
+				changedWeather = false;
 			} else {
 				return false;
 			}
@@ -938,7 +934,10 @@ public static partial class WorldData {
 		    History.IsChanged||
 		    isChangeActiveList ||
 		    DropData.IsChanged ||
-		    SaveData.IsChanged
+		    SaveData.IsChanged ||
+		    changeFreeHouse ||
+		    Companys.IsChanged ||
+		    FarmDatas.IsChanged
 		)
 		{
 			return true;

@@ -50,6 +50,12 @@ public class WorldSaveTests
         Assert.Equal(names, loaded);
         Assert.Equal(family, WorldData.ListFamilys[0].FamilyId);
         Assert.Equal(new List<AreaName> { AreaName.area_fountain_1_1_1 }, WorldData.areaFreeHouseNormal);
+
+        // Only the free houses changed: the next save still writes them.
+        Assert.Equal(AreaName.area_fountain_1_1_1, WorldData.FreeHouse);
+        Assert.True(WorldData.Save());
+        Assert.True(WorldData.Load());
+        Assert.Empty(WorldData.areaFreeHouseNormal);
     }
 
     [Fact]
