@@ -455,7 +455,8 @@ public class ParliamentaryData
 				if( WorldData.SaveData.Today.ValueDay == 29 )
 				{
 					// The list is copied so that RemoveAll does not alter the cached member list.
-					List<HumanData>	datas = new List<HumanData>(targetDiscussion.ListMembers);
+					List<HumanData>	datas = targetDiscussion.ListMembers;
+					if( datas != null ) { datas = new List<HumanData>(datas); }
 					if( ( datas != null ) && ( datas.Count > 0 ) )
 					{
 						if( datas.Count >= 2)

@@ -237,6 +237,8 @@ public class RulesJobsTests
         HumanData knight = settler("Kay", "Knight", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
         HumanData gunner = settler("Gus", "Gunner", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
         HumanData king = settler("Karl", "Royal", ProfileData.SexCode.Male, AreaName.area_fountain_1_1_1);
+        // Day 29 with no chief yet: a resident's automatic vote finds no one to vote for.
+        Assert.Equal(ParliamentaryData.Policy.Unknown, WorldData.SaveData.Parliament.SelectPolicy(king));
         knight.Company = HumanData.Group.Knight;
         gunner.Company = HumanData.Group.Gunner;
         WorldData.Companys.Knights.Leader = knight;
