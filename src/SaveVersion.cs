@@ -87,7 +87,7 @@ public class SaveVersion
 			{
 				// Compares the exact string, so a version missing from the list reads as unknown
 				// even if its number falls between listed ones.
-				if (this.valVersion.Equals(currentVersions[i]))
+				if (currentVersions[i].Equals(this.valVersion))
 				{
 					return (true);
 				}

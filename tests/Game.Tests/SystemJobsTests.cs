@@ -121,6 +121,7 @@ public class SystemJobsTests : ServerTests
         // A5: a known older version is not read as the split format; an unknown one is refused too
         Assert.True(new SaveVersion("save201610070").IsCurrentVersion && !new SaveVersion("save201610070").IsNewSave5792);
         Assert.True(new SaveVersion("save201607200").IsVersionBefore201610070);
+        Assert.False(new SaveVersion(null).IsCurrentVersion);
         File.WriteAllText(DataFile(WorldData.fileNameVersion), "save201610070");
         Assert.False(WorldData.Load());
         File.WriteAllText(DataFile(WorldData.fileNameVersion), "save209901010");
