@@ -233,7 +233,7 @@ public class EventCheck
 
 	static List<HumanData> addParents(List<HumanData> result, HumanData man, bool allowHaveBaby = false)
 	{
-		List<uint> pars = man.Profile.Parents;
+		List<uint> pars = ( man != null ) ? man.Profile.Parents : null;
 		if( pars != null && pars.Count > 0 ){
 			foreach( uint manId in pars ){ addList(result, WorldData.FindHuman(manId), null, false, allowHaveBaby); }
 		}

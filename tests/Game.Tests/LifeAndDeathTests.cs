@@ -121,6 +121,18 @@ public class LifeAndDeathTests
     }
 
     [Fact]
+    public void B10_TheEveOfACoronationWithTheKingCriticalAndNoPrince()
+    {
+        makeWorld();
+        HumanData king = settler(ProfileData.SexCode.Male, AreaName.area_fountain_1_1_2);
+        WorldData.SaveData.KingData.KingId = king.ManId;
+        king.SetCriticalCondition();
+        Assert.Null(WorldData.SaveData.KingData.PrinceData);
+        GameDate today = WorldData.SaveData.Today;
+        Assert.NotNull(EventCheck.CheckEnvironment(ScheduleSystem.EventLabel.Coronation, today.ValueYear, today.ValueDay + 1));
+    }
+
+    [Fact]
     public void B8_SinglesWhoShareAHouseBecomeFriendsLoversAndMarry()
     {
         makeWorld();
