@@ -172,7 +172,7 @@ public class BattleCamera : MonoBehaviour
 				if(player == null) player = GameObject.FindWithTag("PC");
 
 				//採掘ゾーン判定
-				if(zoneMine == null) {
+				if(zoneMine == null && player != null) {
 					zoneMine = GameObject.FindGameObjectsWithTag("Mine");
 					if(player != null && zoneMine != null) {
 						foreach(GameObject r in zoneMine) {
@@ -188,7 +188,7 @@ public class BattleCamera : MonoBehaviour
 				}
 
 				//採集ゾーン判定
-				if(zoneCamera == null && zoneHerb == null) {
+				if(zoneCamera == null && zoneHerb == null && player != null) {
 					zoneHerb = GameObject.FindGameObjectsWithTag("Herb");
 					if(player != null && zoneHerb != null) {
 						foreach(GameObject r in zoneHerb) {
@@ -228,7 +228,7 @@ public class BattleCamera : MonoBehaviour
 
 			//描き方の設定
 			if(zoneCamera == null || zoneCamera.localScale.y == 1) {
-				GetComponent<Camera>().fieldOfView = mainCamera.fieldOfView;
+				if(mainCamera != null) GetComponent<Camera>().fieldOfView = mainCamera.fieldOfView;
 			} else {
 				viewValue = zoneCamera.localScale.y;
 				viewValue = UnityUtility.Range(1, 179, viewValue);

@@ -386,9 +386,11 @@ public class BattlePanel : AbstractPanel
                                 targetMember = currentAttacker;
                             }
                         }
-                        // targetMember can be null here if the player is missing, or if there is
-                        // no ally center and no attacker yet.
-                        battleCamera.SetTargetPosition(targetMember.ViewObject.transform.position);
+                        // With no ally center and no attacker yet there is no target: the camera keeps its reset target.
+                        if (targetMember != null)
+                        {
+                            battleCamera.SetTargetPosition(targetMember.ViewObject.transform.position);
+                        }
                         battleCamera.SetIdle();
                     }
                 }
@@ -942,6 +944,7 @@ public class BattlePanel : AbstractPanel
                 {
                     drawer.Initialize(this, member, true);
                 }
+                return cell;
             }
         }
         return null;

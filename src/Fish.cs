@@ -42,9 +42,9 @@ public class Fish : MonoBehaviour
 			iTween.LookTo(gameObject, position, 3.5f);
 		}
 		//----アニメーションスピード調整---------
-		distance = Vector3.Distance(transform.position, prevPos) / Time.fixedDeltaTime;
-		// Speed is the distance moved since the last frame divided by the fixed step, so a still
-		// fish plays at speed 0.
+		distance = Time.deltaTime > 0 ? Vector3.Distance(transform.position, prevPos) / Time.deltaTime : 0;
+		// Speed is the distance moved since the last frame divided by the frame's time, so a still
+		// (or paused) fish plays at speed 0.
 		animator.speed = distance;
 		prevPos = transform.position;
 	}

@@ -92,6 +92,7 @@ public class ParamDrawer : MonoBehaviour
 		{
 			if (!param.IsLimitLevel)
 			{
+				ExpGauge.gameObject.SetActive(true);
 				ExpGauge.SetValue(param.Exp, param.NextExp);
 			}
 			else
@@ -168,7 +169,7 @@ public class ParamDrawer : MonoBehaviour
 			if (boostLevel !=0)
 			{
 				limitText += boostLevel > 0 ? "+" : "-";
-				limitText += boostLevel;
+				limitText += Mathf.Abs(boostLevel);
 			}
 
 			LevelLabel.text = limitText;
@@ -214,7 +215,7 @@ public class ParamDrawer : MonoBehaviour
 
 		if (isExpValueAnimation)
 		{
-			addExpValue = exp;
+			addExpValue += exp;
 		}
 		else
 		{

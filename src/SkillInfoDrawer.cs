@@ -34,6 +34,8 @@ public class SkillInfoDrawer : MonoBehaviour
 
 
 	private SkillData data;
+	// The icon the drawer shows now; a load for another icon that finishes late is dropped.
+	private string iconName;
 	public SkillData Data
 	{
 		get { return data; }
@@ -58,6 +60,7 @@ public class SkillInfoDrawer : MonoBehaviour
 			{
 				newIconName =  isEventBattle ? this.data.EventIconName : this.data.IconName;
 			}
+			iconName = newIconName;
 
 			if(!string.IsNullOrEmpty(newIconName))
 			{
@@ -69,7 +72,7 @@ public class SkillInfoDrawer : MonoBehaviour
 				{
 					// Cleared first so the old icon is not shown while the new one loads.
 					Icon.mainTexture = null;
-					GameSystem.Instance.AssetBundleManager.LoadSkillTexture(newIconName, loadTextureFinished);
+					GameSystem.Instance.AssetBundleManager.LoadSkillTexture(newIconName, asset => { if (newIconName == iconName) loadTextureFinished(asset); });
 				}
 			}
 			else
@@ -244,9 +247,11 @@ public class SkillInfoDrawer : MonoBehaviour
 
 				if (this.data.IsLevelMax)
 				{
-					// The colour is never set back for a skill below max level, so a reused drawer
-					// can keep the warning colour.
 					LevelLabel.color = AbstractRoot.WarningTextColor;
+				}
+				else
+				{
+					LevelLabel.color = AbstractRoot.DefaultTextColor;
 				}
 			}
 			else
@@ -292,7 +297,7 @@ public class SkillInfoDrawer : MonoBehaviour
 
 
 	/// <summary>
-	/// Sets the texture when the load finishes, even if the data has changed since the load began.
+	/// Sets the texture when the load finishes (only while the drawer still shows that icon).
 	/// </summary>
 	private void loadTextureFinished(Object mainAsset)
 	{

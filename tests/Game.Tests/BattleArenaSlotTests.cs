@@ -75,6 +75,21 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
+    public void E1_TheSkillCardDropsAnIconThatArrivesAfterItShowsAnEmptySlot()
+    {
+        Master.AddSkillRecord(new MasterSkill(new Dictionary<string, object> { ["skill_id"] = "90", ["name"] = "Gale", ["icon_name"] = "icon_skill_90" }));
+        Tap("BattleButton");
+        Until(() => Find("CommandSkillButton1")?.GetComponent<UIButton>()?.isEnabled == true);
+        var card = Panel<BattlePanel>().SPSkillDrawer;
+        card.Initialize(new SkillData(90u));                                // its icon loads
+        card.Initialize(SkillData.None);                                    // the card moves on before it arrives
+        bool loaded = false;
+        GameSystem.Instance.AssetBundleManager.LoadSkillTexture("icon_skill_90", a => loaded = true);
+        Until(() => loaded);
+        Assert.Null(card.Icon.mainTexture);
+    }
+
+    [Fact]
     public void E3_TheAnnihilationScrollIsSoldForGemsInTheShopTheBattleOpens()
     {
         Tap("BattleButton");

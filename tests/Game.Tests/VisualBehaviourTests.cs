@@ -187,6 +187,8 @@ public class VisualBehaviourTests
         TestScene.Fresh();
         var main = TestScene.MainCamera(new Vector3(0, 10, -10));
         var battle = new GameObject("BattleCamera", typeof(Camera)).AddComponent<BattleCamera>();
+        PlayerLoop.Frame(Frame);                                            // a frame before Initialize: no main camera yet
+        Assert.Empty(PlayerLoop.Exceptions);
         battle.Initialize(main.GetComponent<Camera>());
         battle.SetTargetPosition(new Vector3(5, 0, 0));
         PlayerLoop.Frame(Frame);
