@@ -393,7 +393,7 @@ public class ItemBagPanel : ItemPageListPanel
         base.SelectCell(selectCell);
         // When this condition holds, the selected item becomes the held item and the action panel
         // slides in. Otherwise the hand is emptied.
-        if (playerData.HandItem.IsExist || playerData.HandItem.Id != selectCell.Item.Id)
+        if (!playerData.HandItem.IsExist || playerData.HandItem.Id != selectCell.Item.Id)
         {
             selectItemPanel.gameObject.SetActive(true);
             selectItemPanel.PlayForward();

@@ -68,7 +68,7 @@ public class ItemDeliveryListPanel : ItemPageListPanel
             ItemData item = selectCell.Item;
             float magnitude = playerData.JobPointMagnitude;
             int selectMax;
-            int nowPoint = playerData.JobPointLocal;
+            int nowPoint = pointType == ItemPointType.Amber ? playerData.CountItem(3200) : playerData.JobPointLocal;
             // The room left under the 99999 cap. With 99000 points already, that is 999.
             int point = UnityUtility.Range(0, 99999, 99999 - nowPoint);
             if (point > 0)
@@ -77,11 +77,11 @@ public class ItemDeliveryListPanel : ItemPageListPanel
                 float eachPoint = item.Point * magnitude;
                 int totalPoint = UnityUtility.FloatToInt(UnityUtility.MultipleFloat(eachPoint, selectMax));
                 // When the whole stack would exceed that room, the count is cut to the room
-                // divided by the unit value, plus one. The confirm panel then caps the points at
+                // divided by the unit value, rounded up. The confirm panel then caps the points at
                 // that room.
                 if (totalPoint > point)
                 {
-                    selectMax = UnityUtility.FloatToInt(UnityUtility.DivisionFloat(point, eachPoint)) + 1;
+                    selectMax = Mathf.CeilToInt(UnityUtility.DivisionFloat(point, eachPoint));
                 }
             }
             else

@@ -130,6 +130,9 @@ public class ShopItemJobsTests : ServerTests
         Tap("BagButton");
         Cell("ItemBagListCell", 1);                    // Lunch Box in the hand
         Assert.Equal(4300u, Player.HandItem.Id);
+        Cell("ItemBagListCell", 1);                    // the held Lunch Box again: put away
+        Assert.False(Player.HandItem.IsExist);
+        Cell("ItemBagListCell", 1);
         Panel<ItemBagPanel>().Close();
         Tap("ItemDetailsButton");                      // D11: the hand item's details
         Assert.Equal(Player.HandItem.Name, Panel<ItemDetailsPanel>().GetComponentsInChildren<UILabel>().First(l => l.name == "NameLabel").text);
@@ -206,13 +209,21 @@ public class ShopItemJobsTests : ServerTests
         Tap("DeliveryButton");
         Assert.Equal(7, Player.CountItem(6));
         Assert.Equal(UnityUtility.FloatToInt(15 * Player.JobPointMagnitude), Player.JobPointLocal);
+        // room for exactly two more Wheat under the 99999 cap: All hands in two, not three
+        Player.JobPoint.AddPoint(99999 - UnityUtility.FloatToInt(10 * Player.JobPointMagnitude) - Player.JobPointLocal);
+        Tap("DeliveryButton");
+        Cell("ItemListCell", 0);
+        Tap("AllButton");
+        Tap("DeliveryButton");
+        Assert.Equal(5, Player.CountItem(6));
+        // the job points now at their cap do not stop the amber sale
         Tap("AmberButton");
         Cell("ItemListCell", 0);
         Tap("AllButton");
         Tap("DeliveryButton");
         Assert.Equal(0, Player.CountItem(5));
         Assert.Equal(UnityUtility.FloatToInt(8 * Player.JobPointMagnitude), Player.CountItem(AreaRoot.AmberItemId));
-        Assert.Equal(7, SavedPlayer().CountItem(6));
+        Assert.Equal(5, SavedPlayer().CountItem(6));
     }
 
     [Fact]
