@@ -99,11 +99,10 @@ public class MissionListPanel : AbstractListPanel
 	/// <returns></returns>
 	static int finishSlowSortFunc(QuestData.Current x, QuestData.Current y)
 	{
-		// Unlimited quests go after every dated quest. When both are unlimited this still returns
-		// +1, so their order among themselves is not stable.
+		// Unlimited quests go after every dated quest; two unlimited quests compare equal.
 		if (x.Unlimited)
 		{
-			return +1;
+			return y.Unlimited ? 0 : +1;
 		}
 		else if (y.Unlimited)
 		{
@@ -128,7 +127,7 @@ public class MissionListPanel : AbstractListPanel
 		// Unlimited quests go before every dated quest, the mirror of finishSlowSortFunc.
 		if (x.Unlimited)
 		{
-			return -1;
+			return y.Unlimited ? 0 : -1;
 		}
 		else if (y.Unlimited)
 		{

@@ -210,5 +210,11 @@ public class EventsCalendarTests : ServerTests
         Find("PullDown").GetComponent<UIPopupList>().value = "Oldest";
         for (int i = 0; i < 5; i++) PlayerLoop.Frame(0.02f);
         Assert.Empty(errors);
+        // two missions without an end compare equal: they keep their order after the dated one
+        Tap("UpdateButton"); Tap("alertOKButton");    // Save some gold (5 days), Daily walk (no end)
+        Player.ListCurrentQuest.Add(new QuestData.Current(Master.GetQuestRecord(212), 0, null));
+        Find("PullDown").GetComponent<UIPopupList>().value = "Ending soonest";
+        PlayerLoop.Frame(0.02f);
+        Assert.Equal(new uint[] { 301, 302, 212 }, Panel<MissionListPanel>().cellList.Select(c => c.GetComponent<MissionListCell>().Quest.QuestID));
     }
 }
