@@ -121,7 +121,7 @@ public class ItemFusionListPanel : AbstractListPanel
                         var label = tabObj.GetComponentInChildren<UILabel>();
                         if (label != null)
                         {
-                            label.text = getTabText(place).ToString();
+                            label.text = getTabText(place).GetText();
                         }
                     }
                     else
