@@ -119,7 +119,7 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 		}
 	}
 	/// <summary>購入が可能か</summary>
-	public bool IsLimitBuy { get { return ShopData.IsLimitBuy(playerData, shop, shop.Num); } }
+	public bool IsLimitBuy { get { return ShopData.IsLimitBuy(playerData, shop, shop.Num * buyNum); } }
 	/// <summary>お金が足りているか</summary>
 	private bool isHaveMoney { get { return ShopData.IsHaveMoney(playerData, shop, buyNum); } }
 	/// <summary>ライセンスチェック結果</summary>
@@ -134,7 +134,7 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 			// true.
 			if (shop.Currency == CurrencyUnit.Item)
 			{
-				if (ShopData.IsLimitBuy(playerData, shop, buyNum))
+				if (ShopData.IsLimitBuy(playerData, shop, shop.Num * buyNum))
 					return false;
 
 				return isHaveMaterial_1;
@@ -196,10 +196,9 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 	{
 		get
 		{
-			// For item currency, the total shown is the per-shop material count, independent of
-			// buyNum.
+			// For item currency, the total shown is the material count needed for buyNum.
 			if (shop.Currency == CurrencyUnit.Item)
-				return materialNum_1;
+				return needMaterialNum_1;
 
 			return ShopData.GetBuyPrice(playerData, shop, buyNum);
 		}
