@@ -142,14 +142,15 @@ public class SkillChangeListPanel : AbstractListPanel
 
 		// このweaponAttributeのスキルを抜出してそれに関しての処理を行う
 		bool isChanged = false;
-		// Only skills of this attribute are updated. Each one takes the slot of the equipped cell
-		// holding its id, or SkillSlot.None when it is not equipped.
+		// Only the skills this list offers are updated: those of this attribute and those with no
+		// attribute. Each one takes the slot of the equipped cell holding its id, or
+		// SkillSlot.None when it is not equipped.
 		if (User.Skill != null)
 		{
 			for (int i = 0; i < User.Skill.Count; i++)
 			{
 				SkillData skill = User.Skill[i];
-				if(skill.IsExist && skill.WeaponAttribute == attribute)
+				if(skill.IsExist && (skill.WeaponAttribute == attribute || skill.WeaponAttribute == WeaponAttribute.None))
 				{
 					SkillChangeCell cell = EquippedCells.Find(f => f.Skill.IsExist && f.Skill.SkillId == skill.SkillId);
 					SkillSlot old = skill.Slot;

@@ -42,7 +42,7 @@ public static class User
     /// <summary>指定した武器属性で装備中のスキル</summary>
     public static List<SkillData> EquippedSkill(WeaponAttribute attribute)
     {
-        return Skill.FindAll(f => f.IsExist && f.WeaponAttribute == attribute && f.Slot != SkillSlot.None);
+        return Skill.FindAll(f => f.IsExist && (f.WeaponAttribute == attribute || f.WeaponAttribute == WeaponAttribute.None) && f.Slot != SkillSlot.None);
     }
 
     /// <summary>手に入れたアイテムを図鑑に載せる</summary>
