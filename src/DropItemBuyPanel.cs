@@ -50,22 +50,22 @@ public class DropItemBuyPanel : AbstractPanel
 			this.PriceLabel.text = string.Format(SystemTextExt.GetText(SystemText.MoneyFormat), this.price);
 		}
 		string text = null;
+		// Stack limit is checked before money, so that warning wins when both apply; any
+		// warning disables Buy.
+		if (this.playerData.IsLimitStackItem(info.ItemId, 1))
+		{
+			text = SystemTextExt.GetText(SystemText.WarningItemLimit);
+		}
+		else if (this.playerData.Money < this.price)
+		{
+			text = SystemTextExt.GetText(SystemText.WarningMoneyShortage);
+		}
+		else
+		{
+			text = null;
+		}
 		if ((UnityEngine.Object)this.WarningLabel != (UnityEngine.Object)null)
 		{
-			// Stack limit is checked before money, so that warning wins when both apply; any
-			// warning disables Buy.
-			if (this.playerData.IsLimitStackItem(info.ItemId, 1))
-			{
-				text = SystemTextExt.GetText(SystemText.WarningItemLimit);
-			}
-			else if (this.playerData.Money < this.price)
-			{
-				text = SystemTextExt.GetText(SystemText.WarningMoneyShortage);
-			}
-			else
-			{
-				text = null;
-			}
 			this.WarningLabel.text = text;
 		}
 		if ((UnityEngine.Object)this.CountLabel != (UnityEngine.Object)null)
