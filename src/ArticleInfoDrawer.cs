@@ -74,11 +74,13 @@ public partial class ArticleInfoDrawer : AbstractWidget
             if (!string.IsNullOrEmpty(iconName))
             {
                 AssetBundleManager manager = GameSystem.Instance.AssetBundleManager;
+                // An icon that arrives after the drawer has moved on to another article is dropped.
+                AssetBundleManager.FinishDelegate loaded = asset => { if (this.type == type && this.id == id) iconLoaded(asset); };
                 switch (type)
                 {
-                    case ArticleType.Item: manager.LoadItemTexture(iconName, iconLoaded); break;
-                    case ArticleType.Weapon: manager.LoadWeaponTexture(iconName, iconLoaded); break;
-                    case ArticleType.Skill: manager.LoadSkillTexture(iconName, iconLoaded); break;
+                    case ArticleType.Item: manager.LoadItemTexture(iconName, loaded); break;
+                    case ArticleType.Weapon: manager.LoadWeaponTexture(iconName, loaded); break;
+                    case ArticleType.Skill: manager.LoadSkillTexture(iconName, loaded); break;
                 }
             }
         }

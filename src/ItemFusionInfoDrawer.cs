@@ -227,7 +227,8 @@ public class ItemFusionInfoDrawer : AbstractWidget
                 // Cleared first so an earlier recipe's icon is not shown while the new texture
                 // loads.
                 Icon.mainTexture = null;
-                GameSystem.Instance.AssetBundleManager.LoadItemTexture(FinishedItem.PictureName, loadTextureFinished);
+                string picture = FinishedItem.PictureName;
+                GameSystem.Instance.AssetBundleManager.LoadItemTexture(picture, asset => { if (FinishedItem != null && picture == FinishedItem.PictureName) loadTextureFinished(asset); });
                 // Items never cooked show as a dark, faint silhouette; cooked ones show in full
                 // colour.
                 Icon.color = WorldData.Achievement.IsCooked(itemFusion.FinishedItemId) ? UnityUtility.MakeColor(255, 255, 255, 255) : UnityUtility.MakeColor(0, 0, 0, 50);

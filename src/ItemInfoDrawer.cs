@@ -81,12 +81,12 @@ public class ItemInfoDrawer : MonoBehaviour
             if (!string.IsNullOrEmpty(path))
             {
                 // Same picture as before: the current texture is kept and no load is started.
-                if (!path.Equals(old.PictureName))
+                if (old == null || !path.Equals(old.PictureName))
                 {
                     Icon.mainTexture = null;
 
                     // 表示対象を絞る
-                    GameSystem.Instance.AssetBundleManager.LoadItemTexture(path, loadTextureFinished);
+                    GameSystem.Instance.AssetBundleManager.LoadItemTexture(path, asset => { if (this.item.IsExist && path.Equals(this.item.PictureName)) loadTextureFinished(asset); });
                 }
             }
             else

@@ -104,7 +104,8 @@ public class OfflineActionInfoDrawer : ArticleInfoDrawer
 			Material1Icon.mainTexture = null;
 			if (isNeedMaterial1)
 			{
-				GameSystem.Instance.AssetBundleManager.LoadItemTexture(MaterialItem1.PictureName, material1IconLoadFinished);
+				string picture = MaterialItem1.PictureName;
+				GameSystem.Instance.AssetBundleManager.LoadItemTexture(picture, asset => { if (isNeedMaterial1 && picture == MaterialItem1.PictureName) material1IconLoadFinished(asset); });
 			}
 		}
 
@@ -163,7 +164,8 @@ public class OfflineActionInfoDrawer : ArticleInfoDrawer
 			Material2Icon.mainTexture = null;
 			if (isNeedMaterial2)
 			{
-				GameSystem.Instance.AssetBundleManager.LoadItemTexture(MaterialItem2.PictureName, material2IconLoadFinished);
+				string picture = MaterialItem2.PictureName;
+				GameSystem.Instance.AssetBundleManager.LoadItemTexture(picture, asset => { if (isNeedMaterial2 && picture == MaterialItem2.PictureName) material2IconLoadFinished(asset); });
 			}
 		}
 

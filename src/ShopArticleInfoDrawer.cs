@@ -391,7 +391,8 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 			Material1Icon.mainTexture = null;
 			if (IsNeedMaterial_1)
 			{
-				GameSystem.Instance.AssetBundleManager.LoadItemTexture( MaterialItem_1.PictureName, material1IconLoadFinished );
+				string picture = MaterialItem_1.PictureName;
+				GameSystem.Instance.AssetBundleManager.LoadItemTexture( picture, asset => { if (IsNeedMaterial_1 && picture == MaterialItem_1.PictureName) material1IconLoadFinished(asset); } );
 			}
 		}
 		if (Material1NameLabel != null)
@@ -437,7 +438,8 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 			Material2Icon.mainTexture = null;
 			if (IsNeedMaterial_2)
 			{
-				GameSystem.Instance.AssetBundleManager.LoadItemTexture( MaterialItem_2.PictureName, material2IconLoadFinished );
+				string picture = MaterialItem_2.PictureName;
+				GameSystem.Instance.AssetBundleManager.LoadItemTexture( picture, asset => { if (IsNeedMaterial_2 && picture == MaterialItem_2.PictureName) material2IconLoadFinished(asset); } );
 			}
 		}
 		if (Material2NameLabel != null)
@@ -552,8 +554,7 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 		if (mainAsset != null)
 		{
 			var t = mainAsset as Texture;
-			// The load is asynchronous and the icon may be reassigned by a later SetBuyCount;
-			// whichever callback finishes last wins.
+			// A load for a material the drawer no longer shows is dropped before it gets here.
 			Material1Icon.mainTexture = t;
 		}
 	}

@@ -298,5 +298,18 @@ public class ShopItemJobsTests : ServerTests
         Assert.Equal(4, Player.CountItem(100));
         Assert.Empty(WorldData.DropData.Drops);
         Assert.Equal(970, SavedPlayer().Money);
+
+        // The drawer moves from an item with a picture to an empty one before the picture arrives.
+        Master.AddItemRecord(new MasterItem(new Dictionary<string, object> { ["item_id"] = "7001", ["name"] = "Lamp", ["picture"] = "icon_item_7001" }));
+        WorldData.DropData.Add(DropData.Kind.Bazaar, 100, 3);
+        AreaRoot.FindAreaRoot().MainPanel.RefleshButton();
+        Tap("BazaarButton");
+        var drawer = Panel<DropItemBuyPanel>().GetComponent<ItemInfoDrawer>();
+        drawer.Initialize(new ItemData(7001u, 1));
+        drawer.Initialize(ItemData.None);
+        bool loaded = false;
+        GameSystem.Instance.AssetBundleManager.LoadItemTexture("icon_item_7001", a => loaded = true);
+        Until(() => loaded);
+        Assert.Null(drawer.Icon.mainTexture);
     }
 }
