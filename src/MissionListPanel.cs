@@ -80,11 +80,10 @@ public class MissionListPanel : AbstractListPanel
 				// gives newest first without touching the player's own list.
 				case pullDownCategory.OrderNew: o.Reverse(); break;
 				case pullDownCategory.OrderOld: /* Do Nothing */ break;
-				// The enum names and comparers are crossed on purpose: FinishFast means latest
-				// deadline first, and finishSlowSortFunc puts the smaller LeftDay first, so this
-				// pairing matches the labels in the enum comments.
-				case pullDownCategory.FinishFast: o.Sort(finishSlowSortFunc); break;
-				case pullDownCategory.FinishSlow: o.Sort(finishFastSortFunc); break;
+				// FinishFast lists the latest deadline first, FinishSlow the earliest, as the enum
+				// comments have them.
+				case pullDownCategory.FinishFast: o.Sort(finishFastSortFunc); break;
+				case pullDownCategory.FinishSlow: o.Sort(finishSlowSortFunc); break;
 			}
 			return o;
 		}
@@ -92,7 +91,7 @@ public class MissionListPanel : AbstractListPanel
 	}
 
 	/// <summary>
-	/// 期日が遅い順 ソート関数
+	/// 期日が早い順 ソート関数
 	/// </summary>
 	/// <param name="x"></param>
 	/// <param name="y"></param>
@@ -117,7 +116,7 @@ public class MissionListPanel : AbstractListPanel
 	}
 
 	/// <summary>
-	/// 期日が早い順 ソート関数
+	/// 期日が遅い順 ソート関数
 	/// </summary>
 	/// <param name="x"></param>
 	/// <param name="y"></param>
