@@ -223,6 +223,14 @@ public class BattleCharacterJobsTests : IDisposable
         tap(blow, "OpenListButton");
         tap(blow, "AutoEquipButton");
         Assert.Equal(SkillSlot.Skill_1, User.Skill.Find(f => f.SkillId == 21u).Slot);
+        // Punch, with no attribute, is offered in Slash's list and keeps the third slot it is put in.
+        User.Skill.Add(new SkillData(4u));
+        tap(slash, "OpenListButton");
+        list = top<SkillChangeListPanel>();
+        tap(list.cellList.Single(c => c.GetComponent<SkillChangeListCell>().Skill.SkillId == 4u));
+        tap(slash.EquippedCells.Single(c => c.Slot == SkillSlot.Skill_3).gameObject);
+        tap(list, "DecisionButton");
+        Assert.Equal(SkillSlot.Skill_3, User.Skill.Find(f => f.SkillId == 4u).Slot);
     }
 
     [Fact]
