@@ -1,7 +1,7 @@
 using System.Text.Json.Nodes;
 using static TestScene;
 
-/// <summary>Issue 17: the maintenance check (I5), the quick save (A4), saving, the account screen (A8), analytics (J5), weapons in the server save (J6), the premium panel.</summary>
+/// <summary>The maintenance check, the quick save, saving, the account screen, analytics, weapons in the server save, the premium panel.</summary>
 public class AccountSaveTests : ServerTests
 {
     public AccountSaveTests() : base(true) { }   // the server's rows, which a test may change
@@ -24,7 +24,7 @@ public class AccountSaveTests : ServerTests
         File.WriteAllText(Path.Combine(data, "version.json"), "[{\"version\": \"1.0.0\", \"maintenance\": \"" + maintenance + "\", \"update_date\": \"" + date + "\"}]");
 
     [Fact]
-    public void I5_GemSalesWaitForTheMaintenanceCheckAndSellNothingDuringMaintenance()
+    public void GemSalesWaitForTheMaintenanceCheckAndSellNothingDuringMaintenance()
     {
         var root = Start();
         Version("1", "2099-01-01 00:00:00");
@@ -51,7 +51,7 @@ public class AccountSaveTests : ServerTests
     }
 
     [Fact]
-    public void A4_QuickSavedPlayerSurvivesASaveAndARestart()
+    public void QuickSavedPlayerSurvivesASaveAndARestart()
     {
         Start();
         Assert.True(WorldData.Save());
@@ -89,7 +89,7 @@ public class AccountSaveTests : ServerTests
     }
 
     [Fact]
-    public void A8_AccountScreenRenamesTheAccountAndTellsARefusal()
+    public void AccountScreenRenamesTheAccountAndTellsARefusal()
     {
         var root = Start();
         string name = PlayerPrefs.GetString("user_name");
@@ -112,7 +112,7 @@ public class AccountSaveTests : ServerTests
     }
 
     [Fact]
-    public void J5_KpiEventsCarryTheVersionAndTheAccountAfterARestartAndTheEarlyCaravanIsSent()
+    public void KpiEventsCarryTheVersionAndTheAccountAfterARestartAndTheEarlyCaravanIsSent()
     {
         Start();
         string name = PlayerPrefs.GetString("user_name");
@@ -138,7 +138,7 @@ public class AccountSaveTests : ServerTests
     }
 
     [Fact]
-    public void J6_TheServerSaveSendsThePlayersWeapons()
+    public void TheServerSaveSendsThePlayersWeapons()
     {
         var root = Start();
         Assert.True(WorldData.PlayerData.AddWeapon(4));

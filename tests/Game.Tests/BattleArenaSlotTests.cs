@@ -1,6 +1,6 @@
 using static TestScene;
 
-/// <summary>Jobs of issue 22 run as the host runs them (the start-up against the server stand-in, then taps):
+/// <summary>Run as the host runs them (the start-up against the server stand-in, then taps):
 /// residents who fight back, the arena, the shop rows, weapon growth, kept skills, model previews, the slot weapon, the level-up label.</summary>
 public class BattleArenaSlotTests : ServerTests
 {
@@ -56,7 +56,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void E1_ResidentsHitBackShowTheirStatusOnTheBattleCamera()
+    public void ResidentsHitBackShowTheirStatusOnTheBattleCamera()
     {
         Camera areaCamera = AreaRoot.FindAreaRoot().MainCamera;
         Tap("BattleButton");
@@ -75,7 +75,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void E1_TheSkillCardDropsAnIconThatArrivesAfterItShowsAnEmptySlot()
+    public void TheSkillCardDropsAnIconThatArrivesAfterItShowsAnEmptySlot()
     {
         Master.AddSkillRecord(new MasterSkill(new Dictionary<string, object> { ["skill_id"] = "90", ["name"] = "Gale", ["icon_name"] = "icon_skill_90" }));
         Tap("BattleButton");
@@ -90,7 +90,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void E3_TheAnnihilationScrollIsSoldForGemsInTheShopTheBattleOpens()
+    public void TheAnnihilationScrollIsSoldForGemsInTheShopTheBattleOpens()
     {
         Tap("BattleButton");
         Until(() => Find("CommandSkillButton1")?.GetComponent<UIButton>()?.isEnabled == true);
@@ -111,7 +111,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void E1_ANewPlayerStartsWithTheHeldWeaponsSkillsEquippedAndDealsDamage()
+    public void ANewPlayerStartsWithTheHeldWeaponsSkillsEquippedAndDealsDamage()
     {
         Tap("SkillButton");
         var slash = Panel<SkillSetPanel>().transform.Find("SlashSkillChangePanel").GetComponent<SkillChangePanel>();
@@ -123,7 +123,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void E3_TheArenaOffersItsOwnAnnihilationScrollFromShop120()
+    public void TheArenaOffersItsOwnAnnihilationScrollFromShop120()
     {
         UserArenaData.AddTicket(1);
         Tap("ArenaButton");
@@ -144,7 +144,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void E4_E5_E6_ArenaTicketFromTheShopAWinKeptAcrossARestartAndTheWeaponGrows()
+    public void ArenaTicketFromTheShopAWinKeptAcrossARestartAndTheWeaponGrows()
     {
         Tap("ArenaButton");
         var prepare = Panel<PvpPreparePanel>();
@@ -177,7 +177,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void F1_EquippedSkillsSurviveARestart()
+    public void EquippedSkillsSurviveARestart()
     {
         EquipSlashSkills();
         Start();
@@ -187,7 +187,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void F2_D2_PreviewsShowTheModelAfterAToggleAndTheGiftListRefreshes()
+    public void PreviewsShowTheModelAfterAToggleAndTheGiftListRefreshes()
     {
         Tap("Shop2Button");
         Tap("ShopBuyListCell1");                                            // Tunic (men's 5, women's 6)
@@ -214,7 +214,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void F5_F8_TheSlotCharacterGetsAWeaponAndAPersonalityChangeTakesTheBook()
+    public void TheSlotCharacterGetsAWeaponAndAPersonalityChangeTakesTheBook()
     {
         User.Weapon.Add(new WeaponData(4u));                                // a Dragon Blade from the gacha
         Tap("CharacterSlotButton");
@@ -236,7 +236,7 @@ public class BattleArenaSlotTests : ServerTests
     }
 
     [Fact]
-    public void F9_TheProfileShowsItsJobAsWordsAndEachLevelsProgress()
+    public void TheProfileShowsItsJobAsWordsAndEachLevelsProgress()
     {
         HumanData priest = WorldData.GetHumans().First(h => h.CurrentJob == JobTitle.Index.PriestMaster);
         Tap("RegisterButton");

@@ -1,6 +1,6 @@
 using static TestScene;
 
-/// <summary>Jobs of issue 21: event offers, the calendar, tournaments, guild leadership, parliament sittings, dialogue texts, telops, missions.</summary>
+/// <summary>Event offers, the calendar, tournaments, guild leadership, parliament sittings, dialogue texts, telops, missions.</summary>
 public class EventsCalendarTests : ServerTests
 {
     public EventsCalendarTests()
@@ -31,7 +31,7 @@ public class EventsCalendarTests : ServerTests
     static string Text(Component panel, string label) => panel.GetComponentsInChildren<UILabel>().First(l => l.name == label).text;
 
     [Fact]
-    public void B4_NoMakesWayForTheNextOfferAndYesPlaysItWhereThePlayerStands()
+    public void NoMakesWayForTheNextOfferAndYesPlaysItWhereThePlayerStands()
     {
         var root = Start();
         Assert.Equal("EventDailyAngel", AreaController.Instance.CurrentEvent.name);   // day 1's first koku is checked
@@ -57,7 +57,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void B4_AnOpenOfferHoldsTheClockTillItIsAnswered()
+    public void AnOpenOfferHoldsTheClockTillItIsAnswered()
     {
         var root = Start();
         FirstOffer(root);
@@ -73,7 +73,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void B4_TheAttendedEventHoldsTheClockAndItsOutcomeLandsOnItsDay()
+    public void TheAttendedEventHoldsTheClockAndItsOutcomeLandsOnItsDay()
     {
         var root = Start();
         FirstOffer(root);
@@ -91,7 +91,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void B7_TheCalendarListsTheYearsEventsWithTheirTexts()
+    public void TheCalendarListsTheYearsEventsWithTheirTexts()
     {
         Start();
         Tap("CalendarButton");
@@ -103,7 +103,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void B11_BothCupsEndWithWinnersAndTheirTitles()
+    public void BothCupsEndWithWinnersAndTheirTitles()
     {
         var root = Start();
         RunTo(root, GameDate.StartYear, 24);
@@ -114,7 +114,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void B12_TheElectedGunnerTakesOfficeAtTheYearsTurn()
+    public void TheElectedGunnerTakesOfficeAtTheYearsTurn()
     {
         var root = Start();
         RunTo(root, GameDate.StartYear, 27);
@@ -129,7 +129,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void B12_AtTheMikoMastersDeathbedTheSlaveSucceedsAndANewcomerServes()
+    public void AtTheMikoMastersDeathbedTheSlaveSucceedsAndANewcomerServes()
     {
         var root = Start();
         CompanyTemple temple = WorldData.Companys.Temples;
@@ -144,7 +144,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void G2_G3_TheProposalAndVoteMadeBeforeTheSittingCountAtIt()
+    public void TheProposalAndVoteMadeBeforeTheSittingCountAtIt()
     {
         var root = Start();
         Tap("PolicyButton");                                     // day 1: no sitting, nothing to propose
@@ -164,7 +164,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void G5_Day30TakesTheChiefsOfThatMorning()
+    public void Day30TakesTheChiefsOfThatMorning()
     {
         var root = Start();
         RunTo(root, GameDate.StartYear, 30);
@@ -177,7 +177,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void B24_TheTavernsRequestAndTheDinnerLineAreFilledIn()
+    public void TheTavernsRequestAndTheDinnerLineAreFilledIn()
     {
         var root = Start();
         Tap("TavernButton");
@@ -201,7 +201,7 @@ public class EventsCalendarTests : ServerTests
     }
 
     [Fact]
-    public void C3_SortingTheMissionsListLogsNoError()
+    public void SortingTheMissionsListLogsNoError()
     {
         Start();
         var errors = new List<string>();

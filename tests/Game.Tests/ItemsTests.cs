@@ -1,5 +1,5 @@
 /// <summary>
-/// Shop, sale, crafting and weapon growth (jobs D1, D4, D7, D9, E6) through the first commit's ShopData,
+/// Shop, sale, crafting and weapon growth through the game's ShopData,
 /// KitchenData callers and WeaponData.
 /// </summary>
 public class ItemsTests

@@ -1,6 +1,6 @@
 using static TestScene;
 
-/// <summary>Issue 19: the world's daily step (jobs B8, B9, B10, B13, B14, B15), the new world's area and farmers.</summary>
+/// <summary>The world's daily step, the new world's area and farmers.</summary>
 public class LifeAndDeathTests
 {
     static AreaRoot root;
@@ -44,7 +44,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B8_ALifeRunsOutTheDeathbedThenTheFuneral()
+    public void ALifeRunsOutTheDeathbedThenTheFuneral()
     {
         makeWorld();
         HumanData old = settler(ProfileData.SexCode.Female, AreaName.area_fountain_1_1_2, ProfileData.AgeOld);
@@ -62,7 +62,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B13_ThePlayersSuccessorCarriesMoneyBagAndWeapon()
+    public void ThePlayersSuccessorCarriesMoneyBagAndWeapon()
     {
         makeWorld();
         if (Master.GetItemRecord(97901) == null) {
@@ -99,7 +99,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B10_TheConsortIsHeirAndIsCrownedAfterTheQueensDeath()
+    public void TheConsortIsHeirAndIsCrownedAfterTheQueensDeath()
     {
         makeWorld(day: GameDate.LimitDay - 1);
         HumanData queen = settler(ProfileData.SexCode.Female, AreaName.area_fountain_1_1_2);
@@ -121,7 +121,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B10_TheEveOfACoronationWithTheKingCriticalAndNoPrince()
+    public void TheEveOfACoronationWithTheKingCriticalAndNoPrince()
     {
         makeWorld();
         HumanData king = settler(ProfileData.SexCode.Male, AreaName.area_fountain_1_1_2);
@@ -133,7 +133,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B8_SinglesWhoShareAHouseBecomeFriendsLoversAndMarry()
+    public void SinglesWhoShareAHouseBecomeFriendsLoversAndMarry()
     {
         makeWorld();
         HumanData man = settler(ProfileData.SexCode.Male, AreaName.area_fountain_1_1_2);
@@ -151,7 +151,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B14_B9_AWifeConceivesTheChildIsBornAndGoesToSchool()
+    public void AWifeConceivesTheChildIsBornAndGoesToSchool()
     {
         makeWorld();
         HumanData papa = settler(ProfileData.SexCode.Male, AreaName.area_fountain_1_1_2);
@@ -174,7 +174,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B15_ASettlerMovesIntoAFreeHouse()
+    public void ASettlerMovesIntoAFreeHouse()
     {
         makeWorld();
         int residents = WorldData.GetHumans().Count;
@@ -189,7 +189,7 @@ public class LifeAndDeathTests
     }
 
     [Fact]
-    public void B15_B18_AWeddingFreesTheHouseTheBrideLeavesEmptyButNotOneStillLivedIn()
+    public void AWeddingFreesTheHouseTheBrideLeavesEmptyButNotOneStillLivedIn()
     {
         GameServer.Server server = StartServer(DataFolder("lifeanddeath_"));
         try {

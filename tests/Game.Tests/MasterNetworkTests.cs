@@ -3,7 +3,7 @@ using System.Threading;
 using UnityEngine.Purchasing;
 using static TestScene;
 
-/// <summary>Master data, the network layer and the game server stand-in (jobs J1, A7, I1, D1 gacha, I5).</summary>
+/// <summary>Master data, the network layer and the game server stand-in.</summary>
 public class MasterNetworkTests : ServerTests
 {
     public MasterNetworkTests() : base(true)

@@ -1,6 +1,6 @@
 using static TestScene;
 
-/// <summary>Jobs A9, J7, J2, J4, D5, D6, D3 of issue 17, run as the host runs them: the start-up against the server stand-in, then taps.</summary>
+/// <summary>Notices, asset bundles, the bag and the trade shop, run as the host runs them: the start-up against the server stand-in, then taps.</summary>
 public class NewsAssetsShopTests : ServerTests
 {
     public NewsAssetsShopTests()
@@ -9,7 +9,7 @@ public class NewsAssetsShopTests : ServerTests
     }
 
     [Fact]
-    public void A9_J7_TheInboxListsTheServersNoticesAndEachRowOpensItsOwnPage()
+    public void TheInboxListsTheServersNoticesAndEachRowOpensItsOwnPage()
     {
         Tap(Start().MainPanel, "NewsButton");
         var mc = Panel<MessageController>();
@@ -26,7 +26,7 @@ public class NewsAssetsShopTests : ServerTests
     }
 
     [Fact]
-    public void J2_ACachedBundleReachesItsCaller()
+    public void ACachedBundleReachesItsCaller()
     {
         Start();
         UnityEngine.Object clip = null;
@@ -39,7 +39,7 @@ public class NewsAssetsShopTests : ServerTests
     }
 
     [Fact]
-    public void J4_TheCacheClearFlagEmptiesTheDownloadCacheAtStart()
+    public void TheCacheClearFlagEmptiesTheDownloadCacheAtStart()
     {
         EnumUtility.IsEnumError = false;               // an earlier test's bad row would flag the clear again
         Start();
@@ -57,7 +57,7 @@ public class NewsAssetsShopTests : ServerTests
     }
 
     [Fact]
-    public void D5_AnEquippedItemsDetailsOpenInTheBag()
+    public void AnEquippedItemsDetailsOpenInTheBag()
     {
         var root = Start();
         HumanData pc = WorldData.PlayerData;
@@ -73,7 +73,7 @@ public class NewsAssetsShopTests : ServerTests
     }
 
     [Fact]
-    public void D6_FoodOnTheShownPlayerCostsOneUnitAndGivesOneEffect()
+    public void FoodOnTheShownPlayerCostsOneUnitAndGivesOneEffect()
     {
         Start();
         HumanData pc = WorldData.PlayerData;
@@ -86,7 +86,7 @@ public class NewsAssetsShopTests : ServerTests
     }
 
     [Fact]
-    public void D3_D5_AmberTradesInTheTradeShopAndChargeItemsAreSpecialItems()
+    public void AmberTradesInTheTradeShopAndChargeItemsAreSpecialItems()
     {
         var root = Start();
         HumanData pc = WorldData.PlayerData;

@@ -1,7 +1,7 @@
 using System.Threading;
 using static TestScene;
 
-/// <summary>Jobs of issue 18 (B1, B2, B6, B20, C4, C9): the active list, residents' walks, event guests, the player's walk to a mission, stewards; the fishing competition's entrants at the festival (B3, B5).</summary>
+/// <summary>The active list, residents' walks, event guests, the player's walk to a mission, stewards; the fishing competition's entrants at the festival.</summary>
 public class ResidentsMoveTests : ServerTests
 {
     AreaRoot root;
@@ -51,7 +51,7 @@ public class ResidentsMoveTests : ServerTests
     static void UntilNightEnd() => Until(() => Today.IsNight && Today.ValueKoku == GameDate.Koku.Fourth);
 
     [Fact]
-    public void B20_B6_ResidentsWalkOutByDayAndSleepAtHomeAtNight()
+    public void ResidentsWalkOutByDayAndSleepAtHomeAtNight()
     {
         var away = new HashSet<AreaName>();
         int end = Today.Value + 3 * GameDate.KokuPerDay;
@@ -78,7 +78,7 @@ public class ResidentsMoveTests : ServerTests
     }
 
     [Fact]
-    public void B1_C9_TheShownAreaIsTheActiveListAndSharesThePlayersGains()
+    public void TheShownAreaIsTheActiveListAndSharesThePlayersGains()
     {
         Until(() => Today.IsMorning);
         root.SecondsPerKoku = 1000f;                   // the clock stands still
@@ -108,7 +108,7 @@ public class ResidentsMoveTests : ServerTests
     }
 
     [Fact]
-    public void B6_EventGuestsStayForTheDayAndGoHomeAtNight()
+    public void EventGuestsStayForTheDayAndGoHomeAtNight()
     {
         Until(() => Today.IsMorning);
         HumanData guest = Residents.First(h => !h.IsPlayer);
@@ -122,7 +122,7 @@ public class ResidentsMoveTests : ServerTests
     }
 
     [Fact]
-    public void C4_GoOnATavernErrandWalksThePlayerThere()
+    public void GoOnATavernErrandWalksThePlayerThere()
     {
         Until(() => Today.IsMorning && AreaController.Instance.CurrentEvent == null);   // the morning's angel has played
         Tap("TavernButton");
@@ -135,7 +135,7 @@ public class ResidentsMoveTests : ServerTests
     }
 
     [Fact]
-    public void C4_TheStewardsErrandSurvivesARestart()
+    public void TheStewardsErrandSurvivesARestart()
     {
         Tap("TavernButton");
         Tap("AcceptButton");
@@ -155,7 +155,7 @@ public class ResidentsMoveTests : ServerTests
     }
 
     [Fact]
-    public void B6_EachDayHoldsItsOwnGuests()
+    public void EachDayHoldsItsOwnGuests()
     {
         ScheduleSystem schedule = GameSystem.Instance.ScheduleManager;
         Residents.ForEach(h => schedule.TestReserve(h));   // day 1's list
@@ -166,7 +166,7 @@ public class ResidentsMoveTests : ServerTests
     }
 
     [Fact]
-    public void B3_B5_ACatchOnTheCompetitionDayEntersItsCatcherWhomTheNextFestivalInvites()
+    public void ACatchOnTheCompetitionDayEntersItsCatcherWhomTheNextFestivalInvites()
     {
         FishingCompetition compe() => WorldData.Companys.FishCompe;
         HumanData old = Residents[0];
@@ -186,7 +186,7 @@ public class ResidentsMoveTests : ServerTests
     }
 
     [Fact]
-    public void B1_B2_TheAreaLoopCountsFramesAndSkipsWhenTheClockRunsAhead()
+    public void TheAreaLoopCountsFramesAndSkipsWhenTheClockRunsAhead()
     {
         Until(() => Today.ValueDay == 1 && Today.IsMorning && AreaController.Instance.CurrentEvent == null);   // day 2's morning, its angel played
         HumanData ann = Visitor();

@@ -1,4 +1,4 @@
-/// <summary>Issue 8: the UI framework through the first commit's shop panels, alerts and number input.</summary>
+/// <summary>The UI framework through the game's shop panels, alerts and number input.</summary>
 public class UiTests
 {
     static AreaRoot root;

@@ -1,10 +1,10 @@
-/// <summary>The visual behaviours (jobs K1-K15) run by the player loop as Unity would run them.</summary>
+/// <summary>The visual behaviours run by the player loop as Unity would run them.</summary>
 public class VisualBehaviourTests
 {
     const float Frame = 1f / 30f;
 
     [Fact]
-    public void K1_FishSwimsToPointsWithinThreeUnitsOfItsStart()
+    public void FishSwimsToPointsWithinThreeUnitsOfItsStart()
     {
         TestScene.Fresh();
         var go = new GameObject("Fish", typeof(Animator));
@@ -25,7 +25,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K2_AquariumCreatureMovesInsideItsBox()
+    public void AquariumCreatureMovesInsideItsBox()
     {
         TestScene.Fresh();
         var go = new GameObject("SmallFish_01");
@@ -44,7 +44,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K3_RiverWaveOffsetMovesWithTime()
+    public void RiverWaveOffsetMovesWithTime()
     {
         TestScene.Fresh();
         var go = new GameObject("River", typeof(MeshRenderer));
@@ -58,7 +58,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K4_TextureOffsetsGrowEachPhysicsStep()
+    public void TextureOffsetsGrowEachPhysicsStep()
     {
         TestScene.Fresh();
         var plain = new GameObject("Water", typeof(MeshRenderer), typeof(texSlider));
@@ -73,7 +73,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K5_ObjectsSpinAroundY()
+    public void ObjectsSpinAroundY()
     {
         TestScene.Fresh();
         var rotator = new GameObject("Windmill");
@@ -85,7 +85,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K6_MachinesStartTheirAnimationsOutOfStep()
+    public void MachinesStartTheirAnimationsOutOfStep()
     {
         TestScene.Fresh();
         var root = new GameObject("Factory");
@@ -106,7 +106,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K7_WeatherShowsItsRootAndSetsAmbientLight()
+    public void WeatherShowsItsRootAndSetsAmbientLight()
     {
         TestScene.Fresh();
         var sw = new GameObject("Weather").AddComponent<SwitchWeatherTest>();
@@ -129,7 +129,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K8_BillboardTurnsToTheMainCameraKeepingItsHeight()
+    public void BillboardTurnsToTheMainCameraKeepingItsHeight()
     {
         TestScene.Fresh();
         var cam = TestScene.MainCamera(new Vector3(10, 5, 0));
@@ -142,7 +142,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K9_FaceCameraFollowsTheFaceOnItsOwnLayer()
+    public void FaceCameraFollowsTheFaceOnItsOwnLayer()
     {
         TestScene.Fresh();
         var actor = new GameObject("Actor");
@@ -166,7 +166,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K10_TalkCameraTakesHalfTheMainViewAndFacesTheActor()
+    public void TalkCameraTakesHalfTheMainViewAndFacesTheActor()
     {
         TestScene.Fresh();
         TestScene.MainCamera(Vector3.zero).GetComponent<Camera>().rect = new Rect(0.1f, 0, 0.8f, 1);
@@ -182,7 +182,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K11_BattleCameraOrbitsTheTargetAndFollowsTheMainCameraWhenOff()
+    public void BattleCameraOrbitsTheTargetAndFollowsTheMainCameraWhenOff()
     {
         TestScene.Fresh();
         var main = TestScene.MainCamera(new Vector3(0, 10, -10));
@@ -211,7 +211,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K12_SnapshotCameraRendersToATextureThenGoes()
+    public void SnapshotCameraRendersToATextureThenGoes()
     {
         TestScene.Fresh();
         var creator = new GameObject("Snap").AddComponent<RenderTextureCreator>();
@@ -224,7 +224,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K13_VisibilityFlagFollowsTheCamera()
+    public void VisibilityFlagFollowsTheCamera()
     {
         TestScene.Fresh();
         TestScene.MainCamera(Vector3.zero);
@@ -239,7 +239,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K13_PageDotsFollowTheCentredPage()
+    public void PageDotsFollowTheCentredPage()
     {
         TestScene.Fresh();
         var pages = new GameObject("Pages").AddComponent<UICenterOnChild>();
@@ -265,7 +265,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K14_AnimationEventsReachTheEventActor()
+    public void AnimationEventsReachTheEventActor()
     {
         TestScene.Fresh();
         string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "k14_" + System.Guid.NewGuid().ToString("N"));
@@ -290,7 +290,7 @@ public class VisualBehaviourTests
     }
 
     [Fact]
-    public void K15_SampleInventoryEquipsItems()
+    public void SampleInventoryEquipsItems()
     {
         TestScene.Fresh();
         var db = new GameObject("Database").AddComponent<InvDatabase>();

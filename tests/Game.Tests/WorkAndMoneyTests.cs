@@ -1,6 +1,6 @@
 using static TestScene;
 
-/// <summary>Jobs of issue 20 (B16, B18, B21, B22, B23, D12, G7, G8), through the start-up against the server stand-in, the area loop and the main panel.</summary>
+/// <summary>Weather, houses, gathering, pay day, the market, the bazaar and the rankings, through the start-up against the server stand-in, the area loop and the main panel.</summary>
 public class WorkAndMoneyTests : ServerTests
 {
     readonly AreaRoot root;
@@ -37,7 +37,7 @@ public class WorkAndMoneyTests : ServerTests
     }
 
     [Fact]
-    public void B22_NewYearIsPayDayToldInTheTelop()
+    public void NewYearIsPayDayToldInTheTelop()
     {
         HumanData king = WorldData.SaveData.KingData.Data;
         int kingMoney = king.Money;
@@ -51,7 +51,7 @@ public class WorkAndMoneyTests : ServerTests
     }
 
     [Fact]
-    public void B22_NewYearRanksTheFarmersAndRetiresTheOld()
+    public void NewYearRanksTheFarmersAndRetiresTheOld()
     {
         List<HumanData> farmers = new List<HumanData> { Resident(Player.HomeArea), Resident(Player.HomeArea), Resident(Player.HomeArea) };
         farmers.ForEach(h => { h.Company = HumanData.Group.Farmer; WorldData.Companys.Farmers.Add(h); });
@@ -65,7 +65,7 @@ public class WorkAndMoneyTests : ServerTests
     }
 
     [Fact]
-    public void B23_ResidentsBuyAndSellAtTheMarketFightersUpgradeAtTheCaravan()
+    public void ResidentsBuyAndSellAtTheMarketFightersUpgradeAtTheCaravan()
     {
         HumanData shopper = Resident(AreaName.area_port2);
         shopper.AddItem(1, 5);                                            // herbs always sell
@@ -89,7 +89,7 @@ public class WorkAndMoneyTests : ServerTests
     }
 
     [Fact]
-    public void B21_G8_ResidentsMineHerbAndFishTheRankingsShowThePoints()
+    public void ResidentsMineHerbAndFishTheRankingsShowThePoints()
     {
         HumanData miner = Resident(AreaName.area_cave1);
         HumanData gunner = Resident(AreaName.area_forest1_m);
@@ -116,7 +116,7 @@ public class WorkAndMoneyTests : ServerTests
     }
 
     [Fact]
-    public void D12_EachDayPlacesDropsTheBazaarSellsThemAndRefusesShortMoney()
+    public void EachDayPlacesDropsTheBazaarSellsThemAndRefusesShortMoney()
     {
         StepOnto(new GameDate(1, 3, GameDate.Hour.Night, GameDate.Koku.First));
         Assert.Equal(3, WorldData.DropData.Drops.Count);
@@ -139,7 +139,7 @@ public class WorkAndMoneyTests : ServerTests
     }
 
     [Fact]
-    public void B18_HouseListRefusesLockedAndShortThenBuysAFarmAndMoves()
+    public void HouseListRefusesLockedAndShortThenBuysAFarmAndMoves()
     {
         AreaName old = Player.HomeArea;
         Tap("HouseButton");
@@ -174,7 +174,7 @@ public class WorkAndMoneyTests : ServerTests
     }
 
     [Fact]
-    public void B16_WeatherIsDrawnWhenTheHourChanges()
+    public void WeatherIsDrawnWhenTheHourChanges()
     {
         WeatherData plain = WorldData.Weathers[AreaData.WeatherZone.Plain];
         GameDate hour = new GameDate(1, 27, GameDate.Hour.Morning, GameDate.Koku.First);

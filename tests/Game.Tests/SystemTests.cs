@@ -1,8 +1,8 @@
 using System.Text.Json.Nodes;
 using static TestScene;
 
-/// <summary>Jobs A1-A9, H1-H4, I1-I5, J1-J7: save, account, server, assets, trips, bonuses, gems, premium, notices, web.</summary>
-public class SystemJobsTests : ServerTests
+/// <summary>Save, account, server, assets, trips, bonuses, gems, premium, notices, web.</summary>
+public class SystemTests : ServerTests
 {
     public override void Dispose()
     {
@@ -15,7 +15,7 @@ public class SystemJobsTests : ServerTests
     List<string> Kpis() => JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "store", "server_store.json")))["kpi"].AsArray().Select(k => (string)k["action"]).ToList();
 
     [Fact]
-    public void I2_WalletHoldsOnlyTheGemsTheServerHolds()
+    public void WalletHoldsOnlyTheGemsTheServerHolds()
     {
         Start();
         Assert.True(ValbenixGem.GetGemCount() > 0);
@@ -40,7 +40,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void H1_H2_CaravanOrderTakesGoldAndMaterialsTellsServerAndShowsTime()
+    public void CaravanOrderTakesGoldAndMaterialsTellsServerAndShowsTime()
     {
         var root = Start();
         HumanData pc = WorldData.PlayerData;
@@ -69,13 +69,13 @@ public class SystemJobsTests : ServerTests
         Assert.Equal("1", (string)ServerUser["offline"]["offline_id"]);
         Assert.Contains(NotificateData.Notices, n => n.Kind == "FinishCaravan" && Math.Abs((n.FireDate - DateTime.Now).TotalMinutes - 60) < 1);
         Until(() => Kpis().Contains("OrderCaravan"));
-        // J6: the server save sent the save files and the user store
+        // The server save sent the save files and the user store
         Assert.True(ServerUser["save"]["save_d"] != null && ServerUser["save"]["save_version"] != null);
         Assert.Contains(ServerUser["items"].AsArray(), i => (string)i["item_id"] == "4304" && (string)i["count"] == "1");
         // a second trip cannot be ordered while one runs
         Assert.All(OfflineData.ListALL, i => Assert.False(i.IsBuy));
 
-        // H2: the drawer shows the button and the elapsed part of the trip
+        // The drawer shows the button and the elapsed part of the trip
         var drawer = new GameObject("Time").AddComponent<OfflineActionTimeDrawer>();
         drawer.Button = new GameObject("Button").AddComponent<UIButton>();
         drawer.TimeGauge = new GameObject("Gauge").AddComponent<SpriteGauge>();
@@ -84,7 +84,7 @@ public class SystemJobsTests : ServerTests
         Assert.InRange(OfflineData.LeftFinishSec, 3500, 3600);
         Assert.Equal(3600, OfflineData.GetFinishMaxSex);
 
-        // H2/H3 from the main panel: the running trip's time; unpaid it cannot end, 6 gems end it into the gift box
+        // From the main panel: the running trip's time; unpaid it cannot end, 6 gems end it into the gift box
         var early = new BonusRequest(BonusRequest.GiftMode.OfflineFinal, null, null);
         Until(() => early.IsFinished);
         Assert.Equal(HttpRequest.ReqCondition.Error, early.Condition);
@@ -101,7 +101,7 @@ public class SystemJobsTests : ServerTests
     static string DataFile(string name) => Path.Combine(Application.persistentDataPath, name);
 
     [Fact]
-    public void A1_A5_A6_FullSaveKeepsDragonAndDiscussionOldVersionsAndTamperRefused()
+    public void FullSaveKeepsDragonAndDiscussionOldVersionsAndTamperRefused()
     {
         Start();
         HumanData pc = WorldData.PlayerData;
@@ -118,7 +118,7 @@ public class SystemJobsTests : ServerTests
         var days = (System.Collections.IDictionary)Get(parliament, "discussionData");
         Assert.Same(days[3], Get(parliament, "targetDiscussion"));
 
-        // A5: a known older version is not read as the split format; an unknown one is refused too
+        // A known older version is not read as the split format; an unknown one is refused too
         Assert.True(new SaveVersion("save201610070").IsCurrentVersion && !new SaveVersion("save201610070").IsNewSave5792);
         Assert.True(new SaveVersion("save201607200").IsVersionBefore201610070);
         Assert.False(new SaveVersion(null).IsCurrentVersion);
@@ -129,7 +129,7 @@ public class SystemJobsTests : ServerTests
         File.WriteAllText(DataFile(WorldData.fileNameVersion), new SaveVersion().Version);
         Assert.True(WorldData.Load());
 
-        // A6: the player's money changed in the file breaks the checksum; the broken save is reported
+        // The player's money changed in the file breaks the checksum; the broken save is reported
         byte[] money = BitConverter.GetBytes(7654321);
         string file = Directory.GetFiles(Application.persistentDataPath, "animal*_d").First(f => IndexOf(File.ReadAllBytes(f), money) >= 0);
         byte[] bytes = File.ReadAllBytes(file);
@@ -149,7 +149,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void A2_A4_QuickSaveOverlaysThePlayerOnLoadWithoutDoubles()
+    public void QuickSaveOverlaysThePlayerOnLoadWithoutDoubles()
     {
         Start();
         Assert.True(WorldData.Save());
@@ -171,7 +171,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void A3_BattleAndDungeonSavesWriteOnlyTheirParts()
+    public void BattleAndDungeonSavesWriteOnlyTheirParts()
     {
         Start();
         Assert.True(WorldData.Save());
@@ -191,7 +191,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void A7_A8_AccountMadeOnFirstStartLoggedInOnSecondAndRenamed()
+    public void AccountMadeOnFirstStartLoggedInOnSecondAndRenamed()
     {
         Start();
         string name = PlayerPrefs.GetString("user_name");
@@ -209,7 +209,7 @@ public class SystemJobsTests : ServerTests
         // the server's store on disk keeps the account for a server started again
         Assert.Equal(name, (string)new GameServer.Server(server.Port, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(dir, "store")).GetUser(name)?["user_name"]);
 
-        // A8: an empty name is refused by the server; a proper one renames the account
+        // An empty name is refused by the server; a proper one renames the account
         var bad = new AccRenameRequest("", "pw2", null, null);
         Until(() => bad.IsFinished);
         Assert.Equal(HttpRequest.ReqCondition.Error, bad.Condition);
@@ -219,7 +219,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void J2_J4_BundlesPreloadLoadByKindAndCacheClears()
+    public void BundlesPreloadLoadByKindAndCacheClears()
     {
         Start();
         var abm = GameSystem.Instance.AssetBundleManager;
@@ -240,7 +240,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void J7_I1_LegalPageOpensAndUnpaidGemPurchaseAddsNothing()
+    public void LegalPageOpensAndUnpaidGemPurchaseAddsNothing()
     {
         var root = Start();
         root.AddGemBuyListPanel();
@@ -264,7 +264,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void I2_I5_WalletSpendsGiftsSyncsAndCatchesCheats()
+    public void WalletSpendsGiftsSyncsAndCatchesCheats()
     {
         Start();
         Assert.True(ValbenixGem.SetUse(-20, 4800, 0));
@@ -281,21 +281,21 @@ public class SystemJobsTests : ServerTests
         Until(() => login.IsFinished);
         Assert.Equal(35, ValbenixGem.GetGemCount());
 
-        // I5: the maintenance check reads the version row
+        // The maintenance check reads the version row
         ValbenixGem.SetReady();
         Until(() => ValbenixGem.refCheckMaintenance.IsFinished);
         Assert.False(Master.Version.First().IsMaintenance);
     }
 
     [Fact]
-    public void I3_I4_PremiumBoughtWithGemsOpensGatesAndExpires()
+    public void PremiumBoughtWithGemsOpensGatesAndExpires()
     {
         var root = Start();
         root.AddPremiumPanel(PremiumPanel.Mode.Info, null);
         Frames();
         var premium = Panel<PremiumPanel>();
         Assert.True(premium.NotPremiumObject.activeSelf && premium.ShopButton.gameObject.activeSelf);
-        // I4: without premium the hair style change leads to the premium panel
+        // Without premium the hair style change leads to the premium panel
         Tap(root.MainPanel, "CharacterSlotButton");
         Panel<CharacterSlotProfilePanel>().HairStyleChangeButtonClick();
         Frames();
@@ -332,7 +332,7 @@ public class SystemJobsTests : ServerTests
     }
 
     [Fact]
-    public void H3_H4_EarlyFinishNeedsGemsAndBonusesGoToTheGiftBox()
+    public void EarlyFinishNeedsGemsAndBonusesGoToTheGiftBox()
     {
         var root = Start();                      // the start-up takes today's monthly and short bonuses into the gift box
         Assert.True(WorldData.IsLoginBonus);
@@ -350,7 +350,7 @@ public class SystemJobsTests : ServerTests
         Tap(box, "TakeAllButton");               // the box is empty: told, nothing asked
         Assert.Equal("The gift box is empty.", Panel<AlertPanel>().MessageLabel.text);
 
-        // H3: a running trip of 60 minutes needs 6 gems to finish now
+        // A running trip of 60 minutes needs 6 gems to finish now
         var start = new BonusRequest(3, "", null, null);
         OfflineData.Check(null);
         Until(() => start.IsFinished && OfflineData.IsOfflineActive);

@@ -1,5 +1,5 @@
-/// <summary>Jobs of issue 13: quests and missions, parliament, rankings, register, guide, names.</summary>
-public class RulesJobsTests
+/// <summary>Quests and missions, parliament, rankings, register, guide, names.</summary>
+public class RulesTests
 {
     static GameDate today;
     static AreaRoot root;
@@ -49,7 +49,7 @@ public class RulesJobsTests
     // ---------------------------------------------------------------- G. parliament, policy, ranking
 
     [Fact]
-    public void G2_ProposeAPolicy()
+    public void ProposeAPolicy()
     {
         makeWorld(3);
         HumanData pc = player();
@@ -81,7 +81,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void G3_VoteForOrAgainst()
+    public void VoteForOrAgainst()
     {
         makeWorld(11);
         HumanData pc = player();
@@ -107,7 +107,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void G4_AssemblyDecidesWithTheKingBreakingTies()
+    public void AssemblyDecidesWithTheKingBreakingTies()
     {
         makeWorld(3);
         HumanData pc = player();
@@ -137,7 +137,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void G6_BeautyContestVotes()
+    public void BeautyContestVotes()
     {
         makeWorld(24);
         player();
@@ -157,7 +157,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void G7_KingdomRankingTabsTopAndMyself()
+    public void KingdomRankingTabsTopAndMyself()
     {
         makeWorld();
         HumanData pc = player();
@@ -198,7 +198,7 @@ public class RulesJobsTests
 
 
     [Fact]
-    public void G1_ParliamentBoard()
+    public void ParliamentBoard()
     {
         makeWorld(12);
         player();
@@ -230,7 +230,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void G5_GuildPresidentElection()
+    public void GuildPresidentElection()
     {
         makeWorld(30);
         HumanData pc = player();
@@ -253,7 +253,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void G8_GunnerRankings()
+    public void GunnerRankings()
     {
         makeWorld();
         player();
@@ -287,7 +287,7 @@ public class RulesJobsTests
     // ---------------------------------------------------------------- A. register, debug report, names
 
     [Fact]
-    public void A11_RegisterSearchByNameAndHomePaged()
+    public void RegisterSearchByNameAndHomePaged()
     {
         makeWorld();
         player();
@@ -327,7 +327,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void A12_DebugPopulationReportOnlyInDebugMode()
+    public void DebugPopulationReportOnlyInDebugMode()
     {
         makeWorld();
         player();
@@ -351,7 +351,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void A13_NamesPerTheNamePlateSetting()
+    public void NamesPerTheNamePlateSetting()
     {
         makeWorld();
         HumanData pc = player("Pat");
@@ -387,7 +387,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void C2_C3_StartAllNewSystemQuestsFromTheMissionList()
+    public void StartAllNewSystemQuestsFromTheMissionList()
     {
         makeWorld();
         HumanData pc = player();
@@ -404,7 +404,7 @@ public class RulesJobsTests
         Assert.Equal(new uint[] { 501, 502 }, pc.QuestData.ListCurrent.Select(c => c.QuestID).OrderBy(i => i));
         Assert.Equal(2, panel.cellList.Count);
         // Nothing new the second time.
-        // C3: newest first, then oldest first from the pull-down.
+        // Newest first, then oldest first from the pull-down.
         Assert.Equal(502u, panel.cellList[0].GetComponent<MissionListCell>().Quest.QuestID);
         panel.PullDown.value = SystemTextExt.GetText(SystemText.MissionSortOrderOld);
         panel.RefleshCellList();
@@ -432,7 +432,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void C1_GetAQuestFromAResidentOrASteward()
+    public void GetAQuestFromAResidentOrASteward()
     {
         makeWorld();
         HumanData pc = player();
@@ -480,7 +480,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void C4_C5_MissionDetailGoAndReport()
+    public void MissionDetailGoAndReport()
     {
         makeWorld();
         HumanData pc = player();
@@ -493,7 +493,7 @@ public class RulesJobsTests
         tap(alert(), "alertOKButton");
         Assert.True(pc.BeginQuest(702, ann));
 
-        // C4: the detail, the progress and the Go button (to the quest's area).
+        // The detail, the progress and the Go button (to the quest's area).
         QuestInfoDrawer drawer = openMission(701);
         Assert.Equal("Quest 701", drawer.TitleLabel.text);
         Assert.Equal(string.Format(SystemText.MissionProgressFormat.GetText(), SystemText.Money.GetText(), 0, 100), drawer.ProgressLabel.text);
@@ -504,7 +504,7 @@ public class RulesJobsTests
         Assert.Null(top<MissionListPanel>());
         Assert.Null(top<MissionDetailsPanel>());
 
-        // C5: 100 gold saved: report it, the rewards come, the report panel shows.
+        // 100 gold saved: report it, the rewards come, the report panel shows.
         pc.AddMoney(100);
         tapMain("MissionButton");
         drawer = openMission(701);
@@ -535,7 +535,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void C6_C7_DailyAndWeeklyExpiryAndDeadlineTexts()
+    public void DailyAndWeeklyExpiryAndDeadlineTexts()
     {
         makeWorld();
         HumanData pc = player();
@@ -547,7 +547,7 @@ public class RulesJobsTests
         Assert.Equal(5, QuestData.StartNewSystemQuest(pc));
         Assert.Equal(20, pc.Money);
 
-        // C7: the deadline texts.
+        // The deadline texts.
         Assert.Equal(SystemText.Today.GetText() + SystemText.Limited.GetText(), pc.LeftDayTextQuest(801));
         Assert.Equal(SystemText.UntilSunday.GetText(), pc.LeftDayTextQuest(802));
         Assert.Equal(string.Format(SystemText.QuestLeftDayFormat.GetText(), WorldData.SaveData.Today.YearDayString), pc.LeftDayTextQuest(803));
@@ -556,7 +556,7 @@ public class RulesJobsTests
         DateTime now = DateTime.Now, reset = new DateTime(now.Year, now.Month, now.Day, 9, 59, 0).AddDays(now.Hour >= 10 ? 1 : 0);
         Assert.Equal(HumanData.GetQuestRealEndDateFormat(GameSystem.Date2String(reset)), pc.RealLeftDayTextQuest(801));
 
-        // C6: the game day turns: the one-day quest is overdue.
+        // The game day turns: the one-day quest is overdue.
         schedule.ResetSchedule();
         for (int i = 0; i < 16; i++) { root.NextKoku(); }
         Assert.Equal(SystemText.Overdue.GetText(), pc.LeftDayTextQuest(803));
@@ -578,7 +578,7 @@ public class RulesJobsTests
     }
 
     [Fact]
-    public void C8_ProgressBlink()
+    public void ProgressBlink()
     {
         makeWorld();
         HumanData pc = player();
@@ -596,10 +596,10 @@ public class RulesJobsTests
         Assert.Equal("", root.MainPanel.transform.Find("MissionProgressLabel").GetComponent<UILabel>().text);
     }
 
-    // ---------------------------------------------------------------- A10 help guide
+    // ---------------------------------------------------------------- help guide
 
     [Fact]
-    public void A10_HelpGuidePagesLockedUntilTheirQuest()
+    public void HelpGuidePagesLockedUntilTheirQuest()
     {
         makeWorld();
         HumanData pc = player();
@@ -640,7 +640,7 @@ public class RulesJobsTests
     // ---------------------------------------------------------------- E. the arena
 
     [Fact]
-    public void E4_TheArenaOpensOnlyInThePvpEventsHoldPeriod()
+    public void TheArenaOpensOnlyInThePvpEventsHoldPeriod()
     {
         string dir = TestScene.DataFolder("rulesjobs_arena_"), data = Path.Combine(dir, "data");
         Directory.CreateDirectory(data);
@@ -667,7 +667,7 @@ public class RulesJobsTests
     // ---------------------------------------------------------------- C. money and points
 
     [Fact]
-    public void C9_MoneyAndPointsCapsAndSharing()
+    public void MoneyAndPointsCapsAndSharing()
     {
         makeWorld();
         HumanData pc = player();

@@ -1,9 +1,9 @@
 using static TestScene;
 
-/// <summary>Jobs of issue 10 (D1-D14), run as the host runs them: the start-up against the server stand-in, then taps.</summary>
-public class ShopItemJobsTests : ServerTests
+/// <summary>Shops, the bag, items, crafting, the item book, gacha and the bazaar, run as the host runs them: the start-up against the server stand-in, then taps.</summary>
+public class ShopItemTests : ServerTests
 {
-    public ShopItemJobsTests()
+    public ShopItemTests()
     {
         UnityEngine.Random.InitState(3);
         ClearStatics();
@@ -41,7 +41,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D1_BuyInTheGeneralStoreWithQuantityAndStackLimit()
+    public void BuyInTheGeneralStoreWithQuantityAndStackLimit()
     {
         Assert.Equal(1000, Player.Money);   // the settler's start money (distribution row)
         Tap("ShopButton");
@@ -69,7 +69,7 @@ public class ShopItemJobsTests : ServerTests
     static object Field(object o, string name) => o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
 
     [Fact]
-    public void D2_PreviewACostumeWithTheSexToggleThenBuyIt()
+    public void PreviewACostumeWithTheSexToggleThenBuyIt()
     {
         Tap("Shop2Button");
         Assert.Equal(2, Panel<ShopPanel>().GetComponentsInChildren<ShopBuyListCell>().Length);   // the Knight Coat needs a knight's licence
@@ -85,7 +85,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D3_GemShopTabsShortageAndAGemPurchase()
+    public void GemShopTabsShortageAndAGemPurchase()
     {
         Tap("GemShopButton");
         var list = Panel<ChargesShopListPanel>();
@@ -110,7 +110,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D4_SellItemsForTheirSalePrice()
+    public void SellItemsForTheirSalePrice()
     {
         Tap("SellButton");
         var list = Panel<ItemSaleListPanel>();
@@ -125,7 +125,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D5_D14_BagChooseCarryEatRemoveAndSpecialItems()
+    public void BagChooseCarryEatRemoveAndSpecialItems()
     {
         Tap("BagButton");
         Cell("ItemBagListCell", 1);                    // Lunch Box in the hand
@@ -134,7 +134,7 @@ public class ShopItemJobsTests : ServerTests
         Assert.False(Player.HandItem.IsExist);
         Cell("ItemBagListCell", 1);
         Panel<ItemBagPanel>().Close();
-        Tap("ItemDetailsButton");                      // D11: the hand item's details
+        Tap("ItemDetailsButton");                      // The hand item's details
         Assert.Equal(Player.HandItem.Name, Panel<ItemDetailsPanel>().GetComponentsInChildren<UILabel>().First(l => l.name == "NameLabel").text);
         Panel<ItemDetailsPanel>().Close();
         Tap("BagButton");
@@ -155,7 +155,7 @@ public class ShopItemJobsTests : ServerTests
 
     /// <summary>Buys each listed article of shop 6 (bait, boots, dye, perfume) and uses it from the bag.</summary>
     [Fact]
-    public void D6_D14_ItemEffectsBaitMoveSpeedDyePerfume()
+    public void ItemEffectsBaitMoveSpeedDyePerfume()
     {
         Tap("Shop6Button");
         for (int i = 1; i <= 4; i++) { Cell("ShopBuyListCell", i); Tap("BuyButton"); }
@@ -184,7 +184,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D7_StackAndBagLimits()
+    public void StackAndBagLimits()
     {
         Assert.Equal(999, Player.AddItem(1, 1200));    // a stack stops at 999
         Assert.True(Player.IsLimitStackItem(1, 1));
@@ -198,7 +198,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D8_HandInForJobPointsAndSellForAmber()
+    public void HandInForJobPointsAndSellForAmber()
     {
         Buy("ShopButton", 6, 10);                      // Wheat x10 (5 job points each)
         Buy("ShopButton", 5, 4);                       // Copper Ore x4 (2 amber each)
@@ -227,7 +227,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D9_CraftInTheKitchenAndOtherPlacesThenTheRecipeBook()
+    public void CraftInTheKitchenAndOtherPlacesThenTheRecipeBook()
     {
         Buy("ShopButton", 0, 2);                       // Herb x2
         Buy("ShopButton", 2, 1);                       // Wood x1
@@ -251,7 +251,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D10_ItemBookByCategory()
+    public void ItemBookByCategory()
     {
         Buy("ShopButton", 6, 1);                       // Wheat (plant)
         Buy("ShopButton", 8, 1);                       // Milk (food)
@@ -266,7 +266,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D11_D13_GachaDrawWithATicketShowsTheArticles()
+    public void GachaDrawWithATicketShowsTheArticles()
     {
         Tap("GachaButton");                            // no ticket yet: refused by the server
         Until(() => Panel<AlertPanel>() != null);
@@ -286,7 +286,7 @@ public class ShopItemJobsTests : ServerTests
     }
 
     [Fact]
-    public void D12_BuyADroppedBazaarItem()
+    public void BuyADroppedBazaarItem()
     {
         Assert.Null(Find("BazaarButton"));
         WorldData.DropData.Add(DropData.Kind.Bazaar, 100, 3);

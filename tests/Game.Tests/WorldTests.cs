@@ -1,5 +1,5 @@
-/// <summary>Jobs B1-B24: the world runs by itself.</summary>
-public class WorldJobsTests
+/// <summary>The world runs by itself.</summary>
+public class WorldTests
 {
     static GameDate date(int day, GameDate.Hour hour, GameDate.Koku koku)
     {
@@ -55,7 +55,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B1_ActiveResidentsAllStepEachFrame()
+    public void ActiveResidentsAllStepEachFrame()
     {
         List<HumanData> all = makeWorld(5, date(3, GameDate.Hour.Morning, GameDate.Koku.Second));
         for (int i = 1; i < all.Count; i++) {
@@ -72,7 +72,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B2_IdleResidentsCatchUp()
+    public void IdleResidentsCatchUp()
     {
         List<HumanData> all = makeWorld(2, date(3, GameDate.Hour.Morning, GameDate.Koku.First));
         HumanData npc = all[1];
@@ -85,7 +85,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B3_CheckOverADayOffersTheSummerFeastWhereThePlayerIs()
+    public void CheckOverADayOffersTheSummerFeastWhereThePlayerIs()
     {
         List<HumanData> all = makeWorld(3, date(12, GameDate.Hour.Morning, GameDate.Koku.First));
         all[0].ChangeCurrentArea(AreaName.area_stonebridge, false);
@@ -111,7 +111,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B4_YesTakesThePlayerThereNoResolvesSilently()
+    public void YesTakesThePlayerThereNoResolvesSilently()
     {
         List<HumanData> all = makeWorld(3, date(12, GameDate.Hour.Evening, GameDate.Koku.Second));
         all[0].ChangeCurrentArea(AreaName.area_stonebridge, false);
@@ -133,7 +133,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B5_FuneralGathersFamilyAtTheCatacomb()
+    public void FuneralGathersFamilyAtTheCatacomb()
     {
         List<HumanData> all = makeWorld(4, date(5, GameDate.Hour.Morning, GameDate.Koku.Second));
         WorldData.MarriageHumans(all[2], all[3], AreaName.unknown);
@@ -147,7 +147,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B6_EveryoneIsHeldAtMidnightNobodyOtherwise()
+    public void EveryoneIsHeldAtMidnightNobodyOtherwise()
     {
         List<HumanData> all = makeWorld(2, date(4, GameDate.Hour.Night, GameDate.Koku.First));
         ScheduleSystem s = schedule();
@@ -157,7 +157,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B7_CalendarTextsComeFromEventName()
+    public void CalendarTextsComeFromEventName()
     {
         makeWorld(1, date(0, GameDate.Hour.Morning, GameDate.Koku.First));
         ScheduleSystem s = schedule();
@@ -173,7 +173,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B8_CriticalKillsAndDarkensTheHome()
+    public void CriticalKillsAndDarkensTheHome()
     {
         List<HumanData> all = makeWorld(3, date(5, GameDate.Hour.Evening, GameDate.Koku.First));
         ScheduleSystem s = schedule();
@@ -185,7 +185,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B13_PlayerDiesAndTheSpouseTakesOver()
+    public void PlayerDiesAndTheSpouseTakesOver()
     {
         List<HumanData> all = makeWorld(3, date(5, GameDate.Hour.Evening, GameDate.Koku.First));
         WorldData.MarriageHumans(all[0], all[1], AreaName.unknown);
@@ -197,7 +197,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B14_PregnancyEndsInABirth()
+    public void PregnancyEndsInABirth()
     {
         List<HumanData> all = makeWorld(2, date(5, GameDate.Hour.Morning, GameDate.Koku.First));
         WorldData.MarriageHumans(all[0], all[1], AreaName.unknown);
@@ -235,7 +235,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B15_SettlerArrivesWithGoods()
+    public void SettlerArrivesWithGoods()
     {
         List<HumanData> all = makeWorld(2, date(5, GameDate.Hour.Morning, GameDate.Koku.First));
         HumanData man = settler(ProfileData.SexCode.Male);
@@ -258,7 +258,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B16_WeatherFollowsItsTableOverADay()
+    public void WeatherFollowsItsTableOverADay()
     {
         makeWorld(1, date(27, GameDate.Hour.Morning, GameDate.Koku.First));
         WeatherData plain = new WeatherData(AreaData.WeatherZone.Plain);
@@ -281,7 +281,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B17_AreaFactsComeFromAreaData()
+    public void AreaFactsComeFromAreaData()
     {
         makeWorld(1, date(0, GameDate.Hour.Morning, GameDate.Koku.First));
         Assert.Equal("area_trail", AreaData.GetSceneName(AreaName.area_trail));
@@ -293,14 +293,14 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B18_HousePriceForAResident()
+    public void HousePriceForAResident()
     {
         List<HumanData> all = makeWorld(1, date(0, GameDate.Hour.Morning, GameDate.Koku.First));
         Assert.Equal(3000000, AreaData.HomePrice(AreaName.area_fountain_1_1_1, all[0]));
     }
 
     [Fact]
-    public void B19_PremiumDungeonClosedWithoutPremium()
+    public void PremiumDungeonClosedWithoutPremium()
     {
         List<HumanData> all = makeWorld(1, date(3, GameDate.Hour.Morning, GameDate.Koku.Second));
         if (Master.GetDungeonRecord(AreaName.dungeon_challenge1) == null)
@@ -314,7 +314,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B20_ResidentsPickWhereToGo()
+    public void ResidentsPickWhereToGo()
     {
         List<HumanData> all = makeWorld(1, date(3, GameDate.Hour.Morning, GameDate.Koku.Second));
         AreaName[] free = AreaData.FreeRandomAreas(all[0]);
@@ -326,7 +326,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B21_GatheringHitChance()
+    public void GatheringHitChance()
     {
         List<HumanData> all = makeWorld(1, date(3, GameDate.Hour.Morning, GameDate.Koku.Second));
         int hits = 0;
@@ -338,7 +338,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B24_DialoguePlaceholdersAreFilled()
+    public void DialoguePlaceholdersAreFilled()
     {
         List<HumanData> all = makeWorld(2, date(3, GameDate.Hour.Morning, GameDate.Koku.Second));
         var rows = new[] {
@@ -359,7 +359,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B9_SchoolYearAdmitsTeachesAndGraduates()
+    public void SchoolYearAdmitsTeachesAndGraduates()
     {
         List<HumanData> all = makeWorld(4, date(0, GameDate.Hour.Morning, GameDate.Koku.First));
         all[3].Company = HumanData.Group.Temple;
@@ -398,7 +398,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B11_TournamentAndLeagueRunWithoutThePlayer()
+    public void TournamentAndLeagueRunWithoutThePlayer()
     {
         List<HumanData> all = makeWorld(10, date(14, GameDate.Hour.Morning, GameDate.Koku.First));
         WorldData.SaveData.KingData.KingId = all[1].ManId;
@@ -424,7 +424,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B12_StrikerAndMikoLeadershipPassOn()
+    public void StrikerAndMikoLeadershipPassOn()
     {
         List<HumanData> all = makeWorld(5, date(3, GameDate.Hour.Morning, GameDate.Koku.First));
         all[1].Company = HumanData.Group.Temple;
@@ -454,7 +454,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B23_ResidentsBuyAndSellOnTheirOwn()
+    public void ResidentsBuyAndSellOnTheirOwn()
     {
         List<HumanData> all = makeWorld(2, date(3, GameDate.Hour.Morning, GameDate.Koku.First));
         foreach (var it in new[] { ("90031", "Apple", "10"), ("90032", "Pear", "20") }) {
@@ -479,7 +479,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B10_CoronationIsCompletedWhenThePlayerSkipsIt()
+    public void CoronationIsCompletedWhenThePlayerSkipsIt()
     {
         List<HumanData> all = makeWorld(3, date(1, GameDate.Hour.Morning, GameDate.Koku.Second));
         WorldData.SaveData.KingData.KingId = all[1].ManId;
@@ -495,7 +495,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B22_PayDayPaysEveryAdult()
+    public void PayDayPaysEveryAdult()
     {
         List<HumanData> all = makeWorld(3, date(29, GameDate.Hour.Evening, GameDate.Koku.Fourth));
         all[0].AddJobPoint(1000);
@@ -507,7 +507,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void B24_DinnerLinesComeFromTheDinnerFile()
+    public void DinnerLinesComeFromTheDinnerFile()
     {
         List<HumanData> all = makeWorld(2, date(2, GameDate.Hour.Evening, GameDate.Koku.Fourth));
         DinnerMessage dinner = new DinnerMessage(new EventData(AreaName.area_fountain_1_1_1, null));

@@ -1,7 +1,7 @@
 using System.Text.Json;
 
-/// <summary>Jobs of issue 11: battle, arena, skills, costume, character slots, appearance (E1-E6, F1-F11).</summary>
-public class BattleCharacterJobsTests : IDisposable
+/// <summary>Battle, arena, skills, costume, character slots, appearance.</summary>
+public class BattleCharacterTests : IDisposable
 {
     /// <summary>The battle saves mark the world's version as saved; a later world (another test) must start unsaved.</summary>
     public void Dispose() { WorldData.alreadySavedVersion = false; PlayerLoop.Reset(); }
@@ -75,7 +75,7 @@ public class BattleCharacterJobsTests : IDisposable
     // ---------------------------------------------------------------- E. battle and arena
 
     [Fact]
-    public void E1_TurnBasedBattle_CommandsCombosAndWin()
+    public void TurnBasedBattle_CommandsCombosAndWin()
     {
         HumanData pc = makeWorld();
         Camera areaCamera = root.MainCamera;
@@ -120,7 +120,7 @@ public class BattleCharacterJobsTests : IDisposable
     static bool attackMenu(BattlePanel panel) { UIButton b = panel.transform.Find("CommandSkillButton1").GetComponent<UIButton>(); return b != null && b.isEnabled; }
 
     [Fact]
-    public void E2_AutoBattleSpeedAndSettings()
+    public void AutoBattleSpeedAndSettings()
     {
         makeWorld();
         tap(root.MainPanel, "BattleButton");
@@ -145,7 +145,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void E3_AnnihilationItemWinsAtOnce()
+    public void AnnihilationItemWinsAtOnce()
     {
         HumanData pc = makeWorld();
         tap(root.MainPanel, "BattleButton");
@@ -169,7 +169,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void E4_E5_ArenaWithTicketsAndResult()
+    public void ArenaWithTicketsAndResult()
     {
         HumanData pc = makeWorld();
         tap(root.MainPanel, "ArenaButton");
@@ -193,7 +193,7 @@ public class BattleCharacterJobsTests : IDisposable
         Assert.True(data.IsPvp);
         fight(panel);
         run(0.1f);
-        // E5: the result panel tells the streak and the score.
+        // The result panel tells the streak and the score.
         PvpResultPanel result = top<PvpResultPanel>();
         Assert.NotNull(result);
         Assert.Equal(data.CurrentResult == BattleData.Result.Win ? "10" : "0", result.NowPointLabel.text);
@@ -203,7 +203,7 @@ public class BattleCharacterJobsTests : IDisposable
     // ---------------------------------------------------------------- F. character, skills, costume
 
     [Fact]
-    public void F1_SkillsPerWeaponAttribute()
+    public void SkillsPerWeaponAttribute()
     {
         makeWorld();
         User.Skill[0] = new SkillData(11u);   // Cut taken off: Slash keeps only the guard Parry
@@ -234,7 +234,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F4_CharacterSlotNeedsPremium()
+    public void CharacterSlotNeedsPremium()
     {
         HumanData pc = makeWorld();
         pc.AppendSlotPC();
@@ -251,7 +251,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F10_SkillCardInBattle()
+    public void SkillCardInBattle()
     {
         makeWorld();
         tap(root.MainPanel, "BattleButton");
@@ -264,7 +264,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F11_VisitAResidentNeedsPremium()
+    public void VisitAResidentNeedsPremium()
     {
         makeWorld();
         tap(root.MainPanel, "RegisterButton");
@@ -281,7 +281,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void E6_WeaponPowerGrowsWithExpAndEnchant()
+    public void WeaponPowerGrowsWithExpAndEnchant()
     {
         HumanData pc = makeWorld();
         WeaponData sword = pc.Weapon;   // Bronze Sword: power 10 (+2 a level), defense 2 (+1), level 5 at most
@@ -312,7 +312,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F2_CostumeAndAccessoriesWithPreview()
+    public void CostumeAndAccessoriesWithPreview()
     {
         HumanData pc = makeWorld();
         pc.AddItem(1003u, 1);
@@ -342,7 +342,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F3_CostumeLicenceRunsOut()
+    public void CostumeLicenceRunsOut()
     {
         HumanData pc = makeWorld();
         ScheduleSystem schedule = GameSystem.Instance.gameObject.AddComponent<ScheduleSystem>();
@@ -365,7 +365,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F5_GiveASlotCharacterAWeapon()
+    public void GiveASlotCharacterAWeapon()
     {
         HumanData pc = makeWorld();
         HumanData ann = (HumanData)WorldData.ListAnimals[1];
@@ -387,7 +387,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F5b_AWeaponBoughtInTheShopIsInTheWeaponChangeList()
+    public void AWeaponBoughtInTheShopIsInTheWeaponChangeList()
     {
         HumanData pc = makeWorld();
         HumanData ann = (HumanData)WorldData.ListAnimals[1];
@@ -408,7 +408,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F5c_SlotPanelShowsTheEnchant()
+    public void SlotPanelShowsTheEnchant()
     {
         HumanData pc = makeWorld();
         Master.AddItemRecord(itemRow("9901", "SpecializeOneHand", "5"));
@@ -420,7 +420,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F6_AccessoriesOnAndOff()
+    public void AccessoriesOnAndOff()
     {
         HumanData pc = makeWorld();
         pc.AddItem(1101u, 2);
@@ -434,7 +434,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F7_TitlesAndJobTitles()
+    public void TitlesAndJobTitles()
     {
         HumanData pc = makeWorld();
         pc.SetTitles(HumanData.Titles.SwordMan);
@@ -461,7 +461,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F8_AppearanceAndPersonalityPanels()
+    public void AppearanceAndPersonalityPanels()
     {
         HumanData pc = makeWorld();
         pc.AppendSlotPC();
@@ -495,7 +495,7 @@ public class BattleCharacterJobsTests : IDisposable
     }
 
     [Fact]
-    public void F9_ParamLevelUpDisplay()
+    public void ParamLevelUpDisplay()
     {
         makeWorld();
         root.AddProfilePanel(WorldData.PlayerData, null);   // the profile shows each parameter's level
