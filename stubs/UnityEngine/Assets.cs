@@ -331,7 +331,7 @@ namespace UnityEngine
         public static Component AddTo(GameObject go, Type type) => AddTo(go, type, 1);
         static Component AddTo(GameObject go, Type type, int depth)
         {
-            if (type.IsAbstract || type.IsInterface) { type = FindComponentType(type.Name) ?? null; if (type == null) return null; }
+            if (type.IsAbstract || type.IsInterface) { type = FindComponentType(type.Name); if (type == null) return null; }
             PlayerLoop.assetMode++;
             try
             {
