@@ -452,9 +452,9 @@ public partial class HumanData : AnimalData
 
 									// 拒否リストに登録されたものを排除
 									if (categoryRejectListAdd.Count > 0) {
-										foreach (var iremReject in categoryRejectListAdd) {
-											bagItems.Remove (iremReject.Id);
-											removeEquipItem(iremReject.Id);
+										foreach (var itemReject in categoryRejectListAdd) {
+											bagItems.Remove (itemReject.Id);
+											removeEquipItem(itemReject.Id);
 											changeFlag = true;
 											++changeBagChecker;
 										}
@@ -682,7 +682,7 @@ public partial class HumanData : AnimalData
 				{
 						// 時の栞
 						if(IsPlayer) {
-							used = WorldData.AddSkipCount((int)what.EffectValue);
+							used = WorldData.AddSkipCount(what.EffectValue);
 						}
 						break;
 				}
@@ -696,7 +696,7 @@ public partial class HumanData : AnimalData
 					{
 						// キャラスロットイクステンド
 						if (IsCharacterSlotPlayer) {
-							used = WorldData.SaveData.AddLimitSlot((int)what.EffectValue);
+							used = WorldData.SaveData.AddLimitSlot(what.EffectValue);
 						}
 						break;
 					}
@@ -711,7 +711,7 @@ public partial class HumanData : AnimalData
 						// 香水
 						IncPerfume();
 						if (IsPlayer) {
-							WorldData.SaveData.AddBoostCharmPC((int)what.EffectValue);
+							WorldData.SaveData.AddBoostCharmPC(what.EffectValue);
 						}
 						used = true;
 						break;
@@ -725,7 +725,7 @@ public partial class HumanData : AnimalData
                 case ItemType.FatigueRecovery:
                 {
                     // 回復
-                    AddFatigue((int)what.EffectValue * -1);
+                    AddFatigue(what.EffectValue * -1);
                     used = true;
                     break;
                 }
@@ -846,14 +846,13 @@ public partial class HumanData : AnimalData
 			// The slot is changed only to empty or to an item that is held. Otherwise the call
 			// silently does nothing.
 			if (what == 0 || IsHaveItem(what)) {
-				int num = 3;
 				if(equipItem == null) {
-					equipItem = new uint[num];
-				} else if(equipItem.Length < num) {
+					equipItem = new uint[EquipItemTypeMax];
+				} else if(equipItem.Length < EquipItemTypeMax) {
 					// Older, shorter arrays are grown to 3 slots, and new slots are filled with
 					// NoneId.
-					uint[] tmpItem = new uint[num];
-					for(int i = 0; i < num; ++i) {
+					uint[] tmpItem = new uint[EquipItemTypeMax];
+					for(int i = 0; i < EquipItemTypeMax; ++i) {
 						tmpItem[i] = (i < equipItem.Length) ? equipItem[i] : ItemData.NoneId;
 					}
 					equipItem = tmpItem;
@@ -872,7 +871,7 @@ public partial class HumanData : AnimalData
 	{
 		// All three slots are cleared, because the same id may be equipped in more than one slot.
 		if(equipItem != null && what != ItemData.NoneId) {
-			for(int i = 0; i < 3; ++i) {
+			for(int i = 0; i < EquipItemTypeMax; ++i) {
 				if(getEquipItem(i) == what) {
 					setEquipItem(i, ItemData.NoneId);
 				}
@@ -886,7 +885,7 @@ public partial class HumanData : AnimalData
 	/// </summary>
 	public uint HandItemId
 	{
-		get { return getEquipItem(0); }
+		get { return getEquipItem(EquipItemTypeHand); }
 	}
 	/// <summary>
 	/// 現在装備しているアイテムを返す
@@ -935,7 +934,7 @@ public partial class HumanData : AnimalData
 	public bool SetHandItem(ItemData item, bool isUpdateObject = true)
 	{
 		if (item.Id == ItemData.NoneId || IsCanHandItem(item)) {
-			setEquipItem(0, item.Id);
+			setEquipItem(EquipItemTypeHand, item.Id);
 			if (isUpdateObject && HumanObject != null) {
 				HumanObject.UpdateHandItem();
 			}
@@ -958,21 +957,21 @@ public partial class HumanData : AnimalData
 	public ItemData FishingBaitItem
 	{
 		get {
-			uint id = getEquipItem(1);
+			uint id = getEquipItem(EquipItemTypeFishingBait);
 			// An id at or below NoneId is reported as ItemData.None.
 			return (id <= ItemData.NoneId) ? ItemData.None : new ItemData(id, CountItem(id));
 		}
 	}
 	public uint FishingBaitItemId
 	{
-		get { return getEquipItem(1); }
+		get { return getEquipItem(EquipItemTypeFishingBait); }
 	}
 	/// <summary>
 	/// 指定したアイテムを釣りエサにセットする。
 	/// 所持チェックなどしないので状態のロードなどに利用する
 	/// </summary>
 	public void SetFishingBaitItem(uint itemId) {
-		setEquipItem(1, itemId);
+		setEquipItem(EquipItemTypeFishingBait, itemId);
 	}
 
 	
@@ -982,7 +981,7 @@ public partial class HumanData : AnimalData
 	public ItemData MoveSpeedItem
 	{
 		get {
-			uint id = getEquipItem(2);
+			uint id = getEquipItem(EquipItemTypeMoveSpeed);
 			// The cached item is rebuilt only when the id changes, so its count can be stale until
 			// then.
 			if (cacheMoveSpeedItem.Id != id) {
@@ -994,14 +993,14 @@ public partial class HumanData : AnimalData
 	}
 	public uint MoveSpeedItemId
 	{
-		get { return getEquipItem(2); }
+		get { return getEquipItem(EquipItemTypeMoveSpeed); }
 	}
 	/// <summary>
 	/// 指定したアイテムを移動系アイテムにセットする。
 	/// 所持チェックなどしないので状態のロードなどに利用する
 	/// </summary>
 	public void SetMoveSpeedItem(uint itemId) {
-		setEquipItem(2, itemId);
+		setEquipItem(EquipItemTypeMoveSpeed, itemId);
 	}
 	
 	//==========================================================================
@@ -1039,12 +1038,12 @@ public partial class HumanData : AnimalData
 				if (len > 2)
 				{
 					int cut = len - 2;
-					string f = areaname.Substring(cut);
-					if (f == "1F")
+					string floor = areaname.Substring(cut);
+					if (floor == "1F")
 					{
-						string h = areaname.Substring(0, cut);
-						string n = h + "2F";
-						return  EnumUtility.Parse<AreaName>(n);
+						string building = areaname.Substring(0, cut);
+						string bedAreaName = building + "2F";
+						return  EnumUtility.Parse<AreaName>(bedAreaName);
 					}
 				}
 			}
@@ -1349,7 +1348,7 @@ public partial class HumanData : AnimalData
 		get {
 			if(AreaData.IsFomosArea(NowArea)) {
 			} else if (IsCriticalCondition
-				|| (IsHaveBaby && (int)WorldData.SaveData.Today.ValueHour >= 2)
+				|| (IsHaveBaby && WorldData.SaveData.Today.ValueHour >= GameDate.Hour.Afternoon)
 				)
 			{
 				return true;
@@ -1528,7 +1527,7 @@ public partial class HumanData : AnimalData
 			if (IsAdult) {
 				if (ListFriends != null && ListFriends.Length > 0) {
 					// A first friend ranked 8 or higher blocks taking a new lover.
-					if ((int)ListFriends [0].Rank >= 8)
+					if (ListFriends [0].Rank >= FriendRank.Fiance)
 						return false;
 				}
 				return true;
