@@ -311,8 +311,8 @@ public partial class HumanData : AnimalData
 		{
 			// Excludes self, PvP enemies, hidden characters and unborn children. The result is
 			// sorted oldest first.
-			System.Predicate<HumanData>		fync = (f => f.AnimalId != AnimalId && !f.IsEnemyPvP && !f.IsHide && !f.IsFetus && TestFamily(f));
-			List<HumanData>	list = WorldData.Companys.ListHumans.FindAll(fync);
+			System.Predicate<HumanData>		isListed = (f => f.AnimalId != AnimalId && !f.IsEnemyPvP && !f.IsHide && !f.IsFetus && TestFamily(f));
+			List<HumanData>	list = WorldData.Companys.ListHumans.FindAll(isListed);
 			if (list != null)
 			{
 				list.Sort(HumanListPanel.AgeDescendingSortFunc);
@@ -571,17 +571,17 @@ public partial class HumanData : AnimalData
 		// living, parents, friends, then any living non-traveler, and finally any living adult or
 		// child. Unborn children and babies are never picked, and PvP enemies are never picked
 		// from the global list.
-		HumanData human, child = null;
-		if ((child = scanNextPCbyList(Profile.Children)) == null)
+		HumanData human, successor = null;
+		if ((successor = scanNextPCbyList(Profile.Children)) == null)
 		{
-			if ((child = scanNextPCbyList(Profile.Brothers)) == null)
+			if ((successor = scanNextPCbyList(Profile.Brothers)) == null)
 			{
-				child = GetHusband;
-				if ((child != null) && (child.IsLiving == false))				{ child = null; }
-				if (child == null)
+				successor = GetHusband;
+				if ((successor != null) && (successor.IsLiving == false))				{ successor = null; }
+				if (successor == null)
 				{
-					child = scanNextPCbyList(profData.Parents);
-					if ((child == null) && (child == null))
+					successor = scanNextPCbyList(profData.Parents);
+					if ((successor == null) && (successor == null))
 					{
 						if (ListFriends != null)
 						{
@@ -591,17 +591,17 @@ public partial class HumanData : AnimalData
 								{
 									human = ListFriends[i].Data.GetHuman;
 									if (human != null && human.IsLiving && !human.IsFetus && !human.IsBaby)
-									{ child = human; break; }
+									{ successor = human; break; }
 								}
 							}
 						}
-						if (child == null && WorldData.Companys.ListHumans != null)
+						if (successor == null && WorldData.Companys.ListHumans != null)
 						{
-							child = WorldData.Companys.ListHumans.Find(h =>
+							successor = WorldData.Companys.ListHumans.Find(h =>
 									(h.IsLiving && !h.IsEnemyPvP && !h.IsFetus && !h.IsBaby && !h.IsTraveler));
-							if (child == null)
+							if (successor == null)
 							{
-								child = WorldData.Companys.ListHumans.Find(h =>
+								successor = WorldData.Companys.ListHumans.Find(h =>
 										(h.IsLiving && !h.IsEnemyPvP && !h.IsFetus && !h.IsBaby));
 							}
 						}
@@ -609,7 +609,7 @@ public partial class HumanData : AnimalData
 				}
 			}
 		}
-		return(child);
+		return(successor);
 	}
 	// 死
 	public void Kill()
@@ -731,7 +731,7 @@ public partial class HumanData : AnimalData
 		{
 			add = UnityUtility.FloatToInt(UnityUtility.MultipleFloat(JobPointMagnitude, add));
 			// Keeps the local total at or below 99999 by trimming the scaled amount.
-			if (jobPoint.Local + add > 99999)	{ add = 99999 - jobPoint.Local; }
+			if (jobPoint.Local + add > LimitJobPointLocal)	{ add = LimitJobPointLocal - jobPoint.Local; }
 			// With test set, this only reports the scaled and capped amount and changes nothing.
 			if (test == false)
 			{
@@ -775,7 +775,7 @@ public partial class HumanData : AnimalData
 			// インチキモード
 			if (IsPlayer == false)				{ if (inchiki == true)    { add *= 2; } }
 			// Exploration points use the same local cap of 99999 as job points.
-			if (explorePoint.Local + add > 99999)		{ add = 99999 - explorePoint.Local; }
+			if (explorePoint.Local + add > LimitExplorePointLocal)		{ add = LimitExplorePointLocal - explorePoint.Local; }
 			if (explorePoint.AddPoint(add) == true)
 			{
 				changeFlag = true;
@@ -796,7 +796,7 @@ public partial class HumanData : AnimalData
 		// Only students earn school points.
 		if (IsStudent && (schoolPoint != null))
 		{
-			if (schoolPoint.Local + add > 99999)	{ add = 99999 - schoolPoint.Local; }
+			if (schoolPoint.Local + add > LimitSchoolPointLocal)	{ add = LimitSchoolPointLocal - schoolPoint.Local; }
 			if (schoolPoint.AddPoint(add) == true)
 			{
 				changeFlag = true;

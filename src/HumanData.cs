@@ -169,8 +169,8 @@ public partial class HumanData : AnimalData {
 		age = UnityUtility.Range(ProfileData.AgeAdult, ProfileData.AgeOld-1, age);
 		DecLifeYear(age);
 		/// 生まれてどれだけの期間が経っているか
-		int gd = GameDate.YearToDay(age) + UnityUtility.RangeRandom(0, GameDate.LimitDay);
-		GameDate bd = new GameDate(today.AddDay(-gd));
+		int daysSinceBirth = GameDate.YearToDay(age) + UnityUtility.RangeRandom(0, GameDate.LimitDay);
+		GameDate bd = new GameDate(today.AddDay(-daysSinceBirth));
 		/// 卒業・就職は必ずしていることにする
 		profData = new ProfileData(AnimalId, pname, bd, age, sex, appear);
 		profData.IsAdmission = true;
@@ -243,11 +243,11 @@ public partial class HumanData : AnimalData {
 		GameDate bd = new GameDate(today.ValueYear, today.ValueDay, GameDate.Hour.Morning, GameDate.Koku.First);
 		// The birth day is set to ten twelfths of a year ahead of today's morning; a birth
 		// recorded for yesterday lands one day earlier.
-		int al = (int)(GameDate.YearToDay(1) * 10 / 12);
+		int daysToBirth = GameDate.YearToDay(1) * 10 / 12;
 
-		if (yesterday) { al--; }
+		if (yesterday) { daysToBirth--; }
 
-		bd = new GameDate(bd.AddDay(al));
+		bd = new GameDate(bd.AddDay(daysToBirth));
 		
 		/// パパじゃないかもしれないがそういうことで
 		HumanData papa = mama.GetHusband;
@@ -975,9 +975,7 @@ public partial class HumanData : AnimalData {
 			var localLeftDays = this.LeftDayQuest(qID) - 1;
 			var localFixedDate = new GameDate(WorldData.SaveData.Today.AddDay(localLeftDays));
 			var localDayString = localFixedDate.YearDayString;
-			string localQuestRealEndDateFormat = string.Format(SystemTextExt.GetText(SystemText.QuestLeftDayFormat), localDayString);
-
-			return localQuestRealEndDateFormat;
+			return string.Format(SystemTextExt.GetText(SystemText.QuestLeftDayFormat), localDayString);
 		} else {
 			return string.Empty;
 		}
