@@ -632,15 +632,15 @@ public partial class HumanData : AnimalData
 	/// <summary>装備中の武器に経験値を足す（プレイヤーならユーザーの武器にも）</summary>
 	public void AddWeaponExp(int exp)
 	{
-		int i = weapons.FindIndex(w => w.WeaponId == equipWeapon.WeaponId);
-		if (i < 0) {
+		int weaponIndex = weapons.FindIndex(w => w.WeaponId == equipWeapon.WeaponId);
+		if (weaponIndex < 0) {
 			return;
 		}
 		equipWeapon.AddExp(exp);
-		weapons[i] = equipWeapon;
-		int u = IsPlayer ? User.Weapon.FindIndex(w => w.WeaponId == equipWeapon.WeaponId) : -1;
-		if (u >= 0) {
-			User.Weapon[u] = new WeaponData(equipWeapon.WeaponId, equipWeapon.Exp, User.Weapon[u].EquipFlag);
+		weapons[weaponIndex] = equipWeapon;
+		int userIndex = IsPlayer ? User.Weapon.FindIndex(w => w.WeaponId == equipWeapon.WeaponId) : -1;
+		if (userIndex >= 0) {
+			User.Weapon[userIndex] = new WeaponData(equipWeapon.WeaponId, equipWeapon.Exp, User.Weapon[userIndex].EquipFlag);
 			User.Save();
 		}
 		changeFlag = true;

@@ -619,9 +619,9 @@ public partial class HumanData : AnimalData
 		if (!IsRemoveCostume) {
 			return SystemText.CostumeLicenseError.GetText();
 		}
-		MasterCostume cRec = MasterCostume.CvtItem2Costume(itemId, IsMale);
-		if (cRec != null) {
-			if (cRec.Licence == Group.People) {
+		MasterCostume costumeRecord = MasterCostume.CvtItem2Costume(itemId, IsMale);
+		if (costumeRecord != null) {
+			if (costumeRecord.Licence == Group.People) {
 				if (WorldData.Companys.DDCup.IsDisableCostumePeople(this)) {
 					return SystemText.CostumeDDWinnerError.GetText();
 				}
