@@ -332,7 +332,7 @@ public class CompanyData
 							// a positive amount.
 							if (0 != md.ArticleId && 0 < md.Num)
 							{
-								man.AddItem(md.ArticleId, (int)md.Num, false);
+								man.AddItem(md.ArticleId, md.Num, false);
 							}
 							break;
 
@@ -473,25 +473,25 @@ public class CompanyData
 			{
 				if (!man.IsEnemyPvP)
 				{
-					int val;
+					int salary;
 					switch (man.Company)
 					{
-					case HumanData.Group.Farmer:	val = Farmers.	CalcPayroll(man);	break;
-					case HumanData.Group.People:	val = calcPayrollPeople	(man);	break;
-					case HumanData.Group.Gunner:	val = Gunners.	CalcPayroll(man);	break;
-					case HumanData.Group.Striker:	val = Strikers.	CalcPayroll(man);	break;
-					case HumanData.Group.Knight:	val = Knights.	CalcPayroll(man);	break;
-					case HumanData.Group.Royal:	val = calcPayrollRoyal	(man);	break;
-					case HumanData.Group.Temple:	val = Temples.	CalcPayroll(man);	break;
+					case HumanData.Group.Farmer:	salary = Farmers.	CalcPayroll(man);	break;
+					case HumanData.Group.People:	salary = calcPayrollPeople	(man);	break;
+					case HumanData.Group.Gunner:	salary = Gunners.	CalcPayroll(man);	break;
+					case HumanData.Group.Striker:	salary = Strikers.	CalcPayroll(man);	break;
+					case HumanData.Group.Knight:	salary = Knights.	CalcPayroll(man);	break;
+					case HumanData.Group.Royal:	salary = calcPayrollRoyal	(man);	break;
+					case HumanData.Group.Temple:	salary = Temples.	CalcPayroll(man);	break;
 
 					default:
-						val = 0;
+						salary = 0;
 						break;
 					}
 
 					if (man.IsPlayer)
 					{
-						mySalary = val;
+						mySalary = salary;
 					}
 				}
 			}
@@ -774,17 +774,17 @@ public class CompanyData
 									// move the break ends the scan of that family.
 									if (exit.FindIndex(e => e.FamilyId == mh.FamilyId) >= 0)
 									{
-										AreaName re = WorldData.FreeHouse;
+										AreaName freeHouse = WorldData.FreeHouse;
 										// With no free house left the whole operation stops, so
 										// later families are not moved and the lists are not
 										// cleared.
-										if (AreaNameExt.IsUnknown(re))
+										if (AreaNameExt.IsUnknown(freeHouse))
 										{
 											return;
 										}
 
 										// 移住
-										mh.ChangeNewHouse(re, false, false);
+										mh.ChangeNewHouse(freeHouse, false, false);
 										break;
 									}
 								}
@@ -829,27 +829,27 @@ public class CompanyData
 						 return false;
 					}
 
-					List<uint> ls = man.Profile.Parents;
-					if (null != ls && 0 < ls.Count)
+					List<uint> parents = man.Profile.Parents;
+					if (null != parents && 0 < parents.Count)
 					{
-						foreach (uint fd in ls)
+						foreach (uint parentId in parents)
 						{
-							if (fd > 0)
+							if (parentId > 0)
 							{
 								// 本人は領主の子
-								if (fd == top.ManId)
+								if (parentId == top.ManId)
 								{
 									return false;
 								}
 
-								ProfileData pd = WorldData.FindProfile(fd);
-								if (null != pd)
+								ProfileData parent = WorldData.FindProfile(parentId);
+								if (null != parent)
 								{
-									List<uint> lsp = pd.Parents;
-									if (null != lsp && 0 < lsp.Count)
+									List<uint> grandParents = parent.Parents;
+									if (null != grandParents && 0 < grandParents.Count)
 									{
 										// 親の親に領主がいる
-										if (lsp.FindIndex(g => g == top.ManId) >= 0)
+										if (grandParents.FindIndex(g => g == top.ManId) >= 0)
 										{
 											return false;
 										}
