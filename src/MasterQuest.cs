@@ -605,36 +605,32 @@ public class MasterQuest
 		// man's id.
 		case PreOwnType.Knight:
 			if( isNpc ) {
-				var wk = WorldData.Companys.Knights.Leader;
-				playerData = wk;
-				if( wk != null && playerData.ManId == man.ManId ) {
+				var leader = WorldData.Companys.Knights.Leader;
+				if( leader != null && leader.ManId == man.ManId ) {
 					return true;
 				}
 			}
 			break;
 		case PreOwnType.Gunner:
 			if( isNpc ) {
-				var wk = WorldData.Companys.Gunners.Leader;
-				playerData = wk;
-				if( wk != null && playerData.ManId == man.ManId ) {
+				var leader = WorldData.Companys.Gunners.Leader;
+				if( leader != null && leader.ManId == man.ManId ) {
 					return true;
 				}
 			}
 			break;
 		case PreOwnType.Striker:
 			if( isNpc ) {
-				var wk = WorldData.Companys.Strikers.Leader;
-				playerData = wk;
-				if( wk != null && playerData.ManId == man.ManId ) {
+				var leader = WorldData.Companys.Strikers.Leader;
+				if( leader != null && leader.ManId == man.ManId ) {
 					return true;
 				}
 			}
 			break;
 		case PreOwnType.Farmer:
 			if( isNpc ) {
-				var wk = WorldData.Companys.Farmers.Leader;
-				playerData = wk;
-				if( wk != null && playerData.ManId == man.ManId ) {
+				var leader = WorldData.Companys.Farmers.Leader;
+				if( leader != null && leader.ManId == man.ManId ) {
 					return true;
 				}
 			}
@@ -886,7 +882,7 @@ public class MasterQuest
 	/// <summary>
 	/// 受注報酬、提出条件、報酬を一覧化する。
 	/// </summary>
-	private List<QuestPacket> makeInitialList( Dictionary<string, object> json, string cmd )
+	private List<QuestPacket> makeInitialList( Dictionary<string, object> json, string prefix )
 	{
 		// Stays null when no slot has a type, so an all-empty prefix yields null rather than an
 		// empty list.
@@ -894,7 +890,7 @@ public class MasterQuest
 		for( int i=1; i<=3; i++ )
 		{
             string	istr	= i.ToString();
-			string	key_type		 = cmd + "type" + istr;
+			string	key_type		 = prefix + "type" + istr;
             // A slot with an empty type is skipped, leaving a gap. If only reward_type2 is set,
             // the list holds one packet at index 0, so a list index does not equal the slot
             // number.
@@ -902,7 +898,7 @@ public class MasterQuest
 			{
 				RewardType			type_work		= EnumUtility.Parse<RewardType>( (string)json[key_type] );
 				uint				what_work;
-                string	key_what	= cmd + "what" + istr;
+                string	key_what	= prefix + "what" + istr;
                 if( json.ContainsKey( key_what ) && !string.IsNullOrEmpty( (string)json[ key_what ] ) ) {
 					what_work		= UInt32.Parse( (string)json[ key_what ] );
 				} else {
@@ -910,14 +906,14 @@ public class MasterQuest
 					what_work		= 0;
 				}
 				int					count_work;
-				string	key_count	 = cmd + "count" + istr;
+				string	key_count	 = prefix + "count" + istr;
 				if( json.ContainsKey( key_count ) && !string.IsNullOrEmpty( (string)json[ key_count ] ) ) {
 					count_work		= Int32.Parse( (string)json[key_count] );
 				} else {
 					count_work		= 0;
 				}
 				AchievementData.Kind	achievement;
-				string	key_achiev	 = cmd + "achievement" + istr;
+				string	key_achiev	 = prefix + "achievement" + istr;
 				// The achievement value is read with "as", so a non-string value becomes null and
 				// is treated as None.
 				if( json.ContainsKey( key_achiev ) && !string.IsNullOrEmpty( json[key_achiev] as string ) ) {

@@ -49,14 +49,14 @@ public class MasterRequest : HttpRequest
 	/// </summary>
 	protected override void success()
 	{
-		bool	result	= false;
+		bool	hasRows	= false;
 
 		// Every top-level value in the response is taken as one record row of this request's
 		// table.
 		foreach( string key in Response.Keys ) {
 			// The cast throws if a response value is not a string-keyed dictionary.
 			Dictionary<string, object> json = (Dictionary<string, object>)Response[ key ];
-			// A type with no case here adds no record but still sets result, so the cache for it
+			// A type with no case here adds no record but still sets hasRows, so the cache for it
 			// is still saved.
 			switch( type )
 			{
@@ -114,11 +114,11 @@ public class MasterRequest : HttpRequest
 
                 case Master.Type.Gacha:         Master.AddGachaRecord(new MasterGacha(json)); break;
 			}
-			result = true;
+			hasRows = true;
 		}
 		// The cache is saved only when the response held at least one row. An empty response
 		// leaves the stored cache untouched.
-		if( result ) {
+		if( hasRows ) {
 			Master.SaveCash( type );
 			// When EnumUtility reports an enum parse error, a cache clear is flagged in the save
 			// data so the tables can be fetched again.
