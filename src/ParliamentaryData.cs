@@ -410,23 +410,23 @@ public class ParliamentaryData
 			this.targetCount[man.ManId] = man.ManId;
 			if( WorldData.SaveData.Today.ValueDay == 29 )
 			{
-				List<HumanData>		datas = targetDiscussion.ListMembers;
-				if( datas != null )
+				List<HumanData>		chiefs = targetDiscussion.ListMembers;
+				if( chiefs != null )
 				{
-					HumanData	data;
+					HumanData	chief;
 	
 					switch( selPol )
 					{
-					case Policy.KnightMember:	data = datas.Find( k => k.Company == HumanData.Group.Knight ); break;
-					case Policy.StrikerMember:	data = datas.Find( k => k.Company == HumanData.Group.Striker ); break;
-					case Policy.GunnerMember:	data = datas.Find( k => k.Company == HumanData.Group.Gunner  ); break;
-					case Policy.FarmerMember:	data = datas.Find( k => k.Company == HumanData.Group.Farmer ); break;
-					default:					data = null; break;
+					case Policy.KnightMember:	chief = chiefs.Find( k => k.Company == HumanData.Group.Knight ); break;
+					case Policy.StrikerMember:	chief = chiefs.Find( k => k.Company == HumanData.Group.Striker ); break;
+					case Policy.GunnerMember:	chief = chiefs.Find( k => k.Company == HumanData.Group.Gunner  ); break;
+					case Policy.FarmerMember:	chief = chiefs.Find( k => k.Company == HumanData.Group.Farmer ); break;
+					default:					chief = null; break;
 					}
 	
-					if( data != null )
+					if( chief != null )
 					{
-						this.targetCount[man.ManId] = data.ManId;
+						this.targetCount[man.ManId] = chief.ManId;
 					}
 				}
 			}
@@ -455,24 +455,24 @@ public class ParliamentaryData
 				if( WorldData.SaveData.Today.ValueDay == 29 )
 				{
 					// The list is copied so that RemoveAll does not alter the cached member list.
-					List<HumanData>	datas = targetDiscussion.ListMembers;
-					if( datas != null ) { datas = new List<HumanData>(datas); }
-					if( ( datas != null ) && ( datas.Count > 0 ) )
+					List<HumanData>	chiefs = targetDiscussion.ListMembers;
+					if( chiefs != null ) { chiefs = new List<HumanData>(chiefs); }
+					if( ( chiefs != null ) && ( chiefs.Count > 0 ) )
 					{
-						if( datas.Count >= 2)
+						if( chiefs.Count >= 2)
 						{
 							if( man.HomeArea != WorldData.PlayerData.HomeArea )
 							{
-								datas.RemoveAll( p => p.IsPlayer );
-								if( datas.Count >= 2)
+								chiefs.RemoveAll( p => p.IsPlayer );
+								if( chiefs.Count >= 2)
 								{
-									datas.RemoveAll( m => m.ManId == man.ManId );
+									chiefs.RemoveAll( m => m.ManId == man.ManId );
 								}
 							}
 						}
 		
-						HumanData		data = datas[ UnityUtility.RangeRandom( 0, datas.Count ) ];
-						switch( data.Company )
+						HumanData		chief = chiefs[ UnityUtility.RangeRandom( 0, chiefs.Count ) ];
+						switch( chief.Company )
 						{
 						case HumanData.Group.Knight:	targetPolicy = Policy.KnightMember;		break;
 						case HumanData.Group.Striker:	targetPolicy = Policy.StrikerMember;	break;
@@ -480,7 +480,7 @@ public class ParliamentaryData
 						case HumanData.Group.Farmer:	targetPolicy = Policy.FarmerMember;		break;
 						}
 		
-						this.targetCount[man.ManId] = data.ManId;
+						this.targetCount[man.ManId] = chief.ManId;
 					}
 					else
 					{
@@ -562,9 +562,9 @@ public class ParliamentaryData
 			{
 				int	nAgree = 0;
 				int	nDisagree = 0;
-				foreach(uint mid in targetCount.Values )
+				foreach(uint vote in targetCount.Values )
 				{
-					if( mid != 0 )
+					if( vote != 0 )
 					{
 						nAgree ++;
 					}
@@ -1007,8 +1007,8 @@ public class ParliamentaryData
 		{
 			for( int i = 0; i < n; i++ )
 			{
-				int id = SaveManager.ReadInt();
-				pd.discussionData[id] = Discussion.Load5792();
+				int day = SaveManager.ReadInt();
+				pd.discussionData[day] = Discussion.Load5792();
 			}
 		}
 
@@ -1026,9 +1026,9 @@ public class ParliamentaryData
 		{
 			for( int i = 0; i < n; i++ )
 			{
-				uint id = SaveManager.ReadUInt();
-				uint s = SaveManager.ReadUInt();
-				pd.targetCount[id] = s;
+				uint voter = SaveManager.ReadUInt();
+				uint vote = SaveManager.ReadUInt();
+				pd.targetCount[voter] = vote;
 			}
 		}
 
