@@ -209,7 +209,7 @@ public static class AreaData
 
 	private static AreaName cheeseArea;
 
-	private static AreaName craftKingArea;
+	private static AreaName craftKnightArea;
 
 	private static AreaName craftStrikerArea;
 
@@ -229,7 +229,7 @@ public static class AreaData
 
 	private static AreaName stadium2Area;
 
-	private static AreaName societyHalLArea;
+	private static AreaName societyHallArea;
 
 	private static AreaName parliamentArea;
 
@@ -272,153 +272,153 @@ public static class AreaData
 	/// FreeRandomAreas see them in that order. If the JSON fails to load, the array stays null and
 	/// the load is attempted again on the next access.
 	/// </summary>
-	private static AreaData.areaInfo[] allAreaInfo
+	private static areaInfo[] allAreaInfo
 	{
 		get
 		{
-			if (AreaData.areaInfos == null)
+			if (areaInfos == null)
 			{
-				List<AreaData.areaInfo> list = new List<AreaData.areaInfo>();
-				Dictionary<string, object> dictionary = ResourceLoad.Json("AreaData" + LanguageSettings.ResourceFooter);
-				if (dictionary != null)
+				List<areaInfo> list = new List<areaInfo>();
+				Dictionary<string, object> json = ResourceLoad.Json("AreaData" + LanguageSettings.ResourceFooter);
+				if (json != null)
 				{
-					foreach (KeyValuePair<string, object> current in dictionary)
+					foreach (KeyValuePair<string, object> entry in json)
 					{
-						AreaName area = EnumUtility.Parse<AreaName>(current.Key);
+						AreaName area = EnumUtility.Parse<AreaName>(entry.Key);
 						// Start from None so that each column missing from this row keeps its
 						// default rather than zero or null.
-						AreaData.areaInfo item = AreaData.areaInfo.None;
-						item.Area = area;
-						Dictionary<string, object> dictionary2 = (Dictionary<string, object>)current.Value;
-						if (dictionary2 != null)
+						areaInfo info = areaInfo.None;
+						info.Area = area;
+						Dictionary<string, object> columns = (Dictionary<string, object>)entry.Value;
+						if (columns != null)
 						{
-							string text = (!dictionary2.ContainsKey("name")) ? null : ((string)dictionary2["name"]);
-							if (!string.IsNullOrEmpty(text))
+							string value = (!columns.ContainsKey("name")) ? null : ((string)columns["name"]);
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Name = text;
+								info.Name = value;
 							}
-							text = ((!dictionary2.ContainsKey("type")) ? null : ((string)dictionary2["type"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("type")) ? null : ((string)columns["type"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Type = EnumUtility.Parse<AreaData.AreaType>(text);
+								info.Type = EnumUtility.Parse<AreaType>(value);
 							}
-							text = ((!dictionary2.ContainsKey("keyword")) ? null : ((string)dictionary2["keyword"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("keyword")) ? null : ((string)columns["keyword"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Keyword = EnumUtility.Parse<AreaData.HomeCategory>(text);
+								info.Keyword = EnumUtility.Parse<HomeCategory>(value);
 							}
-							text = ((!dictionary2.ContainsKey("price")) ? null : ((string)dictionary2["price"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("price")) ? null : ((string)columns["price"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Price = UnityUtility.ParseInt(text);
+								info.Price = UnityUtility.ParseInt(value);
 							}
-							text = ((!dictionary2.ContainsKey("discount")) ? null : ((string)dictionary2["discount"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("discount")) ? null : ((string)columns["discount"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Discount = EnumUtility.Parse<AreaData.AreaType>(text);
+								info.Discount = EnumUtility.Parse<AreaType>(value);
 							}
-							text = ((!dictionary2.ContainsKey("bgm")) ? null : ((string)dictionary2["bgm"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("bgm")) ? null : ((string)columns["bgm"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Bgm = text;
+								info.Bgm = value;
 							}
-							text = ((!dictionary2.ContainsKey("bgm_night")) ? null : ((string)dictionary2["bgm_night"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("bgm_night")) ? null : ((string)columns["bgm_night"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.BgmNight = text;
+								info.BgmNight = value;
 							}
-							text = ((!dictionary2.ContainsKey("scene")) ? null : ((string)dictionary2["scene"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("scene")) ? null : ((string)columns["scene"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Scene = text;
+								info.Scene = value;
 							}
-							text = ((!dictionary2.ContainsKey("WeatherType")) ? null : ((string)dictionary2["WeatherType"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("WeatherType")) ? null : ((string)columns["WeatherType"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Weather = EnumUtility.Parse<AreaData.WeatherZone>(text);
+								info.Weather = EnumUtility.Parse<WeatherZone>(value);
 							}
-							text = ((!dictionary2.ContainsKey("map_type")) ? null : ((string)dictionary2["map_type"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("map_type")) ? null : ((string)columns["map_type"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.Map = EnumUtility.Parse<AreaData.MapType>(text);
+								info.Map = EnumUtility.Parse<MapType>(value);
 							}
-							text = ((!dictionary2.ContainsKey("Mofu")) ? null : ((string)dictionary2["Mofu"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("Mofu")) ? null : ((string)columns["Mofu"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.IsMofu = UnityUtility.ParseBool(text);
+								info.IsMofu = UnityUtility.ParseBool(value);
 							}
-							text = ((!dictionary2.ContainsKey("Mine")) ? null : ((string)dictionary2["Mine"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("Mine")) ? null : ((string)columns["Mine"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.IsMine = UnityUtility.ParseBool(text);
+								info.IsMine = UnityUtility.ParseBool(value);
 							}
-							text = ((!dictionary2.ContainsKey("Herb")) ? null : ((string)dictionary2["Herb"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("Herb")) ? null : ((string)columns["Herb"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.IsHerb = UnityUtility.ParseBool(text);
+								info.IsHerb = UnityUtility.ParseBool(value);
 							}
-							text = ((!dictionary2.ContainsKey("Fishing")) ? null : ((string)dictionary2["Fishing"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("Fishing")) ? null : ((string)columns["Fishing"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.IsFishing = UnityUtility.ParseBool(text);
+								info.IsFishing = UnityUtility.ParseBool(value);
 							}
-							text = ((!dictionary2.ContainsKey("Plant")) ? null : ((string)dictionary2["Plant"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("Plant")) ? null : ((string)columns["Plant"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.IsPlant = UnityUtility.ParseBool(text);
+								info.IsPlant = UnityUtility.ParseBool(value);
 							}
-							text = ((!dictionary2.ContainsKey("DateSpot")) ? null : ((string)dictionary2["DateSpot"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("DateSpot")) ? null : ((string)columns["DateSpot"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.IsDateSpot = UnityUtility.ParseBool(text);
+								info.IsDateSpot = UnityUtility.ParseBool(value);
 							}
-							text = ((!dictionary2.ContainsKey("Delivery")) ? null : ((string)dictionary2["Delivery"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("Delivery")) ? null : ((string)columns["Delivery"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.IsDelivery = UnityUtility.ParseBool(text);
+								info.IsDelivery = UnityUtility.ParseBool(value);
 							}
-							text = ((!dictionary2.ContainsKey("automove_x")) ? null : ((string)dictionary2["automove_x"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("automove_x")) ? null : ((string)columns["automove_x"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.AutoMoveX = UnityUtility.ParseFloat(text);
+								info.AutoMoveX = UnityUtility.ParseFloat(value);
 							}
-							text = ((!dictionary2.ContainsKey("automove_y")) ? null : ((string)dictionary2["automove_y"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("automove_y")) ? null : ((string)columns["automove_y"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.AutoMoveY = UnityUtility.ParseFloat(text);
+								info.AutoMoveY = UnityUtility.ParseFloat(value);
 							}
-							text = ((!dictionary2.ContainsKey("CameraType")) ? null : ((string)dictionary2["CameraType"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("CameraType")) ? null : ((string)columns["CameraType"]));
+							if (!string.IsNullOrEmpty(value))
 							{
 								// The value stored is the JSON value multiplied by 3, and
 								// GetEventCameraType returns that product. For example, "2" in the
 								// data becomes 6.
-								item.CameraType = UnityUtility.ParseInt(text) * 3;
+								info.CameraType = UnityUtility.ParseInt(value) * 3;
 							}
-							text = ((!dictionary2.ContainsKey("map_x")) ? null : ((string)dictionary2["map_x"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("map_x")) ? null : ((string)columns["map_x"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.MapX = UnityUtility.ParseFloat(text);
+								info.MapX = UnityUtility.ParseFloat(value);
 							}
-							text = ((!dictionary2.ContainsKey("map_y")) ? null : ((string)dictionary2["map_y"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("map_y")) ? null : ((string)columns["map_y"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.MapY = UnityUtility.ParseFloat(text);
+								info.MapY = UnityUtility.ParseFloat(value);
 							}
-							text = ((!dictionary2.ContainsKey("collider_r")) ? null : ((string)dictionary2["collider_r"]));
-							if (!string.IsNullOrEmpty(text))
+							value = ((!columns.ContainsKey("collider_r")) ? null : ((string)columns["collider_r"]));
+							if (!string.IsNullOrEmpty(value))
 							{
-								item.ColliderR = UnityUtility.ParseFloat(text);
+								info.ColliderR = UnityUtility.ParseFloat(value);
 							}
 						}
-						list.Add(item);
+						list.Add(info);
 					}
 					// Assigned only when the dictionary loaded, so a failed load is not cached as
 					// an empty table.
-					AreaData.areaInfos = list.ToArray();
+					areaInfos = list.ToArray();
 				}
 			}
-			return AreaData.areaInfos;
+			return areaInfos;
 		}
 	}
 
@@ -426,27 +426,27 @@ public static class AreaData
 	/// Linear search with a one-entry cache of the last hit. Repeated queries for the same area, as
 	/// in the many getters below, skip the scan. Unknown areas return None and are never cached.
 	/// </summary>
-	private static AreaData.areaInfo getAreaInfo(AreaName area)
+	private static areaInfo getAreaInfo(AreaName area)
 	{
-		AreaData.areaInfo[] array = AreaData.allAreaInfo;
-		if (array != null)
+		areaInfo[] infos = allAreaInfo;
+		if (infos != null)
 		{
 			// The IsExist check stops the initial default struct, whose Area is the enum's zero
 			// value, from matching a query.
-			if (AreaData.cacheAreaInfo.IsExist && AreaData.cacheAreaInfo.Area == area)
+			if (cacheAreaInfo.IsExist && cacheAreaInfo.Area == area)
 			{
-				return AreaData.cacheAreaInfo;
+				return cacheAreaInfo;
 			}
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < infos.Length; i++)
 			{
-				if (array[i].Area == area)
+				if (infos[i].Area == area)
 				{
-					AreaData.cacheAreaInfo = array[i];
-					return array[i];
+					cacheAreaInfo = infos[i];
+					return infos[i];
 				}
 			}
 		}
-		return AreaData.areaInfo.None;
+		return areaInfo.None;
 	}
 
 	public static string GetHomeCategoryLabel(AreaData.HomeCategory category)
@@ -494,8 +494,8 @@ public static class AreaData
 		}
 		if (man.Familys.Leader != man.ManId)
 		{
-			HumanData getHusband = man.GetHusband;
-			if (getHusband == null || man.Familys.Leader != getHusband.ManId)
+			HumanData husband = man.GetHusband;
+			if (husband == null || man.Familys.Leader != husband.ManId)
 			{
 				return true;
 			}
@@ -691,12 +691,11 @@ public static class AreaData
 	private static List<AreaName> findAreas(AreaData.AreaType type)
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.Type == type)
+			if (info.Type == type)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -705,12 +704,11 @@ public static class AreaData
 	private static List<AreaName> findMofuAreas()
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.IsMofu)
+			if (info.IsMofu)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -719,12 +717,11 @@ public static class AreaData
 	private static List<AreaName> findMineAreas()
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.IsMine)
+			if (info.IsMine)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -733,12 +730,11 @@ public static class AreaData
 	private static List<AreaName> findHerbAreas()
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.IsHerb)
+			if (info.IsHerb)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -747,12 +743,11 @@ public static class AreaData
 	private static List<AreaName> findFishingAreas()
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.IsFishing)
+			if (info.IsFishing)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -761,12 +756,11 @@ public static class AreaData
 	private static List<AreaName> findPlantAreas()
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.IsPlant)
+			if (info.IsPlant)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -775,12 +769,11 @@ public static class AreaData
 	private static List<AreaName> findDateSpotAreas()
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.IsDateSpot)
+			if (info.IsDateSpot)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -789,12 +782,11 @@ public static class AreaData
 	private static List<AreaName> findDeliveryAreas()
 	{
 		List<AreaName> list = new List<AreaName>();
-		AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
-		foreach (AreaData.areaInfo current in allAreaInfo)
+		foreach (areaInfo info in allAreaInfo)
 		{
-			if (current.IsDelivery)
+			if (info.IsDelivery)
 			{
-				list.Add(current.Area);
+				list.Add(info.Area);
 			}
 		}
 		return list;
@@ -806,8 +798,7 @@ public static class AreaData
 		{
 			for (int i = 0; i < areas.Length; i++)
 			{
-				AreaName areaName = areas[i];
-				if (areaName == key)
+				if (areas[i] == key)
 				{
 					return true;
 				}
@@ -940,17 +931,17 @@ public static class AreaData
 	/// </summary>
 	private static List<AreaName> getDiscountHouse(AreaData.AreaType aType)
 	{
-		List<AreaName> list = AreaData.findAreas(AreaData.AreaType.Home);
-		List<AreaName> list2 = new List<AreaName>();
-		foreach (AreaName current in list)
+		List<AreaName> homes = findAreas(AreaType.Home);
+		List<AreaName> discounted = new List<AreaName>();
+		foreach (AreaName home in homes)
 		{
-			if (AreaData.GetDiscountType(current) == aType)
+			if (GetDiscountType(home) == aType)
 			{
-				list2.Add(current);
+				discounted.Add(home);
 			}
 		}
-		list = null;
-		return list2;
+		homes = null;
+		return discounted;
 	}
 
 	public static List<AreaName> KnightHomes
@@ -1017,11 +1008,11 @@ public static class AreaData
 	{
 		get
 		{
-			if (AreaData.craftKingArea.IsUnknown())
+			if (AreaData.craftKnightArea.IsUnknown())
 			{
-				AreaData.craftKingArea = AreaData.findAreas(AreaData.AreaType.CraftKnight)[0];
+				AreaData.craftKnightArea = AreaData.findAreas(AreaData.AreaType.CraftKnight)[0];
 			}
-			return AreaData.craftKingArea;
+			return AreaData.craftKnightArea;
 		}
 	}
 
@@ -1137,11 +1128,11 @@ public static class AreaData
 	{
 		get
 		{
-			if (AreaData.societyHalLArea.IsUnknown())
+			if (AreaData.societyHallArea.IsUnknown())
 			{
-				AreaData.societyHalLArea = AreaData.findAreas(AreaData.AreaType.SocietyHall)[0];
+				AreaData.societyHallArea = AreaData.findAreas(AreaData.AreaType.SocietyHall)[0];
 			}
-			return AreaData.societyHalLArea;
+			return AreaData.societyHallArea;
 		}
 	}
 
@@ -1332,45 +1323,45 @@ public static class AreaData
 	/// </summary>
 	public static int HomePrice(AreaName key, HumanData man)
 	{
-		if (AreaData.IsUnlockedHouse(man, key) != AreaData.HomeCategory.Unknown)
+		if (IsUnlockedHouse(man, key) != HomeCategory.Unknown)
 		{
 			return -2;
 		}
-		int num = AreaData.getAreaInfo(key).Price;
+		int price = getAreaInfo(key).Price;
 		if (man != null)
 		{
-			AreaData.AreaType discountType = AreaData.GetDiscountType(key);
-			if (discountType != AreaData.AreaType.None)
+			AreaType discountType = GetDiscountType(key);
+			if (discountType != AreaType.None)
 			{
-				bool flag = false;
+				bool isDiscounted = false;
 				switch (discountType)
 				{
-				case AreaData.AreaType.Farm:
+				case AreaType.Farm:
 					if (man.Company == HumanData.Group.Farmer)
 					{
-						flag = true;
+						isDiscounted = true;
 					}
 					break;
-				case AreaData.AreaType.Knight:
+				case AreaType.Knight:
 					if (man.Company == HumanData.Group.Knight)
 					{
-						flag = true;
+						isDiscounted = true;
 					}
 					break;
-				case AreaData.AreaType.Magic:
+				case AreaType.Magic:
 					if (man.Company == HumanData.Group.Gunner)
 					{
-						flag = true;
+						isDiscounted = true;
 					}
 					break;
 				}
-				if (flag)
+				if (isDiscounted)
 				{
-					num /= 10;
+					price /= 10;
 				}
 			}
 		}
-		return num;
+		return price;
 	}
 
 	public static string GetAreaBGM(AreaName key)
@@ -1574,7 +1565,6 @@ public static class AreaData
 		if (mob != null)
 		{
 			List<AreaName> list = new List<AreaName>();
-			AreaData.areaInfo[] allAreaInfo = AreaData.allAreaInfo;
 			for (int i = 0; i < allAreaInfo.Length; i++)
 			{
 				AreaName area = allAreaInfo[i].Area;
@@ -1613,13 +1603,12 @@ public static class AreaData
 	{
 		if (areas != null && areas.Length > 0)
 		{
-			int[] array = new int[areas.Length];
+			int[] weights = new int[areas.Length];
 			for (int i = 0; i < areas.Length; i++)
 			{
-				AreaName areaName = areas[i];
-				array[i] = UnityUtility.Range(1, 50, 50 - WorldData.GetAreaTraffic(areaName));
+				weights[i] = UnityUtility.Range(1, 50, 50 - WorldData.GetAreaTraffic(areas[i]));
 			}
-			return areas[UnityUtility.Lottery(array)];
+			return areas[UnityUtility.Lottery(weights)];
 		}
 		return AreaName.unknown;
 	}
@@ -1702,8 +1691,7 @@ public static class AreaData
 
 	public static int GetEventCameraType(AreaName key)
 	{
-		AreaData.areaInfo areaInfo = AreaData.getAreaInfo(key);
-		return areaInfo.CameraType;
+		return getAreaInfo(key).CameraType;
 	}
 
 	public static float GetColliderRadius(AreaName area)
@@ -1717,18 +1705,16 @@ public static class AreaData
 	/// </summary>
 	public static AreaName GetHomeAreaLinkEntrance(AreaName areaName)
 	{
-		if (AreaData.IsHomeArea(areaName))
+		if (IsHomeArea(areaName))
 		{
 			AreaName[] adjoin = LinkAreaData.GetAdjoin(areaName);
 			if (adjoin != null)
 			{
-				AreaName[] array = adjoin;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < adjoin.Length; i++)
 				{
-					AreaName areaName2 = array[i];
-					if (AreaData.IsEntranceArea(areaName2))
+					if (IsEntranceArea(adjoin[i]))
 					{
-						return areaName2;
+						return adjoin[i];
 					}
 				}
 			}
@@ -1742,18 +1728,16 @@ public static class AreaData
 	/// </summary>
 	public static AreaName GetEntranceAreaExit(AreaName areaName)
 	{
-		if (AreaData.IsEntranceArea(areaName))
+		if (IsEntranceArea(areaName))
 		{
 			AreaName[] adjoin = LinkAreaData.GetAdjoin(areaName);
 			if (adjoin != null)
 			{
-				AreaName[] array = adjoin;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < adjoin.Length; i++)
 				{
-					AreaName areaName2 = array[i];
-					if (!AreaData.IsHomeArea(areaName2))
+					if (!IsHomeArea(adjoin[i]))
 					{
-						return areaName2;
+						return adjoin[i];
 					}
 				}
 			}
