@@ -281,7 +281,7 @@ public class AssetBundleManager : MonoBehaviour
     /// <param name="fileName">ファイル名</param>
     /// <param name="fileType">ファイルタイプ</param>
     /// <param name="limitCount"></param>
-    public  void LoadAssetBundle(string fileName, FileType fileType, UnloadMode unload, FinishDelegate finishDelegate, int limitCount = 8)
+    public  void LoadAssetBundle(string fileName, FileType fileType, UnloadMode unload, FinishDelegate finishDelegate, int limitCount = limitAssetDownloadCount)
 	{
         if (string.IsNullOrEmpty(fileName))
         {

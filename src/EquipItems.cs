@@ -19,7 +19,7 @@ public class EquipItems : MonoBehaviour
 			// Adds the equipment component if the object does not have one.
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
 
-			int count = 12;
+			int qualityLevels = (int)InvGameItem.Quality._LastDoNotUse;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
@@ -30,7 +30,7 @@ public class EquipItems : MonoBehaviour
 				{
 					InvGameItem item = new InvGameItem(id, bi);
 					// Int Range excludes 12, so quality is 0 to 11 cast to the enum.
-					item.quality = (InvGameItem.Quality)Random.Range(0, count);
+					item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 					item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 					eq.Equip(item);
 				}

@@ -16,13 +16,13 @@ public class EquipRandomItem : MonoBehaviour
 		var items = InvDatabase.list[0].items;
 		if (items.Count == 0) return;
 
-		int count = 12;
+		int qualityLevels = (int)InvGameItem.Quality._LastDoNotUse;
 		// The list index doubles as the item ID here.
 		int id = Random.Range(0, items.Count);
 		InvBaseItem bi = items[id];
 
 		InvGameItem item = new InvGameItem(id, bi);
-		item.quality = (InvGameItem.Quality)Random.Range(0, count);
+		item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 		item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 		equipment.Equip(item);
 	}
