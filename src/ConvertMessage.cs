@@ -842,9 +842,8 @@ public class ConvertMessage {
         if (who.IsHuman) {
             System.Type                     t   = who.GetType();
             System.Reflection.PropertyInfo  p   = t.GetProperty("Is" + mc.ToString());
-            bool                            r   = (bool)p.GetValue(who, null);
 
-            return r;
+            return (bool)p.GetValue(who, null);
         }
 
         return false;

@@ -547,9 +547,9 @@ public class ValbenixKPI
         string retStr = null;
         if (null != list && 0 < list.Count)
         {
-            foreach (uint today in list)
+            foreach (uint value in list)
             {
-                if (0 != today)
+                if (0 != value)
                 {
                     if (string.IsNullOrEmpty(retStr))
                     {
@@ -559,7 +559,7 @@ public class ValbenixKPI
                     {
                         retStr += ",";
                     }
-                    retStr += today.ToString();
+                    retStr += value.ToString();
                 }
             }
         }

@@ -714,9 +714,9 @@ public class EventCheck
 		case ScheduleSystem.EventLabel.DragonBattle2:
 			if( WorldData.SaveData.Today.ValueYear == year ){
 				roster = new List<HumanData>();
-				HumanData king = WorldData.Companys.DDCup.TournamentWinner;
-				if( king != null && king.IsLiving && !king.IsCriticalCondition ){
-					roster.Add(king);
+				HumanData winner = WorldData.Companys.DDCup.TournamentWinner;
+				if( winner != null && winner.IsLiving && !winner.IsCriticalCondition ){
+					roster.Add(winner);
 				}
 				// Held even with no usable winner; the roster may contain only the king and
 				// priest.
@@ -839,11 +839,11 @@ public class EventCheck
 			if( WorldData.SaveData.Today.ValueYear == year ){
 				roster = addResult(null, chkAct.miko, eLabel);
 				if( roster != null && roster.Count > 0 ){
-					List<HumanData> menbers = WorldData.SaveData.ListEnaMembersMale;
-					List<HumanData> feaMem = WorldData.SaveData.ListEnaMembersFemale;
-					if( menbers != null && menbers.Count > 0 && feaMem != null && feaMem.Count > 0 ){
-						foreach( HumanData node in menbers ){ addList(roster, node); }
-						foreach( HumanData node in feaMem ){ addList(roster, node); }
+					List<HumanData> maleMembers = WorldData.SaveData.ListEnaMembersMale;
+					List<HumanData> femaleMembers = WorldData.SaveData.ListEnaMembersFemale;
+					if( maleMembers != null && maleMembers.Count > 0 && femaleMembers != null && femaleMembers.Count > 0 ){
+						foreach( HumanData node in maleMembers ){ addList(roster, node); }
+						foreach( HumanData node in femaleMembers ){ addList(roster, node); }
 						result.area = AreaName.area_arena1;
 						result.enableFlag = true;
 						eventPibot = roster.Count;

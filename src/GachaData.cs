@@ -73,12 +73,12 @@ public class GachaData
                                     )
                                 {
                                     uint itemId = uint.Parse((string)dicGachaBuy["item"]);
-                                    int num = int.Parse((string)dicGachaBuy["count"]);
+                                    int count = int.Parse((string)dicGachaBuy["count"]);
                                     // Entries with id 0 or a non-positive count are dropped
                                     // silently instead of failing the whole draw.
-                                    if (itemId != 0 && num > 0)
+                                    if (itemId != 0 && count > 0)
                                     {
-                                        articleList.Add(new ArticleData(type, itemId, num));
+                                        articleList.Add(new ArticleData(type, itemId, count));
                                     }
                                 }
                             }
