@@ -44,77 +44,77 @@ public class KingdomRankingCell : AbstractListCell
 			{
 				NGUIUtility.UIButtonChangeColor(base.gameObject, UnityEngine.Color.white);
 			}
-			if ((UnityEngine.Object)this.RankLabel != (UnityEngine.Object)null)
+			if (RankLabel != null)
 			{
-				this.RankLabel.text = string.Format(SystemTextExt.GetText(SystemText.RankFormat), rank);
+				RankLabel.text = string.Format(SystemTextExt.GetText(SystemText.RankFormat), rank);
 			}
-			if ((UnityEngine.Object)this.NameLabel != (UnityEngine.Object)null)
+			if (NameLabel != null)
 			{
-				this.NameLabel.text = humanData.AutoNameLong;
+				NameLabel.text = humanData.AutoNameLong;
 			}
 			// Unit 1 is the total value, with the Earnings caption on the Money tab.
-			string text = null;
-			switch (this.parentPanel.CurrentTab)
+			string unit1Caption = null;
+			switch (parentPanel.CurrentTab)
 			{
 			case KingdomRankingPanel.Tab.Money:
-				text = SystemTextExt.GetText(SystemText.Earnings);
+				unit1Caption = SystemTextExt.GetText(SystemText.Earnings);
 				break;
 			case KingdomRankingPanel.Tab.JobPoint:
-				text = SystemTextExt.GetText(SystemText.PointTotal) + SystemTextExt.GetText(SystemText.JobPoint);
+				unit1Caption = SystemTextExt.GetText(SystemText.PointTotal) + SystemTextExt.GetText(SystemText.JobPoint);
 				break;
 			case KingdomRankingPanel.Tab.ExplorePoint:
-				text = SystemTextExt.GetText(SystemText.PointTotal) + SystemTextExt.GetText(SystemText.ExplorePoint);
+				unit1Caption = SystemTextExt.GetText(SystemText.PointTotal) + SystemTextExt.GetText(SystemText.ExplorePoint);
 				break;
 			case KingdomRankingPanel.Tab.SchoolPoint:
-				text = SystemTextExt.GetText(SystemText.PointTotal) + SystemTextExt.GetText(SystemText.SchoolPoint);
+				unit1Caption = SystemTextExt.GetText(SystemText.PointTotal) + SystemTextExt.GetText(SystemText.SchoolPoint);
 				break;
 			}
-			if ((UnityEngine.Object)this.Unit1Object != (UnityEngine.Object)null)
+			if (Unit1Object != null)
 			{
 				// Hidden when the tab matches no case, e.g. Tab.None.
-				this.Unit1Object.SetActive(text != null);
+				Unit1Object.SetActive(unit1Caption != null);
 			}
-			if ((UnityEngine.Object)this.Unit1NameLabel != (UnityEngine.Object)null)
+			if (Unit1NameLabel != null)
 			{
-				this.Unit1NameLabel.text = text;
+				Unit1NameLabel.text = unit1Caption;
 			}
-			if ((UnityEngine.Object)this.Unit1NumLabel != (UnityEngine.Object)null)
+			if (Unit1NumLabel != null)
 			{
-				this.Unit1NumLabel.text = unit1Num.ToString("N0");
+				Unit1NumLabel.text = unit1Num.ToString("N0");
 			}
 			// Unit 2 is the local value; the Money tab has none, so its row is hidden.
-			string text2 = null;
-			switch (this.parentPanel.CurrentTab)
+			string unit2Caption = null;
+			switch (parentPanel.CurrentTab)
 			{
 			case KingdomRankingPanel.Tab.Money:
 				break;
 			case KingdomRankingPanel.Tab.JobPoint:
-				text2 = SystemTextExt.GetText(SystemText.PointLocal) + SystemTextExt.GetText(SystemText.JobPoint);
+				unit2Caption = SystemTextExt.GetText(SystemText.PointLocal) + SystemTextExt.GetText(SystemText.JobPoint);
 				break;
 			case KingdomRankingPanel.Tab.ExplorePoint:
-				text2 = SystemTextExt.GetText(SystemText.PointLocal) + SystemTextExt.GetText(SystemText.ExplorePoint);
+				unit2Caption = SystemTextExt.GetText(SystemText.PointLocal) + SystemTextExt.GetText(SystemText.ExplorePoint);
 				break;
 			case KingdomRankingPanel.Tab.SchoolPoint:
-				text2 = SystemTextExt.GetText(SystemText.PointLocal) + SystemTextExt.GetText(SystemText.SchoolPoint);
+				unit2Caption = SystemTextExt.GetText(SystemText.PointLocal) + SystemTextExt.GetText(SystemText.SchoolPoint);
 				break;
 			}
-			if ((UnityEngine.Object)this.Unit2Object != (UnityEngine.Object)null)
+			if (Unit2Object != null)
 			{
-				this.Unit2Object.SetActive(text2 != null);
+				Unit2Object.SetActive(unit2Caption != null);
 			}
-			if ((UnityEngine.Object)this.Unit2NameLabel != (UnityEngine.Object)null)
+			if (Unit2NameLabel != null)
 			{
-				this.Unit2NameLabel.text = text2;
+				Unit2NameLabel.text = unit2Caption;
 			}
-			if ((UnityEngine.Object)this.Unit2NumLabel != (UnityEngine.Object)null)
+			if (Unit2NumLabel != null)
 			{
-				if (this.parentPanel.CurrentTab == KingdomRankingPanel.Tab.Money)
+				if (parentPanel.CurrentTab == KingdomRankingPanel.Tab.Money)
 				{
-					this.Unit2NumLabel.text = null;
+					Unit2NumLabel.text = null;
 				}
 				else
 				{
-					this.Unit2NumLabel.text = unit2Num.ToString("N0");
+					Unit2NumLabel.text = unit2Num.ToString("N0");
 				}
 			}
 		}

@@ -90,29 +90,29 @@ public class KingdomRankingPanel : AbstractListPanel
 	{
 		// Descending by total, then by local value; subtraction can overflow for values far apart
 		// in sign.
-		int num = this.getUnit1Value(b) - this.getUnit1Value(a);
-		if (num == 0)
+		int order = getUnit1Value(b) - getUnit1Value(a);
+		if (order == 0)
 		{
-			num = this.getUnit2Value(b) - this.getUnit2Value(a);
+			order = getUnit2Value(b) - getUnit2Value(a);
 		}
-		return num;
+		return order;
 	}
 
 	protected override void createCellList()
 	{
-		this.allHumans.Sort((HumanData a, HumanData b) => this.sortFunc(a, b));
-		int num = 1;
-		int num2 = 0;
-		this.playerCell = null;
-		int num3 = 0;
+		allHumans.Sort((HumanData a, HumanData b) => sortFunc(a, b));
+		int rank = 1;
+		int previousUnit1Value = 0;
+		playerCell = null;
+		int cellCount = 0;
 		// Job points rank adults only and school points rank only non-adults; skipped people take
 		// no rank position.
-		for (int i = 0; i < this.allHumans.Count; i++)
+		for (int i = 0; i < allHumans.Count; i++)
 		{
-			HumanData humanData = this.allHumans[i];
+			HumanData humanData = allHumans[i];
 			if (humanData != null)
 			{
-				switch (this.currentTab)
+				switch (currentTab)
 				{
 				case Tab.JobPoint:
 					if (!humanData.IsAdult)
@@ -127,51 +127,51 @@ public class KingdomRankingPanel : AbstractListPanel
 					}
 					break;
 				}
-				int unit1Value = this.getUnit1Value(humanData);
-				int unit2Value = this.getUnit2Value(humanData);
+				int unit1Value = getUnit1Value(humanData);
+				int unit2Value = getUnit2Value(humanData);
 				// Competition ranking by unit 1 only: equal totals share a rank even when the
 				// local value differs, e.g. 900, 900, 500 give 1, 1, 3.
-				if (unit1Value < num2)
+				if (unit1Value < previousUnit1Value)
 				{
-					num = num3 + 1;
+					rank = cellCount + 1;
 				}
-				num2 = unit1Value;
+				previousUnit1Value = unit1Value;
 				// Existing cells are reused by index; surplus ones are removed after the loop.
-				GameObject gameObject = this.getCell(num3);
-				if ((UnityEngine.Object)gameObject == (UnityEngine.Object)null)
+				GameObject cellObject = getCell(cellCount);
+				if (cellObject == null)
 				{
-					gameObject = this.createCell();
+					cellObject = createCell();
 				}
-				if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+				if (cellObject != null)
 				{
-					KingdomRankingCell component = gameObject.GetComponent<KingdomRankingCell>();
-					if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+					KingdomRankingCell cell = cellObject.GetComponent<KingdomRankingCell>();
+					if (cell != null)
 					{
-						component.Initialize(this, humanData, unit1Value, unit2Value, num);
-						if (component.HumanData.IsPlayer)
+						cell.Initialize(this, humanData, unit1Value, unit2Value, rank);
+						if (cell.HumanData.IsPlayer)
 						{
-							this.playerCell = component;
+							playerCell = cell;
 						}
 					}
 				}
-				num3++;
+				cellCount++;
 			}
 		}
-		this.removeOverCells(num3);
+		removeOverCells(cellCount);
 	}
 
 	protected override void resetScrollViewPosition()
 	{
 		base.resetScrollViewPosition();
-		if ((UnityEngine.Object)this.ScrollView != (UnityEngine.Object)null)
+		if (ScrollView != null)
 		{
-			if ((UnityEngine.Object)this.playerCell != (UnityEngine.Object)null)
+			if (playerCell != null)
 			{
-				this.scrollViewMoveMyself();
+				scrollViewMoveMyself();
 			}
 			else
 			{
-				this.scrollViewMoveTop();
+				scrollViewMoveTop();
 			}
 		}
 	}
@@ -184,13 +184,12 @@ public class KingdomRankingPanel : AbstractListPanel
 
 	private void scrollViewMoveMyself()
 	{
-		if ((UnityEngine.Object)this.playerCell != (UnityEngine.Object)null)
+		if (playerCell != null)
 		{
-			this.ScrollView.ResetPosition();
+			ScrollView.ResetPosition();
 			// Scrolls by the negated local y of the player's cell so that row comes into view.
-			Vector3 vector = new Vector3(0f, -this.playerCell.transform.localPosition.y, 0f);
-			this.ScrollView.MoveRelative(vector);
-			this.ScrollView.UpdatePosition();
+			ScrollView.MoveRelative(new Vector3(0f, -playerCell.transform.localPosition.y, 0f));
+			ScrollView.UpdatePosition();
 		}
 	}
 
@@ -231,33 +230,33 @@ public class KingdomRankingPanel : AbstractListPanel
 	private void changeTab(Tab tab, bool isReflesh = true)
 	{
 		// Reselecting the active tab does nothing, not even the sound.
-		if (tab != this.currentTab)
+		if (tab != currentTab)
 		{
-			this.currentTab = tab;
-			this.toggleController.SetActiveToggle((int)tab - 1);
-			if ((UnityEngine.Object)this.MessageLabel != (UnityEngine.Object)null)
+			currentTab = tab;
+			toggleController.SetActiveToggle((int)tab - 1);
+			if (MessageLabel != null)
 			{
 				switch (tab)
 				{
 				case Tab.Money:
-					this.MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingMoney);
+					MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingMoney);
 					break;
 				case Tab.JobPoint:
-					this.MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingJobPoint);
+					MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingJobPoint);
 					break;
 				case Tab.ExplorePoint:
-					this.MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingExplorePoint);
+					MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingExplorePoint);
 					break;
 				case Tab.SchoolPoint:
-					this.MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingSchoolPoint);
+					MessageLabel.text = SystemTextExt.GetText(SystemText.KingdomRankingSchoolPoint);
 					break;
 				}
 			}
 			if (isReflesh)
 			{
-				this.refleshCellList();
+				refleshCellList();
 			}
-			this.playSE("se_tab");
+			playSE("se_tab");
 		}
 	}
 }
