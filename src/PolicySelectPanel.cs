@@ -32,9 +32,9 @@ public class PolicySelectPanel : AbstractListPanel
 			WorldData.PauseAllAnimals(WorldData.PauseMode.Etc);
 			this.currentPolicy = currentPolicy;
 			this.otherPolicys = WorldData.SaveData.OtherPolicys;
-			if ((UnityEngine.Object)this.MessageLabel != (UnityEngine.Object)null)
+			if (MessageLabel != null)
 			{
-				this.MessageLabel.text = string.Format(SystemTextExt.GetText(SystemText.PolicySelectMessage), WorldData.SaveData.DiscussionTitle, WorldData.SaveData.Policy2String(currentPolicy));
+				MessageLabel.text = string.Format(SystemTextExt.GetText(SystemText.PolicySelectMessage), WorldData.SaveData.DiscussionTitle, WorldData.SaveData.Policy2String(currentPolicy));
 			}
 			this.addCommonParts(SystemTextExt.GetText(SystemText.PolicySelectTitle));
 			base.initialize();
@@ -49,26 +49,25 @@ public class PolicySelectPanel : AbstractListPanel
 	protected override void createCellList()
 	{
 		// The current policy is always the first cell, ahead of the others in saved order.
-		this.createCell(this.currentPolicy);
-		using (List<ParliamentaryData.Policy>.Enumerator enumerator = this.otherPolicys.GetEnumerator())
+		createCell(currentPolicy);
+		using (List<ParliamentaryData.Policy>.Enumerator enumerator = otherPolicys.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				ParliamentaryData.Policy current = enumerator.Current;
-				this.createCell(current);
+				createCell(enumerator.Current);
 			}
 		}
 	}
 
 	private void createCell(ParliamentaryData.Policy policy)
 	{
-		GameObject gameObject = this.createCell();
-		if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+		GameObject cellObject = createCell();
+		if (cellObject != null)
 		{
-			PolicySelectCell component = gameObject.GetComponent<PolicySelectCell>();
-			if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+			PolicySelectCell cell = cellObject.GetComponent<PolicySelectCell>();
+			if (cell != null)
 			{
-				component.Initialize(this, policy);
+				cell.Initialize(this, policy);
 			}
 		}
 	}

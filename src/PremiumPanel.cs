@@ -44,61 +44,61 @@ public class PremiumPanel : AbstractPanel
 		if (itemRecord != null)
 		{
 			bool isPremium = PremiumData.IsPremium;
-			if ((UnityEngine.Object)this.PremiumObject != (UnityEngine.Object)null)
+			if (PremiumObject != null)
 			{
-				this.PremiumObject.SetActive(isPremium);
+				PremiumObject.SetActive(isPremium);
 			}
-			if ((UnityEngine.Object)this.NotPremiumObject != (UnityEngine.Object)null)
+			if (NotPremiumObject != null)
 			{
-				this.NotPremiumObject.SetActive(!isPremium);
+				NotPremiumObject.SetActive(!isPremium);
 			}
-			ItemInfoDrawer component = base.GetComponent<ItemInfoDrawer>();
-			if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+			ItemInfoDrawer itemInfoDrawer = GetComponent<ItemInfoDrawer>();
+			if (itemInfoDrawer != null)
 			{
-				component.Initialize(itemRecord.Id, this.playerData.CountItem(itemRecord.Id));
+				itemInfoDrawer.Initialize(itemRecord.Id, playerData.CountItem(itemRecord.Id));
 			}
-			if ((UnityEngine.Object)this.CautionLabel != (UnityEngine.Object)null)
+			if (CautionLabel != null)
 			{
 				// Members see no caution; non-members see a warning colour in Induction mode and
 				// the default colour in Info mode.
 				if (isPremium)
 				{
-					this.CautionLabel.text = null;
+					CautionLabel.text = null;
 				}
 				else
 				{
-					this.CautionLabel.text = ((!this.isInfo) ? SystemTextExt.GetText(SystemText.PremiumNotMemberInductionCaution) : SystemTextExt.GetText(SystemText.PremiumNotMemberInfoCaution));
-					this.CautionLabel.color = ((!this.isInfo) ? AbstractRoot.WarningTextColor : AbstractRoot.DefaultTextColor);
+					CautionLabel.text = ((!isInfo) ? SystemTextExt.GetText(SystemText.PremiumNotMemberInductionCaution) : SystemTextExt.GetText(SystemText.PremiumNotMemberInfoCaution));
+					CautionLabel.color = ((!isInfo) ? AbstractRoot.WarningTextColor : AbstractRoot.DefaultTextColor);
 				}
 			}
 			DateTime limitDate = PremiumData.LimitDate;
-			if ((UnityEngine.Object)this.LimitTimeLabel != (UnityEngine.Object)null)
+			if (LimitTimeLabel != null)
 			{
 				// The limit date is formatted as a date string and then converted from JST to EST
 				// for display.
-				this.LimitTimeLabel.text = string.Format(SystemTextExt.GetText(SystemText.PremiumLimitTime), GameSystem.ChangeFormatDateStringJST2EST(GameSystem.Date2String(limitDate), false));
+				LimitTimeLabel.text = string.Format(SystemTextExt.GetText(SystemText.PremiumLimitTime), GameSystem.ChangeFormatDateStringJST2EST(GameSystem.Date2String(limitDate), false));
 			}
-			if ((UnityEngine.Object)this.DescriptionLabel != (UnityEngine.Object)null)
+			if (DescriptionLabel != null)
 			{
 				if (isPremium)
 				{
-					this.DescriptionLabel.text = SystemTextExt.GetText(SystemText.PremiumMemberDescription);
+					DescriptionLabel.text = SystemTextExt.GetText(SystemText.PremiumMemberDescription);
 				}
 				else
 				{
-					this.DescriptionLabel.text = string.Format(SystemTextExt.GetText(SystemText.PremiumNotMemberDescription), itemRecord.Name);
+					DescriptionLabel.text = string.Format(SystemTextExt.GetText(SystemText.PremiumNotMemberDescription), itemRecord.Name);
 				}
 			}
-			if ((UnityEngine.Object)this.RemainTimeLabel != (UnityEngine.Object)null)
+			if (RemainTimeLabel != null)
 			{
 				TimeSpan remainTimeSpan = PremiumData.RemainTimeSpan;
 				// Only days, hours and minutes are shown; seconds are dropped.
-				this.RemainTimeLabel.text = string.Format(SystemTextExt.GetText(SystemText.PremiumRemainTime), remainTimeSpan.Days, remainTimeSpan.Hours, remainTimeSpan.Minutes);
+				RemainTimeLabel.text = string.Format(SystemTextExt.GetText(SystemText.PremiumRemainTime), remainTimeSpan.Days, remainTimeSpan.Hours, remainTimeSpan.Minutes);
 			}
-			if ((UnityEngine.Object)this.ShopButton != (UnityEngine.Object)null)
+			if (ShopButton != null)
 			{
 				// The shop button is shown only while buying premium is allowed.
-				this.ShopButton.gameObject.SetActive(PremiumData.IsBuyPremium);
+				ShopButton.gameObject.SetActive(PremiumData.IsBuyPremium);
 			}
 		}
 	}
@@ -111,9 +111,9 @@ public class PremiumPanel : AbstractPanel
 
 	public void ShopButtonClick()
 	{
-		this.playSE("se_ok");
+		playSE("se_ok");
 		// Opens shop 101 with this panel's Close as callback, so closing the shop also closes this
 		// panel.
-		Root.AddShopPanel(101u, Close);
+		Root.AddShopPanel(ShopData.PremiumTicketChargesShopId, Close);
 	}
 }
