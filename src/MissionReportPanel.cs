@@ -48,7 +48,7 @@ public class MissionReportPanel : AbstractPanel
 		{
 			// Only quest 212 refreshes the main panel buttons on close. The cast assumes Root is
 			// an AreaRoot here.
-			if (quest.QuestID == 212)
+			if (quest.QuestID == QuestData.UnlockWarpButtonQuestId)
 			{
 				((AreaRoot)Root).MainPanel.RefleshButton();
 			}

@@ -49,7 +49,7 @@ public class OfflineActionListPanel : AbstractListPanel
 		WorldData.PauseAllAnimals(WorldData.PauseMode.Shop);
 		createCellList();
 
-		if (playerData.IsCompletedQuest(99))
+		if (playerData.IsCompletedQuest(QuestData.UnlockShopGuideQuestId))
 		{
 			Root.AddShopGuidePanel(MasterLocalNotice.CategoryType.Shop6);
 		}
@@ -94,18 +94,18 @@ public class OfflineActionListPanel : AbstractListPanel
 			foreach (OfflineData.OfflineInfo info in infoList)
 			{
 				// 武器と能力だけ、所持していたらリストに出さない.
-				bool isBreak = false;
+				bool isOwned = false;
 				// A weapon or skill the player already owns is left out of the list, while other
 				// kinds are always listed.
 				if (info.Kind == ArticleType.Weapon && playerData.IsHaveWeapon(info.ItemId))
 				{
-					isBreak = true;
+					isOwned = true;
 				}
 				else if (info.Kind == ArticleType.Skill && playerData.IsHaveSkill(info.ItemId))
 				{
-					isBreak = true;
+					isOwned = true;
 				}
-				if (isBreak)
+				if (isOwned)
 				{
 					continue;
 				}
@@ -136,8 +136,7 @@ public class OfflineActionListPanel : AbstractListPanel
 			OfflineData.OfflineInfo info = cell.Info;
 			if (info != null)
 			{
-				OfflineActionConfirmPanel.DecisionDelegate dd = startBonusRequest;
-				confirmPanel = Root.AddOfflineActionConfirmPanel(info, dd);
+				confirmPanel = Root.AddOfflineActionConfirmPanel(info, startBonusRequest);
 				playSE("se_winopen");
 			}
 		}

@@ -47,11 +47,11 @@ public class PremiumInfoDrawer : MonoBehaviour
 			bool isEnable = remainDays > 0;
 			if (PremiumObjects != null)
 			{
-				foreach (GameObject obj in PremiumObjects)
+				foreach (GameObject premiumObject in PremiumObjects)
 				{
-					if (obj != null)
+					if (premiumObject != null)
 					{
-						obj.SetActive(isEnable);
+						premiumObject.SetActive(isEnable);
 					}
 				}
 			}
@@ -65,7 +65,7 @@ public class PremiumInfoDrawer : MonoBehaviour
 				if (DaysGauge != null)
 				{
 					// The gauge is capped at 30 days; for example, 45 days shows as full.
-					DaysGauge.SetValue(Math.Min(remainDays, 30), 30);
+					DaysGauge.SetValue(Math.Min(remainDays, PremiumData.DaysPerItem), PremiumData.DaysPerItem);
 				}
 			}
 		}

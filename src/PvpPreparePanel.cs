@@ -284,7 +284,7 @@ public class PvpPreparePanel : AbstractPanel {
 			}
 		}
 		// Any shortage opens shop 104, and the item counts are refreshed when it returns.
-		Root.AddShopPanel( 104u, updateItemInfo );
+		Root.AddShopPanel( ShopData.ArenaChargesShopId, updateItemInfo );
 	}
 
 	protected override void addMaskCollider() {
