@@ -68,10 +68,10 @@ public class ItemInfoDrawer : MonoBehaviour
         var old = this.item;
         this.item = item;
 
-        foreach (var o in ExistOnlyObjects)
+        foreach (var existOnlyObject in ExistOnlyObjects)
         {
             // Objects listed here are shown only while an item exists.
-            o.SetActive(this.item.IsExist);
+            existOnlyObject.SetActive(this.item.IsExist);
         }
 
         if (Icon != null)

@@ -84,11 +84,11 @@ public class ItemListCell : AbstractListCell
         {
             // The mark follows the parent's selection state, so the parent must call this again
             // when that state changes.
-            bool activeSelf = parentPanel.IsSelected(item);
-            SelectedMark.SetActive(activeSelf);
+            bool isSelected = parentPanel.IsSelected(item);
+            SelectedMark.SetActive(isSelected);
             if (SelectedMarkLabel != null)
             {
-                SelectedMarkLabel.gameObject.SetActive(activeSelf);
+                SelectedMarkLabel.gameObject.SetActive(isSelected);
             }
         }
     }

@@ -77,9 +77,9 @@ public partial class ItemListPanel : AbstractListPanel
     public virtual void SelectCell(ItemListCell cell)
     {
         selectedItem = cell.Item;
-        foreach (GameObject obj in cellList)
+        foreach (GameObject cellObject in cellList)
         {
-            obj.GetComponent<ItemListCell>().UpdateSelectedMark();
+            cellObject.GetComponent<ItemListCell>().UpdateSelectedMark();
         }
     }
 

@@ -31,9 +31,9 @@ public class ItemSaleListPanel : ItemPageListPanel
             ShopData.GetSalePrice(playerData, saleItem.Price, 1), 0, sale);
     }
 
-    private void sale(int num)
+    private void sale(int count)
     {
-        if (ShopData.Sale(playerData, new ItemData(saleItem.Id, num)))
+        if (ShopData.Sale(playerData, new ItemData(saleItem.Id, count)))
         {
             playSE("se_buy");
         }

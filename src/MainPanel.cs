@@ -28,9 +28,9 @@ public partial class MainPanel : AbstractPanel
     /// <summary>状態を見せるラベルを加える（RefleshButton のたびに text を取り直す）</summary>
     public UILabel AddMainLabel(string objectName, Func<string> text)
     {
-        GameObject obj = new GameObject(objectName);
-        obj.transform.SetParent(transform, false);
-        UILabel label = obj.AddComponent<UILabel>();
+        GameObject labelObject = new GameObject(objectName);
+        labelObject.transform.SetParent(transform, false);
+        UILabel label = labelObject.AddComponent<UILabel>();
         label.text = text();
         mainLabels.Add(new KeyValuePair<UILabel, Func<string>>(label, text));
         return label;

@@ -68,24 +68,24 @@ public class MissionListPanel : AbstractListPanel
 	List<QuestData.Current> getQuests()
 	{
 		// Sorting works on a copy so the player's quest list keeps its acceptance order.
-		List<QuestData.Current> o = playerData.ListCurrentQuest == null ?
+		List<QuestData.Current> quests = playerData.ListCurrentQuest == null ?
 			null : new List<QuestData.Current>(playerData.ListCurrentQuest);
 
-		if (o != null)
+		if (quests != null)
 		{
 			// ソート
 			switch (pullDownValue)
 			{
 				// The stored list is kept in acceptance order, oldest first, so reversing a copy
 				// gives newest first without touching the player's own list.
-				case pullDownCategory.OrderNew: o.Reverse(); break;
+				case pullDownCategory.OrderNew: quests.Reverse(); break;
 				case pullDownCategory.OrderOld: /* Do Nothing */ break;
 				// FinishFast lists the latest deadline first, FinishSlow the earliest, as the enum
 				// comments have them.
-				case pullDownCategory.FinishFast: o.Sort(finishFastSortFunc); break;
-				case pullDownCategory.FinishSlow: o.Sort(finishSlowSortFunc); break;
+				case pullDownCategory.FinishFast: quests.Sort(finishFastSortFunc); break;
+				case pullDownCategory.FinishSlow: quests.Sort(finishSlowSortFunc); break;
 			}
-			return o;
+			return quests;
 		}
 		return null;
 	}

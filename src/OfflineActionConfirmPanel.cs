@@ -23,10 +23,10 @@ public class OfflineActionConfirmPanel : AbstractPanel
 		this.info = info;
 		this.decisionDelegate = decisionDelegate;
 
-		OfflineActionInfoDrawer dr = base.GetComponent<OfflineActionInfoDrawer>();
-		if (dr != null)
+		OfflineActionInfoDrawer drawer = base.GetComponent<OfflineActionInfoDrawer>();
+		if (drawer != null)
 		{
-			dr.Initialize(info);
+			drawer.Initialize(info);
 		}
 
 		if (DecisionButton != null)

@@ -224,13 +224,13 @@ public class OfflineActionInfoDrawer : ArticleInfoDrawer
 		}
 		// A null WarningObjects array would throw here, so the array has to be assigned in the
 		// inspector.
-		foreach (GameObject obj in WarningObjects)
+		foreach (GameObject warningObject in WarningObjects)
 		{
-			if (obj != null)
+			if (warningObject != null)
 			{
 				// Warning objects are shown only when WarningText is non-null; an empty string
 				// still counts as a warning here.
-				obj.SetActive(warningText != null);
+				warningObject.SetActive(warningText != null);
 			}
 		}
 	}
@@ -269,10 +269,10 @@ public class OfflineActionInfoDrawer : ArticleInfoDrawer
 		if (LimitDateLabel != null)
 		{
 			// MaxValue is the marker for no deadline, and the label is then left empty.
-			System.DateTime d = info.EndDate.TestLimitDate(1);
-			if (d != System.DateTime.MaxValue)
+			System.DateTime limitDate = info.EndDate.TestLimitDate(1);
+			if (limitDate != System.DateTime.MaxValue)
 			{
-				LimitDateLabel.text = HumanData.GetQuestRealEndDateFormat(GameSystem.Date2String(d));
+				LimitDateLabel.text = HumanData.GetQuestRealEndDateFormat(GameSystem.Date2String(limitDate));
 			}
 			else
 			{

@@ -22,9 +22,9 @@ public class OfflineActionListCell : AbstractListCell
 		this.parentPanel = parentPanel;
 		this.info = info;
 
-		OfflineActionInfoDrawer dr = base.GetComponent<OfflineActionInfoDrawer>();
+		OfflineActionInfoDrawer drawer = base.GetComponent<OfflineActionInfoDrawer>();
 		// The drawer is not null-checked; RequireComponent makes sure it is on the same object.
-		dr.Initialize(info);
+		drawer.Initialize(info);
 	}
 
 	/// <summary>

@@ -81,10 +81,10 @@ public class OfflineActionRemainTimePanel : AbstractPanel
 		
 		// The drawer shows the gift that is in progress, wrapped as an OfflineInfo.
 		info = new OfflineData.OfflineInfo(data.OfflineGift);
-		OfflineActionInfoDrawer dr = base.GetComponent<OfflineActionInfoDrawer>();
-		if (dr != null)
+		OfflineActionInfoDrawer drawer = base.GetComponent<OfflineActionInfoDrawer>();
+		if (drawer != null)
 		{
-			dr.Initialize(info);
+			drawer.Initialize(info);
 		}
 	}
 

@@ -28,12 +28,12 @@ public class PageIconContoroller : MonoBehaviour
 		if (CenterOnChild != null)
 		{
 			// 対象オブジェクト登録.
-			UIDragScrollView[] array = CenterOnChild.GetComponentsInChildren<UIDragScrollView>();
-			int max = array.Length;
+			UIDragScrollView[] dragScrollViews = CenterOnChild.GetComponentsInChildren<UIDragScrollView>();
+			int pageCount = dragScrollViews.Length;
 			// Each UIDragScrollView under the centring object counts as one page.
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < dragScrollViews.Length; i++)
 			{
-				pageObjects.Add(array[i].gameObject);
+				pageObjects.Add(dragScrollViews[i].gameObject);
 			}
 
 			// アイコン登録.
@@ -42,17 +42,17 @@ public class PageIconContoroller : MonoBehaviour
 			{
 				// FindChild throws if no "Template" child exists; that template is used to make
 				// each icon and is hidden afterwards.
-				GameObject clone = grid.transform.FindChild("Template").gameObject;
-				for (int i = 0; i < max; i++)
+				GameObject template = grid.transform.FindChild("Template").gameObject;
+				for (int i = 0; i < pageCount; i++)
 				{
-					GameObject obj = (GameObject)Instantiate(clone);
-					if (obj != null)
+					GameObject iconObject = Instantiate(template);
+					if (iconObject != null)
 					{
-						obj.transform.parent = grid.transform;
-						pageIcons.Add(obj.GetComponent<UISprite>());
+						iconObject.transform.parent = grid.transform;
+						pageIcons.Add(iconObject.GetComponent<UISprite>());
 					}
 				}
-				clone.SetActive(false);
+				template.SetActive(false);
 			}
 
 			// 最初はページ１指定.
@@ -71,13 +71,13 @@ public class PageIconContoroller : MonoBehaviour
 	{
 		// 中央がどのページか確認して、そのアイコンを明るく表示.
 		int page = 0;
-		foreach (GameObject obj in pageObjects)
+		foreach (GameObject pageObject in pageObjects)
 		{
-			if (obj == CenterOnChild.centeredObject)
+			if (pageObject == CenterOnChild.centeredObject)
 			{
 				// Page numbers come from object names and are 1-based; a name that gives no
 				// positive number leaves the dots as they are.
-				page = UnityUtility.ParseInt(obj.name);
+				page = UnityUtility.ParseInt(pageObject.name);
 				break;
 			}
 		}

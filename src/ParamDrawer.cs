@@ -130,7 +130,7 @@ public class ParamDrawer : MonoBehaviour
 	{
 		if (LevelLabel != null)
 		{
-			string limitText = string.Format(levelLabelFormat, param.Now);
+			string levelText = string.Format(levelLabelFormat, param.Now);
 			string beforeText = string.Format(levelLabelFormat, oldLevel);
 
 			Color color;
@@ -156,7 +156,7 @@ public class ParamDrawer : MonoBehaviour
 
 			if (oldLevel > 0 && param.Now > oldLevel && CutInFlag)
 			{
-				limitText = beforeText + "→" + limitText;
+				levelText = beforeText + "→" + levelText;
 				LevelLabel.color = AbstractRoot.DefaultTextColor;
 				LevelLabel.effectColor = Color.yellow;
 			}
@@ -168,11 +168,11 @@ public class ParamDrawer : MonoBehaviour
 
 			if (boostLevel !=0)
 			{
-				limitText += boostLevel > 0 ? "+" : "-";
-				limitText += Mathf.Abs(boostLevel);
+				levelText += boostLevel > 0 ? "+" : "-";
+				levelText += Mathf.Abs(boostLevel);
 			}
 
-			LevelLabel.text = limitText;
+			LevelLabel.text = levelText;
 
 			if (LevelHeaderLabel != null)
 			{

@@ -205,14 +205,14 @@ public class ParliamentaryPanel : AbstractPanel
 	public void MemberDetailsButtonClick()
 	{
 		List<HumanData> members = WorldData.Companys.Leaders.Members;
-		GameObject selectObj = UIButton.current.gameObject;
-		IdObject selectObj2 = selectObj.GetComponent<IdObject>();
+		GameObject buttonObject = UIButton.current.gameObject;
+		IdObject idObject = buttonObject.GetComponent<IdObject>();
 		// The index is checked against the current member list, because it may have changed since
 		// the slots were filled.
-		if (selectObj2 != null && 0 <= selectObj2.Id && selectObj2.Id < members.Count)
+		if (idObject != null && 0 <= idObject.Id && idObject.Id < members.Count)
 		{
 			playSE("se_ok");
-			Root.AddProfilePanel(members[selectObj2.Id], null);
+			Root.AddProfilePanel(members[idObject.Id], null);
 		}
 	}
 

@@ -102,8 +102,8 @@ public class QuestInfoDrawer : MonoBehaviour
 				{
 					// The second argument asks for the amount that would be granted, so the label
 					// shows the adjusted value and not the raw reward.
-					int rp = humanData.AddJobPoint(args.JobPoint, true);
-					ret.Add(string.Format(rewardFormat, SystemTextExt.GetText(SystemText.JobP), rp));
+					int jobPoint = humanData.AddJobPoint(args.JobPoint, true);
+					ret.Add(string.Format(rewardFormat, SystemTextExt.GetText(SystemText.JobP), jobPoint));
 				}
 				// 探索経験値
 				if (args.ExplorePoint > 0)
@@ -298,10 +298,10 @@ public class QuestInfoDrawer : MonoBehaviour
 		}
 		for (int i = 0; i < RewardObjects.Length; ++i)
 		{
-			GameObject obj = RewardObjects[i];
-			if (obj != null)
+			GameObject rewardObject = RewardObjects[i];
+			if (rewardObject != null)
 			{
-				obj.SetActive(texts.Count > i);
+				rewardObject.SetActive(texts.Count > i);
 			}
 		}
 

@@ -98,12 +98,12 @@ public class RegisterPanel : AbstractPanel {
 	private void updatePullDownValue() {
 		currentCategory = AreaData.HomeCategory.Unique;
 		if ( ( PullDown != null ) && ( PullDown.value != null ) ) {
-			string category = PullDown.value;
-			foreach ( AreaData.HomeCategory item in homeCategorys ) {
-				string itemName = AreaData.GetHomeCategoryLabel(item);
+			string selectedLabel = PullDown.value;
+			foreach ( AreaData.HomeCategory category in homeCategorys ) {
+				string itemName = AreaData.GetHomeCategoryLabel(category);
 				// Matching relies on the labels being distinct across categories.
-				if ( category.Equals(itemName) ) {
-					currentCategory = item;
+				if ( selectedLabel.Equals(itemName) ) {
+					currentCategory = category;
 					break;
 				}
 			}
@@ -201,12 +201,12 @@ public class RegisterPanel : AbstractPanel {
 			}
 			// A histogram of families by their number of children; only counts 0 to 6 are printed.
 			var techoCountDictionary = new Dictionary<int,int>();
-			foreach ( FamilyData d in WorldData.ListFamilys ) {
-				if ( d != null ) {
-					if ( techoCountDictionary.ContainsKey(d.CountChildren) ) {
-						techoCountDictionary[d.CountChildren] = techoCountDictionary[d.CountChildren] +1;
+			foreach ( FamilyData family in WorldData.ListFamilys ) {
+				if ( family != null ) {
+					if ( techoCountDictionary.ContainsKey(family.CountChildren) ) {
+						techoCountDictionary[family.CountChildren] = techoCountDictionary[family.CountChildren] +1;
 					} else {
-						techoCountDictionary[d.CountChildren] = 1;
+						techoCountDictionary[family.CountChildren] = 1;
 					}
 				}
 			}

@@ -529,10 +529,10 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 			}
 			if (WarningObjects != null)
 			{
-				foreach (var obj in WarningObjects)
+				foreach (var warningObject in WarningObjects)
 				{
-					if (obj != null)
-						obj.SetActive(!IsBuy);
+					if (warningObject != null)
+						warningObject.SetActive(!IsBuy);
 				}
 			}
 		}
@@ -553,9 +553,9 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 	{
 		if (mainAsset != null)
 		{
-			var t = mainAsset as Texture;
+			var texture = mainAsset as Texture;
 			// A load for a material the drawer no longer shows is dropped before it gets here.
-			Material1Icon.mainTexture = t;
+			Material1Icon.mainTexture = texture;
 		}
 	}
 	/// <summary>素材２アイコン読み込み完了イベント</summary>
@@ -564,8 +564,8 @@ public class ShopArticleInfoDrawer : ArticleInfoDrawer
 	{
 		if (mainAsset != null)
 		{
-			var t = mainAsset as Texture;
-			Material2Icon.mainTexture = t;
+			var texture = mainAsset as Texture;
+			Material2Icon.mainTexture = texture;
 		}
 	}
 }

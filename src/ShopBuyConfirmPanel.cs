@@ -82,9 +82,9 @@ public class ShopBuyConfirmPanel : AbstractPanel {
         }
 
         for (int i = 0; i < ModeOnlyObjects.Length; i++) {
-            var obj = ModeOnlyObjects[i];
-            if (obj != null) {
-                obj.SetActive( i == (int)mode );
+            var modeObject = ModeOnlyObjects[i];
+            if (modeObject != null) {
+                modeObject.SetActive( i == (int)mode );
             }
         }
 
@@ -167,9 +167,9 @@ public class ShopBuyConfirmPanel : AbstractPanel {
         playSE( "se_ok" );
     }
     /// <summary>入力完了</summary>
-    /// <param name="num">数値</param>	
-    private void inputFinished( int num ) {
-        infoDrawer.SetBuyCount( num );
+    /// <param name="count">数値</param>	
+    private void inputFinished( int count ) {
+        infoDrawer.SetBuyCount( count );
         updateButton();
     }
 
@@ -234,8 +234,8 @@ public class ShopBuyConfirmPanel : AbstractPanel {
             // closes it; normal shops close immediately.
             if (mode != Modes.NormalShop) {
                 // アラートを表示
-                string str = string.Format( SystemTextExt.GetText( SystemText.ShopBuyFinished ), infoDrawer.Name, buyNum );
-                Root.AddAlertPanel( AbstractRoot.AlertType.Normal, str, 
+                string message = string.Format( SystemTextExt.GetText( SystemText.ShopBuyFinished ), infoDrawer.Name, buyNum );
+                Root.AddAlertPanel( AbstractRoot.AlertType.Normal, message, 
 					new AlertPanel.ButtonParam( SystemTextExt.GetText( SystemText.Close ), gameObject, "CloseButtonClick", true, AtlasImage.button_foot_green ), (string)null, true );
 			} else {
 				WorldData.TutorialInfo.Panel(WorldData.PlayerData, TutorialData.ID.BuyItem, null, true);
@@ -247,15 +247,15 @@ public class ShopBuyConfirmPanel : AbstractPanel {
     }
 
     private void initializeTradeShop() {
-        int num = shop.MaterialNum_1;
-        int pcount = playerData.CountItem(shop.MaterialItemId_1);
+        int needCount = shop.MaterialNum_1;
+        int haveCount = playerData.CountItem(shop.MaterialItemId_1);
         // Shows the balance after one trade; it can be negative when the material is short.
-        int dif = pcount - num;
+        int afterCount = haveCount - needCount;
         if (TradeCurrencyBeforeCountLabel != null) {
-            TradeCurrencyBeforeCountLabel.text = pcount.ToString();
+            TradeCurrencyBeforeCountLabel.text = haveCount.ToString();
         }
         if (TradeCurrencyAfterCountLabel != null) {
-            TradeCurrencyAfterCountLabel.text = dif.ToString();
+            TradeCurrencyAfterCountLabel.text = afterCount.ToString();
         }
     }
 }

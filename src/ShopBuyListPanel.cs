@@ -53,9 +53,9 @@ public class ShopBuyListPanel : AbstractListPanel {
     /// <summary>セル作成</summary>
     /// <param name="master">マスタ</param>
     private void createCell( MasterShop master ) {
-        GameObject obj = createCell();
-        if (obj != null) {
-            var listCell = obj.GetComponentInChildren<ShopBuyListCell>();
+        GameObject cellObject = createCell();
+        if (cellObject != null) {
+            var listCell = cellObject.GetComponentInChildren<ShopBuyListCell>();
             if (listCell != null) {
                 listCell.Initialize( this, master );
             }

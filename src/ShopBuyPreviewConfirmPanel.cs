@@ -64,8 +64,8 @@ public class ShopBuyPreviewConfirmPanel : ShopBuyConfirmPanel {
         {
             // The sex toggle is offered only for non-baby human costumes. This relies on costume
             // resolving to non-null.
-            bool input = costume.IsHuman && !costume.IsBaby;
-            SexChangeButton.gameObject.SetActive(input);
+            bool canChangeSex = costume.IsHuman && !costume.IsBaby;
+            SexChangeButton.gameObject.SetActive(canChangeSex);
         }
         loadModel();
     }

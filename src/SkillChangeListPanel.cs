@@ -56,17 +56,17 @@ public class SkillChangeListPanel : AbstractListPanel
 
 		// A copy of User.Skill, so the RemoveAll and Sort below leave the user's own list
 		// untouched.
-		List <SkillData> cells = new List<SkillData>(User.Skill);
+		List <SkillData> skills = new List<SkillData>(User.Skill);
 
-		if (cells != null)
+		if (skills != null)
 		{
 			// Keeps skills of this panel's attribute plus skills with no attribute, which fit
 			// every weapon.
-			cells.RemoveAll(f => f.WeaponAttribute != attribute && f.WeaponAttribute != WeaponAttribute.None);
+			skills.RemoveAll(f => f.WeaponAttribute != attribute && f.WeaponAttribute != WeaponAttribute.None);
 
-			cells.Sort(pulldownSortFunc);   // ソート
+			skills.Sort(pulldownSortFunc);   // ソート
 
-			foreach (SkillData data in cells)
+			foreach (SkillData data in skills)
 			{
 				createCell(data);
 			}
@@ -246,12 +246,12 @@ public class SkillChangeListPanel : AbstractListPanel
 		
 		if (SortPullDown != null && SortPullDown.value != null)
 		{
-			string str = SortPullDown.value;
+			string selectedText = SortPullDown.value;
 			
 			// テキストから値を取得
 			foreach (SortPullDownCategory category in System.Enum.GetValues(typeof(SortPullDownCategory)))
 			{
-				if (str.Equals(getSortPullDownText(category)))
+				if (selectedText.Equals(getSortPullDownText(category)))
 				{
 					sortPullDownValue = category;
 					break;

@@ -200,21 +200,21 @@ public class SkillChangePanel : AbstractPanel
 	
 	private Vector3 getToPos(bool isCurrent)
 	{
-		Vector3 v = transform.localPosition;
+		Vector3 position = transform.localPosition;
 
 		if(isCurrent)
 		{
 			// An opened panel moves to the top slot position, that of Slash, whatever its own
 			// attribute.
-			v.y = SkillSetPanel.GetPosition(WeaponAttribute.Slash).y;
+			position.y = SkillSetPanel.GetPosition(WeaponAttribute.Slash).y;
 		}
 		else
 		{
 			// Other panels move below the screen edge: with a screen height of 1280 this is y =
 			// -960.
-			v.y = -(Root.ScreenHeight / 2 + 320);
+			position.y = -(Root.ScreenHeight / 2 + 320);
 		}
-		return v;
+		return position;
 	}
 
 	public void ListOpenAnimation(bool isCurrent)
