@@ -81,8 +81,8 @@ public class OfflineActionTimeDrawer : MonoBehaviour
 			double max = OfflineData.GetFinishMaxSex;
 			// The gauge fills with elapsed time; for example, with max 600 and 150 left it shows
 			// 450 out of 600.
-			double left = max - OfflineData.LeftFinishSec;
-			TimeGauge.SetValue((float)left, (float)max, false);
+			double elapsed = max - OfflineData.LeftFinishSec;
+			TimeGauge.SetValue((float)elapsed, (float)max, false);
 		}
 		else
 		{

@@ -12,23 +12,23 @@ public class QuestTalkPanel : AbstractPanel
         this.owner = owner;
         HumanData human = owner.GetHuman;
         StewardData steward = owner.GetSteward;
-        uint qID;
+        uint newQuestId;
         if (human != null)
         {
             System.Collections.Generic.List<uint> list = playerData.ScanNewQuest(human);
-            qID = list == null || list.Count == 0 ? 0U : list[0];
+            newQuestId = list == null || list.Count == 0 ? 0U : list[0];
             reportQuest = playerData.GetCurrentHumanQuest(human);
         }
         else
         {
-            qID = playerData.ScanNewStewardQuest(steward);
+            newQuestId = playerData.ScanNewStewardQuest(steward);
             reportQuest = steward.Company == StewardData.Group.Library ? playerData.GetCurrentLibraryQuest() : playerData.GetCurrentTavernQuest();
             if (reportQuest != null && !playerData.TestAchievementQuest(reportQuest.QuestId, true))
             {
                 reportQuest = null;
             }
         }
-        newQuest = qID == 0U ? null : Master.GetQuestRecord(qID);
+        newQuest = newQuestId == 0U ? null : Master.GetQuestRecord(newQuestId);
         string talk = reportQuest != null ? (human != null ? playerData.GetQuestTalk(human) : playerData.GetQuestTalk(steward))
             : newQuest != null ? (human != null ? playerData.GetQuestRequest(human) : playerData.GetQuestRequest(steward)) : null;
         MasterQuest shown = reportQuest ?? newQuest;
