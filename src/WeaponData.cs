@@ -221,7 +221,7 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// Looks up the master record lazily and caches it in a non-serialized field. Because this is a
 	/// struct, the cache fills only in the copy that read it. Returns null for weapon ID 0.
 	/// </summary>
-	private MasterWeapon weapon
+	private MasterWeapon master
 	{
 		get
 		{
@@ -242,72 +242,72 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// <summary>名前.</summary>
 	public string Name
 	{
-		get { return this.weapon == null ? null : this.weapon.Name; }
+		get { return this.master == null ? null : this.master.Name; }
 	}
 
 	/// <summary>ステータスタイプ.</summary>
 	public WeaponStance Stance
 	{
-		get { return this.weapon == null ? WeaponStance.None : this.weapon.Stance; }
+		get { return this.master == null ? WeaponStance.None : this.master.Stance; }
 	}
 
 	/// <summary>攻撃属性.</summary>
 	public WeaponAttribute Attribute
 	{
-		get { return this.weapon == null ? WeaponAttribute.None : this.weapon.Attribute; }
+		get { return this.master == null ? WeaponAttribute.None : this.master.Attribute; }
 	}
 
 	/// <summary>技属性.</summary>
 	public SkillAttribute SkillAttribute
 	{
-		get { return this.weapon == null ? global::SkillAttribute.None : this.weapon.SkillAttribute; }
+		get { return this.master == null ? global::SkillAttribute.None : this.master.SkillAttribute; }
 	}
 
 	/// <summary>レアリティ.</summary>
 	public int Rarity
 	{
-		get { return this.weapon == null ? 0 : this.weapon.Rarity; }
+		get { return this.master == null ? 0 : this.master.Rarity; }
 	}
 
 	/// <summary>レアリティが ☆3: ノーマル のカード.</summary>
 	public bool IsRarityNormal
 	{
-		get { return this.weapon == null ? false : this.weapon.IsRarityNormal; }
+		get { return this.master == null ? false : this.master.IsRarityNormal; }
 	}
 
 	/// <summary>レアリティが ☆4: ノーマルプラス のカード.</summary>
 	public bool IsRarityNormalPlus
 	{
-		get { return this.weapon == null ? false : this.weapon.IsRarityNormalPlus; }
+		get { return this.master == null ? false : this.master.IsRarityNormalPlus; }
 	}
 
 	/// <summary>レアリティが ☆5: レア のカード.</summary>
 	public bool IsRarityRare
 	{
-		get { return this.weapon == null ? false : this.weapon.IsRarityRare; }
+		get { return this.master == null ? false : this.master.IsRarityRare; }
 	}
 
 	/// <summary>レアリティが ☆6: レアプラス のカード.</summary>
 	public bool IsRarityRarePlus
 	{
-		get { return this.weapon == null ? false : this.weapon.IsRarityRarePlus; }
+		get { return this.master == null ? false : this.master.IsRarityRarePlus; }
 	}
 
 	/// <summary>レアリティが ☆7: レジェンド のカード.</summary>
 	public bool IsRarityLegend
 	{
-		get { return this.weapon == null ? false : this.weapon.IsRarityLegend; }
+		get { return this.master == null ? false : this.master.IsRarityLegend; }
 	}
 
 	/// <summary>レアリティが ☆8: レジェンドプラス のカード.</summary>
 	public bool IsRarityLegendPlus
 	{
-		get { return this.weapon == null ? false : this.weapon.IsRarityLegendPlus; }
+		get { return this.master == null ? false : this.master.IsRarityLegendPlus; }
 	}
 
 	public int GetLevel(int exp)
 	{
-		return this.weapon == null ? 0 : Master.GetLevelFromExp(this.weapon.ExpId, exp, this.LevelMax);
+		return this.master == null ? 0 : Master.GetLevelFromExp(this.master.ExpId, exp, this.LevelMax);
 	}
 	/// <summary>現在の武器レベル.</summary>
 	public int Level
@@ -318,13 +318,13 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// <summary>武器レベルの最大値.</summary>
 	public int LevelMax
 	{
-		get { return this.weapon == null ? 0 : this.weapon.LevelMax; }
+		get { return this.master == null ? 0 : this.master.LevelMax; }
 	}
 
 	/// <summary>武器経験値テーブルID.</summary>
 	public uint ExpId
 	{
-		get { return this.weapon == null ? 0 : this.weapon.ExpId; }
+		get { return this.master == null ? 0 : this.master.ExpId; }
 	}
 
 	/// <summary>
@@ -333,12 +333,12 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// </summary>
 	private static int getPowerFromLevel(int power, int risePower, int level)
 	{
-		int ret = (level <= 1) ? 0 : (level - 1) * risePower;
-		return power + ret;
+		int rise = (level <= 1) ? 0 : (level - 1) * risePower;
+		return power + rise;
 	}
 	public int GetPowerFromLevel(int level)
 	{
-		return this.weapon == null ? 0 : getPowerFromLevel(this.weapon.Power, this.weapon.RisePower, level);
+		return this.master == null ? 0 : getPowerFromLevel(this.master.Power, this.master.RisePower, level);
 	}
 
 	/// <summary>現在の武器攻撃力(戦闘力).</summary>
@@ -349,7 +349,7 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 
 	public int GetDefenseFromLevel(int level)
 	{
-		return this.weapon == null ? 0 : getPowerFromLevel(this.weapon.Defense, this.weapon.RiseDefense, level);
+		return this.master == null ? 0 : getPowerFromLevel(this.master.Defense, this.master.RiseDefense, level);
 	}
 	/// <summary>現在の武器防御力.</summary>
 	public int Defense
@@ -360,68 +360,68 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// <summary>武器の基礎CP値.</summary>
 	public int Cp
 	{
-		get { return this.weapon == null ? 0 : this.weapon.Cp; }
+		get { return this.master == null ? 0 : this.master.Cp; }
 	}
 
 	/// <summary>武器の命中値.</summary>
 	public int Hit
 	{
-		get { return this.weapon == null ? 0 : this.weapon.Hit; }
+		get { return this.master == null ? 0 : this.master.Hit; }
 	}
 
 	/// <summary>武器の回避値.</summary>
 	public int Dodge
 	{
-		get { return this.weapon == null ? 0 : this.weapon.Dodge; }
+		get { return this.master == null ? 0 : this.master.Dodge; }
 	}
 
 	/// <summary>武器の必殺値.</summary>
 	public int Critical
 	{
-		get { return this.weapon == null ? 0 : this.weapon.Critical; }
+		get { return this.master == null ? 0 : this.master.Critical; }
 	}
 
 	/// <summary>右手用武器モデル名.</summary>
 	public string RightModelName
 	{
-		get { return this.weapon == null ? null : this.weapon.RightModelName; }
+		get { return this.master == null ? null : this.master.RightModelName; }
 	}
 
 	/// <summary>左手用武器モデル名.</summary>
 	public string LeftModelName
 	{
-		get { return this.weapon == null ? null : this.weapon.LeftModelName; }
+		get { return this.master == null ? null : this.master.LeftModelName; }
 	}
 
 	/// <summary>アイコン名.</summary>
 	public string IconName
 	{
-		get { return this.weapon == null ? null : this.weapon.IconName; }
+		get { return this.master == null ? null : this.master.IconName; }
 	}
 
 	/// <summary>説明文.</summary>
 	public string Description
 	{
-		get { return this.weapon == null ? null : this.weapon.Description; }
+		get { return this.master == null ? null : this.master.Description; }
 	}
 
 	/// <summary>イベント時強さ補正倍率.</summary>
 	public float EventMag
 	{
-		get { return this.weapon == null ? default(float) : this.weapon.EventMag; }
+		get { return this.master == null ? default(float) : this.master.EventMag; }
 	}
 
 	/// <summary>現在の武器攻撃力(戦闘力).</summary>
 	public int EventPower
 	{
-		get { return this.weapon == null ? 0 : ((this.EventMag <= 0f) ? this.Power : (int)(this.Power * this.EventMag)); }
+		get { return this.master == null ? 0 : ((this.EventMag <= 0f) ? this.Power : (int)(this.Power * this.EventMag)); }
 	}
 
 	/// <summary>現在の武器防御力.</summary>
 	public int EventDefense
 	{
 		// A non-positive EventMag leaves defense unscaled, as it leaves EventPower.
-		get { return this.weapon == null ? 0 : ((this.EventMag <= 0f) ? this.Defense : (int)(this.Defense * this.EventMag)); }
+		get { return this.master == null ? 0 : ((this.EventMag <= 0f) ? this.Defense : (int)(this.Defense * this.EventMag)); }
 	}
 
 	/// <summary>右手用武器モデル名.</summary>
@@ -429,11 +429,11 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	{
 		get
 		{
-			if (this.weapon != null)
+			if (this.master != null)
 			{
-				string wpn = this.weapon.EventRightModelName;
+				string eventModelName = this.master.EventRightModelName;
 				// An empty event model name falls back to the normal model.
-				return string.IsNullOrEmpty(wpn) ? this.RightModelName : wpn;
+				return string.IsNullOrEmpty(eventModelName) ? this.RightModelName : eventModelName;
 			}
 			return null;
 		}
@@ -444,10 +444,10 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	{
 		get
 		{
-			if (this.weapon != null)
+			if (this.master != null)
 			{
-				string wpn = this.weapon.EventLeftModelName;
-				return string.IsNullOrEmpty(wpn) ? this.LeftModelName : wpn;
+				string eventModelName = this.master.EventLeftModelName;
+				return string.IsNullOrEmpty(eventModelName) ? this.LeftModelName : eventModelName;
 			}
 			return null;
 		}
@@ -456,13 +456,13 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// <summary>合成(分解)ポイント.</summary>
 	public uint Point
 	{
-		get { return this.weapon == null ? 0 : this.weapon.Point; }
+		get { return this.master == null ? 0 : this.master.Point; }
 	}
 
 	/// <summary>リサイクルクエストで使用可能な武器か.</summary>
 	public bool IsCanRecycle
 	{
-		get { return this.weapon == null ? false : this.weapon.IsCanRecycle; }
+		get { return this.master == null ? false : this.master.IsCanRecycle; }
 	}
 
 	/// <summary>武器の経験値を増やす.</summary>
@@ -482,7 +482,7 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// <summary>レベル内での現在経験値.</summary>
 	public int ExpNow
 	{
-		get { return this.weapon != null ? this.exp - Master.GetExpFromLevel(this.weapon.ExpId, this.Level) : 0; }
+		get { return this.master != null ? this.exp - Master.GetExpFromLevel(this.master.ExpId, this.Level) : 0; }
 	}
 
 	/// <summary>Nextまでの必要経験値.</summary>
@@ -490,9 +490,9 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	{
 		get
 		{
-			if (this.weapon != null)
+			if (this.master != null)
 			{
-				MasterExp rec = Master.GetExpRecord(this.weapon.ExpId, this.Level);
+				MasterExp rec = Master.GetExpRecord(this.master.ExpId, this.Level);
 				if (rec != null)
 				{
 					return rec.NextExp;
@@ -507,14 +507,14 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	{
 		get
 		{
-			if (this.weapon != null)
+			if (this.master != null)
 			{
 				int ret = 0;
 				// Sums NextExp over levels 1 through LevelMax, skipping missing records. Example:
 				// with LevelMax 3 and NextExp values 10, 20 and 0, the result is 30.
 				for (int level = 1; level <= this.LevelMax; ++level)
 				{
-					MasterExp rec = Master.GetExpRecord(this.weapon.ExpId, level);
+					MasterExp rec = Master.GetExpRecord(this.master.ExpId, level);
 					if (rec != null)
 					{
 						ret += rec.NextExp;
@@ -542,9 +542,9 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	/// <param name="isEquipped">true=装備中、false=外している.</param>
 	public void SetEquipped(bool isEquipped)
 	{
-		byte current = this.equipFlag;
+		byte oldFlag = this.equipFlag;
 		this.equipFlag = isEquipped ? (byte)1 : (byte)0;
-		if (current != this.equipFlag)
+		if (oldFlag != this.equipFlag)
 		{
 			this.changed = true;
 		}
@@ -565,8 +565,7 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 		// delete_flag is written only when set. Both readers treat a missing key as not deleted.
 		if (isDelete)
 		{
-			int delete = 1;
-			info.AddValue("delete_flag", delete, typeof(int));
+			info.AddValue("delete_flag", 1, typeof(int));
 		}
 	}
 
@@ -670,8 +669,7 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 		uint weaponId = SaveManager.ReadUInt();
 		int exp = SaveManager.ReadInt();
 		byte equipFlag = SaveManager.ReadByte();
-		WeaponData ret = new WeaponData(weaponId, exp, equipFlag);
-		return ret;
+		return new WeaponData(weaponId, exp, equipFlag);
 	}
 
 }
