@@ -141,11 +141,11 @@ public class ScheduleData
 				return (true);
 			}
 
-			string[] sp = fmt.Split(',');
+			string[] words = fmt.Split(',');
 			// A field holding one word returns the whole string, so only real lists recurse.
-			if (sp != null && 1 < sp.Length)
+			if (words != null && 1 < words.Length)
 			{
-				foreach (string word in sp)
+				foreach (string word in words)
 				{
 					if (IsMatch(word, value))
 					{
@@ -288,7 +288,7 @@ public class ScheduleData
 
 	public bool TestCalendarYear(int year)
 	{
-		if (IsMatch(CronIndex.Year, (int)year))
+		if (IsMatch(CronIndex.Year, year))
 		{
 			return (true);
 		}
@@ -297,7 +297,7 @@ public class ScheduleData
 
 	public bool TestCalendarDay(int day)
 	{
-		if (IsMatch(CronIndex.Day, (int)day + 1))
+		if (IsMatch(CronIndex.Day, day + 1))
 		{
 			return (true);
 		}
@@ -306,25 +306,21 @@ public class ScheduleData
 
 	public List<HumanData> TestEnvironment(int year, int day)
 	{
-		EventCheck ec = EventCheck.CheckEnvironment(this.GetLabel, year, day);
-		if (ec != null)
+		EventCheck check = EventCheck.CheckEnvironment(this.GetLabel, year, day);
+		if (check != null)
 		{
-			return (ec.ListHumans);
+			return (check.ListHumans);
 		}
 		return (null);
 	}
 
 	public GameDate.Hour GetHour()
 	{
-		string nh = this.schedule[(int)CronIndex.Hour];
-		GameDate.Hour hour = GameDate.String2Hour(nh);
-		return (hour);
+		return GameDate.String2Hour(this.schedule[(int)CronIndex.Hour]);
 	}
 
 	public GameDate.Koku GetKoku()
 	{
-		string nk = this.schedule[(int)CronIndex.Koku];
-		GameDate.Koku koku = GameDate.String2Koku(nk);
-		return (koku);
+		return GameDate.String2Koku(this.schedule[(int)CronIndex.Koku]);
 	}
 }

@@ -199,8 +199,7 @@ public class WeatherData
 
 	public static WeatherData Load5792()
 	{
-		WeatherData ret = new WeatherData(true);
-		return ret;
+		return new WeatherData(true);
 	}
 
 }
