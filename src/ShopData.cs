@@ -830,7 +830,7 @@ public class ShopData
 			// The multiplier applies before the count, and truncation happens per unit price; for
 			// example price 100, multiplier 0.5 and count 3 give 150.
 			float mag = price * man.SaleMagnitude;
-			return (UnityUtility.Range(1, 9999999, (int)(mag * (int)sel)));
+			return (UnityUtility.Range(1, 9999999, (int)(mag * sel)));
 		}
 		else
 		{
@@ -886,7 +886,7 @@ public class ShopData
 				}
 			}
 
-			if (where == 5 && man.IsAdult && man.IsSingle && !man.IsEngaged)
+			if (where == FlowerShopId && man.IsAdult && man.IsSingle && !man.IsEngaged)
 			{//花屋
 				List<MasterShop> choices = null;
 				//婚約指輪をおすすめする
