@@ -37,42 +37,42 @@ public static class ThinkNPC
 	/// </summary>
 	public static void EscapeNPC()
 	{
-		int framecount = WorldData.FrameCount;
-		int multi = oldMultiCount;
-		if (framecount < 10)
+		int frameCount = WorldData.FrameCount;
+		int multiCount = oldMultiCount;
+		if (frameCount < 10)
 		{
-			if (multi > 1)
+			if (multiCount > 1)
 			{
-				multi--;
+				multiCount--;
 			}
 		}
-		else if (framecount < 20)
+		else if (frameCount < 20)
 		{
-			if (multi > 2)
+			if (multiCount > 2)
 			{
-				multi--;
+				multiCount--;
 			}
 		}
-		else if (framecount < 30)
+		else if (frameCount < 30)
 		{
-			if (multi > 4)
+			if (multiCount > 4)
 			{
-				multi--;
+				multiCount--;
 			}
-			else if (multi < 4)
+			else if (multiCount < 4)
 			{
-				multi++;
+				multiCount++;
 			}
 		}
 		else
 		{
-			if (multi < 6)
+			if (multiCount < 6)
 			{
-				multi += 1;
+				multiCount += 1;
 			}
 		}
-		oldMultiCount = multi;
-		npcControl(multi);
+		oldMultiCount = multiCount;
+		npcControl(multiCount);
 	}
 
 	/// <summary>
@@ -88,25 +88,25 @@ public static class ThinkNPC
 		if (WorldData.IsSkipping)
 		{
 			List<AnimalData> list = WorldData.ListAnimals;
-			System.Predicate<AnimalData> item =
+			System.Predicate<AnimalData> isMovable =
 				delegate (AnimalData a)
 				{
 					return !a.IsPlayer && a.IsLiving && !a.IsEvent && a.IsActive;
 				};
-			List<AnimalData> list2 = list.FindAll(item);
-			if (list2 != null && list2.Count > 0)
+			List<AnimalData> movables = list.FindAll(isMovable);
+			if (movables != null && movables.Count > 0)
 			{
-				foreach (AnimalData human in list2)
+				foreach (AnimalData animal in movables)
 				{
-					if (human.IsHuman)
+					if (animal.IsHuman)
 					{
-						if (human.GetHuman.IsBaby || human.GetHuman.IsFetus)
+						if (animal.GetHuman.IsBaby || animal.GetHuman.IsFetus)
 						{
 							continue;
 						}
 					}
 					// Animals with no goal area are left where they are during a skip.
-					if (human.GoalArea.IsUnknown())
+					if (animal.GoalArea.IsUnknown())
 					{
 						continue;
 					}
@@ -114,52 +114,52 @@ public static class ThinkNPC
 					// An animal that already reached its goal wanders to a random adjoining
 					// non-dungeon area, except a person who is home at night. Non-human animals at
 					// their goal stay put.
-					if (human.NowArea.IsEqual(human.GoalArea))
+					if (animal.NowArea.IsEqual(animal.GoalArea))
 					{
-						HumanData parsonData = human.GetHuman;
-						if (parsonData != null)
+						HumanData person = animal.GetHuman;
+						if (person != null)
 						{
-							if (WorldData.SaveData.Today.IsNight && parsonData.IsArrivedHome)
+							if (WorldData.SaveData.Today.IsNight && person.IsArrivedHome)
 							{
 								//移動しない
 							}
 							else
 							{
-								AreaName[] adjArea = LinkAreaData.GetAdjoin(human.NowArea);
-								List<AreaName> adjList = new List<AreaName>();
-								foreach (AreaName name in adjArea)
+								AreaName[] adjoinAreas = LinkAreaData.GetAdjoin(animal.NowArea);
+								List<AreaName> openAreas = new List<AreaName>();
+								foreach (AreaName name in adjoinAreas)
 								{
 									if (AreaData.IsDungeon(name))
 									{
 										continue;
 									}
-									adjList.Add(name);
+									openAreas.Add(name);
 								}
-								if (adjList.Count > 0)
+								if (openAreas.Count > 0)
 								{
-									area = adjList[UnityUtility.RangeRandom(0, adjList.Count)];
+									area = openAreas[UnityUtility.RangeRandom(0, openAreas.Count)];
 								}
 							}
 						}
 					}
 					else
 					{
-						area = human.GoalArea;
+						area = animal.GoalArea;
 					}
 
 					// Any drawn or pending view is dropped before the area change so no stale view
 					// remains in the old area.
 					if (area != AreaName.unknown)
 					{
-						if (human.IsView)
+						if (animal.IsView)
 						{
-							WorldData.EraseAnimalView(human);
+							WorldData.EraseAnimalView(animal);
 						}
-						if (WorldData.IsDelayDrawing(human))
+						if (WorldData.IsDelayDrawing(animal))
 						{
-							WorldData.CancelWaitDraw(human);
+							WorldData.CancelWaitDraw(animal);
 						}
-						human.ChangeCurrentArea(area, true);
+						animal.ChangeCurrentArea(area, true);
 					}
 				}
 			}
@@ -177,7 +177,7 @@ public static class ThinkNPC
 			{
 				// Recorded before the update so the view can be erased if the update moves the
 				// animal out of the player's area.
-				bool hasCity = mob.NowArea == WorldData.PlayerData.NowArea;
+				bool wasInPlayerArea = mob.NowArea == WorldData.PlayerData.NowArea;
 				bool stopped;
 				if (mob.NowArea == WorldData.PlayerData.NowArea)
 				{
@@ -188,10 +188,10 @@ public static class ThinkNPC
 					}
 					else
 					{
-						List<AnimalData> mobls = WorldData.ListDelayViewMember;
+						List<AnimalData> waitingViews = WorldData.ListDelayViewMember;
 						// Members still waiting to be drawn are skipped unless they have been
 						// stuck short of their goal for at least 2 time units.
-						if (mobls != null && mobls.Count > 0 && mobls.FindIndex(d => d.AnimalId == mob.AnimalId) >= 0)
+						if (waitingViews != null && waitingViews.Count > 0 && waitingViews.FindIndex(d => d.AnimalId == mob.AnimalId) >= 0)
 						{
 							if (mob.GoalArea.IsEnable() && !mob.NowArea.IsEqual(mob.GoalArea) && mob.StoppedTime(WorldData.SaveData.Today) >= 2)
 							{
@@ -216,7 +216,7 @@ public static class ThinkNPC
 				if (mob.UpdateActionNPC(stopped))
 				{
 					mob.UpdateTimer(date);
-					if (hasCity)
+					if (wasInPlayerArea)
 					{
 						if (!mob.IsPlayer)
 						{
@@ -254,7 +254,7 @@ public static class ThinkNPC
 			GameDate date = WorldData.SaveData.Today;
 			foreach (AnimalData npc in list)
 			{
-				bool upd = false;
+				bool updated = false;
 				if (maxKoku > 0)
 				{
 					int koku = npc.StoppedTime(date);
@@ -266,7 +266,7 @@ public static class ThinkNPC
 					{
 						if (npc.UpdateActionNPC(false))
 						{
-							upd = true;
+							updated = true;
 						}
 					}
 				}
@@ -274,10 +274,10 @@ public static class ThinkNPC
 				{
 					if (npc.UpdateActionNPC(false))
 					{
-						upd = true;
+						updated = true;
 					}
 				}
-				if (upd)
+				if (updated)
 				{
 					npc.UpdateTimer(date);
 				}
@@ -304,10 +304,10 @@ public static class ThinkNPC
 				continue;
 			if (WorldData.IsSkipping || mob.StoppedTime(date) >= 1)
 			{
-				HumanData data = mob.GetHuman;
-				if (data != null)
+				HumanData human = mob.GetHuman;
+				if (human != null)
 				{
-					if (data.IsBaby)
+					if (human.IsBaby)
 					{
 						continue;
 					}
