@@ -183,9 +183,9 @@ public class ScheduleSystem : MonoBehaviour
 
 		foreach (string line in lines) {
 			if (0 < line.Length && line[0] != '#') {
-				string[] sarr = line.Split(' ');
-				if (sarr != null && sarr.Length == 7) {
-					listEvents.Add(new ScheduleData(sarr));
+				string[] fields = line.Split(' ');
+				if (fields != null && fields.Length == 7) {
+					listEvents.Add(new ScheduleData(fields));
 				}
 			}
 		}
@@ -238,7 +238,7 @@ public class ScheduleSystem : MonoBehaviour
 	/// </summary>
 	public bool DelayEventPC()
 	{
-		var rt = false;
+		var spawned = false;
 		if (cacheEventPC != null) {
 			HumanData protagonist = WorldData.PlayerData;
 			if (protagonist.NowArea.IsEqual(cacheEventPC.GetArea)) {
@@ -254,7 +254,7 @@ public class ScheduleSystem : MonoBehaviour
 								if (ac != null) {
 									except = false;
 									ac.MakeEvent(GetPrefabName(cacheEventPC.Label), null, null);
-									rt = true;
+									spawned = true;
 								}
 							}
 						} catch {
@@ -273,7 +273,7 @@ public class ScheduleSystem : MonoBehaviour
 				}
 			}
 		}
-		return rt;
+		return spawned;
 	}
 
 	public void CleanupCacheEventReserve()
@@ -327,8 +327,8 @@ public class ScheduleSystem : MonoBehaviour
 
 			if (cacheEventReserve == null) {
 				cacheEventReserve = new List<uint>();
-				foreach (var ls in listTodays) {
-					var reserve = ls.TestReserve();
+				foreach (var schedule in listTodays) {
+					var reserve = schedule.TestReserve();
 					if (reserve != EventLabel.Unknown) {
 						int year = WorldData.SaveData.Today.ValueYear;
 						int day = WorldData.SaveData.Today.ValueDay;
@@ -385,8 +385,8 @@ public class ScheduleSystem : MonoBehaviour
 				halfMadeSchedules.Add(new delayEventPC(evt, sd, ec));
 			} else if (IsEnableCancel(evt)) {
 				// Events flagged "cancel" show a telop when their conditions fail on the day.
-				string tlop = string.Format(SystemTextExt.GetText(SystemText.TelopCancelEvent), GetTitle(evt));
-				WorldData.TelopMessages.Append(tlop);
+				string telop = string.Format(SystemTextExt.GetText(SystemText.TelopCancelEvent), GetTitle(evt));
+				WorldData.TelopMessages.Append(telop);
 			}
 		}
 
@@ -615,9 +615,9 @@ public class ScheduleSystem : MonoBehaviour
 		if (dicEvents != null) {
 			var evt = name.ToString();
 			if (dicEvents.ContainsKey(evt)) {
-				Dictionary<string, object> dcStrings = (Dictionary<string, object>)dicEvents[evt];
-				if (dcStrings != null && dcStrings.ContainsKey(opt)) {
-					return (string)dcStrings[opt];
+				Dictionary<string, object> entries = (Dictionary<string, object>)dicEvents[evt];
+				if (entries != null && entries.ContainsKey(opt)) {
+					return (string)entries[opt];
 				}
 			}
 		}
@@ -631,11 +631,11 @@ public class ScheduleSystem : MonoBehaviour
 
 	public string GetTitle(EventLabel name)
 	{
-		var rt = getEventName(name, "title");
-		if (string.IsNullOrEmpty(rt)) {
-			rt = SystemTextExt.GetText(SystemText.Event);
+		var title = getEventName(name, "title");
+		if (string.IsNullOrEmpty(title)) {
+			title = SystemTextExt.GetText(SystemText.Event);
 		}
-		return rt;
+		return title;
 	}
 
 	/// <summary>
@@ -643,8 +643,8 @@ public class ScheduleSystem : MonoBehaviour
 	/// </summary>
 	public bool IsSpectator(EventLabel name)
 	{
-		var rt = getEventName(name, "spectator");
-		return string.IsNullOrEmpty(rt) || UnityUtility.ParseBool(rt);
+		var spectator = getEventName(name, "spectator");
+		return string.IsNullOrEmpty(spectator) || UnityUtility.ParseBool(spectator);
 	}
 
 	/// <summary>
@@ -784,8 +784,8 @@ public class ScheduleSystem : MonoBehaviour
 
 	private void silentEventCoronation()
 	{
-		HumanData kg = WorldData.SaveData.KingData.Data;
-		if (kg != null) {
+		HumanData king = WorldData.SaveData.KingData.Data;
+		if (king != null) {
 			WorldData.SaveData.KingData.CompleteCoronation();
 		}
 	}
@@ -813,9 +813,9 @@ public class ScheduleSystem : MonoBehaviour
 	{
 		ParliamentaryData.Resolution resolution = WorldData.SaveData.TestResolution();
 		if (resolution == ParliamentaryData.Resolution.KingResolution) {
-			HumanData kg = WorldData.SaveData.KingData.Data;
-			if (kg != null) {
-				WorldData.SaveData.KingSelectPolicy(kg);
+			HumanData king = WorldData.SaveData.KingData.Data;
+			if (king != null) {
+				WorldData.SaveData.KingSelectPolicy(king);
 			}
 		}
 		WorldData.SaveData.FinalizeDiscussion();
@@ -840,9 +840,9 @@ public class ScheduleSystem : MonoBehaviour
 				WorldData.SaveData.SelectPolicy(king);
 			}
 
-			HumanData hw = WorldData.SaveData.TestNewPresident;
-			if (hw != null) {
-				WorldData.Companys.Leaders.Leader = hw;
+			HumanData president = WorldData.SaveData.TestNewPresident;
+			if (president != null) {
+				WorldData.Companys.Leaders.Leader = president;
 			}
 		}
 	}
@@ -1223,11 +1223,11 @@ public class ScheduleSystem : MonoBehaviour
 	private EventFromTalk pickupTalkEvent(string eName)
 	{
 		if (listTalkEventArg != null) {
-			var n = listTalkEventArg.FindIndex((EventFromTalk e) => e.IsMatch(eName));
-			if (n >= 0) {
-				var ys = listTalkEventArg[n];
-				listTalkEventArg.RemoveAt(n);
-				return ys;
+			var index = listTalkEventArg.FindIndex((EventFromTalk e) => e.IsMatch(eName));
+			if (index >= 0) {
+				var found = listTalkEventArg[index];
+				listTalkEventArg.RemoveAt(index);
+				return found;
 			}
 		}
 		return null;
