@@ -503,9 +503,9 @@ public static partial class WorldData {
 		// モンスター保管場
 		if(SaveData.StockMonsters != null)
 		{
-			foreach(var man in SaveData.StockMonsters)
+			foreach(var monster in SaveData.StockMonsters)
 			{
-				list.Add(man);
+				list.Add(monster);
 			}
 		}
 
@@ -711,11 +711,11 @@ public static partial class WorldData {
 	/// </summary>
 	static bool saveProcDrop()
 	{
-		bool cl = !alreadySavedVersion;
-		if(DropData.IsChanged || cl)
+		bool saveAll = !alreadySavedVersion;
+		if(DropData.IsChanged || saveAll)
 		{
-			// cl is true when no version has been saved yet.
-			if(!DropData.Save(cl))
+			// saveAll is true when no version has been saved yet.
+			if(!DropData.Save(saveAll))
 			{
 				return false;
 			}
@@ -1057,11 +1057,11 @@ public static partial class WorldData {
 
     public static List<AnimalData>GetDungeonWaitFreeAnimals(AreaName area) {
     		
-		var wl = GetAreaAnimals(area);
+		var animals = GetAreaAnimals(area);
 
 		// FindAll never returns null, so the result is always a list, and it may be empty.
-		if(wl != null ) {
-			return wl.FindAll(f=> (!f.IsDungeon && !f.IsEnemyPvP));
+		if(animals != null ) {
+			return animals.FindAll(f=> (!f.IsDungeon && !f.IsEnemyPvP));
 		}
 
 		return null;
@@ -1160,8 +1160,8 @@ public static partial class WorldData {
 		}
 
 		// The hello state is cleaned even when the animal was not in the list.
-		var hum = man.GetHuman;
-		if(hum != null) { hum.CleanAutoHello(); }
+		var human = man.GetHuman;
+		if(human != null) { human.CleanAutoHello(); }
 	}
 
 	/// <summary>プロフィールを探す</summary>
@@ -1179,10 +1179,10 @@ public static partial class WorldData {
 	{
 		for (int i = 0; i < ListFamilys.Count; i++)
 		{
-			FamilyData wdata = ListFamilys[i];
-			if (wdata != null)
+			FamilyData family = ListFamilys[i];
+			if (family != null)
 			{
-				if (wdata.FamilyId == famId) return wdata;
+				if (family.FamilyId == famId) return family;
 			}
 		}
 		return null;
@@ -1192,8 +1192,8 @@ public static partial class WorldData {
     public static FamilyData ScanFamilyByHumanID(uint manId)
     {
 		// A family where the id is a parent wins over one where it is a child.
-		var fd = ListFamilys.Find(p=>p.IsParentZone(manId));
-		if(fd != null) { return fd; } // 親が見つかつた
+		var family = ListFamilys.Find(p=>p.IsParentZone(manId));
+		if(family != null) { return family; } // 親が見つかつた
 
 		return ListFamilys.Find(c=>c.IsChildZone(manId));
     }
@@ -1320,8 +1320,8 @@ public static partial class WorldData {
 		try {
 			// An order with no delegate throws, and the exception is swallowed, so the list comes
 			// back unsorted. The list is sorted in place and the same object is returned.
-			DelegateSort dic = dicSortDelegate[order];
-			list.Sort((x, y) => { return dic(x,y); } );
+			DelegateSort compare = dicSortDelegate[order];
+			list.Sort((x, y) => { return compare(x,y); } );
 		} catch(Exception) {
 		}
 		return list;
