@@ -392,11 +392,11 @@ public class QuestData {
 	
 					List<ItemData> lstItems = qNeed.Items;
 					if( lstItems != null && lstItems.Count > 0 ) {
-						foreach (ItemData id in lstItems) {
+						foreach (ItemData item in lstItems) {
 							// Need items with ID 0 or a count of zero or less are skipped. Reward
 							// items below are applied without that filter.
-							if( id.Id != 0U && id.Count > 0 ) {
-								man.AddItem(id.Id, -id.Count, false);
+							if( item.Id != 0U && item.Count > 0 ) {
+								man.AddItem(item.Id, -item.Count, false);
 							}
 						}
 					}
@@ -416,15 +416,15 @@ public class QuestData {
 	
 				//条件が達成されれば、報酬として働きが上がる
 				{
-					int pp;
-					if( (pp = qArg.Param3S(AnimalData.ParamCode.Agility)) > 0 ) {
-						man.AddParamExp(AnimalData.ParamCode.Agility, pp);
+					int exp;
+					if( (exp = qArg.Param3S(AnimalData.ParamCode.Agility)) > 0 ) {
+						man.AddParamExp(AnimalData.ParamCode.Agility, exp);
 					}
-					if( (pp = qArg.Param3S(AnimalData.ParamCode.Strength)) > 0 ) {
-						man.AddParamExp(AnimalData.ParamCode.Strength, pp);
+					if( (exp = qArg.Param3S(AnimalData.ParamCode.Strength)) > 0 ) {
+						man.AddParamExp(AnimalData.ParamCode.Strength, exp);
 					}
-					if( (pp = qArg.Param3S(AnimalData.ParamCode.Spirit)) > 0 ) {
-						man.AddParamExp(AnimalData.ParamCode.Spirit, pp);
+					if( (exp = qArg.Param3S(AnimalData.ParamCode.Spirit)) > 0 ) {
+						man.AddParamExp(AnimalData.ParamCode.Spirit, exp);
 					}
 
 					if (man.IsPlayer && qArg.CountryExp > 0)
@@ -446,12 +446,12 @@ public class QuestData {
 			{
 				List<ItemData> lstItems = qArg.Items;
 				if( lstItems != null && lstItems.Count > 0 ) {
-					foreach (ItemData id in lstItems) {
-						int num = id.Count;
+					foreach (ItemData item in lstItems) {
+						int count = item.Count;
 						if( reverse == true ) {
-							num = -num;
+							count = -count;
 						}
-						man.AddItem(id.Id, num, false);
+						man.AddItem(item.Id, count, false);
 					}
 				}
 	
@@ -1112,30 +1112,30 @@ public class QuestData {
 	/// <param name="index">Index.</param>
 	public MasterQuest GetCurrentLibrary(HumanData man, int index = 0) {
 		if( listCurrent != null ) {
-			List<Current> clib = listCurrent.FindAll( delegate(Current c) {
+			List<Current> quests = listCurrent.FindAll( delegate(Current c) {
 				return c.IsLibrary;
 			});
-			if( clib != null && clib.Count > 0 ) {
-				List<Current> cErr = new List<Current>();	//こなせない物
-				List<Current> cDly = new List<Current>();	//こなせる物
+			if( quests != null && quests.Count > 0 ) {
+				List<Current> unachievable = new List<Current>();	//こなせない物
+				List<Current> achievable = new List<Current>();	//こなせる物
 
-				foreach(Current c in clib) {
+				foreach(Current c in quests) {
 					// IsAchievement can remove expired quests from listCurrent. That is allowed
 					// here because the loop runs over the FindAll copy; a removed one is not offered.
 					if( IsAchievement(man, c.QuestID, true) ) {
-						cDly.Add(c);
+						achievable.Add(c);
 					}
 					else if( listCurrent.Contains(c) ) {
-						cErr.Add(c);
+						unachievable.Add(c);
 					}
 				}
-				if( cErr.Count > 0 ) {
+				if( unachievable.Count > 0 ) {
 					// Achievable quests come first and the rest follow, so index 0 is the best one
 					// to offer.
-					cDly.AddRange(cErr);
+					achievable.AddRange(unachievable);
 				}
-				if( index >= 0 && index < cDly.Count ) {
-					return cDly[index].GetMaster;
+				if( index >= 0 && index < achievable.Count ) {
+					return achievable[index].GetMaster;
 				}
 			}
 		}
@@ -1150,26 +1150,26 @@ public class QuestData {
 	/// <param name="index">Index.</param>
     public MasterQuest GetCurrentTavern(HumanData man, int index = 0) {
 		if( listCurrent != null ) {
-			List<Current> clib = listCurrent.FindAll( delegate(Current c) {
+			List<Current> quests = listCurrent.FindAll( delegate(Current c) {
 				return c.IsTavern;
 			});
-			if( clib != null && clib.Count > 0 ) {
-				List<Current> cErr = new List<Current>();	//こなせない物
-				List<Current> cDly = new List<Current>();	//こなせる物
+			if( quests != null && quests.Count > 0 ) {
+				List<Current> unachievable = new List<Current>();	//こなせない物
+				List<Current> achievable = new List<Current>();	//こなせる物
 
-				foreach(Current c in clib) {
+				foreach(Current c in quests) {
 					if( IsAchievement(man, c.QuestID, true) ) {
-						cDly.Add(c);
+						achievable.Add(c);
 					}
 					else if( listCurrent.Contains(c) ) {
-						cErr.Add(c);
+						unachievable.Add(c);
 					}
 				}
-				if( cErr.Count > 0 ) {
-					cDly.AddRange(cErr);
+				if( unachievable.Count > 0 ) {
+					achievable.AddRange(unachievable);
 				}
-				if( index >= 0 && index < cDly.Count ) {
-					return cDly[index].GetMaster;
+				if( index >= 0 && index < achievable.Count ) {
+					return achievable[index].GetMaster;
 				}
 			}
 		}
@@ -1185,23 +1185,23 @@ public class QuestData {
 	/// <param name="index">Index.</param>
 	public MasterQuest GetCurrentHuman(HumanData pc, HumanData own, int index = 0) {
 		if( pc != null && pc.IsPlayer == true && listCurrent != null && own != null ) {
-			List<Current> clib = listCurrent.FindAll( delegate(Current c) {
+			List<Current> quests = listCurrent.FindAll( delegate(Current c) {
 				return c.IsHuman;
 			});
-			if( clib != null && clib.Count > 0 ) {
-				List<Current> cDly = new List<Current>();	//こなせる物
+			if( quests != null && quests.Count > 0 ) {
+				List<Current> achievable = new List<Current>();	//こなせる物
 
-				foreach(Current c in clib) {
+				foreach(Current c in quests) {
 					if( IsAchievement(pc, c.QuestID, true) ) {
 						// Only achievable quests owned by this NPC are offered; unachievable ones
 						// are left out entirely, unlike the library and tavern lists.
 						if( c.Owner != null && c.Owner.AnimalId == own.AnimalId ) {
-							cDly.Add(c);
+							achievable.Add(c);
 						}
 					}
 				}
-				if( index >= 0 && index < cDly.Count ) {
-					return cDly[index].GetMaster;
+				if( index >= 0 && index < achievable.Count ) {
+					return achievable[index].GetMaster;
 				}
 			}
 		}
@@ -1367,18 +1367,18 @@ public class QuestData {
 	// 5.7.92
 	public static QuestData Load5792() {
 		QuestData qd = new QuestData();
-		int num = SaveManager.ReadInt();
+		int count = SaveManager.ReadInt();
 		// A saved count of 0 leaves the list null, the same state a new QuestData starts in.
-		if( num > 0 ) {
+		if( count > 0 ) {
 			qd.listCompleted = new List<Finished>();
-			for( int i = 0; i < num; i++ ) {
+			for( int i = 0; i < count; i++ ) {
 				qd.listCompleted.Add(Finished.Load5792());
 			}
 		}
-		num = SaveManager.ReadInt();
-		if( num > 0 ) {
+		count = SaveManager.ReadInt();
+		if( count > 0 ) {
 			qd.listCurrent = new List<Current>();
-			for( int i = 0; i < num; i++ ) {
+			for( int i = 0; i < count; i++ ) {
 				qd.listCurrent.Add(Current.Load5792());
 			}
 		}
@@ -1445,22 +1445,22 @@ public class QuestData {
 		// 構築
 		//==========================================================
 
-		public Current(MasterQuest mq, int d, AnimalData o) {
+		public Current(MasterQuest mq, int limitDays, AnimalData owner) {
 			masterQ = mq;
 			qID = mq.QuestId;
 			// With no day limit, unlimited is set and leftDay is pinned at 1, so DecLeft never
 			// brings it to 0.
-			if( d <= 0 ) {
+			if( limitDays <= 0 ) {
 				leftDay = 1;
 				unlimited = true;
 			}
 			else {
-				leftDay = d;
+				leftDay = limitDays;
 				unlimited = false;
 			}
 			isNew = true;
-			cacheOwner = o;
-			ownerId = (o == null) ? 0U : o.AnimalId;
+			cacheOwner = owner;
+			ownerId = (owner == null) ? 0U : owner.AnimalId;
 
 			begDate = GameSystem.Instance.GetNowDateTime;
 		}
@@ -1693,10 +1693,10 @@ public class QuestData {
 		public bool SetReaded() {
 			// Returns whether the quest was new before this call, so only the first call returns
 			// true.
-			bool ox = isNew;
+			bool wasNew = isNew;
 
 			isNew = false;
-			return ox;
+			return wasNew;
 		}
 
 		/// <summary>
@@ -2061,15 +2061,15 @@ public class QuestData {
 			//制限期間を試験
 			if( TestReal() ) {
 				if( preArg != null ) {
-					bool ip = false;
+					bool talk = false;
 					if( owner != null ) {
-						// ip is passed to TestNeed as its talk flag; in the code shown TestNeed
+						// talk is passed on to TestNeed; in the code shown TestNeed
 						// does not read it.
 						if( owner.IsSteward || owner.IsHuman ) {
-							ip = true;
+							talk = true;
 						}
 					}
-					return preArg.TestNeed(man, ip);
+					return preArg.TestNeed(man, talk);
 				}
 				else {
 					//引数条件が無ければPASS
@@ -2140,9 +2140,9 @@ public class QuestData {
 		/// Initializes a new instance of the <see cref="QuestData+QuestArg"/> class.
 		/// </summary>
 		/// <param name="arg">Argument.</param>
-		public QuestArg(List<MasterQuest.QuestPacket> arg, string str) {
+		public QuestArg(List<MasterQuest.QuestPacket> arg, string message) {
 			data = arg;
-			msg = str;
+			msg = message;
 			achievement = new List<AchievementData.Kind>();
 			// arg must not be null, because it is enumerated here. An empty achievement list
 			// becomes null so IsEnableAchievement stays cheap.
@@ -2349,8 +2349,8 @@ public class QuestData {
 
 				List<ItemData> lst = Items;
 				if( lst != null && lst.Count > 0 ) {
-					foreach(ItemData id in lst) {
-						if( man.CountItem(id.Id) < id.Count ) {
+					foreach(ItemData item in lst) {
+						if( man.CountItem(item.Id) < item.Count ) {
 							return false;
 						}
 					}
