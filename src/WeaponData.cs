@@ -137,28 +137,28 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	{
 		if (weapon.IsExist)
 		{
-			int ret = isEvent ? weapon.EventPower : weapon.Power;
+			int power = isEvent ? weapon.EventPower : weapon.Power;
 			if (enchant != null)
 			{
 				switch (weapon.Stance)
 				{
 					case WeaponStance.OneHand:
-						ret += (int)enchant.GetEffectValue(ItemType.SpecializeOneHand);
+						power += enchant.GetEffectValue(ItemType.SpecializeOneHand);
 						break;
 					case WeaponStance.TwoHand:
-						ret += (int)enchant.GetEffectValue(ItemType.SpecializeTwoHand);
+						power += enchant.GetEffectValue(ItemType.SpecializeTwoHand);
 						break;
 					case WeaponStance.DuelWield:
-						ret += (int)enchant.GetEffectValue(ItemType.SpecializeDuelWield);
+						power += enchant.GetEffectValue(ItemType.SpecializeDuelWield);
 						break;
 				}
 			}
 			// Enchant bonuses can be negative, so power is clamped at 0. Defense is not clamped.
-			if (ret < 0)
+			if (power < 0)
 			{
-				ret = 0;
+				power = 0;
 			}
-			return ret;
+			return power;
 		}
 		return 0;
 	}
@@ -167,12 +167,12 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 	{
 		if (weapon.IsExist)
 		{
-			int ret = isEvent ? weapon.EventDefense : weapon.Defense;
+			int defense = isEvent ? weapon.EventDefense : weapon.Defense;
 			if (enchant != null)
 			{
-				ret += (int)enchant.GetEffectValue(ItemType.Defense);
+				defense += enchant.GetEffectValue(ItemType.Defense);
 			}
-			return ret;
+			return defense;
 		}
 		return 0;
 	}
@@ -509,7 +509,7 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 		{
 			if (this.master != null)
 			{
-				int ret = 0;
+				int total = 0;
 				// Sums NextExp over levels 1 through LevelMax, skipping missing records. Example:
 				// with LevelMax 3 and NextExp values 10, 20 and 0, the result is 30.
 				for (int level = 1; level <= this.LevelMax; ++level)
@@ -517,10 +517,10 @@ public struct WeaponData : System.Runtime.Serialization.ISerializable
 					MasterExp rec = Master.GetExpRecord(this.master.ExpId, level);
 					if (rec != null)
 					{
-						ret += rec.NextExp;
+						total += rec.NextExp;
 					}
 				}
-				return ret;
+				return total;
 			}
 			return 0;
 		}
