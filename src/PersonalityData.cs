@@ -93,8 +93,8 @@ public partial class PersonalityData
 
 	public static PersonalityData Load5792()
 	{
-		int p = SaveManager.ReadByte();
-		int d = SaveManager.ReadByte();
-		return new PersonalityData(p, d, SaveManager.ReadByte());
+		int positive = SaveManager.ReadByte();
+		int diligence = SaveManager.ReadByte();
+		return new PersonalityData(positive, diligence, SaveManager.ReadByte());
 	}
 }

@@ -54,9 +54,9 @@ public partial class WeddingData
     {
         WeddingData d = new WeddingData();
         for (int i = 0, n = SaveManager.ReadInt(); i < n; i++) {
-            uint m = SaveManager.ReadUInt();
-            uint f = SaveManager.ReadUInt();
-            d.schedules.Add(new Info(m, f, SaveManager.ReadInt()));
+            uint maleId = SaveManager.ReadUInt();
+            uint femaleId = SaveManager.ReadUInt();
+            d.schedules.Add(new Info(maleId, femaleId, SaveManager.ReadInt()));
         }
         return d;
     }
