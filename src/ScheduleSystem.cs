@@ -137,14 +137,14 @@ public class ScheduleSystem : MonoBehaviour
 	public class EventFromTalk
 	{
 		private string evtName;
-		private AnimalData own1;
-		private AnimalData own2;
+		private AnimalData animal1;
+		private AnimalData animal2;
 
 		public EventFromTalk(string e, AnimalData a1, AnimalData a2)
 		{
 			evtName = e;
-			own1 = a1;
-			own2 = a2;
+			animal1 = a1;
+			animal2 = a2;
 		}
 
 		public bool IsMatch(string n)
@@ -153,8 +153,8 @@ public class ScheduleSystem : MonoBehaviour
 		}
 
 		public string EventName { get { return evtName; } }
-		public AnimalData Animal1 { get { return own1; } }
-		public AnimalData Animal2 { get { return own2; } }
+		public AnimalData Animal1 { get { return animal1; } }
+		public AnimalData Animal2 { get { return animal2; } }
 	}
 
 	public List<ScheduleData> ListEventsAll { get { return listEvents; } }

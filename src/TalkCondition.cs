@@ -8,7 +8,7 @@ public partial class TalkCondition
 	/// Width of each uint word in flagCall and flagResult, so one array element holds 32 function
 	/// flags.
 	/// </summary>
-	private const int bitFlag = 32;
+	private const int bitsPerWord = 32;
 	private uint[] flagCall;//一度呼び出した関数の履歴
 	/// <summary>
 	/// Read only where the matching bit in flagCall is set.
