@@ -78,7 +78,7 @@ public class OfflineActionTimeDrawer : MonoBehaviour
 		if (OfflineData.IsCheckEnable && OfflineData.IsOfflineActive)
 		{
 			TimeGauge.gameObject.SetActive(true);
-			double max = OfflineData.GetFinishMaxSex;
+			double max = OfflineData.GetFinishMaxSec;
 			// The gauge fills with elapsed time; for example, with max 600 and 150 left it shows
 			// 450 out of 600.
 			double elapsed = max - OfflineData.LeftFinishSec;

@@ -58,7 +58,7 @@ public partial class OfflineData
 	/// <summary>
 	/// 実行中の旅の全体秒数
 	/// </summary>
-	public static double GetFinishMaxSex
+	public static double GetFinishMaxSec
 	{
 		get { return IsOfflineActive ? (ParseDate(MasterRow.Str(active, "end_date")) - ParseDate(MasterRow.Str(active, "start_date"))).TotalSeconds : 0; }
 	}

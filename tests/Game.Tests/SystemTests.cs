@@ -82,7 +82,7 @@ public class SystemTests : ServerTests
         Frames();
         Assert.True(drawer.TimeGauge.gameObject.activeSelf);
         Assert.InRange(OfflineData.LeftFinishSec, 3500, 3600);
-        Assert.Equal(3600, OfflineData.GetFinishMaxSex);
+        Assert.Equal(3600, OfflineData.GetFinishMaxSec);
 
         // From the main panel: the running trip's time; unpaid it cannot end, 6 gems end it into the gift box
         var early = new BonusRequest(BonusRequest.GiftMode.OfflineFinal, null, null);
