@@ -20,10 +20,10 @@ public class ChargesShopListCell : AbstractListCell
 	{
 		this.parentPanel = parentPanel;
 		this.shop = shop;
-		ShopArticleInfoDrawer component = base.GetComponent<ShopArticleInfoDrawer>();
-		if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+		ShopArticleInfoDrawer drawer = base.GetComponent<ShopArticleInfoDrawer>();
+		if (drawer != null)
 		{
-			component.Initialize(shop);
+			drawer.Initialize(shop);
 		}
 	}
 

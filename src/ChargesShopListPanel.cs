@@ -31,7 +31,7 @@ public class ChargesShopListPanel : AbstractListPanel
 		// Starts on tab 1 without refresh because cells are built right after.
 		this.changeTab(1, false);
 		this.createCellList();
-		if ((UnityEngine.Object)this.GemCountLabel != (UnityEngine.Object)null)
+		if (this.GemCountLabel != null)
 		{
 			this.GemCountLabel.Initialize(SystemTextExt.GetText(SystemText.HaveGemFormat), gemCountChanged);
 		}
@@ -47,12 +47,12 @@ public class ChargesShopListPanel : AbstractListPanel
 		List<MasterShop> listShop = new List<MasterShop>(this.shopData.ListShop);
 		if (listShop != null)
 		{
-			foreach (MasterShop item in listShop)
+			foreach (MasterShop shop in listShop)
 			{
 				// Tab 2 shows every article; tab 1 shows only articles tagged tab 1.
-				if (item.Tab == this.currentTab || this.currentTab == 2)
+				if (shop.Tab == this.currentTab || this.currentTab == 2)
 				{
-					this.createCell(item);
+					this.createCell(shop);
 				}
 			}
 		}
@@ -61,13 +61,13 @@ public class ChargesShopListPanel : AbstractListPanel
 
 	private void createCell(MasterShop shop)
 	{
-		GameObject gameObject = this.createCell();
-		if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+		GameObject cellObject = this.createCell();
+		if (cellObject != null)
 		{
-			ChargesShopListCell component = gameObject.GetComponent<ChargesShopListCell>();
-			if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+			ChargesShopListCell cell = cellObject.GetComponent<ChargesShopListCell>();
+			if (cell != null)
 			{
-				component.Initialize(this, shop);
+				cell.Initialize(this, shop);
 			}
 		}
 	}
@@ -100,7 +100,7 @@ public class ChargesShopListPanel : AbstractListPanel
 	public void SelectCell(ChargesShopListCell cell)
 	{
 		// Only one confirm dialog at a time; the close callback clears the reference.
-		if ((UnityEngine.Object)this.confirmPanel == (UnityEngine.Object)null)
+		if (this.confirmPanel == null)
 		{
 			this.confirmPanel = Root.AddShopBuyConfirmPanel(cell.Shop, confirmPanelClosed);
 		}

@@ -45,36 +45,36 @@ public class DropItemBuyPanel : AbstractPanel
 		this.buyDelegate = func;
 		this.price = this.getPrice(info);
 		base.GetComponent<ItemInfoDrawer>().Initialize(info.Item);
-		if ((UnityEngine.Object)this.PriceLabel != (UnityEngine.Object)null)
+		if (this.PriceLabel != null)
 		{
 			this.PriceLabel.text = string.Format(SystemTextExt.GetText(SystemText.MoneyFormat), this.price);
 		}
-		string text = null;
+		string warning = null;
 		// Stack limit is checked before money, so that warning wins when both apply; any
 		// warning disables Buy.
 		if (this.playerData.IsLimitStackItem(info.ItemId, 1))
 		{
-			text = SystemTextExt.GetText(SystemText.WarningItemLimit);
+			warning = SystemTextExt.GetText(SystemText.WarningItemLimit);
 		}
 		else if (this.playerData.Money < this.price)
 		{
-			text = SystemTextExt.GetText(SystemText.WarningMoneyShortage);
+			warning = SystemTextExt.GetText(SystemText.WarningMoneyShortage);
 		}
 		else
 		{
-			text = null;
+			warning = null;
 		}
-		if ((UnityEngine.Object)this.WarningLabel != (UnityEngine.Object)null)
+		if (this.WarningLabel != null)
 		{
-			this.WarningLabel.text = text;
+			this.WarningLabel.text = warning;
 		}
-		if ((UnityEngine.Object)this.CountLabel != (UnityEngine.Object)null)
+		if (this.CountLabel != null)
 		{
 			this.CountLabel.text = string.Format(SystemTextExt.GetText(SystemText.AmountFormat), 1);
 		}
-		if ((UnityEngine.Object)this.BuyButton != (UnityEngine.Object)null)
+		if (this.BuyButton != null)
 		{
-			NGUIUtility.UIButtonSetEnabled(this.BuyButton, text == null);
+			NGUIUtility.UIButtonSetEnabled(this.BuyButton, warning == null);
 		}
 	}
 

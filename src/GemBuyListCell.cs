@@ -17,11 +17,11 @@ public class GemBuyListCell : AbstractListCell
 	{
 		this.parentPanel = parentPanel;
 		this.virtualGem = vGem;
-		if ((UnityEngine.Object)this.NameLabel != (UnityEngine.Object)null)
+		if (this.NameLabel != null)
 		{
 			this.NameLabel.text = string.Format("{0}", vGem.Name);
 		}
-		if ((UnityEngine.Object)this.PriceLabel != (UnityEngine.Object)null)
+		if (this.PriceLabel != null)
 		{
 			// The price string itself is used as a format with no arguments, so braces in it would
 			// throw.

@@ -15,7 +15,7 @@ public class GemBuyListPanel : AbstractListPanel
 		this.addCommonParts(SystemTextExt.GetText(SystemText.BuyGem));
 		base.initialize();
 		this.createCellList();
-		if ((UnityEngine.Object)this.GemCountLabel != (UnityEngine.Object)null)
+		if (this.GemCountLabel != null)
 		{
 			this.GemCountLabel.Initialize(SystemTextExt.GetText(SystemText.HaveGemFormat), gemCountChanged);
 		}
@@ -23,15 +23,15 @@ public class GemBuyListPanel : AbstractListPanel
 
 	protected override void createCellList()
 	{
-		foreach (Unity5Purchase.GemPack listGem in Unity5Purchase.ListGems)
+		foreach (Unity5Purchase.GemPack gem in Unity5Purchase.ListGems)
 		{
-			GameObject gameObject = this.createCell();
-			if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+			GameObject cellObject = this.createCell();
+			if (cellObject != null)
 			{
-				GemBuyListCell component = gameObject.GetComponent<GemBuyListCell>();
-				if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+				GemBuyListCell cell = cellObject.GetComponent<GemBuyListCell>();
+				if (cell != null)
 				{
-					component.Initialize(this, listGem);
+					cell.Initialize(this, gem);
 				}
 			}
 		}

@@ -21,15 +21,15 @@ public class GunnerRankingCell : MonoBehaviour
 		{
 			this.parentPanel = parentPanel;
 			this.data = data;
-			if ((UnityEngine.Object)this.RankLabel != (UnityEngine.Object)null)
+			if (this.RankLabel != null)
 			{
 				this.RankLabel.text = string.Format(SystemTextExt.GetText(SystemText.RankFormat), rank);
 			}
-			if ((UnityEngine.Object)this.NameLabel != (UnityEngine.Object)null)
+			if (this.NameLabel != null)
 			{
 				this.NameLabel.text = data.AutoNameLong;
 			}
-			if ((UnityEngine.Object)this.PointLabel != (UnityEngine.Object)null)
+			if (this.PointLabel != null)
 			{
 				// Shows the local explore point, the same value the panel uses for tie ranking.
 				this.PointLabel.text = string.Format(SystemTextExt.GetText(SystemText.PointFormat), data.ExplorePointLocal);

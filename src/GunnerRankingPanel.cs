@@ -24,12 +24,12 @@ public class GunnerRankingPanel : AbstractListPanel
 	public void Initialize(Mode mode)
 	{
 		WorldData.PauseAllAnimals(WorldData.PauseMode.Ranking);
-		string text = null;
-		List<HumanData> list = null;
+		string title = null;
+		List<HumanData> members = null;
 		if (mode == Mode.Explore)
 		{
-			list = WorldData.Companys.Gunners.CurrentMembers;
-			text = SystemTextExt.GetText(SystemText.GunnerExploreRanking);
+			members = WorldData.Companys.Gunners.CurrentMembers;
+			title = SystemTextExt.GetText(SystemText.GunnerExploreRanking);
 		}
 		else
 		{
@@ -37,25 +37,25 @@ public class GunnerRankingPanel : AbstractListPanel
 			{
 				return;
 			}
-			list = WorldData.Companys.Gunners.GetCandidateList;
-			text = SystemTextExt.GetText(SystemText.GunnerApplicantRanking);
+			members = WorldData.Companys.Gunners.GetCandidateList;
+			title = SystemTextExt.GetText(SystemText.GunnerApplicantRanking);
 		}
-		if (list != null)
+		if (members != null)
 		{
 			// Sorted descending by yearly explore point; rank ties below compare the local explore
 			// point.
-			this.humans = WorldData.SortHuman(WorldData.SortType.ExplorePointYearDescendingOrder, list);
+			this.humans = WorldData.SortHuman(WorldData.SortType.ExplorePointYearDescendingOrder, members);
 		}
 		else
 		{
 			this.humans = null;
 		}
-		if ((UnityEngine.Object)this.HelpButton != (UnityEngine.Object)null)
+		if (this.HelpButton != null)
 		{
 			// Help is offered only in the Applicant ranking.
 			this.HelpButton.gameObject.SetActive(mode == Mode.Applicant);
 		}
-		this.addCommonParts(text);
+		this.addCommonParts(title);
 		this.setNoCellLabelText(SystemTextExt.GetText(SystemText.RankingNoCell));
 		base.initialize();
 		this.createCellList();
@@ -65,30 +65,30 @@ public class GunnerRankingPanel : AbstractListPanel
 	{
 		if (this.humans != null && this.humans.Count > 0)
 		{
-			int num = 1;
-			int num2 = 0;
-			while (num2 < this.humans.Count)
+			int rank = 1;
+			int index = 0;
+			while (index < this.humans.Count)
 			{
-				HumanData humanData = this.humans[num2];
-				GameObject gameObject = this.createCell();
-				if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+				HumanData human = this.humans[index];
+				GameObject cellObject = this.createCell();
+				if (cellObject != null)
 				{
-					int explorePointLocal = humanData.ExplorePointLocal;
+					int explorePointLocal = human.ExplorePointLocal;
 					// Competition ranking: a cell keeps the previous rank on equal points and
 					// jumps to its position plus one when lower, e.g. points 50, 50, 30 give ranks
 					// 1, 1, 3.
-					int num3 = (num2 > 0) ? this.humans[num2 - 1].ExplorePointLocal : 0;
-					if (explorePointLocal < num3)
+					int previousPoint = (index > 0) ? this.humans[index - 1].ExplorePointLocal : 0;
+					if (explorePointLocal < previousPoint)
 					{
-						num = num2 + 1;
+						rank = index + 1;
 					}
-					GunnerRankingCell component = gameObject.GetComponent<GunnerRankingCell>();
-					if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+					GunnerRankingCell cell = cellObject.GetComponent<GunnerRankingCell>();
+					if (cell != null)
 					{
-						component.Initialize(this, humanData, num);
+						cell.Initialize(this, human, rank);
 					}
 				}
-				num2++;
+				index++;
 			}
 		}
 		this.updateNoCellLabel();
