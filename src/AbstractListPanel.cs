@@ -66,7 +66,7 @@ public partial class AbstractListPanel : AbstractPanel
             cellTypeName = getCellTypeName();
         }
         GameObject template = Resources.Load<GameObject>("Cell/" + cellTypeName);
-        GameObject obj = (GameObject)Instantiate(template, Grid != null ? Grid.transform : transform);
+        GameObject obj = Instantiate(template, Grid != null ? Grid.transform : transform);
         obj.name = cellTypeName + cells.Count;
         AbstractListCell cell = obj.GetComponent<AbstractListCell>();
         if (cell != null)

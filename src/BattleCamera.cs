@@ -156,7 +156,7 @@ public class BattleCamera : MonoBehaviour
 			position += Vector3.forward * targetPositionCorrect.z;
 			position += Vector3.right   * targetPositionCorrect.x;
 			position += Vector3.up      * targetPositionCorrect.y;
-			float degree = (float)angle * Mathf.Deg2Rad;
+			float degree = angle * Mathf.Deg2Rad;
 			Vector3 pos = new Vector3(position.x + Mathf.Cos(degree) * radius, position.y, position.z + Mathf.Sin(degree) * radius);
 			transform.position = pos + cameraPositionCorrect;
 			transform.LookAt(position);

@@ -528,7 +528,7 @@ public class BattlePanel : AbstractPanel
             {
                 // The annihilation item's EffectValue encodes which battle kind it works in,
                 // matching the target constants.
-                return f.Type == ItemType.Annihilation && (int)f.EffectValue == target;
+                return f.Type == ItemType.Annihilation && f.EffectValue == target;
             });
         }
     }
@@ -924,7 +924,7 @@ public class BattlePanel : AbstractPanel
     {
         if (StatusCellsParent != null && StatusCellTemplate != null)
         {
-            GameObject cell = (GameObject)Instantiate(StatusCellTemplate);
+            GameObject cell = Instantiate(StatusCellTemplate);
             if (cell != null)
             {
                 cell.transform.parent = StatusCellsParent.transform;

@@ -387,9 +387,9 @@ public class CharacterSlotProfilePanel : AbstractPanel {
     private void selectedHairColor(ItemData item) {
         // One dye is used up only when it is a real dye and its colour differs from the current
         // one; picking the current colour does nothing and only shows the model again.
-        if (item.IsExist && item.IsDye && this.slotPC.Appearance.CustomHairColor != (int)item.EffectValue) {
+        if (item.IsExist && item.IsDye && this.slotPC.Appearance.CustomHairColor != item.EffectValue) {
             this.playerData.AddItem(item.Id, -1);
-            WorldData.SaveData.SetSlotHairColor(this.slotNo, (int)item.EffectValue);
+            WorldData.SaveData.SetSlotHairColor(this.slotNo, item.EffectValue);
             // The slot is saved before the reload, so the redraw reads the new hair colour.
             WorldData.SavePC(false, true);
             this.reloadModel();

@@ -20,9 +20,9 @@ public class GuideListPanel : AbstractListPanel
 
 		if (books != null)
 		{
-			// Sorts Master.GuideBook itself in place. The uint difference is cast to int, which
-			// gives the right order only while the ids are close together.
-			books.Sort((x, y) => (int)(x.Id - y.Id));
+			// Sorts Master.GuideBook itself in place. The id difference gives the right order
+			// only while the ids are close together.
+			books.Sort((x, y) => x.Id - y.Id);
 
 			foreach (MasterGuideBook gb in books)
 			{

@@ -511,6 +511,6 @@ public class ItemFusionListPanel : AbstractListPanel
             break;
         }
         // 価格が同じ場合はID順
-        return (int)(a.Id - b.Id);
+        return a.Id - b.Id;
     }
 }
