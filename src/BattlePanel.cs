@@ -539,10 +539,10 @@ public class BattlePanel : AbstractPanel
         {
             // Shop ids follow the same precedence as annihilationItem so the shop offered matches
             // the item needed.
-            return battleData.IsMatch ? 122u
-                 : battleData.IsBoss  ? 121u
-                 : (battleData.IsMonster || battleData.IsMofu) ? 111u
-                 : battleData.IsPvp ? 120u
+            return battleData.IsMatch ? ShopData.AnnihilationMatchChargesShopId
+                 : battleData.IsBoss  ? ShopData.AnnihilationBossChargesShopId
+                 : (battleData.IsMonster || battleData.IsMofu) ? ShopData.AnnihilationMonsterChargesShopId
+                 : battleData.IsPvp ? ShopData.AnnihilationPvPChargesShopId
                  : 0u;
         }
     }
@@ -967,7 +967,7 @@ public class BattlePanel : AbstractPanel
                     item.Reset();
                 }
             }
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < BattleMember.ComboMax; ++i)
             {
                 var comboBonusLabel = ComboBonusLabels.Length <= i ? null : ComboBonusLabels[i];
                 if (comboBonusLabel != null)

@@ -36,7 +36,7 @@ public class ChargesShopListPanel : AbstractListPanel
 			this.GemCountLabel.Initialize(SystemTextExt.GetText(SystemText.HaveGemFormat), gemCountChanged);
 		}
 		// The guide opens only for shop 100 once quest 99 is completed.
-		if (this.playerData.IsCompletedQuest(99u) && shop.ShopId == 100)
+		if (this.playerData.IsCompletedQuest(99u) && shop.ShopId == ShopData.DefaultChargesShopId)
 		{
 			Root.AddShopGuidePanel(MasterLocalNotice.CategoryType.ShopCharges);
 		}

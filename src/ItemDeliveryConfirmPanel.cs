@@ -80,7 +80,7 @@ public class ItemDeliveryConfirmPanel : AbstractPanel
         }
         // For Amber the current balance is the count of one item kept by id. Otherwise it is the
         // local job points.
-        int nowPoint = isAmber ? playerData.CountItem(3200) : playerData.JobPointLocal;
+        int nowPoint = isAmber ? playerData.CountItem(AreaRoot.AmberItemId) : playerData.JobPointLocal;
 
         if (NumLabel != null)
         {

@@ -68,7 +68,7 @@ public class ItemDeliveryListPanel : ItemPageListPanel
             ItemData item = selectCell.Item;
             float magnitude = playerData.JobPointMagnitude;
             int selectMax;
-            int nowPoint = pointType == ItemPointType.Amber ? playerData.CountItem(3200) : playerData.JobPointLocal;
+            int nowPoint = pointType == ItemPointType.Amber ? playerData.CountItem(AreaRoot.AmberItemId) : playerData.JobPointLocal;
             // The room left under the 99999 cap. With 99000 points already, that is 999.
             int point = UnityUtility.Range(0, 99999, 99999 - nowPoint);
             if (point > 0)
