@@ -49,10 +49,10 @@ public partial class AbstractListPanel : AbstractPanel
         }
         foreach (MethodInfo method in GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
         {
-            ParameterInfo[] ps = method.GetParameters();
-            if (method.Name == "SelectCell" && ps.Length == 1 && typeof(AbstractListCell).IsAssignableFrom(ps[0].ParameterType))
+            ParameterInfo[] parameters = method.GetParameters();
+            if (method.Name == "SelectCell" && parameters.Length == 1 && typeof(AbstractListCell).IsAssignableFrom(parameters[0].ParameterType))
             {
-                return ps[0].ParameterType.Name;
+                return parameters[0].ParameterType.Name;
             }
         }
         return typeof(AbstractListCell).Name;
@@ -66,15 +66,15 @@ public partial class AbstractListPanel : AbstractPanel
             cellTypeName = getCellTypeName();
         }
         GameObject template = Resources.Load<GameObject>("Cell/" + cellTypeName);
-        GameObject obj = Instantiate(template, Grid != null ? Grid.transform : transform);
-        obj.name = cellTypeName + cells.Count;
-        AbstractListCell cell = obj.GetComponent<AbstractListCell>();
+        GameObject cellObject = Instantiate(template, Grid != null ? Grid.transform : transform);
+        cellObject.name = cellTypeName + cells.Count;
+        AbstractListCell cell = cellObject.GetComponent<AbstractListCell>();
         if (cell != null)
         {
             cell.AddButtons();
         }
-        cells.Add(obj);
-        return obj;
+        cells.Add(cellObject);
+        return cellObject;
     }
 
     public GameObject getCell(int index)

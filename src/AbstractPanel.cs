@@ -125,19 +125,19 @@ public partial class AbstractPanel : AbstractWidget
     /// <summary>マスク: 触ると action を呼ぶ</summary>
     public void addMaskCollider(Color color, Action action)
     {
-        GameObject obj = AddChild(transform, "MaskCollider");
-        maskSprite = obj.GetComponent<UISprite>();
+        GameObject maskObject = AddChild(transform, "MaskCollider");
+        maskSprite = maskObject.GetComponent<UISprite>();
         if (maskSprite == null)
         {
-            maskSprite = obj.AddComponent<UISprite>();
+            maskSprite = maskObject.AddComponent<UISprite>();
         }
         maskSprite.spriteName = "mask";
         maskSprite.color = color;
         maskAction = action;
-        UIButton button = obj.GetComponent<UIButton>();
+        UIButton button = maskObject.GetComponent<UIButton>();
         if (button == null)
         {
-            button = obj.AddComponent<UIButton>();
+            button = maskObject.AddComponent<UIButton>();
             EventDelegate.Add(button.onClick, new EventDelegate(this, "maskColliderClick"));
         }
     }
@@ -234,13 +234,13 @@ public partial class AbstractPanel : AbstractWidget
     /// <summary>閉じる: closeDelegate を呼んで破棄</summary>
     public virtual void Close()
     {
-        CloseDelegate d = closeDelegate;
+        CloseDelegate closed = closeDelegate;
         closeDelegate = null;
         gameObject.SetActive(false);
         Destroy(gameObject);
-        if (d != null)
+        if (closed != null)
         {
-            d();
+            closed();
         }
     }
 

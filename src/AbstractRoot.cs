@@ -30,18 +30,18 @@ public partial class AbstractRoot : MonoBehaviour
     /// <summary>true の間はロード中パネルを次のフレームで自動で閉じる</summary>
     public bool AutoNowLoading = true;
 
-    private static AbstractRoot current;
+    private static AbstractRoot instance;
     private Camera mainCamera;
     private NowLoadingPanel nowLoadingPanel;
     private SlideInEffectPanel effectPanel;
 
     public static AbstractRoot Find()
     {
-        if (current == null)
+        if (instance == null)
         {
-            current = (AbstractRoot)UnityEngine.Object.FindObjectOfType(typeof(AbstractRoot));
+            instance = (AbstractRoot)UnityEngine.Object.FindObjectOfType(typeof(AbstractRoot));
         }
-        return current;
+        return instance;
     }
 
     public Camera MainCamera
@@ -50,8 +50,8 @@ public partial class AbstractRoot : MonoBehaviour
         {
             if (mainCamera == null)
             {
-                GameObject obj = GameObject.FindGameObjectWithTag("MainCamera");
-                mainCamera = obj == null ? null : obj.GetComponent<Camera>();
+                GameObject cameraObject = GameObject.FindGameObjectWithTag("MainCamera");
+                mainCamera = cameraObject == null ? null : cameraObject.GetComponent<Camera>();
             }
             return mainCamera;
         }
@@ -61,8 +61,8 @@ public partial class AbstractRoot : MonoBehaviour
     /// <summary>ワールド座標をルート（UI）の座標に</summary>
     public Vector3 WorldToRootPosition(Vector3 position, Camera camera)
     {
-        Vector3 v = camera.WorldToViewportPoint(position);
-        return new Vector3((v.x - 0.5f) * ScreenWidth, (v.y - 0.5f) * ScreenHeight, 0f);
+        Vector3 viewport = camera.WorldToViewportPoint(position);
+        return new Vector3((viewport.x - 0.5f) * ScreenWidth, (viewport.y - 0.5f) * ScreenHeight, 0f);
     }
 
     private void LateUpdate()
@@ -78,9 +78,9 @@ public partial class AbstractRoot : MonoBehaviour
     public T AddPanel<T>() where T : AbstractPanel
     {
         GameObject prefab = Resources.Load<GameObject>("Panel/" + typeof(T).Name);
-        GameObject obj = Instantiate(prefab, transform);
-        obj.name = typeof(T).Name;
-        return obj.GetComponent<T>();
+        GameObject panelObject = Instantiate(prefab, transform);
+        panelObject.name = typeof(T).Name;
+        return panelObject.GetComponent<T>();
     }
 
     public AlertPanel AddAlertPanel(AlertType type, string message, AlertPanel.ButtonParam[] buttons, string title = null, bool isPlaySE = false)
@@ -166,10 +166,10 @@ public partial class AbstractRoot : MonoBehaviour
 
     public GameObject AddDamageCell(Transform target, int value, Transform parent, AtlasImage criticalMark, AtlasImage missMark, int delayFrame, AtlasImage damageMark)
     {
-        GameObject obj = Instantiate(Resources.Load<GameObject>("Cell/DamageCell"), parent);
-        obj.name = "DamageCell";
-        obj.GetComponent<DamageCell>().Initialize(this, target, value, criticalMark, missMark, delayFrame, damageMark);
-        return obj;
+        GameObject cellObject = Instantiate(Resources.Load<GameObject>("Cell/DamageCell"), parent);
+        cellObject.name = "DamageCell";
+        cellObject.GetComponent<DamageCell>().Initialize(this, target, value, criticalMark, missMark, delayFrame, damageMark);
+        return cellObject;
     }
 
     public void AddEnchantChangeListPanel(HumanData target, int slotNo, Action finished)

@@ -79,16 +79,16 @@ public partial class AbstractWidget : MonoBehaviour
     /// <summary>ボタンを作る（同名の子があればそれを使う）</summary>
     public static UIButton AddButton(Transform parent, string objectName, string text, MonoBehaviour target, string methodName)
     {
-        GameObject obj = AddChild(parent, objectName);
-        UIButton button = obj.GetComponent<UIButton>();
+        GameObject buttonObject = AddChild(parent, objectName);
+        UIButton button = buttonObject.GetComponent<UIButton>();
         if (button == null)
         {
-            button = obj.AddComponent<UIButton>();
+            button = buttonObject.AddComponent<UIButton>();
         }
-        UILabel label = obj.GetComponentInChildren<UILabel>();
+        UILabel label = buttonObject.GetComponentInChildren<UILabel>();
         if (label == null)
         {
-            label = obj.AddComponent<UILabel>();
+            label = buttonObject.AddComponent<UILabel>();
         }
         if (string.IsNullOrEmpty(label.text))
         {
@@ -109,9 +109,9 @@ public partial class AbstractWidget : MonoBehaviour
         {
             return child.gameObject;
         }
-        GameObject obj = new GameObject(objectName);
-        obj.transform.parent = parent;
-        return obj;
+        GameObject childObject = new GameObject(objectName);
+        childObject.transform.parent = parent;
+        return childObject;
     }
 
     /// <summary>子を外してから壊す（壊れるのはフレームの終わりなので、それまでに同名の子を AddChild しても拾わない）</summary>
@@ -124,11 +124,11 @@ public partial class AbstractWidget : MonoBehaviour
     /// <summary>ラベルを作る（同名の子があればそれを使う）</summary>
     public static UILabel AddLabel(Transform parent, string objectName, string text)
     {
-        GameObject obj = AddChild(parent, objectName);
-        UILabel label = obj.GetComponent<UILabel>();
+        GameObject labelObject = AddChild(parent, objectName);
+        UILabel label = labelObject.GetComponent<UILabel>();
         if (label == null)
         {
-            label = obj.AddComponent<UILabel>();
+            label = labelObject.AddComponent<UILabel>();
         }
         label.text = text;
         return label;

@@ -167,19 +167,19 @@ public class CharacterSlotProfilePanel : AbstractPanel {
 
         // Exactly one of the three object groups stays active, chosen by mode; null entries in the
         // arrays are skipped.
-        foreach (GameObject obj in this.NormalObjects) {
-            if (obj != null) {
-                obj.SetActive(this.isNormal);
+        foreach (GameObject modeObject in this.NormalObjects) {
+            if (modeObject != null) {
+                modeObject.SetActive(this.isNormal);
             }
         }
-        foreach (GameObject obj in this.CustomizeObjects) {
-            if (obj != null) {
-                obj.SetActive(this.isCustomize);
+        foreach (GameObject modeObject in this.CustomizeObjects) {
+            if (modeObject != null) {
+                modeObject.SetActive(this.isCustomize);
             }
         }
-        foreach (GameObject obj in this.LimitedEventObjects) {
-            if (obj != null) {
-                obj.SetActive(this.isLimitedEvent);
+        foreach (GameObject modeObject in this.LimitedEventObjects) {
+            if (modeObject != null) {
+                modeObject.SetActive(this.isLimitedEvent);
             }
         }
         if (this.DecisionButton != null) {
@@ -255,7 +255,7 @@ public class CharacterSlotProfilePanel : AbstractPanel {
     /// <summary>
     /// モデルロード完了時に呼ばれる処理.
     /// </summary>
-    private void modelLoaded(AnimalModelDrawer amd) {
+    private void modelLoaded(AnimalModelDrawer drawer) {
         // Loading hides the model and shows a loading panel, and both are undone here once the
         // load completes.
         this.setEnabledModel(true);
@@ -322,8 +322,8 @@ public class CharacterSlotProfilePanel : AbstractPanel {
 
         // Takes the first personality item in the master table; no check is made here that one
         // exists.
-        MasterItem item = Master.Item.Find(delegate (MasterItem f) {
-            return f.Type == ItemType.Personality;
+        MasterItem item = Master.Item.Find(delegate (MasterItem record) {
+            return record.Type == ItemType.Personality;
         });
         Root.AddPersonalityChangePanel(item, this.playerData, this.slotNo, this.personalityChangeFinished);
     }
@@ -601,19 +601,19 @@ public class CharacterSlotProfilePanel : AbstractPanel {
     /// <summary>
     /// 選択したアクセサリー.
     /// </summary>
-    /// <param name="aType">A type.</param>
+    /// <param name="type">A type.</param>
     /// <param name="item">Item.</param>
-    private void selectedAccessory(AccessoryType aType, ItemData item) {
+    private void selectedAccessory(AccessoryType type, ItemData item) {
         // Works like selectedCostume, but only the accessory layer is redrawn, and the model is
         // enabled here in every case.
-        if (this.slotPC.Accessory.GetCurrentEquip(aType) != item.Id) {
+        if (this.slotPC.Accessory.GetCurrentEquip(type) != item.Id) {
             if (item.IsExist) {
                 if (this.playerData.IsHaveItem(item.Id)) {
                     this.playerData.AddItem(item.Id, -1);
-                    WorldData.SaveData.SetSlotAccessory(this.slotNo, aType, item.Id);
+                    WorldData.SaveData.SetSlotAccessory(this.slotNo, type, item.Id);
                 }
             } else {
-                WorldData.SaveData.SetSlotAccessory(this.slotNo, aType, 0);
+                WorldData.SaveData.SetSlotAccessory(this.slotNo, type, 0);
             }
             WorldData.SavePC(false, true);
             this.reloadAccessoryModel();
@@ -679,8 +679,8 @@ public class CharacterSlotProfilePanel : AbstractPanel {
             // Looks the weapon up in the user's list by ID. A copy is equipped, so the slot never
             // holds the user's own instance, and any previous weapon is removed first.
             WeaponData userWeapon = (User.Weapon == null) ? WeaponData.None : User.Weapon.Find(
-                delegate(WeaponData f) {
-                    return f.WeaponId == weaponId;
+                delegate(WeaponData candidate) {
+                    return candidate.WeaponId == weaponId;
                 }
             );
             // The info is refreshed even when no weapon matched, so the view always shows the

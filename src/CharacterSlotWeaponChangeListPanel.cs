@@ -30,15 +30,15 @@ public class CharacterSlotWeaponChangeListPanel : WeaponChangeListPanel {
         List<WeaponData> weaponList = base.getWeaponList();
         if (weaponList != null) {
             // 今のプレイヤーの武器は表示させない
-            weaponList.RemoveAll(delegate (WeaponData f) {
-                return f.WeaponId == playerData.WeaponId;
+            weaponList.RemoveAll(delegate (WeaponData weapon) {
+                return weapon.WeaponId == playerData.WeaponId;
             });
             // 他のキャラスロットNPCの武器は表示しない
             for (int i = 1; i <= WorldData.SaveData.LimitSlot; i++) {
-                HumanData hd = WorldData.SaveData.GetSlotWrapHuman(i);
-                if (hd != null && !hd.IsPlayer) {
-                    weaponList.RemoveAll(delegate (WeaponData f) {
-                        return f.WeaponId == hd.WeaponId;
+                HumanData slotHuman = WorldData.SaveData.GetSlotWrapHuman(i);
+                if (slotHuman != null && !slotHuman.IsPlayer) {
+                    weaponList.RemoveAll(delegate (WeaponData weapon) {
+                        return weapon.WeaponId == slotHuman.WeaponId;
                     });
                 }
             }

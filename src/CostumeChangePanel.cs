@@ -59,8 +59,8 @@ public class CostumeChangePanel : CostumeListPanel {
         // decision is made.
         this.accessory = new AccessoryData(target.Accessory);
 
-        List<ItemData> itemList = this.playerData.FindBagItemList(delegate (ItemData f) {
-            return (f.IsCostume || f.IsAccessory) && this.IsCanEquip(f);
+        List<ItemData> itemList = this.playerData.FindBagItemList(delegate (ItemData item) {
+            return (item.IsCostume || item.IsAccessory) && this.IsCanEquip(item);
         });
 
         // 現在身につけている装備は絶対必要.
@@ -135,9 +135,9 @@ public class CostumeChangePanel : CostumeListPanel {
                         this.reloadModel();
                     }
                 } else if (item.IsAccessory) {
-                    AccessoryType aType = item.GetAccessoryType();
-                    if (item.Id != this.accessory.GetCurrentEquip(aType)) {
-                        this.accessory.SetEquip(aType, item.Id);
+                    AccessoryType accessoryType = item.GetAccessoryType();
+                    if (item.Id != this.accessory.GetCurrentEquip(accessoryType)) {
+                        this.accessory.SetEquip(accessoryType, item.Id);
                         this.reloadAccessory();
                     }
                 }
@@ -214,10 +214,10 @@ public class CostumeChangePanel : CostumeListPanel {
         if (this.target.CurrentCostumeItemId != this.costumeItemId) {
             // The costume is checked before anything is applied. On an error nothing is changed,
             // not even the accessories, and the alert's close handler enables the model again.
-            string msg = this.target.CheckCostumeError(this.costumeItemId);
-            if(msg != null){
+            string error = this.target.CheckCostumeError(this.costumeItemId);
+            if(error != null){
                 // visibleをいじらないと描画が変わらない。
-                Root.AddAlertPanel(AbstractRoot.AlertType.Normal, msg, new AlertPanel.ButtonParam(SystemTextExt.GetText(SystemText.Back), this.gameObject, "alertCloseButtonClick"), null);
+                Root.AddAlertPanel(AbstractRoot.AlertType.Normal, error, new AlertPanel.ButtonParam(SystemTextExt.GetText(SystemText.Back), this.gameObject, "alertCloseButtonClick"), null);
                 this.setEnabledModel(false);
                 return;
             }
@@ -280,9 +280,9 @@ public class CostumeChangePanel : CostumeListPanel {
     /// <summary>
     /// モデルロード完了時に呼ばれる処理.
     /// </summary>
-    private void modelLoaded(AnimalModelDrawer amd) {
-        if(amd != null) {
-            amd.PlayGachaPoseMotion();
+    private void modelLoaded(AnimalModelDrawer drawer) {
+        if(drawer != null) {
+            drawer.PlayGachaPoseMotion();
         }
     }
 

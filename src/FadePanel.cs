@@ -9,11 +9,11 @@ public partial class FadePanel : AbstractPanel
 
     public void Initialize(Color color)
     {
-        GameObject obj = AddChild(transform, "FadeSprite");
-        sprite = obj.GetComponent<UISprite>();
+        GameObject spriteObject = AddChild(transform, "FadeSprite");
+        sprite = spriteObject.GetComponent<UISprite>();
         if (sprite == null)
         {
-            sprite = obj.AddComponent<UISprite>();
+            sprite = spriteObject.AddComponent<UISprite>();
         }
         sprite.color = color;
         sprite.alpha = 0f;

@@ -71,9 +71,9 @@ public partial class HumanListPanel : AbstractListPanel
 
     public GameObject createCell(HumanData human)
     {
-        GameObject obj = createCell();
-        obj.GetComponent<HumanListCell>().Initialize(this, human);
-        return obj;
+        GameObject cellObject = createCell();
+        cellObject.GetComponent<HumanListCell>().Initialize(this, human);
+        return cellObject;
     }
 
     public virtual void OnValueChangeTypePullDown()

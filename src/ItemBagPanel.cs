@@ -40,15 +40,15 @@ public class HandItemDrawer : AbstractWidget
             PutButton.isEnabled = isEnablePutButton;
         }
 
-        ItemData it = playerData.HandItem;
+        ItemData hand = playerData.HandItem;
         // Both id and count are compared, so using up one of a stack still refreshes the drawer.
-        if (item.Id != it.Id || item.Count != it.Count)
+        if (item.Id != hand.Id || item.Count != hand.Count)
         {
             Reflesh();
         }
 
         // Slides the drawer away once the hand is empty, for example after the last unit was used.
-        if (isShow && !it.IsExist)
+        if (isShow && !hand.IsExist)
         {
             Hide();
         }
@@ -60,10 +60,10 @@ public class HandItemDrawer : AbstractWidget
     public void Show()
     {
         Reflesh();
-        TweenPosition tp = GetComponent<TweenPosition>();
-        if (tp != null)
+        TweenPosition tween = GetComponent<TweenPosition>();
+        if (tween != null)
         {
-            tp.PlayForward();
+            tween.PlayForward();
             // isShow only changes when a TweenPosition is present, so without one Show and Hide
             // leave the state untouched.
             isShow = true;
@@ -72,10 +72,10 @@ public class HandItemDrawer : AbstractWidget
 
     public void Hide()
     {
-        TweenPosition tp = GetComponent<TweenPosition>();
-        if (tp != null)
+        TweenPosition tween = GetComponent<TweenPosition>();
+        if (tween != null)
         {
-            tp.PlayReverse();
+            tween.PlayReverse();
             isShow = false;
         }
     }
@@ -153,22 +153,22 @@ public class HandItemDrawer : AbstractWidget
         {
             playSE("se_ok");
 
-            ItemData it = playerData.HandItem;
-            if (it.Type == ItemType.Barber)
+            ItemData hand = playerData.HandItem;
+            if (hand.Type == ItemType.Barber)
             {
                 // These three branches open a change panel and keep its reference in showPanel,
                 // which makes IsShowPanel true while it is open.
                 showPanel = Root.AddHairChangePanel(playerData, playerData, 0, null);
             }
-            else if (it.Id == 2501u)
+            else if (hand.Id == 2501u)
             {
                 showPanel = Root.AddFaceChangePanel(playerData, playerData, 0, null);
             }
-            else if (it.Type == ItemType.Personality)
+            else if (hand.Type == ItemType.Personality)
             {
-                showPanel = Root.AddPersonalityChangePanel(it.Item, playerData, 0, null);
+                showPanel = Root.AddPersonalityChangePanel(hand.Item, playerData, 0, null);
             }
-            else if (it.IsLunch)
+            else if (hand.IsLunch)
             {
                 playerData.HumanObject.StartEatLunchAction();
             }
@@ -178,18 +178,18 @@ public class HandItemDrawer : AbstractWidget
                 AbstractRoot.AlertType alertType = AbstractRoot.AlertType.Normal;
                 // Only costumes and fatigue-recovery items have pre-use checks here. Any non-null
                 // error text shows an alert instead of using the item.
-                if (it.Type == ItemType.Costume)
+                if (hand.Type == ItemType.Costume)
                 {
-                    errorText = playerData.CheckCostumeError(it.Id);
+                    errorText = playerData.CheckCostumeError(hand.Id);
                 }
-                else if (it.Type == ItemType.FatigueRecovery && !playerData.IsFatigue80Per)
+                else if (hand.Type == ItemType.FatigueRecovery && !playerData.IsFatigue80Per)
                 {
                     errorText = SystemText.ItemCanNotUse.GetText();
                     alertType = AbstractRoot.AlertType.Small;
                 }
                 if (errorText == null)
                 {
-                    playerData.UseItem(it.Item);
+                    playerData.UseItem(hand.Item);
                 }
                 else
                 {
@@ -268,16 +268,16 @@ public class ItemBagListCell : ItemListCell
 
     public void Reflesh()
     {
-        ItemData it = playerData.HandItem;
+        ItemData hand = playerData.HandItem;
         if (haveCursor != null)
         {
             // A dedicated cursor object is preferred. Without one, the whole button is tinted red
             // for the held item and white otherwise.
-            haveCursor.SetActive(it.IsExist && it.Id == Item.Id);
+            haveCursor.SetActive(hand.IsExist && hand.Id == Item.Id);
         }
         else
         {
-            Color color = it.IsExist && it.Id == Item.Id ? Color.red : Color.white;
+            Color color = hand.IsExist && hand.Id == Item.Id ? Color.red : Color.white;
             NGUIUtility.UIButtonChangeColor(gameObject, color, false);
         }
     }
@@ -412,9 +412,9 @@ public class ItemBagPanel : ItemPageListPanel
         }
 
         // Every cell refreshes, because the previously held cell must lose its mark as well.
-        foreach (GameObject obj in cellList)
+        foreach (GameObject cellObject in cellList)
         {
-            obj.GetComponent<ItemBagListCell>().Reflesh();
+            cellObject.GetComponent<ItemBagListCell>().Reflesh();
         }
     }
 
@@ -515,10 +515,10 @@ public class ItemBagPanel : ItemPageListPanel
             {
                 // For accessories, EffectValue holds the accessory record id. Removal is by that
                 // record's type, and nothing happens if the record is missing.
-                MasterAccessory am = Master.GetAccessoryRecord((uint)item.EffectValue);
-                if (am != null)
+                MasterAccessory accessory = Master.GetAccessoryRecord((uint)item.EffectValue);
+                if (accessory != null)
                 {
-                    playerData.RemoveAccessory(am.Type);
+                    playerData.RemoveAccessory(accessory.Type);
                 }
             }
             else if (item.Type == ItemType.FishingBait)

@@ -31,15 +31,15 @@ public class ItemDictionaryPanel : AbstractListPanel
             // None means no filter. Any other type keeps only entries whose master item has that
             // dictionary type.
             list = sortType == DictionaryType.None ? list : list.FindAll(it => it.MasterItem.DictType == sortType);
-            foreach (UserDict ur in list)
+            foreach (UserDict dict in list)
             {
-                GameObject obj = createCell();
-                if (obj != null)
+                GameObject cellObject = createCell();
+                if (cellObject != null)
                 {
-                    ItemDictonaryCell cell = obj.GetComponent<ItemDictonaryCell>();
+                    ItemDictonaryCell cell = cellObject.GetComponent<ItemDictonaryCell>();
                     if (cell != null)
                     {
-                        cell.Initialize(this, ur);
+                        cell.Initialize(this, dict);
                     }
                 }
             }
@@ -65,9 +65,9 @@ public class ItemDictionaryPanel : AbstractListPanel
         if (TypePullDown != null)
         {
             TypePullDown.Clear();
-            foreach (DictionaryType at in Enum.GetValues(typeof(DictionaryType)))
+            foreach (DictionaryType type in Enum.GetValues(typeof(DictionaryType)))
             {
-                string text = at == DictionaryType.None ? SystemText.All.GetText() : at.GetText();
+                string text = type == DictionaryType.None ? SystemText.All.GetText() : type.GetText();
                 TypePullDown.AddItem(text);
             }
             // Selecting the first entry, which is "All", triggers the value-change callback. That
@@ -84,13 +84,13 @@ public class ItemDictionaryPanel : AbstractListPanel
         if (TypePullDown != null && TypePullDown.value != null)
         {
             string value = TypePullDown.value;
-            foreach (DictionaryType at in Enum.GetValues(typeof(DictionaryType)))
+            foreach (DictionaryType type in Enum.GetValues(typeof(DictionaryType)))
             {
                 // The label is matched back to its type by its display text, so each type needs a
                 // distinct label.
-                if (value.Equals(at.GetText()))
+                if (value.Equals(type.GetText()))
                 {
-                    typePullDownValue = at;
+                    typePullDownValue = type;
                     break;
                 }
             }
