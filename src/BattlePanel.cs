@@ -107,10 +107,10 @@ public class BattlePanel : AbstractPanel
             // the turn; callers treat null as "no one to act".
             if (currentAttackerIndex < attackers.Count)
             {
-                var obj = attackers[currentAttackerIndex];
-                if (obj != null && obj.IsAlive)
+                var attacker = attackers[currentAttackerIndex];
+                if (attacker != null && attacker.IsAlive)
                 {
-                    return obj;
+                    return attacker;
                 }
             }
             return null;
@@ -218,11 +218,11 @@ public class BattlePanel : AbstractPanel
         {
             AutoBattleButton.SetActive(this.battleData.IsPlayerBattle);
         }
-        foreach(var item in ComboSkillButtons)
+        foreach(var button in ComboSkillButtons)
         {
-            if(item != null)
+            if(button != null)
             {
-                item.Initialize(this);
+                button.Initialize(this);
             }
         }
         if(TurnObject != null)
@@ -474,11 +474,11 @@ public class BattlePanel : AbstractPanel
     private void createGauge()
     {
         bool showAllyStatus = battleData.IsPlayerBattle;
-        foreach (BattleStatusDrawer item in AllyStatusDrawers)
+        foreach (BattleStatusDrawer drawer in AllyStatusDrawers)
         {
-            if(item != null)
+            if(drawer != null)
             {
-                item.gameObject.SetActive(false);
+                drawer.gameObject.SetActive(false);
             }
         }
 
@@ -524,11 +524,11 @@ public class BattlePanel : AbstractPanel
                        : (battleData.IsMonster || battleData.IsMofu) ? annihilationTargetMonster
                        : battleData.IsPvp ? annihilationTargetPvp
                        : 0;
-            return target == 0 ? null : Master.Item.Find(f =>
+            return target == 0 ? null : Master.Item.Find(item =>
             {
                 // The annihilation item's EffectValue encodes which battle kind it works in,
                 // matching the target constants.
-                return f.Type == ItemType.Annihilation && f.EffectValue == target;
+                return item.Type == ItemType.Annihilation && item.EffectValue == target;
             });
         }
     }
@@ -552,9 +552,9 @@ public class BattlePanel : AbstractPanel
     {
         if (AnnihilationButton != null)
         {
-            bool flag = battleData.IsPlayerBattle && annihilationItem != null;
-            AnnihilationButton.SetActive(flag);
-            if (flag)
+            bool isShown = battleData.IsPlayerBattle && annihilationItem != null;
+            AnnihilationButton.SetActive(isShown);
+            if (isShown)
             {
                 var infoDrawer = AnnihilationButton.GetComponent<ItemInfoDrawer>();
                 if (infoDrawer != null)
@@ -864,13 +864,11 @@ public class BattlePanel : AbstractPanel
     {
         if (TurnLabel != null && IsShowTurn)
         {
-            var text = string.Empty;
             //残りターンを表示するため、制限ターン - 現在のターンを使用
             var remainingTurn = this.limitTurn - this.turn;
             // Remaining turns are clamped at zero for display: limit 20 and turn 22 shows 0, not
             // -2.
-            text = (remainingTurn < 0 ? 0 : remainingTurn).ToString();
-            TurnLabel.text = text;
+            TurnLabel.text = (remainingTurn < 0 ? 0 : remainingTurn).ToString();
         }
     }
 
@@ -960,11 +958,11 @@ public class BattlePanel : AbstractPanel
         {
             isShowAttackMenu = true;
 
-            foreach (var item in ComboSkillButtons)
+            foreach (var button in ComboSkillButtons)
             {
-                if (item != null)
+                if (button != null)
                 {
-                    item.Reset();
+                    button.Reset();
                 }
             }
             for (int i = 0; i < BattleMember.ComboMax; ++i)
@@ -982,11 +980,11 @@ public class BattlePanel : AbstractPanel
             }
         }
 
-        foreach (var item in TweenPositions)
+        foreach (var tween in TweenPositions)
         {
-            if (item != null)
+            if (tween != null)
             {
-                item.PlayForward();
+                tween.PlayForward();
             }
         }
         var cutIn = ComboWindow.GetComponent<CutInSprite>();
@@ -1009,11 +1007,11 @@ public class BattlePanel : AbstractPanel
             }
         }
 
-        foreach (var item in TweenPositions)
+        foreach (var tween in TweenPositions)
         {
-            if (item != null)
+            if (tween != null)
             {
-                item.PlayReverse();
+                tween.PlayReverse();
             }
         }
         var cutOut = ComboWindow.GetComponent<CutInSprite>();
@@ -1025,18 +1023,18 @@ public class BattlePanel : AbstractPanel
     /// <summary>スキルボタンを操作不可に</summary>
     private void disableSkillButton()
     {
-        foreach (var item in CommandSkillButtons)
+        foreach (var button in CommandSkillButtons)
         {
-            if (item != null)
+            if (button != null)
             {
-                item.IsEnabled = false;
+                button.IsEnabled = false;
             }
         }
-        foreach (var item in ComboSkillButtons)
+        foreach (var button in ComboSkillButtons)
         {
-            if (item != null)
+            if (button != null)
             {
-                item.IsEnabled = false;
+                button.IsEnabled = false;
             }
         }
         SpecialSkillButton.isEnabled = false;
@@ -1183,9 +1181,9 @@ public class BattlePanel : AbstractPanel
                     WorldData.TutorialInfo.Panel(playerData, TutorialData.ID.AttackSP, null, true);
                 }
             }
-            foreach(var item in ComboSkillButtons)
+            foreach(var button in ComboSkillButtons)
             {
-                item.IsEnabled = true;
+                button.IsEnabled = true;
             }
         }
         return availableCount;
@@ -1334,13 +1332,13 @@ public class BattlePanel : AbstractPanel
     }
 
     /// <summary>ダメージセルを追加</summary>
-    public void AddDamageCell(BattleMember bm, int value, bool isCritical = false, DamageType damageType = DamageType.None)
+    public void AddDamageCell(BattleMember member, int value, bool isCritical = false, DamageType damageType = DamageType.None)
     {
-        if (bm != null && bm.Data.IsView)
+        if (member != null && member.Data.IsView)
         {
             // Destroyed cells compare equal to null in Unity and are pruned before counting.
             damageCells.RemoveAll(f => f == null);
-            var target = bm.ViewObject.CenterTarget;
+            var target = member.ViewObject.CenterTarget;
             int index = 0;
             foreach (var damageCell in damageCells)
             {
