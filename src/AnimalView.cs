@@ -17,10 +17,10 @@ public partial class AnimalView : MonoBehaviour
 
     public static AnimalView Create(AnimalData data, Transform parent)
     {
-        GameObject go = new GameObject(data.Name ?? ("Animal" + data.AnimalId));
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = new Vector3(AreaData.GetAutoMovePositionX(data.NowArea), 0f, AreaData.GetAutoMovePositionY(data.NowArea));
-        AnimalView view = data.IsHuman ? go.AddComponent<Human>() : go.AddComponent<AnimalView>();
+        GameObject viewObject = new GameObject(data.Name ?? ("Animal" + data.AnimalId));
+        viewObject.transform.SetParent(parent, false);
+        viewObject.transform.localPosition = new Vector3(AreaData.GetAutoMovePositionX(data.NowArea), 0f, AreaData.GetAutoMovePositionY(data.NowArea));
+        AnimalView view = data.IsHuman ? viewObject.AddComponent<Human>() : viewObject.AddComponent<AnimalView>();
         view.Data = data;
         data.ViewObject = view;
         view.ReloadModel();

@@ -26,11 +26,11 @@ public partial class AreaController : AbstractController
     void Awake()
     {
         Instance = this;
-        GameObject cam = new GameObject("AreaCamera");
-        cam.tag = "MainCamera";
-        cam.transform.SetParent(transform, false);
-        cam.AddComponent<UnityEngine.Camera>();
-        Camera = cam.AddComponent<AreaCamera>();
+        GameObject cameraObject = new GameObject("AreaCamera");
+        cameraObject.tag = "MainCamera";
+        cameraObject.transform.SetParent(transform, false);
+        cameraObject.AddComponent<UnityEngine.Camera>();
+        Camera = cameraObject.AddComponent<AreaCamera>();
     }
 
     void OnDestroy()

@@ -107,8 +107,8 @@ public partial class AreaRoot : AbstractRoot
             running = player == null || player.ListCurrentQuest == null ? 0 : player.ListCurrentQuest.Count;
         } while (running > 0 && player.TestRealOverQuest() < running);
         reportRealOverQuest(player);
-        foreach (KeyValuePair<AreaData.WeatherZone, WeatherData> w in WorldData.Weathers) {
-            if (next.ValueHour != today.ValueHour && w.Value.UpdateWeather(w.Key)) {
+        foreach (KeyValuePair<AreaData.WeatherZone, WeatherData> weather in WorldData.Weathers) {
+            if (next.ValueHour != today.ValueHour && weather.Value.UpdateWeather(weather.Key)) {
                 WorldData.changedWeather = true;
             }
         }
@@ -255,9 +255,9 @@ public partial class AreaRoot : AbstractRoot
     /// <summary>One gacha draw with a ticket: the drawn articles go to the player and are shown one after another.</summary>
     private void drawGacha(uint ticketId, string gachaId)
     {
-        new GachaData(ticketId, 1, gachaId, list => {
+        new GachaData(ticketId, 1, gachaId, articles => {
             HumanData player = WorldData.PlayerData;
-            foreach (ArticleData article in list) {
+            foreach (ArticleData article in articles) {
                 if (article.Type == ArticleType.Item) {
                     player.AddItem(article.Id, article.Count);
                 } else if (article.Type == ArticleType.Weapon) {
@@ -266,14 +266,14 @@ public partial class AreaRoot : AbstractRoot
                     player.AddSkill(article.Id, SkillSlot.None, 0);
                 }
             }
-            showArticles(list, 0);
+            showArticles(articles, 0);
         }, () => AddAlertPanel(AlertType.Normal, string.Format(SystemText.DontHaveFormat2.GetText(), new ItemData(ticketId, 1).Name), new AlertPanel.ButtonParam(SystemText.Close.GetText(), null, null, true, AtlasImage.button_foot_green)));
     }
 
-    private void showArticles(List<ArticleData> list, int index)
+    private void showArticles(List<ArticleData> articles, int index)
     {
-        if (index < list.Count) {
-            AddPanel<ItemGetPanel>().Initialize(list[index].Id, list[index].Type, list[index].Count, () => showArticles(list, index + 1));
+        if (index < articles.Count) {
+            AddPanel<ItemGetPanel>().Initialize(articles[index].Id, articles[index].Type, articles[index].Count, () => showArticles(articles, index + 1));
         } else if (MainPanel != null) {
             MainPanel.RefleshButton();
         }
@@ -313,9 +313,9 @@ public partial class AreaRoot : AbstractRoot
 
     private static RectTransform uiNode(string name, Transform parent)
     {
-        RectTransform t = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
-        t.SetParent(parent, false);
-        return t;
+        RectTransform node = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        node.SetParent(parent, false);
+        return node;
     }
 
     /// <summary>
@@ -338,9 +338,9 @@ public partial class AreaRoot : AbstractRoot
     {
         HumanData player = WorldData.PlayerData;
         List<HumanData> enemies = new List<HumanData>();
-        foreach (AnimalData a in WorldData.GetAreaAnimals(player.NowArea)) {
-            if (a.IsHuman && a.IsLiving && !a.IsPlayer && enemies.Count < 3) {
-                enemies.Add(a.GetHuman);
+        foreach (AnimalData animal in WorldData.GetAreaAnimals(player.NowArea)) {
+            if (animal.IsHuman && animal.IsLiving && !animal.IsPlayer && enemies.Count < 3) {
+                enemies.Add(animal.GetHuman);
             }
         }
         if (enemies.Count == 0) {
@@ -379,8 +379,8 @@ public partial class AreaRoot : AbstractRoot
 
     private HumanData randomResident()
     {
-        List<HumanData> list = WorldData.Companys.ListHumans.FindAll(h => h.IsLiving && h.IsAdult && !h.IsPlayer && !h.IsHide);
-        return list[UnityEngine.Random.Range(0, list.Count)];
+        List<HumanData> residents = WorldData.Companys.ListHumans.FindAll(h => h.IsLiving && h.IsAdult && !h.IsPlayer && !h.IsHide);
+        return residents[UnityEngine.Random.Range(0, residents.Count)];
     }
 
     /// <summary>Runs a battle; enemies from elsewhere are shown for it. finished gets the result.</summary>
@@ -406,8 +406,8 @@ public partial class AreaRoot : AbstractRoot
         // The weapon the player fought with grows by the power of the enemies beaten.
         if (data.CurrentResult == BattleData.Result.Win && data.IsPlayerBattle) {
             int exp = 0;
-            foreach (BattleMember m in data.EnemyMembers) {
-                exp += m.Power;
+            foreach (BattleMember member in data.EnemyMembers) {
+                exp += member.Power;
             }
             WorldData.PlayerData.AddWeaponExp(exp);
         }

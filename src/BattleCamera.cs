@@ -139,14 +139,14 @@ public class BattleCamera : MonoBehaviour
 	void updateCamera()
 	{
 		if(cameraEnabled) {
-			float colorStep = 0;
+			float angleStep = 0;
 			if(startAngle != endAngle && duration > 0)
-				colorStep = Mathf.Abs(startAngle - endAngle) / duration * Time.deltaTime;
+				angleStep = Mathf.Abs(startAngle - endAngle) / duration * Time.deltaTime;
 
 			if(startAngle < endAngle) {
-				angle = UnityUtility.Range(startAngle, endAngle, angle + colorStep);
+				angle = UnityUtility.Range(startAngle, endAngle, angle + angleStep);
 			} else if(startAngle > endAngle) {
-				angle = UnityUtility.Range(endAngle, startAngle, angle - colorStep);
+				angle = UnityUtility.Range(endAngle, startAngle, angle - angleStep);
 			} else {
 				angle = startAngle;
 			}
@@ -156,8 +156,8 @@ public class BattleCamera : MonoBehaviour
 			position += Vector3.forward * targetPositionCorrect.z;
 			position += Vector3.right   * targetPositionCorrect.x;
 			position += Vector3.up      * targetPositionCorrect.y;
-			float degree = angle * Mathf.Deg2Rad;
-			Vector3 pos = new Vector3(position.x + Mathf.Cos(degree) * radius, position.y, position.z + Mathf.Sin(degree) * radius);
+			float radian = angle * Mathf.Deg2Rad;
+			Vector3 pos = new Vector3(position.x + Mathf.Cos(radian) * radius, position.y, position.z + Mathf.Sin(radian) * radius);
 			transform.position = pos + cameraPositionCorrect;
 			transform.LookAt(position);
 			GetComponent<Camera>().fieldOfView = fieldOfView;
@@ -175,10 +175,10 @@ public class BattleCamera : MonoBehaviour
 				if(zoneMine == null && player != null) {
 					zoneMine = GameObject.FindGameObjectsWithTag("Mine");
 					if(player != null && zoneMine != null) {
-						foreach(GameObject r in zoneMine) {
-							foreach(Transform t in r.transform) {
-								if(t.name.Contains("AllyCenter") && player.transform.position == t.transform.position) {
-									zoneCamera = t.transform.parent.Find("CameraPosition");
+						foreach(GameObject zone in zoneMine) {
+							foreach(Transform child in zone.transform) {
+								if(child.name.Contains("AllyCenter") && player.transform.position == child.transform.position) {
+									zoneCamera = child.transform.parent.Find("CameraPosition");
 									break;
 								}
 							}
@@ -191,10 +191,10 @@ public class BattleCamera : MonoBehaviour
 				if(zoneCamera == null && zoneHerb == null && player != null) {
 					zoneHerb = GameObject.FindGameObjectsWithTag("Herb");
 					if(player != null && zoneHerb != null) {
-						foreach(GameObject r in zoneHerb) {
-							foreach(Transform t in r.transform) {
-								if(t.name.Contains("AllyCenter") && player.transform.position == t.transform.position) {
-									zoneCamera = t.transform.parent.Find("CameraPosition");
+						foreach(GameObject zone in zoneHerb) {
+							foreach(Transform child in zone.transform) {
+								if(child.name.Contains("AllyCenter") && player.transform.position == child.transform.position) {
+									zoneCamera = child.transform.parent.Find("CameraPosition");
 									break;
 								}
 							}
@@ -205,15 +205,15 @@ public class BattleCamera : MonoBehaviour
 
 				if(character == null) character = GameObject.Find("Characters");
 				if(character != null && monster == null) {
-					foreach(Transform t in character.transform) {
-						if(t.name.Contains("Monster_")) {
-							monster = t.gameObject;
+					foreach(Transform child in character.transform) {
+						if(child.name.Contains("Monster_")) {
+							monster = child.gameObject;
 							break;
-						}else if(t.name.Contains("Mofu_")) {
-							Transform[] tfarr = t.GetComponentsInChildren<Transform>(false);
-							foreach(Transform t2 in tfarr) {
-								if(t2.name == "mofu:mofu_monster") {
-									monster = t.gameObject;
+						}else if(child.name.Contains("Mofu_")) {
+							Transform[] parts = child.GetComponentsInChildren<Transform>(false);
+							foreach(Transform part in parts) {
+								if(part.name == "mofu:mofu_monster") {
+									monster = child.gameObject;
 									break;
 								}
 							}

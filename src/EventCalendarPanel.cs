@@ -12,14 +12,14 @@ public class EventCalendarPanel : AbstractPanel
         List<ScheduleData> listed = new List<ScheduleData>();
         for (int day = 0; day < GameDate.LimitDay; day++)
         {
-            foreach (ScheduleData sd in schedule.ListEventsAll)
+            foreach (ScheduleData entry in schedule.ListEventsAll)
             {
-                if (!listed.Contains(sd) && sd.TestCalendarYear(year) && sd.TestCalendarDay(day))
+                if (!listed.Contains(entry) && entry.TestCalendarYear(year) && entry.TestCalendarDay(day))
                 {
-                    listed.Add(sd);
-                    ScheduleSystem.EventLabel label = sd.GetLabel;
+                    listed.Add(entry);
+                    ScheduleSystem.EventLabel label = entry.GetLabel;
                     UILabel row = AddLabel(transform, "EventLabel" + listed.Count, string.Format("{0} {1} {2}: {3} ({4}) {5}",
-                        schedule.GetDayString(label), sd.GetHour(), sd.GetKoku(), schedule.GetTitle(label), AreaData.GetAreaName(schedule.FindArea(label)), schedule.GetDescription(label)));
+                        schedule.GetDayString(label), entry.GetHour(), entry.GetKoku(), schedule.GetTitle(label), AreaData.GetAreaName(schedule.FindArea(label)), schedule.GetDescription(label)));
                     AddChild(row.transform, "Icon").AddComponent<UISprite>().spriteName = schedule.GetIcon(label);
                 }
             }

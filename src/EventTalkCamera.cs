@@ -23,9 +23,9 @@ public class EventTalkCamera : MonoBehaviour
 	void Update()
 	{
 		if(target != null) {
-			Vector3 corr = target.transform.TransformDirection(getDirection(type));
+			Vector3 offsetDirection = target.transform.TransformDirection(getDirection(type));
 			transform.position = target.transform.position;
-			transform.position += new Vector3(corr.x * distance.x, 0f, corr.z * distance.z);
+			transform.position += new Vector3(offsetDirection.x * distance.x, 0f, offsetDirection.z * distance.z);
 			transform.LookAt(target.transform.position);
 		}
 	}

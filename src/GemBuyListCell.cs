@@ -13,19 +13,19 @@ public class GemBuyListCell : AbstractListCell
 
 	public Unity5Purchase.GemPack VirtualGem => this.virtualGem;
 
-	public void Initialize(GemBuyListPanel parentPanel, Unity5Purchase.GemPack vGem)
+	public void Initialize(GemBuyListPanel parentPanel, Unity5Purchase.GemPack gem)
 	{
 		this.parentPanel = parentPanel;
-		this.virtualGem = vGem;
+		this.virtualGem = gem;
 		if (this.NameLabel != null)
 		{
-			this.NameLabel.text = string.Format("{0}", vGem.Name);
+			this.NameLabel.text = string.Format("{0}", gem.Name);
 		}
 		if (this.PriceLabel != null)
 		{
 			// The price string itself is used as a format with no arguments, so braces in it would
 			// throw.
-			this.PriceLabel.text = string.Format(vGem.StringPrice, new object[0]);
+			this.PriceLabel.text = string.Format(gem.StringPrice, new object[0]);
 		}
 	}
 

@@ -11,18 +11,18 @@ public class GuideListCell : AbstractListCell
 	/// <summary>
 	/// A page counts as finished when each condition is zero (none needed) or is met.
 	/// </summary>
-	public void Initialize(GuideListPanel parentPanel, MasterGuideBook gb)
+	public void Initialize(GuideListPanel parentPanel, MasterGuideBook book)
 	{
 		this.parentPanel = parentPanel;
-		guideBook = gb;
+		guideBook = book;
 
 		isFinished =
-			(gb.FinishedAchievement == 0u || WorldData.Achievement.IsCompleted(gb.FinishedAchievement)) &&
-			(gb.FinishedQuestId == 0u || WorldData.PlayerData.IsCompletedQuest(gb.FinishedQuestId));
+			(book.FinishedAchievement == 0u || WorldData.Achievement.IsCompleted(book.FinishedAchievement)) &&
+			(book.FinishedQuestId == 0u || WorldData.PlayerData.IsCompletedQuest(book.FinishedQuestId));
 
 		if(TitleLabel != null)
 		{
-			TitleLabel.text = isFinished ? gb.Title : SystemTextExt.GetText(SystemText.AchievementNotComplete);
+			TitleLabel.text = isFinished ? book.Title : SystemTextExt.GetText(SystemText.AchievementNotComplete);
 		}
 	}
 

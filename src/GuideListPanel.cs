@@ -24,7 +24,7 @@ public class GuideListPanel : AbstractListPanel
 			// only while the ids are close together.
 			books.Sort((x, y) => x.Id - y.Id);
 
-			foreach (MasterGuideBook gb in books)
+			foreach (MasterGuideBook book in books)
 			{
 				GameObject cellObject = createCell();
 				if (cellObject != null)
@@ -32,7 +32,7 @@ public class GuideListPanel : AbstractListPanel
 					GuideListCell cell = cellObject.GetComponent<GuideListCell>();
 					if (cell != null)
 					{
-						cell.Initialize(this, gb);
+						cell.Initialize(this, book);
 					}
 				}
 			}

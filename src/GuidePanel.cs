@@ -64,8 +64,7 @@ public class GuidePanel : AbstractPanel
 			WorldData.ResumeAllAnimals(WorldData.PauseMode.Guide);
 		}
 
-		GameSystem manager = GameSystem.Instance;
-		manager.ScheduleManager.PrintDelayPanel();
+		GameSystem.Instance.ScheduleManager.PrintDelayPanel();
 
 		base.Close();
 	}
@@ -91,8 +90,7 @@ public class GuidePanel : AbstractPanel
 					if (currentPath == null || !path.Equals(currentPath))
 					{
 						Image.mainTexture = null;
-						GameSystem manager = GameSystem.Instance;
-						manager.AssetBundleManager.LoadGuideTexture(path, loadGuideTextureFinished);
+						GameSystem.Instance.AssetBundleManager.LoadGuideTexture(path, loadGuideTextureFinished);
 					}
 					Image.gameObject.SetActive(true);
 				}

@@ -152,9 +152,9 @@ public class ItemDeliveryConfirmPanel : AbstractPanel
         }
     }
 
-    private void inputFinished(int num)
+    private void inputFinished(int count)
     {
-        selectNum = num;
+        selectNum = count;
         updateConfirmPanel();
     }
 

@@ -31,14 +31,14 @@ public class ItemDeliveryListPanel : ItemPageListPanel
         // The point labels and common parts are set up only for the Delivery type.
         if (pointType == ItemPointType.Delivery)
         {
-            EarnedPoints ep = playerData.JobPoint;
+            EarnedPoints jobPoint = playerData.JobPoint;
             if (JobPointLocalLabel != null)
             {
-                JobPointLocalLabel.text = string.Format(SystemText.PointLocalFormat.GetText(), ep == null ? 0 : ep.Local);
+                JobPointLocalLabel.text = string.Format(SystemText.PointLocalFormat.GetText(), jobPoint == null ? 0 : jobPoint.Local);
             }
             if (JobPointTotalLabel != null)
             {
-                JobPointTotalLabel.text = string.Format(SystemText.PointTotalFormat.GetText(), ep == null ? 0 : ep.Total);
+                JobPointTotalLabel.text = string.Format(SystemText.PointTotalFormat.GetText(), jobPoint == null ? 0 : jobPoint.Total);
             }
             addCommonParts(SystemText.TitleItemDelivery.GetText(), true, true);
         }
@@ -70,8 +70,8 @@ public class ItemDeliveryListPanel : ItemPageListPanel
             int selectMax;
             int nowPoint = pointType == ItemPointType.Amber ? playerData.CountItem(AreaRoot.AmberItemId) : playerData.JobPointLocal;
             // The room left under the 99999 cap. With 99000 points already, that is 999.
-            int point = UnityUtility.Range(0, 99999, 99999 - nowPoint);
-            if (point > 0)
+            int room = UnityUtility.Range(0, 99999, 99999 - nowPoint);
+            if (room > 0)
             {
                 selectMax = playerData.CountItem(item.Id);
                 float eachPoint = item.Point * magnitude;
@@ -79,9 +79,9 @@ public class ItemDeliveryListPanel : ItemPageListPanel
                 // When the whole stack would exceed that room, the count is cut to the room
                 // divided by the unit value, rounded up. The confirm panel then caps the points at
                 // that room.
-                if (totalPoint > point)
+                if (totalPoint > room)
                 {
-                    selectMax = Mathf.CeilToInt(UnityUtility.DivisionFloat(point, eachPoint));
+                    selectMax = Mathf.CeilToInt(UnityUtility.DivisionFloat(room, eachPoint));
                 }
             }
             else
@@ -90,7 +90,7 @@ public class ItemDeliveryListPanel : ItemPageListPanel
             }
             // The remaining room is passed as totalMax, so the confirm panel caps the points to
             // it.
-            confirmPanel = Root.AddItemDeliveryConfirmPanel(item, magnitude, selectMax, nowPoint, point, confirmDeliveryFinished);
+            confirmPanel = Root.AddItemDeliveryConfirmPanel(item, magnitude, selectMax, nowPoint, room, confirmDeliveryFinished);
         }
     }
 

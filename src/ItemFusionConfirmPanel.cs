@@ -52,13 +52,13 @@ public class ItemFusionConfirmPanel : AbstractPanel
         {
             NumInputObject.SetActive(isFusion);
         }
-        foreach (UIWidget sw in SemiTransWidgets)
+        foreach (UIWidget widget in SemiTransWidgets)
         {
-            if (sw != null)
+            if (widget != null)
             {
                 // Read-only mode hides these widgets completely. Otherwise they are dimmed to half
                 // when crafting is not possible.
-                sw.alpha = !isReadOnly ? (isFusion ? 1f : 0.5f) : 0f;
+                widget.alpha = !isReadOnly ? (isFusion ? 1f : 0.5f) : 0f;
             }
         }
         reflesh();
@@ -116,9 +116,9 @@ public class ItemFusionConfirmPanel : AbstractPanel
         playSE("se_ok");
     }
 
-    private void inputFinished(int num)
+    private void inputFinished(int count)
     {
-        infoDrawer.SetFusionCount(num);
+        infoDrawer.SetFusionCount(count);
         reflesh();
     }
 

@@ -188,21 +188,21 @@ public class ItemFusionInfoDrawer : AbstractWidget
                 var max = playerData.RemainingStackItem(FinishedItem.Id);
                 if(this.IsNeedMaterial_1)
                 {
-                    var num = playerData.CountItem(MaterialItem_1.Id);
-                    var des = itemFusion.MaterialNum_1;
+                    var held = playerData.CountItem(MaterialItem_1.Id);
+                    var perItem = itemFusion.MaterialNum_1;
                     // Whole items the stock allows, e.g. 7 held at 3 each gives 2; no stock or a
                     // non-positive per-item need gives 0 and avoids dividing by zero.
-                    var cnt = num <= 0 || des <= 0 ? 0 : num / des;
+                    var craftable = held <= 0 || perItem <= 0 ? 0 : held / perItem;
                     // Keeps the result between 0 and the tighter of storage room and this
                     // material's yield.
-                    max = UnityUtility.Range(0, cnt, max);
+                    max = UnityUtility.Range(0, craftable, max);
                 }
 				if(this.IsNeedMaterial_2)
                 {
-                    var num = playerData.CountItem(MaterialItem_2.Id);
-                    var des = itemFusion.MaterialNum_2;
-                    var cnt = num <= 0 || des <= 0 ? 0 : num / des;
-                    max = UnityUtility.Range(0, cnt, max);
+                    var held = playerData.CountItem(MaterialItem_2.Id);
+                    var perItem = itemFusion.MaterialNum_2;
+                    var craftable = held <= 0 || perItem <= 0 ? 0 : held / perItem;
+                    max = UnityUtility.Range(0, craftable, max);
                 }
                 return max;
             }

@@ -230,14 +230,14 @@ public class ItemFusionListPanel : AbstractListPanel
     /// </summary>
     private void createCell(MasterItemFusion itemFusion)
     {
-        var cell = createCell();
+        var cellObject = createCell();
 
-        if (cell != null)
+        if (cellObject != null)
         {
-            var listCell = cell.GetComponent<ItemFusionListCell>();
-            if (listCell != null)
+            var cell = cellObject.GetComponent<ItemFusionListCell>();
+            if (cell != null)
             {
-                listCell.Initialize(this, itemFusion);
+                cell.Initialize(this, itemFusion);
             }
         }
     }
@@ -492,12 +492,12 @@ public class ItemFusionListPanel : AbstractListPanel
         case SortPullDownCategory.PriceAscending:
         case SortPullDownCategory.PriceDescending:
             {
-                var satelite = new System.Func<MasterItemFusion, int>((m) =>
+                var priceOf = new System.Func<MasterItemFusion, int>((m) =>
                 {
                     return m.FinishedItem.Price;
                 });
-                var a_price = satelite(a);
-                var b_price = satelite(b);
+                var a_price = priceOf(a);
+                var b_price = priceOf(b);
                 if(a_price != b_price)
                 {
                     // Plain subtraction is used as the comparison result; prices are expected to
